@@ -1,0 +1,9 @@
+namespace Evvofen.Atmosphere.Devices;
+
+public class Azmp4d : AtmosphereDevice
+{
+    /// <summary>
+    /// Model string this class expects the connected mixer to report.
+    /// </summary>
+    protected override string ExpectedModel => "AZMP4-D";
+}

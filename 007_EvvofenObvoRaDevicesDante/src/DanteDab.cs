@@ -1,0 +1,29 @@
+using System.Net.Http;
+
+using Flurl;
+using Flurl.Http;
+
+using Evvofen.Dante.Api.Contracts.JsonContracts;
+using Evvofen.ObvoRa.Devices.Dante.Generic;
+using Evvofen.ObvoRa.Devices.Dante.Net;
+using Evvofen.ObvoRa.Logging;
+using Evvofen.ObvoRa.Types;
+using Evvofen.ObvoRa.Types.System.Extensions;
+using Evvofen.Garrinor.I24;
+using Evvofen.Garrinor.Messages;
+using Evvofen.Garrinor.Transceivers;
+using Evvofen.Garrinor.Transmitters;
+
+namespace Evvofen.ObvoRa.Devices.Dante
+{
+    /// <summary>
+    /// Adds nothing beyond the prefix constant, so all device behaviour comes from
+    /// GenericDanteDevice and any change there applies here too.
+    /// </summary>
+    public class DanteDab : GenericDanteDevice
+    {
+        public const string DantePrefix = "DABDD16";
+
+        public DanteDab(string danteServicePath, string danteName) : base(danteServicePath, danteName) { }
+    }
+}

@@ -1,0 +1,40 @@
+using Evvofen.ObvoRa.Devices.Dante.Obsania.Speaker_Files;
+
+namespace Evvofen.ObvoRa.Devices.Dante.Obsania
+{
+    /// <summary>
+    /// Single input, single channel amplified loudspeaker that uses the FS 4D B speaker file and a
+    /// patch value of 0.
+    /// </summary>
+    public class FS4DB : ObsaniaAmpU<ObsaniaAmpInputChannelU, ObsaniaAmpPrimaryChannelU>
+    {
+        public FS4DB(string danteServicePath, string danteName, string vendor, System.Net.IPAddress IP)
+            : base(danteServicePath, danteName, vendor)
+        {
+            // One input, named after the Dante device, and one primary channel numbered 1.
+            Inputs = new ObsaniaAmpInputChannelU[] { new ObsaniaAmpInputChannelU(this, danteName) };
+            Channels = new ObsaniaAmpPrimaryChannelU[] { new ObsaniaAmpPrimaryChannelU(this, 1) };
+            this.IP = IP;
+        }
+
+        public override System.Collections.Generic.IEnumerable<ObsaniaAmpPrimaryChannelU> Channels { get; }
+
+        public override System.Collections.Generic.IEnumerable<ObsaniaAmpInputChannelU> Inputs { get; }
+
+        protected override byte[] GetSpeakerFile()
+        {
+            return ObsaniaSpeakerFiles.FS_4D_B_V1_0_16;
+        }
+
+        /// <summary>
+        /// Patching is set to 0, the same value used by every single channel model here.
+        /// </summary>
+        protected override System.Collections.Generic.Dictionary<Types.AccParameter, byte> GetPatchBytes()
+        {
+            return new System.Collections.Generic.Dictionary<Types.AccParameter, byte>
+            {
+                { Types.AccParameter.Patching,0 }
+            };
+        }
+    }
+}

@@ -1,0 +1,137 @@
+using Evvofen.ObvoRa.Devices.Configuration;
+using Evvofen.ObvoRa.Devices.Configuration.Channels;
+using Evvofen.ObvoRa.Devices.Configuration.Channels.Outputs;
+using Evvofen.ObvoRa.Devices.Dante.Obsania.Messages;
+using Evvofen.ObvoRa.Devices.Dante.Obsania.Types;
+
+namespace Evvofen.ObvoRa.Devices.Dante.Obsania;
+
+/// <summary>
+/// Secondary output, reached through the primary channel. Owner always comes from the primary.
+/// </summary>
+public class ObsaniaAmpSecondaryChannelU(ObsaniaAmpPrimaryChannelU primary, int channelNumber)
+    : IDisableable, IInvertibleOutputChannel
+{
+    public ObsaniaAmpU Owner => PrimaryChannel.Owner;
+
+    public ObsaniaAmpPrimaryChannelU PrimaryChannel { get; } = primary;
+
+    public bool IsDisabled { get; set; }
+
+    public async Task<bool> GetIsDisabledAsync()
+    {
+        // This method and the mute methods need a Dante name on the owner. The level and polarity
+        // methods do not check it.
+        if (Owner.DanteName is null)
+        {
+            throw new InvalidOperationException("Must set dante name");
+        }
+
+        var payload = await Owner.GetAllDataUAsync().ConfigureAwait(false);
+        var configMode = payload[AccParameter.ConfigCh1];
+        var configPreset1 = payload[AccParameter.ConfigPreset1Ch1];
+        var configPreset2 = payload[AccParameter.ConfigPreset2Ch1];
+        var configPreset3 = payload[AccParameter.ConfigPreset3Ch1];
+        var configPreset4 = payload[AccParameter.ConfigPreset4Ch1];
+        var configPreset5 = payload[AccParameter.ConfigPreset5Ch1];
+
+        // Only ConfigCh1 decides the result: 0x00 means disabled and any other value means
+        // enabled. The preset values read above do not affect it.
+        if (configMode == 0x00)
+            IsDisabled = true;
+        else
+            IsDisabled = false;
+        return IsDisabled;
+    }
+
+    public async Task SetIsDisabledAsync(bool isDisabled)
+    {
+        // Disabled maps to config 0 and enabled to 1, matching the read in GetIsDisabledAsync. The
+        // preset is always sent as 2.
+        var messageBuilder = new AL006SetConfigurationMessage { config = isDisabled ? (byte)0 : (byte)1, preset = 2 };
+        await messageBuilder.SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5)).ConfigureAwait(false);
+        IsDisabled = isDisabled;
+    }
+
+    public int ChannelNumber { get; set; } = channelNumber;
+
+    public double ChannelLevel { get; set; }
+
+    public async Task<double> GetChannelLevelAsync()
+    {
+        var payload = await Owner.GetAllDataUAsync().ConfigureAwait(false);
+        byte[] levelBytes = [payload[AccParameter.Vol2], payload[AccParameter.PhyIn2VolFine]];
+        // Unlike the primary channel, this reads the value as unsigned, so levels below -50 cannot
+        // appear. For example, 0xFFFF gives 6503.5, not -50.1.
+        var level = BitConverter.ToUInt16(levelBytes, 0);
+        ChannelLevel = level / 10d - 50;
+
+        return ChannelLevel;
+    }
+
+    public async Task SetChannelLevelAsync(double level)
+    {
+        // This throws if MuteState has never been read or set, because the null-forgiving operator
+        // does not guard Value.
+        await SetSecondaryPropertiesAsync((int)level, MuteState!.Value);
+        ChannelLevel = level;
+    }
+
+    public bool IsInverted { get; private set; }
+
+    public async Task SetIsInvertedAsync(bool invert)
+    {
+        Dictionary<AccParameter, byte> propsToSet = new()
+        {
+            [AccParameter.PolCh2] = (byte)(invert ? 0x01 : 0x00)
+        };
+
+        var message = new AL006SetUserParameterMessage(propsToSet);
+        await message.SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5)).ConfigureAwait(false);
+        IsInverted = invert;
+    }
+
+    public async Task<bool> GetIsInvertedAsync()
+    {
+        var payload = await Owner.GetAllDataUAsync().ConfigureAwait(false);
+        // Any non-zero PolCh2 byte counts as inverted; the setter only writes 0x01 or 0x00.
+        return IsInverted = payload[AccParameter.PolCh2] != 0x00;
+    }
+
+    public bool? MuteState { get; set; }
+
+    public async Task<bool> GetMuteStateAsync()
+    {
+        if (Owner.DanteName is null)
+        {
+            throw new InvalidOperationException("Must set dante name");
+        }
+
+        var payload = await Owner.GetAllDataUAsync().ConfigureAwait(false);
+        MuteState = payload[AccParameter.Mute2] != 0x00;
+        return MuteState.Value;
+    }
+
+    public async Task SetMuteStateAsync(bool muteState)
+    {
+        if (Owner.DanteName is null)
+        {
+            throw new InvalidOperationException("Must set dante name");
+        }
+
+        // Mute and level share one message, so this resends the cached level truncated to an int.
+        await SetSecondaryPropertiesAsync((int)ChannelLevel, muteState);
+        MuteState = muteState;
+    }
+
+    public async Task SetSecondaryPropertiesAsync(int level, bool muteState)
+    {
+        var msg = new AL006SetChannelLevelMessageCH2(level, muteState);
+        await msg.SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5)).ConfigureAwait(false);
+    }
+
+    public override string ToString()
+    {
+        return "Secondary Speaker";
+    }
+}

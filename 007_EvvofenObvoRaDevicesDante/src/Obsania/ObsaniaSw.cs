@@ -1,0 +1,5 @@
+namespace Evvofen.ObvoRa.Devices.Dante.Obsania;
+
+public class ObsaniaSw
+{
+}

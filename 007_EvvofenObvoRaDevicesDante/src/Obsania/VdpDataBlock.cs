@@ -1,0 +1,9 @@
+namespace Evvofen.ObvoRa.Devices.Dante.Obsania;
+
+/// <summary>
+/// Value type: assigning or passing it copies the whole block.
+/// </summary>
+public struct VdpDataBlock
+{
+
+}

@@ -1,0 +1,20 @@
+using Evvofen.Garrinor.I24.Attributes;
+using Evvofen.Garrinor.I24.Types;
+
+namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
+
+public class ForceUpdate : I24Method
+{
+    public ForceUpdate()
+    {
+        addSendParameter("Design Change", 13);
+    }
+
+    /// <summary>
+    /// The flag is sent as a single BOOLEAN parameter.
+    /// </summary>
+    public Task ExecuteAsync(bool designChange)
+    {
+        return ExecuteAsync([(BOOLEAN)designChange], i24TransportStatus.RESPONSE_REQUIRED, i24MessageStatus.WRITE);
+    }
+}

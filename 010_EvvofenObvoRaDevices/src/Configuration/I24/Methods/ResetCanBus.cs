@@ -1,0 +1,19 @@
+using System.Collections.ObjectModel;
+using System.Threading.Tasks;
+
+using Evvofen.Garrinor.I24;
+using Evvofen.Garrinor.I24.Types;
+
+namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
+{
+    /// <summary>
+    /// Sends no parameters; only the transport acknowledgement is awaited.
+    /// </summary>
+    public class ResetCanBus : I24Method
+    {
+        public Task ExecuteAsync()
+        {
+            return ExecuteAsync(new Collection<I24DataType>(), transportStatus: i24TransportStatus.Normal, messageStatus: i24MessageStatus.TranAck);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System.Threading.Tasks;
+using System.Collections.ObjectModel;
+
+using Evvofen.Garrinor.I24;
+using Evvofen.Garrinor.I24.Types;
+
+namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
+{
+    /// <summary>
+    /// Restores default data; every request carries the fixed validity stamp 23205 first.
+    /// </summary>
+    public class SetDefaultData : I24Method
+    {
+        public SetDefaultData()
+        {
+            addSendParameter("Validity Stamp", 2);
+            // The options flag is optional, so the overload without arguments sends the stamp
+            // alone.
+            addSendParameter("Options Flag", 2, false, true);
+        }
+
+        public Task ExecuteAsync()
+        {
+            return ExecuteAsync(new Collection<I24DataType>() { new UWORD((ushort)23205) }, transportStatus: i24TransportStatus.Normal, messageStatus: i24MessageStatus.TranAck);
+        }
+
+        public Task ExecuteAsync(ushort optionFlags)
+        {
+            return ExecuteAsync(new Collection<I24DataType>() { new UWORD((ushort)23205), optionFlags }, transportStatus: i24TransportStatus.Normal, messageStatus: i24MessageStatus.TranAck);
+        }
+    }
+}

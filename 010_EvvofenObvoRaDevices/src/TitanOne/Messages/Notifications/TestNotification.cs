@@ -1,0 +1,9 @@
+namespace Evvofen.ObvoRa.Devices.TitanOne.Messages.Notifications
+{
+    /// <summary>
+    /// Holds no data.
+    /// </summary>
+    public class TestNotification
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace Evvofen.Discover.Resources.Icons.Svg {
+    
+    /// <summary>
+    /// DeviceLog
+    /// </summary>
+    public partial class DeviceLog : Evvofen.Discover.SingleColorSvgImage {
+        
+        public DeviceLog() {
+            // Loads the XAML markup that goes with this partial class.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Evvofen.Discover.Resources.Icons.Svg {
+    
+    /// <summary>
+    /// EventLog
+    /// </summary>
+    public partial class EventLog : Evvofen.Discover.SingleColorSvgImage {
+        
+        public EventLog() {
+            // Loads the XAML markup that goes with this partial class.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Evvofen.Discover.Resources.Icons.Svg {
+    
+    /// <summary>
+    /// Firmware
+    /// </summary>
+    public partial class Firmware : Evvofen.Discover.SingleColorSvgImage {
+        
+        public Firmware() {
+            // Loads the XAML markup that goes with this partial class.
+            InitializeComponent();
+        }
+    }
+}

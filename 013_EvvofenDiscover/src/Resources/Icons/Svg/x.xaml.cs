@@ -1,0 +1,13 @@
+namespace Evvofen.Discover.Resources.Icons.Svg {
+    
+    /// <summary>
+    /// X
+    /// </summary>
+    public partial class X : Evvofen.Discover.SingleColorSvgImage {
+        
+        public X() {
+            // Loads the XAML markup that goes with this partial class.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Evvofen.Communication.mDNS.Discovery.Discovery
+{
+    /// <summary>
+    /// Has no members yet.
+    /// </summary>
+    public class PelneTorDeviceRecord
+    {
+        public PelneTorDeviceRecord()
+        {
+            
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System.ServiceModel.Description;
+using Evvofen.ObvoRa.Services.Contracts.Transit.HeadendInterface;
+
+namespace Evvofen.ObvoRa.Services.Helpers.Transit
+{
+    public class HeadendClientInfo : ServiceInfoBase
+    {
+        private static readonly ContractDescription ContractSingleton = ContractDescription.GetContract(typeof(IHeadendClient));
+
+        protected override string ServiceAddressFormat 
+        {
+            get 
+            {
+                return "{0}://{1}/headendclient/{2}";
+            }
+        }
+
+        protected override ContractDescription Contract
+        {
+            get
+            {
+                return ContractSingleton;
+            }
+        }
+    }
+}

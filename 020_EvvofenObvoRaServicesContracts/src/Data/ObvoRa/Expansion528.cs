@@ -1,0 +1,9 @@
+namespace Evvofen.ObvoRa.Services.Contracts.Data.ObvoRa
+{
+    /// <summary>
+    /// Has no members; base for the FME and Sidekick types.
+    /// </summary>
+    internal class Expansion528
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Evvofen.ObvoRa.Services.Contracts.Data.ObvoRa
+{
+    /// <summary>
+    /// Adds nothing to Expansion528.
+    /// </summary>
+    internal class Sidekick : Expansion528
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Evvofen.ObvoRa.Services.Contracts.Data.ObvoRa
+{
+    /// <summary>
+    /// Has no members; it is the type of LocalSettings.TTS.
+    /// </summary>
+    internal class TTS
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Evvofen.ObvoRa.Services.Contracts.Data.ObvoRa
+{
+    /// <summary>
+    /// Has no members; it is the type of LocalSettings.CalibrationTake.
+    /// </summary>
+    internal class Take
+    {
+    }
+}

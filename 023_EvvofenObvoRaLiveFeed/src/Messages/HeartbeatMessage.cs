@@ -1,0 +1,9 @@
+namespace Evvofen.ObvoRa.LiveFeed.Messages
+{
+    /// <summary>
+    /// A heartbeat message.
+    /// </summary>
+    public class HeartbeatMessage
+    {
+    }
+}

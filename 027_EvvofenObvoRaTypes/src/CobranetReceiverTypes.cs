@@ -1,0 +1,26 @@
+namespace Evvofen.ObvoRa.Types
+{
+    using System.ComponentModel.DataAnnotations;
+
+    /// <summary>
+    /// Values 0 to 4 are shared with CobranetTransmitterTypes member for member; keep both in step
+    /// if either changes.
+    /// </summary>
+    public enum CobranetReceiverTypes
+    {
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "LocalOnly")]
+        LocalOnly = 0,
+
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "Bgm")]
+        BGM = 1,
+
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "RemoteOrLocal")]
+        RemoteOrLocal = 2,
+
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "RemoteOnly")]
+        RemoteOnly = 3,
+
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "Unused")]
+        Unused = 4
+    }
+}

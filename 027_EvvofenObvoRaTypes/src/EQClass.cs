@@ -1,0 +1,22 @@
+namespace Evvofen.ObvoRa.Types
+{
+    using System.ComponentModel.DataAnnotations;
+
+    /// <summary>
+    /// None is 3, not 0, so a default EQClass is ButterWorth.
+    /// </summary>
+    public enum EQClass
+    {
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "Butterworth")]
+        ButterWorth = 0,
+
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "Bessel")]
+        Bessel = 1,
+
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "LinkwitzRiley")]
+        LinkwitzRiley = 2,
+
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "None")]
+        None = 3
+    }
+}

@@ -1,0 +1,26 @@
+namespace Evvofen.ObvoRa.Types
+{
+    using System.ComponentModel.DataAnnotations;
+
+    /// <summary>
+    /// Member names are shortened (DevTypeSpecific, DevSpecific, Exception), but the display keys
+    /// are spelled out in full.
+    /// </summary>
+    public enum FaultDescriptionType
+    {
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "Generic")]
+        Generic = 0,
+
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "Specific")]
+        Specific = 1,
+
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "DeviceTypeSpecific")]
+        DevTypeSpecific = 2,
+
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "DeviceSpecific")]
+        DevSpecific = 3,
+
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "FaultException")]
+        Exception = 4
+    }
+}

@@ -1,0 +1,16 @@
+namespace Evvofen.ObvoRa.Types
+{
+    using System.ComponentModel.DataAnnotations;
+
+    /// <summary>
+    /// GenericWebPage is 0 and the default; its display key is cased "Webpage".
+    /// </summary>
+    public enum IconVisualTypes
+    {
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "GenericWebpage")]
+        GenericWebPage = 0,
+
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "SecurityCamera")]
+        SecurityCamera = 1
+    }
+}

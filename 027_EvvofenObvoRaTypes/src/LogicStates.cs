@@ -1,0 +1,16 @@
+namespace Evvofen.ObvoRa.Types
+{
+    using System.ComponentModel.DataAnnotations;
+
+    /// <summary>
+    /// Off is 0 and the default.
+    /// </summary>
+    public enum LogicStates
+    {
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "Off")]
+        Off = 0,
+
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "On")]
+        On = 1
+    }
+}

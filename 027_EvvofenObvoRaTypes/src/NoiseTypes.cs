@@ -1,0 +1,16 @@
+namespace Evvofen.ObvoRa.Types
+{
+    using System.ComponentModel.DataAnnotations;
+
+    /// <summary>
+    /// Pink is 0 and so is the default.
+    /// </summary>
+    public enum NoiseTypes
+    {
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "Pink")]
+        Pink = 0,
+
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "White")]
+        White = 1
+    }
+}

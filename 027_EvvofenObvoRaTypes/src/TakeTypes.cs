@@ -1,0 +1,13 @@
+namespace Evvofen.ObvoRa.Types
+{
+    /// <summary>
+    /// The values 1, 2 and 4 are bit values, yet there is no Flags attribute and no zero member,
+    /// and no display labels are given.
+    /// </summary>
+    public enum TakeTypes
+    {
+        Take = 1,
+        Chime = 2,
+        TelephonePrompt = 4
+    }
+}

@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.Linq.Expressions;
+using System.Net;
+using Evvofen.Core;
+using Evvofen.ObvoRa.ConfigurationObjects.ConnectionMap;
+using Evvofen.ObvoRa.ConfigurationObjects.Ports.CobraNet;
+using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using Evvofen.ObvoRa.ConfigurationObjects.Routing;
+using Evvofen.ObvoRa.ConfigurationObjects.Routing.CobraNet;
+using Evvofen.ObvoRa.ConfigurationObjects.Tools;
+using Evvofen.GUI.Interfaces;
+using Evvofen.GUI.Tools;
+using Evvofen.GUI.Tools.DataAnnotations;
+
+namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
+{
+    public class CoController : EvvofenViewModelBase
+    {
+        private CoController beo;
+        private string ipAddress;
+
+        protected override IEnumerable<IEvvofenViewModelBase> OwnedObjects
+        {
+            get
+            {
+                yield break;
+            }
+        }
+
+        [Hidden]
+        public override string DisplayString
+        {
+            // The display text is the normalised address, or Device.EmptyIP when none is set.
+            get { return IpAddress; }
+        }
+
+        [IpAddress(AllowEmptyIp = false)]
+        [Required]
+        [Display(ResourceType = typeof(ApplicationStrings), Name = "IpAddress")]
+        public string IpAddress
+        {
+            get
+            {
+                return ipAddress;
+            }
+            set
+            {
+                // The change check compares the raw input with the normalised stored text, so
+                // equivalent spellings of the same address still go through parsing and raise a
+                // notification.
+                if(ipAddress != value)
+                {
+                    if(value != null)
+                    {
+                        IPAddress ip;
+                        // Text that does not parse leaves the previous address in place; it is
+                        // replaced only when nothing is stored yet.
+                        if(IPAddress.TryParse(value, out ip))
+                        {
+                            // The address is stored in IPAddress's canonical form rather than as
+                            // typed.
+                            ipAddress = ip.ToString();
+                        }
+                    }
+                    else
+                    {
+                        ipAddress = null;
+                    }
+                    if(string.IsNullOrWhiteSpace(ipAddress))
+                    {
+                        // An empty or unset address is stored as Device.EmptyIP, never as null or
+                        // whitespace.
+                        ipAddress = Device.EmptyIP;
+                    }
+                    RaisePropertyChanged(() => IpAddress);
+                }
+            }
+        }
+
+        public override void CancelEdit()
+        {
+            base.CancelEdit();
+            // Going through the setter re-raises the change notification; beo is not cleared here,
+            // so a later BeginEdit keeps the old snapshot.
+            if(beo != null) IpAddress = beo.IpAddress;
+        }
+
+        public override void BeginEdit()
+        {
+            base.BeginEdit();
+            // Only the first BeginEdit takes a snapshot; nested calls keep the state from before
+            // the outermost edit.
+            if(beo == null) beo = MemberwiseClone() as CoController;
+        }
+
+        public override void EndEdit()
+        {
+            base.EndEdit();
+            beo = null;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Evvofen.ObvoRa.ConfigurationObjects.Interfaces
+{
+    using System.Collections.Generic;
+    using Annotations;
+
+    public interface IVacsFeatures
+    {
+        bool SAFE { get; set; }
+
+        bool CiscoSpark { get; set; }
+
+        /// <summary>
+        /// Marked CanBeNull, so callers must handle a null list.
+        /// </summary>
+        [CanBeNull]
+        IEnumerable<string> FeatureList { get; }
+    }
+}
