@@ -3,7 +3,7 @@ namespace Evvofen.Discover.Resources.Icons.Svg {
     /// <summary>
     /// EventLog
     /// </summary>
-    public partial class EventLog : Evvofen.Discover.SingleColorSvgImage {
+    public partial class EventLog : SingleColorSvgImage {
         
         public EventLog() {
             // Loads the XAML markup that goes with this partial class.

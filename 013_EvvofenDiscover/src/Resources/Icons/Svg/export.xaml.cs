@@ -3,7 +3,7 @@ namespace Evvofen.Discover.Resources.Icons.Svg {
     /// <summary>
     /// Export
     /// </summary>
-    public partial class Export : Evvofen.Discover.SingleColorSvgImage {
+    public partial class Export : SingleColorSvgImage {
         
         public Export() {
             // Loads the XAML markup that goes with this partial class.

@@ -3,7 +3,7 @@ namespace Evvofen.Discover.Resources.Icons.Svg {
     /// <summary>
     /// Key
     /// </summary>
-    public partial class Key : Evvofen.Discover.SingleColorSvgImage {
+    public partial class Key : SingleColorSvgImage {
         
         public Key() {
             // Loads the XAML markup, which names the nested canvases and the path for this icon.

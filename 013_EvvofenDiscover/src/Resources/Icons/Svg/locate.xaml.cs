@@ -3,7 +3,7 @@ namespace Evvofen.Discover.Resources.Icons.Svg {
     /// <summary>
     /// Locate
     /// </summary>
-    public partial class Locate : Evvofen.Discover.SingleColorSvgImage {
+    public partial class Locate : SingleColorSvgImage {
         
         public Locate() {
             // Loads the XAML markup that goes with this partial class.
