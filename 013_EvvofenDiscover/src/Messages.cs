@@ -62,14 +62,14 @@ namespace Evvofen.Discover
         /// <summary>
         /// The device is sent as its Id text. A null device or a null Id gives a null Device.
         /// </summary>
-        public static void SendStatus(string message, IIdentifiable<object>? device)
+        public static void SendStatus(string message, IIdentifiable<object>? device = null)
         {
             MessageBus.Current.SendMessage(new StatusMessage(message, device?.Id?.ToString()));
         }
 
-        public static void SendError(string error, IIdentifiable<object>? device)
+        public static void SendError(string message, IIdentifiable<object>? device = null)
         {
-            MessageBus.Current.SendMessage(new ErrorMessage(error, device?.Id?.ToString()));
+            MessageBus.Current.SendMessage(new ErrorMessage(message, device?.Id?.ToString()));
         }
 
         public static void SendUserVerification(string prompt, string title)
@@ -86,7 +86,7 @@ namespace Evvofen.Discover
         /// Posts a prompt on the message bus and completes with the user's answer. The task never
         /// completes if no response message is ever sent.
         /// </summary>
-        public static Task<bool> UserVerifyAsync(string prompt, string title)
+        public static Task<bool> UserVerifyAsync(string message, string title)
         {
             VerificationResponse = null;
 
@@ -95,7 +95,7 @@ namespace Evvofen.Discover
             var subscription = MessageBus.Current.Listen<UserVerificationResponseEventArgs>()
                 .Subscribe(r => VerificationResponse = r.Response);
 
-            SendUserVerification(prompt, title);
+            SendUserVerification(message, title);
 
             // Polls every 100 ms on a thread-pool thread, so the caller's thread is not blocked
             // while waiting.
