@@ -42,15 +42,13 @@ namespace SnmpAgentLibrary
             TrapEndpoints = new TrapEndpoint[settings.TrapDestinations.Count];
             for (int i = 0; i < TrapEndpoints.Length; i++)
             {
-                // Convert.ToInt16 throws OverflowException for ports above 32767, so a configured
-                // port in the upper half of the range stops initialization.
-                TrapEndpoints[i] = new TrapEndpoint(settings.TrapDestinations[i].Ip, Convert.ToInt16(settings.TrapDestinations[i].Port), settings.TrapDestinations[i].Community);
+                TrapEndpoints[i] = new TrapEndpoint(settings.TrapDestinations[i].Ip, Convert.ToInt32(settings.TrapDestinations[i].Port), settings.TrapDestinations[i].Community);
             }
 
             Repository = ManagedObjectRepository.Create();
             // Engine keys "GetCommunity", "ListeningPort" and "LocalIpAddress" must exist; a
             // missing one yields null from the collection indexer and fails here.
-            Snmp = EvvofenSnmpEngine.Create((IQueryableRepository)Repository, settings.Engine["GetCommunity"].Value, Convert.ToInt16(settings.Engine["ListeningPort"].Value), settings.Engine["LocalIpAddress"].Value);
+            Snmp = EvvofenSnmpEngine.Create((IQueryableRepository)Repository, settings.Engine["GetCommunity"].Value, Convert.ToInt32(settings.Engine["ListeningPort"].Value), settings.Engine["LocalIpAddress"].Value);
         }
 
         /// <summary>

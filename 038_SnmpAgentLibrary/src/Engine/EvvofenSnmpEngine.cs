@@ -150,7 +150,7 @@ namespace SnmpAgentLibrary.Engine
             }
             catch (FormatException)
             {
-                return EngineStatus.InvalidIpAddress;
+                return EngineStatus.BadDestinationIp;
             }
 
             var varBinds = new List<Variable>();

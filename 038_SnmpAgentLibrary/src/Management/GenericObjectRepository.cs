@@ -44,13 +44,13 @@ namespace SnmpAgentLibrary.Management
                     // element that is larger than it.
                     this.ObjectCollection.Insert(~indexNewObject, newObject);
                     // An object whose position compares equal to an existing one is never inserted
-                    // twice; the caller gets ObjectAlreadyExists instead.
-                    return RepositoryStatus.Succesful;
+                    // twice; the caller gets ObjectIdTaken instead.
+                    return RepositoryStatus.Success;
                 }
                 else
                 {
                     // The ObjectId already exists in the collection.
-                    return RepositoryStatus.ObjectAlreadyExists;
+                    return RepositoryStatus.ObjectIdTaken;
                 }
             }
         }
@@ -75,19 +75,19 @@ namespace SnmpAgentLibrary.Management
                         // The new object takes the old one's slot without re-sorting, which relies
                         // on it comparing equal to the object it replaces.
                         this.ObjectCollection[indexOldObject] = newObject;
-                        return RepositoryStatus.Succesful;
+                        return RepositoryStatus.Success;
                     }
                     else
                     {
                         // The position exists but holds a table, so the scalar is refused rather
                         // than swapped in.
-                        return RepositoryStatus.DimensionsMismatch;
+                        return RepositoryStatus.TypeMismatch;
                     }
                 }
                 else
                 {
                     // The Object doesn't exists in the collection.
-                    return RepositoryStatus.ObjectNotExists;
+                    return RepositoryStatus.ObjectNotFound;
                 }
             }
         }
@@ -113,19 +113,19 @@ namespace SnmpAgentLibrary.Management
                     if (this.ObjectCollection[indexOldObject] is GenericTableObject)
                     {
                         this.ObjectCollection[indexOldObject] = newObject;
-                        return RepositoryStatus.Succesful;
+                        return RepositoryStatus.Success;
                     }
                     else
                     {
                         // The position exists but holds a scalar, so the table is refused rather
                         // than swapped in.
-                        return RepositoryStatus.DimensionsMismatch;
+                        return RepositoryStatus.TypeMismatch;
                     }
                 }
                 else
                 {
                     // The Object doesn't exists in the collection.
-                    return RepositoryStatus.ObjectNotExists;
+                    return RepositoryStatus.ObjectNotFound;
                 }
             }
         }
@@ -146,11 +146,11 @@ namespace SnmpAgentLibrary.Management
                     // Removing an element keeps the remaining elements in sorted order, so no
                     // re-sort is needed.
                     this.ObjectCollection.Remove(toDelete);
-                    return RepositoryStatus.Succesful;
+                    return RepositoryStatus.Success;
                 }
                 else
                 {
-                    return RepositoryStatus.ObjectNotExists;
+                    return RepositoryStatus.ObjectNotFound;
                 }
             }
         }
@@ -161,12 +161,12 @@ namespace SnmpAgentLibrary.Management
         protected RepositoryStatus DeleteAll()
         {
             // This initial value is always overwritten before the method returns.
-            RepositoryStatus status = RepositoryStatus.ForbiddenOperation;
+            RepositoryStatus status = RepositoryStatus.Failure;
 
             lock (this.CollectionAccessLock)
             {
                 this.ObjectCollection.Clear();
-                status = RepositoryStatus.Succesful;
+                status = RepositoryStatus.Success;
             }
 
             return status;

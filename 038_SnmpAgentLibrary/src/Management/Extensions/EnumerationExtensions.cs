@@ -23,11 +23,11 @@ namespace SnmpAgentLibrary.Management.Extensions
                 case SnmpType.OctetString:
                     return ManagedDataTypes.OctetString;
                 case SnmpType.Null:
-                    return ManagedDataTypes.Null;
+                    return ManagedDataTypes.NullType;
                 case SnmpType.ObjectIdentifier:
-                    return ManagedDataTypes.ObjectIdentifier;
+                    return ManagedDataTypes.ObjectId;
                 case SnmpType.IPAddress:
-                    return ManagedDataTypes.IPAddress;
+                    return ManagedDataTypes.IpAddress;
                 case SnmpType.Counter32:
                     return ManagedDataTypes.Counter32;
                 case SnmpType.Gauge32:
@@ -56,11 +56,11 @@ namespace SnmpAgentLibrary.Management.Extensions
                     return new Integer32(Convert.ToInt32(dataValue));
                 case ManagedDataTypes.OctetString:
                     return new OctetString(dataValue);
-                case ManagedDataTypes.Null:
+                case ManagedDataTypes.NullType:
                     return new Null();
-                case ManagedDataTypes.ObjectIdentifier:
+                case ManagedDataTypes.ObjectId:
                     return new ObjectIdentifier(dataValue);
-                case ManagedDataTypes.IPAddress:
+                case ManagedDataTypes.IpAddress:
                     return new IP(dataValue);
                 case ManagedDataTypes.Counter32:
                     return new Counter32(Convert.ToUInt32(dataValue));
