@@ -1,0 +1,46 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using SnmpAgent.Library.Contracts;
+using Xunit;
+
+namespace SnmpAgentLibrary.Tests
+{
+    public class SnmpAgentServiceTests
+    {
+        private static SingleManagedObject Cell(ManagedDataTypes type, string value) =>
+            new SingleManagedObject { Id = "0.0", Type = type, Value = value };
+
+        [Fact]
+        public void HostedObjectsAnswerSnmpGetAndGetNext()
+        {
+            using (var host = new AgentHost(AgentHost.FreePort(System.Net.Sockets.SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp)))
+            {
+                Assert.Equal(SnmpAgentStatus.Success, host.Agent.HostManagedObject(new SingleManagedObject
+                {
+                    Id = "1.3.6.1.4.1.45000.1.0", Type = ManagedDataTypes.OctetString, Value = "Evvofen agent"
+                }));
+                Assert.Equal(SnmpAgentStatus.Success, host.Agent.HostManagedObject(new UnboundTableManagedObject
+                {
+                    Id = "1.3.6.1.4.1.45000.2",
+                    Value = new[,] { { Cell(ManagedDataTypes.Integer32, "7"), Cell(ManagedDataTypes.IpAddress, "10.1.2.3") }, { Cell(ManagedDataTypes.Integer32, "8"), Cell(ManagedDataTypes.IpAddress, "10.1.2.4") } }
+                }));
+
+                var get = AgentHost.Run("snmpget", string.Format("-v2c -c public -On -t 2 -r 0 127.0.0.1:{0} 1.3.6.1.4.1.45000.1.0 1.3.6.1.4.1.45000.2.1.2.1", host.SnmpPort));
+                Assert.Contains(".1.3.6.1.4.1.45000.1.0 = STRING: \"Evvofen agent\"", get);
+                Assert.Contains(".1.3.6.1.4.1.45000.2.1.2.1 = IpAddress: 10.1.2.3", get);
+
+                var walk = AgentHost.Run("snmpwalk", string.Format("-v1 -c public -On -t 2 -r 0 127.0.0.1:{0} 1.3.6.1.4.1.45000", host.SnmpPort));
+                Assert.Equal(new[]
+                {
+                    ".1.3.6.1.4.1.45000.1.0 = STRING: \"Evvofen agent\"",
+                    ".1.3.6.1.4.1.45000.2.1.1.1 = INTEGER: 7",
+                    ".1.3.6.1.4.1.45000.2.1.1.2 = INTEGER: 8",
+                    ".1.3.6.1.4.1.45000.2.1.2.1 = IpAddress: 10.1.2.3",
+                    ".1.3.6.1.4.1.45000.2.1.2.2 = IpAddress: 10.1.2.4"
+                }, walk.Split('\n').Where(l => l.StartsWith(".1.3.6")).ToArray());
+            }
+        }
+    }
+}
