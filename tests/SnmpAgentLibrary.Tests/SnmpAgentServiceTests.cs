@@ -42,5 +42,23 @@ namespace SnmpAgentLibrary.Tests
                 }, walk.Split('\n').Where(l => l.StartsWith(".1.3.6")).ToArray());
             }
         }
+
+        [Fact]
+        public void SendTrapReachesTheConfiguredReceiver()
+        {
+            using (var receiver = new TrapReceiver())
+            using (var host = new AgentHost(receiver.Port))
+            {
+                host.Agent.SendTrap("1.3.6.1.4.1.45000", 6, 3, new[]
+                {
+                    new VariableBind { ObjectId = "1.3.6.1.4.1.45000.9.0", Type = ManagedDataTypes.OctetString, Value = "fault" }
+                });
+
+                var log = receiver.WaitFor("STRING: \"fault\"");
+                Assert.Contains("TRAP, SNMP v1, community traps", log);
+                Assert.Contains(".1.3.6.1.4.1.45000 Enterprise Specific Trap (3)", log);
+                Assert.Contains(".1.3.6.1.4.1.45000.9.0 = STRING: \"fault\"", log);
+            }
+        }
     }
 }
