@@ -60,5 +60,42 @@ namespace SnmpAgentLibrary.Tests
                 Assert.Contains(".1.3.6.1.4.1.45000.9.0 = STRING: \"fault\"", log);
             }
         }
+
+        [Fact]
+        public void MissingObjectsAndTheEndOfTheMibAreAnsweredPerVersion()
+        {
+            using (var host = new AgentHost(AgentHost.FreePort(System.Net.Sockets.SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp)))
+            {
+                host.Agent.HostManagedObject(new SingleManagedObject { Id = "1.3.6.1.4.1.45000.1.0", Type = ManagedDataTypes.OctetString, Value = "a" });
+                host.Agent.HostManagedObject(new SingleManagedObject { Id = "1.3.6.1.4.1.45000.2.0", Type = ManagedDataTypes.Gauge32, Value = "3000000000" });
+                var agent = "-On -t 2 -r 0 127.0.0.1:" + host.SnmpPort;
+
+                Assert.Contains("(noSuchName)", AgentHost.Run("snmpget", "-v1 -c public " + agent + " 1.3.6.1.4.1.45000.1.0 1.3.6.1.4.1.45000.3.0"));
+                Assert.Contains(".1.3.6.1.4.1.45000.3.0 = No Such Object", AgentHost.Run("snmpget", "-v2c -c public " + agent + " 1.3.6.1.4.1.45000.3.0"));
+
+                // One non-repeater, then repetitions until every repeater is past the end.
+                var bulk = AgentHost.Run("snmpbulkget", "-v2c -c public -Cn1 -Cr5 " + agent + " 1.3.6.1.4.1.45000 1.3.6.1.4.1.45000.1.0");
+                Assert.Equal(new[]
+                {
+                    ".1.3.6.1.4.1.45000.1.0 = STRING: \"a\"",
+                    ".1.3.6.1.4.1.45000.2.0 = Gauge32: 3000000000",
+                    ".1.3.6.1.4.1.45000.2.0 = No more variables left in this MIB View (It is past the end of the MIB tree)"
+                }, bulk.Split('\n').Where(l => l.StartsWith(".1.3.6")).ToArray());
+            }
+        }
+
+        [Fact]
+        public void RequestsWithAnotherCommunityOrV3AreNotAnswered()
+        {
+            using (var host = new AgentHost(AgentHost.FreePort(System.Net.Sockets.SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp)))
+            {
+                host.Agent.HostManagedObject(new SingleManagedObject { Id = "1.3.6.1.4.1.45000.1.0", Type = ManagedDataTypes.OctetString, Value = "a" });
+                var agent = "-On -t 1 -r 0 127.0.0.1:" + host.SnmpPort + " 1.3.6.1.4.1.45000.1.0";
+
+                Assert.Contains("Timeout", AgentHost.Run("snmpget", "-v2c -c private " + agent));
+                Assert.Contains("Timeout", AgentHost.Run("snmpget", "-v3 -u neither -l noAuthNoPriv " + agent));
+                Assert.Contains("STRING: \"a\"", AgentHost.Run("snmpget", "-v1 -c public " + agent));
+            }
+        }
     }
 }
