@@ -71,6 +71,8 @@ namespace SnmpAgentLibrary.Tests
 
         public int SnmpPort { get; }
 
+        public string ConfigFile => Path.Combine(_directory, "SnmpAgentHost.exe.config");
+
         public string ServiceAddress { get; }
 
         /// <summary>

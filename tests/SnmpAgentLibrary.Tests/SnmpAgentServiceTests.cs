@@ -62,6 +62,27 @@ namespace SnmpAgentLibrary.Tests
         }
 
         [Fact]
+        public void UpdateTrapDestinationRedirectsTrapsAndRewritesTheConfig()
+        {
+            using (var receiver = new TrapReceiver())
+            using (var host = new AgentHost(AgentHost.FreePort(System.Net.Sockets.SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp)))
+            {
+                host.Agent.UpdateTrapDestination(new[] { new TrapEndpoint("127.0.0.1", receiver.Port, "moved") });
+                var config = string.Empty;
+                for (var i = 0; i < 100 && !config.Contains("port=\"" + receiver.Port + "\""); i++)
+                {
+                    Thread.Sleep(100);
+                    config = File.ReadAllText(host.ConfigFile);
+                }
+
+                Assert.Contains("<add ip=\"127.0.0.1\" port=\"" + receiver.Port + "\" community=\"moved\" />", config);
+                host.Agent.SendTrap("1.3.6.1.4.1.45000", 6, 4, null);
+                Assert.Contains(".1.3.6.1.4.1.45000 Enterprise Specific Trap (4)", receiver.WaitFor("Trap (4)"));
+                Assert.Contains("community moved", receiver.WaitFor("Trap (4)"));
+            }
+        }
+
+        [Fact]
         public void MissingObjectsAndTheEndOfTheMibAreAnsweredPerVersion()
         {
             using (var host = new AgentHost(AgentHost.FreePort(System.Net.Sockets.SocketType.Dgram, System.Net.Sockets.ProtocolType.Udp)))
