@@ -15,9 +15,9 @@ namespace Evvofen.Garrinor.Messages
 
         public Task RespondAsRequested(string ip, TResponse response, ushort deviceId)
         {
-            // With NoResponse the caller gets null, not a completed task, so it must check for
+            // With DoNotRespond the caller gets null, not a completed task, so it must check for
             // null before awaiting.
-            if (ResponseBehavior == ResponseBehaviors.NoResponse)
+            if (ResponseBehavior == ResponseBehaviors.DoNotRespond)
                 return null;
             // Delay is the device ID times 10 ms; device 25, for example, waits 250 ms before
             // replying.

@@ -1,5 +1,4 @@
 using System;
-using Evvofen.Garrinor.Exceptions;
 
 namespace Evvofen.Garrinor.Messages
 {

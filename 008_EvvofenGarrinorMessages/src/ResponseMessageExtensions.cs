@@ -105,7 +105,7 @@ namespace Evvofen.Garrinor.Messages
 					switch(message.MessageID)
 					{
 						case 0x0001:
-							return new Initialize();
+							return new Objects.AudioController.Initialize();
 						case 0x0002:
 							return new DirectCommand();
 						case 0x0004:

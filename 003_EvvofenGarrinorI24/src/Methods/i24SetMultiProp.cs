@@ -15,7 +15,7 @@ namespace Evvofen.Garrinor.I24.Methods
         {
             this.addSendParameter("Number of properties in list", 2);
             this.addSendParameter("PropertyID", 78, true, false, 0, true, false, -1);
-            this.addSendParameter("Value", 0, listParam: 0, multiListParam: true);
+            this.addSendParameter("Value", 0, repeatController: 0);
         }
 
         public byte[] buildSend(i24Message msg, UWORD numberOfProperties, aesPROPERTY_ID[] propIDList, I24DataType[] propValueList)

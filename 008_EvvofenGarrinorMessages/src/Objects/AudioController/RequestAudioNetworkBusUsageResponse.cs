@@ -52,7 +52,7 @@ namespace Evvofen.Garrinor.Messages.Objects.AudioController
         public override ushort MessageID
         {
             // The reply ID is the request ID combined with the response mask.
-            get { return (ushort)((ushort)AudioController.MessageID.RequestAudioNetworkBusUsage | ResponseMessageIDMask); }
+            get { return (ushort)((ushort)AudioController.MessageID.RequestAudioNetworkBusUsage | ResponseBase.ResponseFlag); }
         }
     }
 }

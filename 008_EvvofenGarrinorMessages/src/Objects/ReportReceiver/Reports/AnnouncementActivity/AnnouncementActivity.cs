@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Evvofen.Garrinor.Evvofen.Garrinor.Interfaces.Messages;
 
 namespace Evvofen.Garrinor.Messages.Objects.ReportReceiver.Reports.AnnouncementActivity
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Evvofen.Garrinor.Evvofen.Garrinor.Interfaces.Messages;
 
 namespace Evvofen.Garrinor.Messages.Objects.ReportReceiver.Reports.ButtonActivity
 {
