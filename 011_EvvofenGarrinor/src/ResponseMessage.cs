@@ -23,13 +23,13 @@ namespace Evvofen.Garrinor
         }
 
         /// <summary>
-        /// This writes all 8 marker characters, followed by three little-endian ushorts and then
-        /// the fields. BuildMessageBuffer writes only 3 marker bytes.
+        /// This writes the 3 marker bytes, followed by three little-endian ushorts and then the
+        /// fields, the same layout as BuildMessageBuffer.
         /// </summary>
         public byte[] WholeMessageBuffer()
         {
             List<byte> outgoingBytes = new List<byte>();
-            outgoingBytes.AddRange(Encoding.ASCII.GetBytes("EVVOFEN"));
+            outgoingBytes.AddRange(Encoding.ASCII.GetBytes("EVVOFEN".Substring(0, 3)));
             outgoingBytes.AddRange(BitConverter.GetBytes(this.ObjectID));
             outgoingBytes.AddRange(BitConverter.GetBytes(this.MessageID));
             outgoingBytes.AddRange(BitConverter.GetBytes(this.MessageNum));

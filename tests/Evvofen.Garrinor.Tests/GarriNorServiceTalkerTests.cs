@@ -1,0 +1,80 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using Evvofen.Garrinor.Messages.Objects.NodeMonitor;
+using Xunit;
+
+namespace Evvofen.Garrinor.Tests
+{
+    public sealed class TalkerFixture : IDisposable
+    {
+        public GarriNorServiceStandIn Service { get; } = new GarriNorServiceStandIn();
+        public GarriNorServiceTalker Talker { get; }
+
+        public TalkerFixture()
+        {
+            Talker = GarriNorServiceTalker.Instance;
+            SpinWait.SpinUntil(() => Talker.RegistrationID == GarriNorServiceStandIn.RegistrationID, 5000);
+        }
+
+        public void Dispose()
+        {
+            Talker.Close();
+            Service.Dispose();
+        }
+    }
+
+    public class GarriNorServiceTalkerTests : IClassFixture<TalkerFixture>
+    {
+        private readonly TalkerFixture fixture;
+
+        public GarriNorServiceTalkerTests(TalkerFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void RequestNetworkStatus_IsAnsweredThroughThePipe()
+        {
+            var status = new RequestNetworkStatusResponse { SystemType = (SystemTypes)2, HasBeenInitialized = true, SoftwareVersion = new Version(1, 2, 3, 4), ComputerName = "NODE7" };
+            fixture.Service.Device = (objectID, messageID, fields) => objectID == 0x0100 && messageID == 0x0001 ? status.GetFields() : null;
+
+            var reply = new RequestNetworkStatus().Send("127.0.0.1", null);
+
+            Assert.Equal("NODE7", reply.ComputerName);
+            Assert.Equal(new Version(1, 2, 3, 4), reply.SoftwareVersion);
+            Assert.True(reply.HasBeenInitialized);
+            var sent = fixture.Service.Sent.Last();
+            Assert.Equal("127.0.0.1", sent.Ip);
+            Assert.Equal(GarriNorServiceStandIn.RegistrationID, sent.MessageNum >> 10);
+            Assert.Equal(sent.MessageNum, reply.MessageNum);
+        }
+
+        [Fact]
+        public void UnansweredMessage_IsResentUnderItsNumberThenGivesNull()
+        {
+            fixture.Service.Device = (objectID, messageID, fields) => null;
+            var before = fixture.Service.Sent.Count;
+
+            var reply = fixture.Talker.SendMessageWithRetries("127.0.0.1", 0x0100, 0x0007, new byte[] { 9 }, null, TimeSpan.FromMilliseconds(200), 1);
+
+            Assert.Null(reply);
+            var sends = fixture.Service.Sent.Skip(before).ToList();
+            Assert.Equal(2, sends.Count);
+            Assert.Equal(sends[0].MessageNum, sends[1].MessageNum);
+            Assert.Equal(new byte[] { 9 }, sends[1].Fields);
+        }
+    }
+
+    public class ResponseMessageTests
+    {
+        [Fact]
+        public void WholeMessageBuffer_HasTheLayoutOfAnOutgoingMessage()
+        {
+            var message = new ResponseMessage(0xFF00, 0x8001, 0x0C05, new byte[] { 1, 2 });
+
+            Assert.Equal(GarriNorServiceTalker.BuildMessageBuffer(0xFF00, 0x8001, 0x0C05, new byte[] { 1, 2 }), message.WholeMessageBuffer());
+        }
+    }
+}
