@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.IO.Pipes;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
@@ -54,16 +55,22 @@ namespace Evvofen.Garrinor.Tests
                 lock (Sent) Sent.Add((ip, objectID, messageID, messageNum, fields));
 
                 var reply = Device(objectID, messageID, fields);
-                if (reply == null) continue;
-                // Incoming frames carry the device address as a host-order (little-endian) number,
-                // as the talker reads it back with HostToNetworkOrder.
-                var message = new List<byte> { body[3], body[2], body[1], body[0], (byte)'E', (byte)'V', (byte)'V' };
-                message.AddRange(BitConverter.GetBytes(objectID));
-                message.AddRange(BitConverter.GetBytes((ushort)(messageID | 0x8000)));
-                message.AddRange(BitConverter.GetBytes(messageNum));
-                message.AddRange(reply);
-                Write("NSD", true, message.ToArray());
+                if (reply != null)
+                    Push(ip, objectID, (ushort)(messageID | 0x8000), messageNum, reply);
             }
+        }
+
+        /// <summary>Passes a device's message to the client, as the service does.</summary>
+        public void Push(string ip, ushort objectID, ushort messageID, ushort messageNum, byte[] fields)
+        {
+            // Incoming frames carry the device address as a host-order (little-endian) number,
+            // as the talker reads it back with HostToNetworkOrder.
+            var message = new List<byte>(IPAddress.Parse(ip).GetAddressBytes().Reverse()) { (byte)'E', (byte)'V', (byte)'V' };
+            message.AddRange(BitConverter.GetBytes(objectID));
+            message.AddRange(BitConverter.GetBytes(messageID));
+            message.AddRange(BitConverter.GetBytes(messageNum));
+            message.AddRange(fields);
+            Write("NSD", true, message.ToArray());
         }
 
         private bool ReadExactly(byte[] buffer)

@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using Evvofen.Garrinor.Messages;
 using Evvofen.Garrinor.Messages.Objects.NodeMonitor;
+using Evvofen.Garrinor.Messages.Objects.ReportReceiver;
+using Evvofen.Garrinor.Messages.Objects.ReportReceiver.Reports.ButtonActivity;
 using Xunit;
 
 namespace Evvofen.Garrinor.Tests
@@ -64,6 +68,25 @@ namespace Evvofen.Garrinor.Tests
             Assert.Equal(2, sends.Count);
             Assert.Equal(sends[0].MessageNum, sends[1].MessageNum);
             Assert.Equal(new byte[] { 9 }, sends[1].Fields);
+        }
+
+        [Fact]
+        public void DeviceReport_ReachesTheAggregatorHandlerOnce()
+        {
+            using (var aggregator = new GarrinorCallbackAggregator(fixture.Talker))
+            {
+                var received = new BlockingCollection<(string Ip, ReportMessage<ButtonActivity> Message)>();
+                aggregator.AddHandler<ReportMessage<ButtonActivity>>((ip, message) => received.Add((ip, message)));
+                var report = new byte[] { 5, 8, (byte)'P', 4, 0x02, 0x01 };
+
+                fixture.Service.Push("127.0.0.5", 0x4200, 0x0001, 77, report);
+                fixture.Service.Push("127.0.0.5", 0x4200, 0x0001, 77, report); // the same message again
+
+                Assert.True(received.TryTake(out var first, 5000));
+                Assert.Equal("127.0.0.5", first.Ip);
+                Assert.Equal(4, first.Message.Report.ButtonID);
+                Assert.False(received.TryTake(out _, 500));
+            }
         }
     }
 
