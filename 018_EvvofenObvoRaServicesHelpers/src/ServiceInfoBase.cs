@@ -9,7 +9,6 @@ using Evvofen.ObvoRa.Services.Contracts.Controller;
 using Evvofen.ObvoRa.Services.Contracts.Data.ObvoRa;
 using Evvofen.ObvoRa.Services.Contracts.DCS;
 using Evvofen.ObvoRa.Services.Contracts.FAS.Desktop;
-using Evvofen.ObvoRa.Services.Contracts.FAS.Widget;
 using Evvofen.ObvoRa.Services.Contracts.MSG;
 using Evvofen.ObvoRa.Services.Contracts.Virtual528;
 using Evvofen.ObvoRa.Services.Helpers.Controller;

@@ -9,7 +9,6 @@ using Evvofen.ObvoRa.Services.Contracts.Controller;
 using Evvofen.ObvoRa.Services.Contracts.Data.ObvoRa;
 using Evvofen.ObvoRa.Services.Contracts.DCS;
 using Evvofen.ObvoRa.Services.Contracts.FAS.Desktop;
-using Evvofen.ObvoRa.Services.Contracts.FAS.Widget;
 using Evvofen.ObvoRa.Services.Contracts.FaultLogger;
 using Evvofen.ObvoRa.Services.Contracts.Lir;
 using Evvofen.ObvoRa.Services.Contracts.MSG;
