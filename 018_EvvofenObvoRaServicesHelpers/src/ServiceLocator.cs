@@ -47,7 +47,7 @@ namespace Evvofen.ObvoRa.Services.Helpers
                 { typeof(ISystemSupervisionService), typeof(SystemSupervisionServiceInfo) },
                 { typeof(IFASDesktopService), typeof(FASDesktopServiceInfo) },
                 { typeof(IDeviceControlService), typeof(DeviceControlServiceInfo) },
-                { typeof(Evvofen.ObvoRa.Services.Contracts.Controller.IDataService), typeof(DataServiceInfo) },
+                { typeof(Evvofen.ObvoRa.Services.Contracts.Data.ObvoRa.IDataService), typeof(DataServiceInfo) },
                 { typeof(IFaultLoggerService), typeof(FaultLoggerServiceInfo) },
                 { typeof(IVirtual528Service), typeof(Virtual528ServiceInfo) },
                 { typeof(IVirtual528CallerService), typeof(Virtual528CallerServiceInfo) }
