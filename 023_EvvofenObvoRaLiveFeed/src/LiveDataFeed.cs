@@ -27,7 +27,7 @@ namespace Evvofen.ObvoRa.LiveFeed
     /// over one SignalR hub connection per message kind. That connection opens when its event gets
     /// a first handler and is disposed when the last handler is removed.
     /// </summary>
-    public sealed class LiveDataFeed : IDisposable, IAsyncDisposable
+    public sealed class LiveDataFeed : IDisposable, System.IAsyncDisposable
     {
         #region Private Fields
         /// <summary>

@@ -13,6 +13,8 @@ namespace Evvofen.ObvoRa.Model
     [DataContract(Namespace = "", Name = "AmpSlot")]
     public class AmpSlot
 	{
+		public const string D_a_ID = "ID";
+
 		[DataMember(EmitDefaultValue = false)]
 		public int ID { get; set; }
 

@@ -12,6 +12,8 @@ namespace Evvofen.ObvoRa.Model
     [DataContract(Namespace = "", Name = "AudioFeed")]
     public class AudioFeed
 	{
+		public const string D_se_ChannelDescription = "ChannelDescription";
+
 		[DataMember(EmitDefaultValue = false)]
 		public Level InputLevel { get; set; }
 

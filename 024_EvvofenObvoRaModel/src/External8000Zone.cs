@@ -9,6 +9,8 @@ namespace Evvofen.ObvoRa.Model
     [DataContract(Namespace = "", Name = "External8000Zone")]
     public class External8000Zone
 	{
+		public const string D_a_ID = "ID";
+
 		[DataMember(EmitDefaultValue = false)]
 		public int ID { get; set; }
 

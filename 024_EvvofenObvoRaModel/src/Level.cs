@@ -9,6 +9,8 @@ namespace Evvofen.ObvoRa.Model
     [DataContract(Namespace = "", Name = "Level")]
     public class Level
 	{
+		public const string D_se_Levels = "Levels";
+
 		[DataMember(EmitDefaultValue = false)]
 		public double CurrentValue { get; set; }
 

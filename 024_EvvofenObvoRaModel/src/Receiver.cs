@@ -9,6 +9,8 @@ namespace Evvofen.ObvoRa.Model
     [DataContract(Namespace = "", Name = "Receiver")]
     public class Receiver
 	{
+		public const string D_se_Receiver = "Receiver";
+
 		[DataMember(EmitDefaultValue = false)]
 		public int ID { get; set; }
 

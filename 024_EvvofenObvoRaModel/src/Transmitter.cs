@@ -9,6 +9,8 @@ namespace Evvofen.ObvoRa.Model
   [DataContract(Namespace = "", Name = "Transmitter")]
   public class Transmitter
   {
+    public const string D_se_Transmitter = "Transmitter";
+
     [DataMember(EmitDefaultValue = false)]
     public int ID { get; set; }
     [DataMember(EmitDefaultValue = false)]

@@ -14,6 +14,9 @@ namespace Evvofen.ObvoRa.Model
     [DataContract(Namespace = "", Name = "TTSVoice")]
     public class TtsVoice
     {
+        public const string D_se_tts = "tts";
+        public const string D_se_installed_voices = "installed_voices";
+
         [DataMember(EmitDefaultValue = false)]
         public string Name { get; set; }
         [DataMember(EmitDefaultValue = false)]

@@ -55,7 +55,7 @@ namespace Evvofen.ObvoRa.Model.Serialization
                     xw.WriteAttributeString("acknowledgementToneAnncID", Model.IntercomAnnouncementClassID.ToString());
             }
 
-            if (Model.ActionType == IntercomButtonActionType.Intercom)
+            if (Model.ActionType == IntercomButtonActionType.DialNumber)
             {
                 // An empty "extensions" is always written for Intercom actions. A null
                 // NumbersToDial therefore reads back as an empty string.
@@ -71,7 +71,7 @@ namespace Evvofen.ObvoRa.Model.Serialization
                     xw.WriteAttributeString("acknowledgementToneAnncID", Model.IntercomAnnouncementClassID.ToString());
             }
 
-            if (Model.ActionType == IntercomButtonActionType.Event)
+            if (Model.ActionType == IntercomButtonActionType.StartEvent)
             {
                 if (Model.EventIDToStart != null)
                     xw.WriteAttributeString("eventID", Model.EventIDToStart.ToString());
@@ -83,7 +83,7 @@ namespace Evvofen.ObvoRa.Model.Serialization
                     xw.WriteAttributeString("acknowledgementToneAnncID", Model.IntercomAnnouncementClassID.ToString());
             }
 
-            if (Model.ActionType == IntercomButtonActionType.GlobalAction)
+            if (Model.ActionType == IntercomButtonActionType.ActivateDeactivateGlobalAction)
             {
                 if (Model.GlobalActionID != null)
                     xw.WriteAttributeString("globalActionID", Model.GlobalActionID.ToString());

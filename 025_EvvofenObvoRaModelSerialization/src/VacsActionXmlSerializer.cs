@@ -113,7 +113,7 @@ namespace Evvofen.ObvoRa.Model.Serialization
 					if (ushort.TryParse(iddd.Replace("Prompt_", ""), out ushort id))
 					{
 						if (iddd.Contains("Prompt"))
-							Model.DestinationType = ActionDestinationTypes.ZoneGroupLookup;
+							Model.DestinationType = ActionDestinationTypes.PromptForZoneGroup;
 						else
 						{
 							Model.DestinationType = ActionDestinationTypes.ZoneGroup;
@@ -174,7 +174,7 @@ namespace Evvofen.ObvoRa.Model.Serialization
 					if (int.TryParse(iddd.Replace("Prompt_", ""), out int id))
 					{
 						if (zoneNumberClass.Contains("Prompt"))
-							Model.DestinationType = ActionDestinationTypes.ZoneLookup;
+							Model.DestinationType = ActionDestinationTypes.PromptForZone;
 						else
 						{
 							Model.DestinationType =  ActionDestinationTypes.Zone;
@@ -298,11 +298,11 @@ namespace Evvofen.ObvoRa.Model.Serialization
 
 			// Only one destination is written. The branches run in order and the first match wins,
 			// so a ZoneGroup action with an empty list writes no ZoneGroupID at all.
-			if (Model.DestinationType is ActionDestinationTypes.ZoneGroupLookup)
+			if (Model.DestinationType is ActionDestinationTypes.PromptForZoneGroup)
 				xw.WriteInstanceValueString("ZoneGroupID", null, $"Prompt_{const_prompt_objtype_zg}");
 			else if (Model.DestinationType is ActionDestinationTypes.ZoneGroup && (Model.ZoneGroupIDs?.Any() == true))
 				xw.WriteInstanceValueString("ZoneGroupID", null, string.Join(",", Model.ZoneGroupIDs.Where(z => z != 0).Distinct()));
-			else if (Model.DestinationType is ActionDestinationTypes.ZoneLookup)
+			else if (Model.DestinationType is ActionDestinationTypes.PromptForZone)
 				xw.WriteInstanceValueString("ZoneID", null, $"Prompt_{const_prompt_objtype_z}");
 			else if (Model.DestinationType is ActionDestinationTypes.Zone && (Model.ZoneNumbers?.Any() == true))
 				xw.WriteInstanceValueString("ZoneID", null, string.Join(",", Model.ZoneNumbers.Distinct()));

@@ -1,5 +1,4 @@
 using Evvofen.ObvoRa.Types;
-using Evvofen.ObvoRa.Model.Serialization.IP200G;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;

@@ -10,7 +10,6 @@ using Evvofen.ObvoRa.Model.Serialization.Devices;
 using Evvofen.ObvoRa.Model.Serialization.MicTemplates;
 using Evvofen.ObvoRa.Model.Serialization.ToneSchedules;
 using Evvofen.ObvoRa.Model.ToneSchedules;
-using Evvofen.ObvoRa.Model.Types;
 using Evvofen.ObvoRa.Types;
 
 namespace Evvofen.ObvoRa.Model.Serialization
@@ -28,7 +27,7 @@ namespace Evvofen.ObvoRa.Model.Serialization
             el.RemoveAttributes();
 
             // get the id of the vacs configuration
-            var id = el.ReadValueString("uid", "value");
+            var id = (string)el.ReadValueString("uid", "value");
             if (!String.IsNullOrWhiteSpace(id))
             {
                 // Guid.Parse throws on a non-empty value that is not a GUID. A blank or missing

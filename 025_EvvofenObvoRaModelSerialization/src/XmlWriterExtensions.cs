@@ -65,6 +65,14 @@ namespace Evvofen.ObvoRa.Model.Serialization
         }
 
         /// <summary>
+        /// Read in the "value" attribute of xe/element, as WriteInstanceValueString writes it
+        /// </summary>
+        public static XAttribute ReadValueString(this XElement xe, string element)
+        {
+            return xe.ReadValueString(element, "value");
+        }
+
+        /// <summary>
         /// Executes a Func on the ReadValueString output
         /// </summary>
         public static T ReadValue<T>(this XElement xe, string element, string property, Func<string, T> extractValue)
@@ -260,6 +268,19 @@ namespace Evvofen.ObvoRa.Model.Serialization
 
             }
             return null;
+        }
+
+        /// <summary>
+        /// Returns the "value" XAttribue on "element[instance=instance]" else NULL
+        /// </summary>
+        public static XAttribute ReadInstanceValueString(this XElement xe, string element, int instance)
+        {
+            return xe.ReadInstanceValueString(element, instance, "value");
+        }
+
+        public static int? ReadInstanceValueInt(this XElement xe, string element, int instance)
+        {
+            return xe.ReadInstanceValueInt(element, instance, "value");
         }
 
         public static int? ReadInstanceValueInt(this XElement xe, string element, int instance, string property)

@@ -263,6 +263,16 @@ namespace Evvofen.ObvoRa.Types
         ALX = 78,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "GenericRtpDevice")]
-        GenericRtpDevice = 79
+        GenericRtpDevice = 79,
+
+        Ceiling_Mics = 80,
+
+        OdysseySwitchboard = 81,
+
+        MCSwitchboard = 82,
+
+        Cs1000StationCard = 83,
+
+        LastResortIP = 84
     }
 }

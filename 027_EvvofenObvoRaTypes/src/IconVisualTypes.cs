@@ -11,6 +11,8 @@ namespace Evvofen.ObvoRa.Types
         GenericWebPage = 0,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "SecurityCamera")]
-        SecurityCamera = 1
+        SecurityCamera = 1,
+
+        Zone_Security_Icon = 2
     }
 }

@@ -20,6 +20,10 @@ namespace Evvofen.ObvoRa.Types
         [Display(ResourceType = typeof(ApplicationStrings), Name = "StartEvent")]
         StartEvent = 4,
         [Display(ResourceType = typeof(ApplicationStrings), Name = "ActivateDeactivateGlobalAction")]
-        ActivateDeactivateGlobalAction = 5
+        ActivateDeactivateGlobalAction = 5,
+
+        IntercomAnnouncement = 6,
+
+        IntercomMsgRequest = 7
     }
 }

@@ -21,6 +21,8 @@ namespace Evvofen.ObvoRa.Types
         Relative = 3,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "Yearly")]
-        Yearly = 4
+        Yearly = 4,
+
+        MonthlyDayWeek = 5
     }
 }

@@ -38,6 +38,8 @@ namespace Evvofen.ObvoRa.Types
 		/// </summary>
 		[Display(ResourceType = typeof(ApplicationStrings), Name = "PromptForRoomNumber")]
 		PromptForAccessCode = 4,
+
+		UserDevice = 5
 	}
 
 	/// <summary>
@@ -324,6 +326,10 @@ namespace Evvofen.ObvoRa.Types
 		/// </summary>
 		[Display(ResourceType = typeof(ApplicationStrings), Name = "SecureMics")]
 		SecureMics,
+
+		Sign,
+
+		Switch
 	}
 
 	/// <summary>
@@ -372,6 +378,10 @@ namespace Evvofen.ObvoRa.Types
 		/// </summary>
 		[Display(ResourceType = typeof(ApplicationStrings), Name = "EN5400Series")]
 		EN5400,
+
+		StandaloneUplinkFacility,
+
+		StandaloneDownlinkFacility
 	}
 
 	/// <summary>

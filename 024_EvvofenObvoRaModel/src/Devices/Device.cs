@@ -30,7 +30,7 @@ namespace Evvofen.ObvoRa.Model.Devices
     [KnownType(typeof(NetworkInformation))]
     [KnownType(typeof(LogicInput))]
     [KnownType(typeof(LookHearPlaylist))]
-    public sealed class Device: IDeviceModel, IEquatable<Device>
+    public sealed partial class Device: IDeviceModel, IEquatable<Device>
     {
         /// <summary>
         /// [Key] marks ID as the identity for DataAnnotations-aware consumers. With

@@ -60,31 +60,31 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
             if (mics.Count > 0)
                 Model.MicNumbers = mics;
 
-            Model.IsOutputDevice = el.ReadBool(Device.D_e_IsOutputDevice);
-            Model.BackupAmpInstalled = el.ReadBool(Device.D_e_BackupAmpInstalled);
-            Model.IsHorizontal = el.ReadBool(Device.D_e_IsHorizontal);
-            Model.LockEnabled = el.ReadBool(Device.D_e_LockEnabled);
-            Model.TestMicCapsule = el.ReadBool(Device.D_e_TestMicCapsule);
+            Model.IsOutputDevice = el.ReadBool(Device.D_e_IsOutputDevice, Device.D_a_value);
+            Model.BackupAmpInstalled = el.ReadBool(Device.D_e_BackupAmpInstalled, Device.D_a_value);
+            Model.IsHorizontal = el.ReadBool(Device.D_e_IsHorizontal, Device.D_a_value);
+            Model.LockEnabled = el.ReadBool(Device.D_e_LockEnabled, Device.D_a_value);
+            Model.TestMicCapsule = el.ReadBool(Device.D_e_TestMicCapsule, Device.D_a_value);
 
-            Model.HasExpansion = el.ReadBool(Device.D_e_HasExpansion);
+            Model.HasExpansion = el.ReadBool(Device.D_e_HasExpansion, Device.D_a_value);
             if (Enum.TryParse((string)el.ReadValueString(Device.D_e_ExternalPointsConfiguration), true, out ExternalPointsConfiguration extpoints))
                 Model.ExternalPointsConfiguration = extpoints;
-            Model.BackupDnaDeviceID = el.ReadInt(Device.D_e_BackupDnaDeviceID);
+            Model.BackupDnaDeviceID = el.ReadInt(Device.D_e_BackupDnaDeviceID, Device.D_a_value);
             Model.BackupDnaIPAddress = (string)el.ReadValueString(Device.D_e_BackupDnaIpAddress);
-            Model.BasDeviceID = el.ReadInt(Device.D_e_BasDeviceID);
+            Model.BasDeviceID = el.ReadInt(Device.D_e_BasDeviceID, Device.D_a_value);
             Model.BasIPAddress = (string)el.ReadValueString(Device.D_e_BasIpAddress);
             Model.RemoteDanteName = (string)el.ReadValueString(Device.D_e_RemoteDanteName);
             Model.RemoteDanteIP = (string)el.ReadValueString(Device.D_e_RemoteDanteIP);
             Model.BackupRemoteDanteName = (string)el.ReadValueString(Device.D_e_BackupRemoteDanteName);
             Model.BackupRemoteDanteIP = (string)el.ReadValueString(Device.D_e_BackupRemoteDanteIP);
             Model.ControllerWCFPort = (uint?)el.ReadValueString(Device.D_e_ControllerWCFPort);
-            Model.LoginTimeout = el.ReadInt(Device.D_e_LoginTimeout);
-            Model.UserGroupID = el.ReadInt(Device.D_e_CompanyID);
+            Model.LoginTimeout = el.ReadInt(Device.D_e_LoginTimeout, Device.D_a_value);
+            Model.UserGroupID = el.ReadInt(Device.D_e_CompanyID, Device.D_a_value);
             Model.Location = (string)el.ReadValueString(Device.D_e_Location);
             Model.DeviceName = (string)el.ReadValueString(Device.D_e_DeviceName);
-            Model.DeviceHandle = (ushort?)el.ReadInt(Device.D_e_DeviceHandle);
-            Model.IntercomRequestAcknowledgementToneID = el.ReadInt(Device.D_e_IntercomRequestAcknowledgementToneID);
-            Model.BGMBundle = el.ReadInt(Device.D_e_BGMBundle);
+            Model.DeviceHandle = (ushort?)el.ReadInt(Device.D_e_DeviceHandle, Device.D_a_value);
+            Model.IntercomRequestAcknowledgementToneID = el.ReadInt(Device.D_e_IntercomRequestAcknowledgementToneID, Device.D_a_value);
+            Model.BGMBundle = el.ReadInt(Device.D_e_BGMBundle, Device.D_a_value);
             Model.MulticastGroup = (string)el.ReadValueString(Device.D_e_MulticastGroup);
 
 
@@ -97,10 +97,10 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
                 switch (tType)
                 {
                     case AudioTransportType.CNet:
-                        Model.Type = Model.Type == DeviceTypes.Broadcast_Group ? DeviceTypes.Broadcast_Group_CobraNet : Model.Type;
+                        Model.Type = Model.Type == DeviceTypes.BroadcastGroup ? DeviceTypes.CobraNetGroup : Model.Type;
                         break;
                     case AudioTransportType.RTP:
-                        Model.Type = Model.Type == DeviceTypes.Broadcast_Group ? DeviceTypes.Broadcast_Group_RTP : Model.Type;
+                        Model.Type = Model.Type == DeviceTypes.BroadcastGroup ? DeviceTypes.IPEndpointGroup : Model.Type;
                         break;
                 }
             }
@@ -119,21 +119,21 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
                 default: break;
             }
 
-            Model.Start = el.ReadInt(Device.D_e_Start);
-            Model.Total = el.ReadInt(Device.D_e_Total);
+            Model.Start = el.ReadInt(Device.D_e_Start, Device.D_a_value);
+            Model.Total = el.ReadInt(Device.D_e_Total, Device.D_a_value);
 
             Model.ControllerIP = (string)el.ReadValueString(Device.D_e_ControllerIP);
             Model.Description = (string)el.ReadValueString(Device.D_e_Desc);
-            Model.RecordZone = el.ReadInt(Device.D_e_RecordZone);
-            Model.PDRPBus = el.ReadInt(Device.D_e_PDRPBus);
-            Model.PullUpResistor = el.ReadBool(Device.D_e_Pullup);
+            Model.RecordZone = el.ReadInt(Device.D_e_RecordZone, Device.D_a_value);
+            Model.PDRPBus = el.ReadInt(Device.D_e_PDRPBus, Device.D_a_value);
+            Model.PullUpResistor = el.ReadBool(Device.D_e_Pullup, Device.D_a_value);
             Model.ExternalSource = (string)el.ReadValueString(Device.D_e_ExternalSource);
             Model.ExternalSourceBus = (string)el.ReadValueString(Device.D_e_ExternalSourceBus);
 
             Model.WCFPort = (uint?)el.ReadValueString(Device.D_e_WCFPort);
-            Model.OwnerDeviceID = el.ReadInt(Device.D_e_OwnerDeviceID);
-            Model.IntercomRequestPromptID = el.ReadInt(Device.D_e_IntercomRequestPromptID);
-            Model.Is1200 = el.ReadBool(Device.D_e_Is1200);
+            Model.OwnerDeviceID = el.ReadInt(Device.D_e_OwnerDeviceID, Device.D_a_value);
+            Model.IntercomRequestPromptID = el.ReadInt(Device.D_e_IntercomRequestPromptID, Device.D_a_value);
+            Model.Is1200 = el.ReadBool(Device.D_e_Is1200, Device.D_a_value);
             Model.SupervisionDetails = (string)el.ReadValueString(Device.D_e_SupervisionDetails);
             Model.SupervisionMethod = (string)el.ReadValueString(Device.D_e_SupervisionMethod);
 
@@ -240,9 +240,9 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
             att = el.ReadValueString(Device.D_e_LocalSipIp);
             if (att != null)
                 Model.LocalSipIpAddress = att.Value;
-            Model.CommandPort = el.ReadInt(Device.D_e_CommandPort);
-            Model.ReportPort = el.ReadInt(Device.D_e_ReportPort);
-            Model.DefaultPlaylistID = el.ReadInt(Device.D_e_DefaultPlaylistID);
+            Model.CommandPort = el.ReadInt(Device.D_e_CommandPort, Device.D_a_value);
+            Model.ReportPort = el.ReadInt(Device.D_e_ReportPort, Device.D_a_value);
+            Model.DefaultPlaylistID = el.ReadInt(Device.D_e_DefaultPlaylistID, Device.D_a_value);
             XElement playlists = el.Element(Device.D_se_Playlists);
             if (playlists != null)
             {
@@ -279,23 +279,23 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
             Model.EmergencyPagingBundle = pagingBundle;
             Model.EmergencyPagingButtonNumber = buttonNum;
             Model.EmergencyPagingEntryCode = buttonEC;
-            Model.PollRate = el.ReadInt(Device.D_e_PollRate);
-            Model.TTSEnabled = el.ReadBool(Device.D_e_TTSEnabled);
+            Model.PollRate = el.ReadInt(Device.D_e_PollRate, Device.D_a_value);
+            Model.TTSEnabled = el.ReadBool(Device.D_e_TTSEnabled, Device.D_a_value);
 
-            Model.NumChannels = el.ReadInt(Device.D_e_NumChannels);
-            Model.FrameNumber = el.ReadInt(Device.D_e_FrameNumber);
-            Model.SubUnit = el.ReadInt(Device.D_e_SubUnit);
-            Model.LocalReceivePort = el.ReadInt(Device.D_e_LocalReceivePort);
-            Model.RemoteReceivePort = el.ReadInt(Device.D_e_RemoteReceivePort);
-            Model.TimeSlice = el.ReadInt(Device.D_e_TimeSlice);
-            Model.RTPMode = el.ReadBool(Device.D_e_RTPMode);
+            Model.NumChannels = el.ReadInt(Device.D_e_NumChannels, Device.D_a_value);
+            Model.FrameNumber = el.ReadInt(Device.D_e_FrameNumber, Device.D_a_value);
+            Model.SubUnit = el.ReadInt(Device.D_e_SubUnit, Device.D_a_value);
+            Model.LocalReceivePort = el.ReadInt(Device.D_e_LocalReceivePort, Device.D_a_value);
+            Model.RemoteReceivePort = el.ReadInt(Device.D_e_RemoteReceivePort, Device.D_a_value);
+            Model.TimeSlice = el.ReadInt(Device.D_e_TimeSlice, Device.D_a_value);
+            Model.RTPMode = el.ReadBool(Device.D_e_RTPMode, Device.D_a_value);
 
-            Model.InputTransmitter = el.ReadInt(Device.D_e_InputTransmitter);
-            Model.NodeID = el.ReadInt(Device.D_e_NodeID);
-            Model.NodeIDOffset = el.ReadInt(Device.D_e_NodeIDOffset);
+            Model.InputTransmitter = el.ReadInt(Device.D_e_InputTransmitter, Device.D_a_value);
+            Model.NodeID = el.ReadInt(Device.D_e_NodeID, Device.D_a_value);
+            Model.NodeIDOffset = el.ReadInt(Device.D_e_NodeIDOffset, Device.D_a_value);
 
-            Model.PushTakes = el.ReadBool(Device.D_e_PushTakes);
-            Model.AccessCode = el.ReadInt(Device.D_e_AccessCode);
+            Model.PushTakes = el.ReadBool(Device.D_e_PushTakes, Device.D_a_value);
+            Model.AccessCode = el.ReadInt(Device.D_e_AccessCode, Device.D_a_value);
 
             // The file stores milliseconds and the model stores seconds, for example 2500 becomes
             // 2.5f.
@@ -492,33 +492,33 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
 
             // SystemNumber is assigned again from GroupNumber further down, so that later value
             // (default 1) is the one kept. BuildXml writes it only as GroupNumber.
-            Model.SystemNumber = el.ReadInt(Device.D_e_SystemNumber) ?? 1;
-            Model.DefaultChannelLevel = el.ReadInt(Device.D_e_DefaultChannelLevel);
-            Model.BGMDeviceID = el.ReadInt(Device.D_e_BGMDeviceID);
-            Model.IsBGMSource = el.ReadBool(Device.D_e_IsBGMSource);
-            Model.FirstBGMInput = el.ReadInt(Device.D_e_FirstBGMInput);
-            Model.MonitorEnabled = el.ReadBool(Device.D_e_MonitorEnabled);
-            Model.NonEvvofenDdc = el.ReadBool(Device.D_e_NonEvvofenDdc);
+            Model.SystemNumber = el.ReadInt(Device.D_e_SystemNumber, Device.D_a_value) ?? 1;
+            Model.DefaultChannelLevel = el.ReadInt(Device.D_e_DefaultChannelLevel, Device.D_a_value);
+            Model.BGMDeviceID = el.ReadInt(Device.D_e_BGMDeviceID, Device.D_a_value);
+            Model.IsBGMSource = el.ReadBool(Device.D_e_IsBGMSource, Device.D_a_value);
+            Model.FirstBGMInput = el.ReadInt(Device.D_e_FirstBGMInput, Device.D_a_value);
+            Model.MonitorEnabled = el.ReadBool(Device.D_e_MonitorEnabled, Device.D_a_value);
+            Model.NonEvvofenDdc = el.ReadBool(Device.D_e_NonEvvofenDdc, Device.D_a_value);
             Model.EnhancedVisualPagingEndpoint = (string)el.ReadValueString(Device.D_e_EnhancedVisualPagingEndpoint);
 
-            Model.InputOutputChannel = (IPAUChannelNumber?)el.ReadInt(Device.D_e_Channel);
-            Model.Bus = el.ReadInt(Device.D_e_Bus);
+            Model.InputOutputChannel = (IPAUChannelNumber?)el.ReadInt(Device.D_e_Channel, Device.D_a_value);
+            Model.Bus = el.ReadInt(Device.D_e_Bus, Device.D_a_value);
 
             att = el.ReadValueString(Device.D_e_BusManagerIP);
             if (att != null)
                 Model.BusManagerIP = att.Value;
 
-            Model.MasterDeviceID = el.ReadInt(Device.D_e_MasterDeviceID);
-            Model.ExternalSourceID = el.ReadInt(Device.D_e_ExternalSourceID);
+            Model.MasterDeviceID = el.ReadInt(Device.D_e_MasterDeviceID, Device.D_a_value);
+            Model.ExternalSourceID = el.ReadInt(Device.D_e_ExternalSourceID, Device.D_a_value);
 
             Model.MicLocal1ID = el.ReadInstanceValueInt(Device.D_e_MicLocalZoneGroup, 1);
             Model.MicLocal2ID = el.ReadInstanceValueInt(Device.D_e_MicLocalZoneGroup, 2);
             Model.MicLocal3ID = el.ReadInstanceValueInt(Device.D_e_MicLocalZoneGroup, 3);
             Model.MicLocal4ID = el.ReadInstanceValueInt(Device.D_e_MicLocalZoneGroup, 4);
 
-            Model.SystemNumber = el.ReadInt(Device.D_e_GroupNumber) ?? 1;
+            Model.SystemNumber = el.ReadInt(Device.D_e_GroupNumber, Device.D_a_value) ?? 1;
             Model.SoundCardIP = (string)el.ReadValueString(Device.D_e_SoundCardIP);
-            Model.ButtonTemplateID = el.ReadInt(Device.D_e_TemplateID);
+            Model.ButtonTemplateID = el.ReadInt(Device.D_e_TemplateID, Device.D_a_value);
             Model.Version = (string)el.ReadValueString(Device.D_e_Version);
 
 
@@ -748,12 +748,12 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
 
             // Broadcast group variants are written as "BroadcastGroup" plus an AudioTransport tag,
             // which LoadXml turns back into the variant.
-            if (Model.Type == DeviceTypes.Broadcast_Group_CobraNet)
+            if (Model.Type == DeviceTypes.CobraNetGroup)
             {
                 xtw.WriteInstanceValueString(Device.D_e_Type, null, "BroadcastGroup");
                 xtw.WriteInstanceValueString(Device.D_e_AudioTransport, null, AudioTransportType.CNet.ToString());
             }
-            else if (Model.Type == DeviceTypes.Broadcast_Group_RTP)
+            else if (Model.Type == DeviceTypes.IPEndpointGroup)
             {
                 xtw.WriteInstanceValueString(Device.D_e_Type, null, "BroadcastGroup");
                 xtw.WriteInstanceValueString(Device.D_e_AudioTransport, null, AudioTransportType.RTP.ToString());

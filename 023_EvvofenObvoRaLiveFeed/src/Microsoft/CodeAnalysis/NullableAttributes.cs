@@ -19,11 +19,15 @@ namespace System.Runtime.CompilerServices
         public NullableAttribute(byte a) => this.NullableFlags = new byte[] { a };
 
         public NullableAttribute(byte[] a) => this.NullableFlags = a;
+
+        public readonly byte[] NullableFlags;
     }
 
     [System.AttributeUsage(System.AttributeTargets.Class | System.AttributeTargets.Delegate | System.AttributeTargets.Interface | System.AttributeTargets.Method | System.AttributeTargets.Struct, AllowMultiple = false, Inherited = false)]
     internal sealed partial class NullableContextAttribute : System.Attribute
     {
         public NullableContextAttribute(byte a) => this.Flag = a;
+
+        public readonly byte Flag;
     }
 }
