@@ -8,8 +8,6 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 
 using Evvofen.ObvoRa.Devices.Configuration;
-using Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Titan.Services;
-using Evvofen.ObvoRa.Devices.Monitor;
 using Evvofen.ObvoRa.Logging;
 
 using Evvofen.Garrinor.DiscoveryManager;

@@ -96,7 +96,7 @@ namespace Evvofen.ObvoRa.Devices
                         bool subscribe = false;
                         if (logicInputStateChanged == null)
                         {
-                            EVVOFENNetServiceTalker.Instance.MessageReceived +=
+                            GarriNorServiceTalker.Instance.MessageReceived +=
                                 IBase_MessageReceived;
                             subscribe = true;
                         }
@@ -132,7 +132,7 @@ namespace Evvofen.ObvoRa.Devices
                         // device's reports.
                         if (logicInputStateChanged == null)
                         {
-                            EVVOFENNetServiceTalker.Instance.MessageReceived -=
+                            GarriNorServiceTalker.Instance.MessageReceived -=
                                 IBase_MessageReceived;
 
                             new UnsubscribeToReports()

@@ -27,7 +27,7 @@ namespace Evvofen.ObvoRa.Devices
         /// The aggregator is static and shared by every instance. Removing the last handler from
         /// any one instance disposes it for all of them.
         /// </summary>
-        private static IednetCallbackAggregator _aggregator;
+        private static GarrinorCallbackAggregator _aggregator;
 
         private readonly ILirService _serviceclient;
         private LirConfigData _configdata = new LirConfigData();
@@ -152,7 +152,7 @@ namespace Evvofen.ObvoRa.Devices
                     {
                         if (_aggregator == null)
                         {
-                            _aggregator = new IednetCallbackAggregator(EVVOFENNetServiceTalker.Instance);
+                            _aggregator = new GarrinorCallbackAggregator(GarriNorServiceTalker.Instance);
                         }
 
                         _aggregator.AddHandler<ReportMessage<ButtonActivity>>(ReportReceived);

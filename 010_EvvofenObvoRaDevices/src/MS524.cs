@@ -9,7 +9,6 @@ using System.Threading.Tasks;
 using Evvofen.ObvoRa.Devices.Configuration.Cobranet;
 using Evvofen.ObvoRa.Devices.Configuration.SNMP;
 using Evvofen.ObvoRa.Devices.Configuration.SNMP.Types;
-using Evvofen.ObvoRa.Devices.Configuration.SNMP.Managers;
 
 namespace Evvofen.ObvoRa.Devices
 {

@@ -1,15 +1,9 @@
 using Evvofen.ObvoRa.Devices.Abstract;
 using Evvofen.ObvoRa.Devices.Configuration.I24;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Objects;
-using Evvofen.ObvoRa.Devices.Configuration.I24.Results;
-using Evvofen.ObvoRa.Devices.I24.NIU;
 using Evvofen.ObvoRa.Devices.TitanSubunits;
 using Evvofen.ObvoRa.Devices.TitanSubunits.RYCard;
-using Evvofen.ObvoRa.Devices.TitanSubunits.Sin;
-using Evvofen.ObvoRa.Exceptions;
 using Evvofen.ObvoRa.Services.Helpers;
-using Evvofen.ObvoRa.Services.Helpers.SqlBuilder;
-using Evvofen.ObvoRa.Services.Messages;
 using Evvofen.ObvoRa.Types;
 using Evvofen.Garrinor.Messages.Objects.NodeMonitor;
 using System.Collections.Generic;

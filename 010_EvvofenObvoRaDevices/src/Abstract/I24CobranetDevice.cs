@@ -2,10 +2,8 @@ using System;
 using System.Net;
 using System.Threading.Tasks;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Objects;
-using Evvofen.ObvoRa.Devices.Configuration.I24.Types;
 using Evvofen.ObvoRa.Devices.Configuration.SNMP;
 using Evvofen.ObvoRa.Devices.Configuration.SNMP.Types;
-using Evvofen.ObvoRa.Devices.Configuration.SNMP.Tables;
 using System.Collections.Generic;
 using Evvofen.ObvoRa.Devices.Events;
 using Evvofen.ObvoRa.Devices.Generic;
@@ -75,7 +73,7 @@ namespace Evvofen.ObvoRa.Devices.Abstract
         {
             // Uses the IP without a null check, so the address must be set before calling; with no
             // response, reading SoftwareVersion fails.
-            var info = new Iednet.Messages.Objects.NodeMonitor.RequestNetworkStatus().Send( IP.ToString(), this );
+            var info = new Evvofen.Garrinor.Messages.Objects.NodeMonitor.RequestNetworkStatus().Send( IP.ToString(), this );
             Version = DeviceVersion.Parse( info.SoftwareVersion.ToString() );
             return Version;
         } );

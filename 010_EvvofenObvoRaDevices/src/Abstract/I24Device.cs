@@ -1,7 +1,6 @@
 using System;
 using Evvofen.ObvoRa.Devices.Configuration.I24;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Objects;
-using Evvofen.ObvoRa.Devices.Configuration.I24.Types;
 using System.Net;
 using System.Threading.Tasks;
 using Data = Evvofen.ObvoRa.Devices.Configuration.I24.Types.Data;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Evvofen.ObvoRa.Devices.Configuration.I24;
-using Evvofen.ObvoRa.Devices.Configuration.I24.Types;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Mics;
 using FluentFTP;
 using Evvofen.ObvoRa.Devices.Logs.Model;

@@ -4,14 +4,9 @@ using System.Threading.Tasks;
 using Evvofen.ObvoRa.Devices.Configuration.I24;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Objects;
 using Evvofen.ObvoRa.Devices.Configuration.SNMP;
-using Evvofen.ObvoRa.Devices.Configuration.SNMP.Mibs;
 using Evvofen.ObvoRa.Devices.Events;
-using Evvofen.ObvoRa.Devices.Facades;
 using Evvofen.ObvoRa.Devices.Generic;
 using Evvofen.ObvoRa.Devices.TitanSubunits;
-using Evvofen.ObvoRa.Intercom.Session;
-using Evvofen.Garrinor.I24.Exceptions;
-using Evvofen.Garrinor.I24.Requests;
 using Evvofen.Garrinor.I24.Types;
 using Evvofen.Garrinor.Messages.Objects.NodeMonitor;
 

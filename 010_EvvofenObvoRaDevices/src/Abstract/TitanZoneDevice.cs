@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Evvofen.ObvoRa.Devices.Configuration.Cobranet;
 using Evvofen.ObvoRa.Devices.Configuration.I24;
-using Evvofen.ObvoRa.Devices.Devices.Titan;
 using Evvofen.ObvoRa.Devices.TitanFrame;
 using Evvofen.Garrinor.Messages.Objects.Settings;
 

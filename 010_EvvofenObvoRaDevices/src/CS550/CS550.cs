@@ -12,8 +12,8 @@ namespace Evvofen.ObvoRa.Devices.CS550
     using Configuration.Channels.Outputs.Generic;
     using Configuration.Cobranet;
     using Generic;
-    using Iednet.I24.Types;
-    using Iednet.Messages.Objects.NodeMonitor;
+    using Evvofen.Garrinor.I24.Types;
+    using Evvofen.Garrinor.Messages.Objects.NodeMonitor;
 
     /// <summary>
     /// Mic station with one audio network subunit that carries its monitor receiver and two

@@ -2,7 +2,7 @@ namespace Evvofen.ObvoRa.Devices.CS550
 {
     using Configuration.I24;
     using Configuration.I24.Objects;
-    using Iednet.I24.Types;
+    using Evvofen.Garrinor.I24.Types;
 
     /// <summary>
     /// Control object for the station's connector I/O: LEDs, beeper, alarm and fault outputs, mic

@@ -2,7 +2,7 @@ namespace Evvofen.ObvoRa.Devices.CS550
 {
     using Configuration.I24;
     using Configuration.I24.Objects.Mics;
-    using Iednet.I24.Types;
+    using Evvofen.Garrinor.I24.Types;
 
     /// <summary>
     /// Query manager for this station, adding the template IDs as members 3.0 to 3.2.

@@ -8,7 +8,7 @@ namespace Evvofen.ObvoRa.Devices.Generic
     /// <summary>
     /// A CobraNet module reached over SNMP whose changes need a make-permanent step to persist.
     /// </summary>
-    public interface ICobranetDevice<out TMib> : ISnmpDevice<TMib>, IRequiresMakePermanent, IDhcpEnabled
+    public interface ICobranetDevice<out TMib> : ISnmpDevice<TMib>, Evvofen.ObvoRa.Devices.ICobranetDevice, IRequiresMakePermanent, IDhcpEnabled
         where TMib : CobranetMib
     {
         CobranetModule CobranetModule { get; }

@@ -2,7 +2,7 @@ namespace Evvofen.ObvoRa.Devices.Generic
 {
     using Evvofen.ObvoRa.Devices.Configuration.Channels.Outputs;
 
-    public interface IHasOutputs<out TChannelObject>
+    public interface IHasOutputs<out TChannelObject> : IOutputDevice<TChannelObject>
         where TChannelObject : IOutputChannel
     {
         /// <summary>

@@ -7,10 +7,10 @@ namespace Evvofen.ObvoRa.Devices.Generic
     /// <summary>
     /// A device reached over SNMP, described by a MIB of type TMib.
     /// </summary>
-    public interface ISnmpDevice<out TMib> : IDevice
+    public interface ISnmpDevice<out TMib> : Evvofen.ObvoRa.Devices.ISnmpDevice
         where TMib : SnmpMib
     {
-        TMib Mib { get; }
+        new TMib Mib { get; }
         /// <summary>
         /// Reads the standard system description and uptime values listed in SnmpOids.
         /// </summary>

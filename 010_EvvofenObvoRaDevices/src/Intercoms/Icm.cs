@@ -38,8 +38,8 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
             this.transmitters = transmitters;
         }
 
-        public override Iednet.Messages.Objects.NodeMonitor.SystemTypes SystemTypeID => 
-            Iednet.Messages.Objects.NodeMonitor.SystemTypes.ICM;
+        public override Evvofen.Garrinor.Messages.Objects.NodeMonitor.SystemTypes SystemTypeID => 
+            Evvofen.Garrinor.Messages.Objects.NodeMonitor.SystemTypes.ICM;
 
         /// <summary>
         /// Every index returns this unit, and the index is never range-checked.
@@ -99,12 +99,12 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
             {
                 // A unicast flow is requested only when both Bundle and Channel are above zero.
                 // Zero or negative values in either one fall back to a multicast flow.
-                var req = new Iednet.Messages.Objects.AnnouncementManager.DigitalAudioConnectionRequest()
+                var req = new Evvofen.Garrinor.Messages.Objects.AnnouncementManager.DigitalAudioConnectionRequest()
                 {
-                    ResponseBehavior = Iednet.Messages.ResponseBehaviors.NoAckExpected,
+                    ResponseBehavior = Evvofen.Garrinor.Messages.ResponseBehaviors.NoAckExpected,
                     ConnectionType = source.Bundle > 0 && source.Channel > 0
-                        ? Iednet.Messages.Objects.AnnouncementManager.DigitalAudioConnectionTypes.UnicastFlow
-                        : Iednet.Messages.Objects.AnnouncementManager.DigitalAudioConnectionTypes.MulticastFlow,
+                        ? Evvofen.Garrinor.Messages.Objects.AnnouncementManager.DigitalAudioConnectionTypes.UnicastFlow
+                        : Evvofen.Garrinor.Messages.Objects.AnnouncementManager.DigitalAudioConnectionTypes.MulticastFlow,
                     ConnectionID = 0xFFFE,
                     ChannelNumber = 1,
                     BundleOrPortNumber = (ushort?)source.Bundle ?? 0,
@@ -128,9 +128,9 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
             {
                 // This queries receiver 1, the same receiver whose gain and ducker serve
                 // background music.
-                var req = new Iednet.Messages.Objects.AnnouncementManager.ConnectionStatusRequest()
+                var req = new Evvofen.Garrinor.Messages.Objects.AnnouncementManager.ConnectionStatusRequest()
                 {
-                    Mode = Iednet.Messages.Objects.AnnouncementManager.ConnectionStatusRequest.TransceiverMode.Receiver,
+                    Mode = Evvofen.Garrinor.Messages.Objects.AnnouncementManager.ConnectionStatusRequest.TransceiverMode.Receiver,
                     TransceiverNumber = 1
                 };
 

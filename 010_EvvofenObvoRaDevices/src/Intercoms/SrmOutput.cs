@@ -135,7 +135,7 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
         {
             return Task.Run(() => {
                 DigitalAudioConnectionRequest request = new DigitalAudioConnectionRequest() {
-                    ResponseBehavior = Iednet.Messages.ResponseBehaviors.RetryForReponse,
+                    ResponseBehavior = Evvofen.Garrinor.Messages.ResponseBehaviors.RetryForReponse,
                     ConnectionType = source.Bundle > 0 && source.Channel > 0
                         ? DigitalAudioConnectionTypes.NetworkBasedSrmBgm
                         : DigitalAudioConnectionTypes.CobranetBasedBgm,

@@ -1,9 +1,7 @@
 using Evvofen.ObvoRa.Devices.Configuration;
-using Evvofen.ObvoRa.Devices.Configuration.Audio;
 using Evvofen.ObvoRa.Devices.Configuration.Channels.Outputs;
 using Evvofen.ObvoRa.Devices.Configuration.Channels.Outputs.Generic;
 using Evvofen.ObvoRa.Devices.Configuration.Cobranet;
-using Evvofen.ObvoRa.Devices.Configuration.Connection;
 using Evvofen.ObvoRa.Devices.Configuration.SNMP;
 using Evvofen.ObvoRa.Devices.Configuration.SNMP.Types;
 using System;

@@ -32,7 +32,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
         public async Task<double> GetBgmLevelAsync() => (double)await ChannelObjects.BgmInput.Gain.GetAsync().ConfigureAwait(false);
 
         /// <inheritdoc/>
-        public Task SetBgmLevelAsync(double level) => ChannelObjects.BgmInput.Gain.SetAsync((Iednet.I24.Types.evvofenDB1)level);
+        public Task SetBgmLevelAsync(double level) => ChannelObjects.BgmInput.Gain.SetAsync((Evvofen.Garrinor.I24.Types.evvofenDB1)level);
 
         /// <inheritdoc/>
         public async Task RouteLocalBgmAsync(int bgmSourceZone)
@@ -45,7 +45,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                     // The BGM input for a channel sits 16 router outputs above its PGM input, so
                     // channel 3 uses output 19.
                     Logger.Debug("Making input router connecting from {output} to {output}", bgmSourceZone, ChannelNumber + 16);
-                    _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Iednet.I24.Types.UBYTE)(byte)bgmSourceZone, (Iednet.I24.Types.UBYTE)(byte)(ChannelNumber + 16), Configuration.I24.Methods.SetConnection.ConnectionActions.Connect)
+                    _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)(byte)bgmSourceZone, (Evvofen.Garrinor.I24.Types.UBYTE)(byte)(ChannelNumber + 16), Configuration.I24.Methods.SetConnection.ConnectionActions.Connect)
                         .ConfigureAwait(false);
                 }
                 else
@@ -59,7 +59,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                         byte source = await Owner.ObjectSet.InputRouter.GetInputAsync(ChannelNumber + 16)
                             .ConfigureAwait(false);
                         Logger.Debug("Disconnecting input router connection from {input} to {output}", source, ChannelNumber + 16);
-                        _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Iednet.I24.Types.UBYTE)source, (Iednet.I24.Types.UBYTE)(byte)(ChannelNumber + 16), Configuration.I24.Methods.SetConnection.ConnectionActions.Disconnect)
+                        _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)source, (Evvofen.Garrinor.I24.Types.UBYTE)(byte)(ChannelNumber + 16), Configuration.I24.Methods.SetConnection.ConnectionActions.Disconnect)
                             .ConfigureAwait(false);
                     }
                     catch (Exception ex)
@@ -85,7 +85,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                 {
                     Logger.Verbose("Device is listening to a local PGM source");
                     Logger.Debug("Making input router connecting from {output} to {output}", bgmSourceZone, ChannelNumber);
-                    _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Iednet.I24.Types.UBYTE)(byte)bgmSourceZone, (Iednet.I24.Types.UBYTE)(byte)ChannelNumber, Configuration.I24.Methods.SetConnection.ConnectionActions.Connect)
+                    _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)(byte)bgmSourceZone, (Evvofen.Garrinor.I24.Types.UBYTE)(byte)ChannelNumber, Configuration.I24.Methods.SetConnection.ConnectionActions.Connect)
                         .ConfigureAwait(false);
                 }
                 else
@@ -97,7 +97,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                         byte source = await Owner.ObjectSet.InputRouter.GetInputAsync(ChannelNumber)
                             .ConfigureAwait(false);
                         Logger.Debug("Disconnecting input router connection from {input} to {output}", source, ChannelNumber);
-                        _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Iednet.I24.Types.UBYTE)source, (Iednet.I24.Types.UBYTE)(byte)ChannelNumber, Configuration.I24.Methods.SetConnection.ConnectionActions.Disconnect)
+                        _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)source, (Evvofen.Garrinor.I24.Types.UBYTE)(byte)ChannelNumber, Configuration.I24.Methods.SetConnection.ConnectionActions.Disconnect)
                             .ConfigureAwait(false);
                     }
                     catch (Exception ex)
@@ -117,13 +117,13 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
         public double BgmDuckLevel
         {
             get => (double)ChannelObjects.BgmInput.DuckedGainOffset.PropValue;
-            set => ChannelObjects.BgmInput.DuckedGainOffset.PropValue = (Iednet.I24.Types.evvofenDB1)value;
+            set => ChannelObjects.BgmInput.DuckedGainOffset.PropValue = (Evvofen.Garrinor.I24.Types.evvofenDB1)value;
         }
 
         public double BgmLevel
         {
             get => (double)ChannelObjects.BgmInput.Gain.PropValue;
-            set => ChannelObjects.BgmInput.Gain.PropValue = (Iednet.I24.Types.evvofenDB1)value;
+            set => ChannelObjects.BgmInput.Gain.PropValue = (Evvofen.Garrinor.I24.Types.evvofenDB1)value;
         }
 
         /// <inheritdoc/>
@@ -163,7 +163,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                     // Network channel n is router input n + 28, so channel 1 maps to input 29,
                     // which GetPgmChannelAsync reads back as 29 - 27 = 2.
                     Logger.Debug("Making input router connecting from {intput} to {output}", cobranetChannel + 4 + 24, ChannelNumber);
-                    _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Iednet.I24.Types.UBYTE)(byte)(cobranetChannel + 4 + 24), (Iednet.I24.Types.UBYTE)(byte)ChannelNumber, Configuration.I24.Methods.SetConnection.ConnectionActions.Connect)
+                    _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)(byte)(cobranetChannel + 4 + 24), (Evvofen.Garrinor.I24.Types.UBYTE)(byte)ChannelNumber, Configuration.I24.Methods.SetConnection.ConnectionActions.Connect)
                         .ConfigureAwait(false);
                 }
                 else
@@ -175,7 +175,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                         byte source = await Owner.ObjectSet.InputRouter.GetInputAsync(ChannelNumber)
                             .ConfigureAwait(false);
                         Logger.Debug("Disconnecting input router connection from {input} to {output}", source, ChannelNumber);
-                        _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Iednet.I24.Types.UBYTE)source, (Iednet.I24.Types.UBYTE)(byte)ChannelNumber, Configuration.I24.Methods.SetConnection.ConnectionActions.Disconnect)
+                        _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)source, (Evvofen.Garrinor.I24.Types.UBYTE)(byte)ChannelNumber, Configuration.I24.Methods.SetConnection.ConnectionActions.Disconnect)
                             .ConfigureAwait(false);
                     }
                     catch (Exception ex)
@@ -191,7 +191,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
         }
 
         /// <inheritdoc/>
-        public virtual Task SetBgmDuckLevelAsync(double level) => ChannelObjects.BgmInput.DuckedGainOffset.SetAsync((Iednet.I24.Types.evvofenDB1)level);
+        public virtual Task SetBgmDuckLevelAsync(double level) => ChannelObjects.BgmInput.DuckedGainOffset.SetAsync((Evvofen.Garrinor.I24.Types.evvofenDB1)level);
 
         /// <inheritdoc/>
         public async Task<double> GetBgmDuckLevelAsync() => (double)await ChannelObjects.BgmInput.DuckedGainOffset.GetAsync().ConfigureAwait(false);
@@ -205,7 +205,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
             // The bundle is written to the sixteenth receiver before any routing change, so a
             // failed bundle write leaves the routing unchanged, and that exception is not wrapped.
             if (source.Bundle is { } bundle)
-                await Owner.ObjectSet.Receivers.ElementAt(15).BundleNumber.SetAsync((Iednet.I24.Types.UWORD)(ushort)bundle).ConfigureAwait(false);
+                await Owner.ObjectSet.Receivers.ElementAt(15).BundleNumber.SetAsync((Evvofen.Garrinor.I24.Types.UWORD)(ushort)bundle).ConfigureAwait(false);
 
             try
             {
@@ -222,7 +222,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                 {
                     Logger.Verbose("Remote BGM source");
                     Logger.Debug("Making input router connecting from {input} to {output}", source.Channel + 4 + 24, ChannelNumber + bgmOffset);
-                    _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Iednet.I24.Types.UBYTE)(byte)(channel + 4 + 24), (Iednet.I24.Types.UBYTE)(byte)(ChannelNumber + bgmOffset), Configuration.I24.Methods.SetConnection.ConnectionActions.Connect)
+                    _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)(byte)(channel + 4 + 24), (Evvofen.Garrinor.I24.Types.UBYTE)(byte)(ChannelNumber + bgmOffset), Configuration.I24.Methods.SetConnection.ConnectionActions.Connect)
                         .ConfigureAwait(false);
                 }
                 else
@@ -234,7 +234,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                         byte source2 = await Owner.ObjectSet.InputRouter.GetInputAsync(ChannelNumber + bgmOffset)
                             .ConfigureAwait(false);
                         Logger.Debug("Disconnecting input router connection from {input} to {output}", source2, ChannelNumber + bgmOffset);
-                        _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Iednet.I24.Types.UBYTE)source2, (Iednet.I24.Types.UBYTE)(byte)(ChannelNumber + bgmOffset), Configuration.I24.Methods.SetConnection.ConnectionActions.Disconnect)
+                        _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)source2, (Evvofen.Garrinor.I24.Types.UBYTE)(byte)(ChannelNumber + bgmOffset), Configuration.I24.Methods.SetConnection.ConnectionActions.Disconnect)
                             .ConfigureAwait(false);
                     }
                     catch (Exception ex)

@@ -16,7 +16,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
         /// </summary>
         public override async Task<double> GetChannelLevelAsync()
         {
-            Iednet.I24.Types.evvofenDB1 level = await ChannelObjects.MixerOutput.EQGain.GetAsync()
+            Evvofen.Garrinor.I24.Types.evvofenDB1 level = await ChannelObjects.MixerOutput.EQGain.GetAsync()
                 .ConfigureAwait(false);
             ChannelLevel = level.Value;
             return ChannelLevel;
@@ -24,7 +24,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
 
         public override async Task SetChannelLevelAsync(double level)
         {
-            await ChannelObjects.MixerOutput.EQGain.SetAsync((Iednet.I24.Types.evvofenDB1)level)
+            await ChannelObjects.MixerOutput.EQGain.SetAsync((Evvofen.Garrinor.I24.Types.evvofenDB1)level)
                 .ConfigureAwait(false);
             // The cache is updated only after the device write succeeds, so a failed write leaves
             // the previous value in place.

@@ -5,7 +5,6 @@ using Evvofen.ObvoRa.Devices.Configuration.I24;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Titan;
 using static Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Titan.AmbientNoiseChannel;
 using Evvofen.Garrinor.I24;
-using Evvofen.Garrinor.I24.Helpers;
 using Evvofen.Garrinor.I24.Types;
 using Microsoft.VisualStudio.Threading;
 using System;

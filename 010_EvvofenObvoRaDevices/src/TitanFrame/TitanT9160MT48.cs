@@ -1,7 +1,7 @@
 namespace Evvofen.ObvoRa.Devices.TitanFrame
 {
     using Abstract;
-    using Iednet.Messages.Objects.NodeMonitor;
+    using Evvofen.Garrinor.Messages.Objects.NodeMonitor;
     using Generic;
 
     /// <summary>

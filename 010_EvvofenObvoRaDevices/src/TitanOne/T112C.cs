@@ -23,7 +23,7 @@ public class T112C : TitanOneFrame
 	private bool _netOutInitialized;
 	private bool _isInitialized = false;
 
-	public override Iednet.Messages.Objects.NodeMonitor.SystemTypes SystemTypeID { get; } = (Iednet.Messages.Objects.NodeMonitor.SystemTypes)4400;
+	public override Evvofen.Garrinor.Messages.Objects.NodeMonitor.SystemTypes SystemTypeID { get; } = (Evvofen.Garrinor.Messages.Objects.NodeMonitor.SystemTypes)4400;
 
 	#region Constructor
 	public T112C()

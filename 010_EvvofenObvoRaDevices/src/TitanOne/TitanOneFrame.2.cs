@@ -8,26 +8,13 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
     using Evvofen.ObvoRa.Devices.Configuration;
     using Evvofen.ObvoRa.Devices.Configuration.Channels.Inputs;
     using Evvofen.ObvoRa.Devices.Configuration.Channels.Outputs;
-    using Evvofen.ObvoRa.Devices.Configuration.Hardware;
-    using Evvofen.ObvoRa.Devices.Configuration.Hardware.Alarms;
-    using Evvofen.ObvoRa.Devices.Configuration.Hardware.Amplifiers;
-    using Evvofen.ObvoRa.Devices.Configuration.Hardware.BackgroundMusic;
-    using Evvofen.ObvoRa.Devices.Configuration.Hardware.Control;
-    using Evvofen.ObvoRa.Devices.Configuration.Hardware.Lines;
-    using Evvofen.ObvoRa.Devices.Configuration.Hardware.Microphones;
-    using Evvofen.ObvoRa.Devices.Configuration.Hardware.Paging;
-    using Evvofen.ObvoRa.Devices.Configuration.Tones;
     using Evvofen.ObvoRa.Devices.Events;
     using Evvofen.ObvoRa.Devices.Generic;
-    using Evvofen.ObvoRa.Devices.TitanOne.Audio;
-    using Evvofen.ObvoRa.Devices.TitanOne.Configuration;
     using Evvofen.ObvoRa.Devices.TitanOne.Model;
-    using Evvofen.ObvoRa.Devices.TitanOne.Model.Configuration;
     using Evvofen.ObvoRa.Devices.TitanOne.Model.Dsp;
     using Evvofen.ObvoRa.Devices.TitanOne.Model.Events;
     using Evvofen.ObvoRa.Devices.TitanOne.Model.MonitorTest;
     using Evvofen.ObvoRa.Logging;
-    using Evvofen.ObvoRa.Types.ChangeTracker;
 
     using Microsoft.VisualStudio.Threading;
 

@@ -818,7 +818,7 @@ namespace Evvofen.ObvoRa.Devices.Zop1544C
             SubUnits = new List<ISubunit>(new[] { new GenericCobranetDevice(4, 4) });
             // Subscribes to the shared service talker for input reports. Dispose(true) removes
             // this subscription.
-            EVVOFENNetServiceTalker.Instance.MessageReceived += ServiceTalker_MessageReceived;
+            GarriNorServiceTalker.Instance.MessageReceived += ServiceTalker_MessageReceived;
         }
         public SystemTypes SystemTypeID
         {
@@ -1472,7 +1472,7 @@ namespace Evvofen.ObvoRa.Devices.Zop1544C
             if (disposing)
             {
                 // Unhook EVVOFEN-Net service talker message subscription
-                var talker = EVVOFENNetServiceTalker.Instance;
+                var talker = GarriNorServiceTalker.Instance;
                 talker.MessageReceived -= ServiceTalker_MessageReceived;
             }
 

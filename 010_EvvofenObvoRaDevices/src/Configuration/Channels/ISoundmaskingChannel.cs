@@ -1,6 +1,5 @@
 using Evvofen.ObvoRa.Devices.Configuration.Channels.Outputs;
 using Evvofen.ObvoRa.Logging;
-using Evvofen.ObvoRa.Services.Contracts.Identification;
 using Evvofen.ObvoRa.Types;
 using System.Collections.Generic;
 using System.Linq;

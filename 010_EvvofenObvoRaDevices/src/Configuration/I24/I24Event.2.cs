@@ -25,7 +25,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
                     if (BeenRegisteredFor)
                     {
                         if (received == null)
-                            EVVOFENNetServiceTalker.Instance.MessageReceived += IBaseMessageReceived;
+                            GarriNorServiceTalker.Instance.MessageReceived += IBaseMessageReceived;
                         received += value;
                     }
                     else
@@ -39,7 +39,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
                 {
                     received -= value;
                     if (received == null)
-                        EVVOFENNetServiceTalker.Instance.MessageReceived -= IBaseMessageReceived;
+                        GarriNorServiceTalker.Instance.MessageReceived -= IBaseMessageReceived;
                 }
             }
         }
@@ -60,7 +60,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
                         if (msg.Reply.Value.ObjHandle.Value == ParentObject.Handle && msg.Destination.Value.ObjHandle.Value == ResponseID)
                         {
                             msg = base.interpretResponse(iednetMessage.WholeMessageBuffer());
-                            Collection<Iednet.I24.Types.I24DataType> cp = new Collection<Iednet.I24.Types.I24DataType>(msg.Parameters);
+                            Collection<Evvofen.Garrinor.I24.Types.I24DataType> cp = new Collection<Evvofen.Garrinor.I24.Types.I24DataType>(msg.Parameters);
                             var ev = new TEventArgs();
                             ev.Init(cp);
                             // Handlers run asynchronously through BeginInvoke, so this does not

@@ -100,7 +100,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
                 if (messageStatus != i24MessageStatus.TRANSACTION_END)
                 {
                     string possibleMfrMessage = string.Empty;
-                    ResponseMessage reply = EVVOFENNetServiceTalker.Instance.SendMessageWithRetries(deviceIp.ToString(), 0xFF00, (ushort)(UWORD)request.MethodID, request.EVVOFENNetFields, ParentObject.Device, timeout, retries.Value);
+                    ResponseMessage reply = GarriNorServiceTalker.Instance.SendMessageWithRetries(deviceIp.ToString(), 0xFF00, (ushort)(UWORD)request.MethodID, request.EVVOFENNetFields, ParentObject.Device, timeout, retries.Value);
                     if (reply == null)
                         throw new TimeoutException("No reply" + Environment.NewLine + possibleMfrMessage);
 
@@ -124,7 +124,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
                 }
                 else
                 {
-                    EVVOFENNetServiceTalker.Instance.SendMessage(deviceIp.ToString(), 0xFF00, (ushort)(UWORD)request.MethodID, request.EVVOFENNetFields);
+                    GarriNorServiceTalker.Instance.SendMessage(deviceIp.ToString(), 0xFF00, (ushort)(UWORD)request.MethodID, request.EVVOFENNetFields);
                     await Task.Delay(I24Helper.I24SetDelayTimeMs).ConfigureAwait(false);
                     return null;
                 }

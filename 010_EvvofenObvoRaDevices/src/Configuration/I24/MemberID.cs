@@ -29,6 +29,10 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
             }
         }
 
+        public MemberID(int level, int id) : this(level, id, MemberTypes.Property)
+        {
+        }
+
         public MemberID(int level, int id, MemberTypes memberType)
         {
             Level = level;

@@ -1,9 +1,7 @@
 using System;
 using System.Threading.Tasks;
-using Evvofen.ObvoRa.Devices.Configuration.SNMP.Helpers;
 using Evvofen.ObvoRa.Devices.Configuration.SNMP.Types;
 using Microsoft.VisualStudio.Threading;
-using Evvofen.ObvoRa.Devices.Configuration.SNMP.Enums;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.SNMP
 {

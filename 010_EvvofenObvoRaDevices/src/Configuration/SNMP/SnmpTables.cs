@@ -5,9 +5,7 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.VisualStudio.Threading;
-using Evvofen.ObvoRa.Devices.Configuration.SNMP.Helpers;
 using Evvofen.ObvoRa.Devices.Configuration.SNMP.Types;
-using Evvofen.ObvoRa.Devices.Configuration.SNMP.Enums;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.SNMP
 {

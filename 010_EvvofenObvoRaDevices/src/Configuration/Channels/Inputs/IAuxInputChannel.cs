@@ -1,5 +1,4 @@
 using Evvofen.ObvoRa.Logging;
-using Evvofen.ObvoRa.Services.Contracts.Identification;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
 

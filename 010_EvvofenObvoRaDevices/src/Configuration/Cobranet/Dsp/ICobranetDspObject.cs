@@ -1,6 +1,5 @@
 using Evvofen.ObvoRa.Devices.Configuration.Cobranet.Mibs;
 using Evvofen.ObvoRa.Logging;
-using Evvofen.ObvoRa.Services.Contracts.Identification;
 using System;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet.Dsp

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.ObjectModel;
-using Evvofen.ObvoRa.Devices.Configuration.I24.Types;
 using Evvofen.Garrinor;
 using Evvofen.Garrinor.I24.Types;
 // ReSharper disable InconsistentNaming
@@ -38,7 +37,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Events
 				{
 					if ( ( received?.GetInvocationList().Length ?? 0 ) == 0 )
 					{
-						var instance = EVVOFENNetServiceTalker.Instance;
+						var instance = GarriNorServiceTalker.Instance;
 						instance.MessageReceived += IBaseMessageReceived;
 						BeenRegisteredFor = true;
 					}
@@ -55,7 +54,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Events
 					if ( ( received?.GetInvocationList().Length ?? 0 ) == 0 )
 					{
 						BeenRegisteredFor = false;
-						var instance = EVVOFENNetServiceTalker.Instance;
+						var instance = GarriNorServiceTalker.Instance;
 						instance.MessageReceived -= IBaseMessageReceived;
 					}
 				}

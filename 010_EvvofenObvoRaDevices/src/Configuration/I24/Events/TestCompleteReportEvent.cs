@@ -24,7 +24,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Events
                     // An empty delegate is null, so null counts as zero subscribers here.
                     if ((received?.GetInvocationList().Length ?? 0) == 0)
                     {
-                        EVVOFENNetServiceTalker.Instance.MessageReceived += IBaseMessageReceived;
+                        GarriNorServiceTalker.Instance.MessageReceived += IBaseMessageReceived;
                         BeenRegisteredFor = true;
                     }
                     received += value;
@@ -41,7 +41,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Events
                     if ((received?.GetInvocationList().Length ?? 0) == 0)
                     {
                         BeenRegisteredFor = false;
-                        EVVOFENNetServiceTalker.Instance.MessageReceived -= IBaseMessageReceived;
+                        GarriNorServiceTalker.Instance.MessageReceived -= IBaseMessageReceived;
                     }
                 }
             }

@@ -50,7 +50,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         /// <summary>
         /// The single reply value is the test serial number assigned to this run.
         /// </summary>
-        protected override UWORD InterpretResponse(Iednet.I24.i24Message response)
+        protected override UWORD InterpretResponse(Evvofen.Garrinor.I24.i24Message response)
         {
             return (UWORD)response.Parameters[0];
         }

@@ -21,7 +21,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
             return this.ExecuteAsync(new I24DataType[] { (UWORD)referenceNumber });
         }
 
-        protected override ConfirmReferenceResponse InterpretResponse(Iednet.I24.i24Message response)
+        protected override ConfirmReferenceResponse InterpretResponse(Evvofen.Garrinor.I24.i24Message response)
         {
             // Index 0 is the echoed reference and index 1 the element, matching the reply
             // registration order.

@@ -1,4 +1,3 @@
-using Evvofen.ObvoRa.Devices.Configuration.I24.MessageFormatters;
 using Evvofen.Garrinor.I24;
 using Evvofen.Garrinor.I24.Types;
 using System;

@@ -32,7 +32,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         /// <summary>
         /// Index 0 echoes the element ID and index 1 is the count of elements deleted.
         /// </summary>
-        protected override DeleteElementsResponse InterpretResponse(Iednet.I24.i24Message response)
+        protected override DeleteElementsResponse InterpretResponse(Evvofen.Garrinor.I24.i24Message response)
         {
             return new DeleteElementsResponse((UWORD)response.Parameters[0],    // 0 - 2   
                                               (UWORD)response.Parameters[1]);   // 2 - 2

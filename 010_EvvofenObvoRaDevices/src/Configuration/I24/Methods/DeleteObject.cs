@@ -11,10 +11,10 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
             base.addSendParameter("ObjectID", aesOBJ_HANDLE.TypeID);      // 0 - 4
         }
 
-        public Task<Iednet.I24.i24Message> ExecuteAsync(aesOBJ_HANDLE objectID)
+        public Task<Evvofen.Garrinor.I24.i24Message> ExecuteAsync(aesOBJ_HANDLE objectID)
         {
             // Uses Confirm rather than NoReply, and the raw message is returned to the caller.
-            return base.ExecuteAsync(new I24DataType[] { objectID }, Iednet.I24.i24TransportStatus.Connected, Iednet.I24.i24MessageStatus.Confirm);
+            return base.ExecuteAsync(new I24DataType[] { objectID }, Evvofen.Garrinor.I24.i24TransportStatus.Connected, Evvofen.Garrinor.I24.i24MessageStatus.Confirm);
         }
     }
 }

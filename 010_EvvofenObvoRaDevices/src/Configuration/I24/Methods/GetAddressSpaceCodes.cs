@@ -1,4 +1,4 @@
-using Evvofen.Garrinor.I24.Attributes;
+using Evvofen.Garrinor.I24;
 using Evvofen.Garrinor.I24.Types;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods;

@@ -1,7 +1,6 @@
 using Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Events;
 using Evvofen.Garrinor.I24.Types;
-using Evvofen.Garrinor.I24.Commands;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects
 {

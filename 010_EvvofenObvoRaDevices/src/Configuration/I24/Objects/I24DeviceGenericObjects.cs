@@ -1,10 +1,9 @@
 using Evvofen.Garrinor.Messages;
-using Evvofen.Garrinor.I24.Enums;
-using Evvofen.Garrinor.I24.Objects;
 using System;
 using System.Collections.Generic;
 using Evvofen.Garrinor.I24.Types;
 using Evvofen.Garrinor.I24;
+using static Evvofen.ObvoRa.Devices.Configuration.I24.Objects.GeneratedObjectLevels;
 
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects
@@ -27,56 +26,56 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects
         /// Returns I24Property SubChannelCount
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannelCount, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannelCount, MemberID.MemberTypes.Property)]
         public I24Property<UBYTE> SubChannelCount { get { return this.InstantiateProperty<UBYTE>("SubChannelCount"); } }
         
         /// <summary>
         /// Returns I24Property [UnicastMode]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.UnicastMode, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.UnicastMode, MemberID.MemberTypes.Property)]
         public I24Property<UBYTE> UnicastMode { get { return this.InstantiateProperty<UBYTE>("UnicastMode"); } }
 
         /// <summary>
         /// Returns I24Property [MaxUnicast]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.MaxUnicast, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.MaxUnicast, MemberID.MemberTypes.Property)]
         public I24Property<UBYTE> MaxUnicast { get { return this.InstantiateProperty<UBYTE>("MaxUnicast"); } }
 
         /// <summary>
         /// Returns I24Property [TransmitEnable]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.TransmitEnable, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.TransmitEnable, MemberID.MemberTypes.Property)]
         public I24Property<UBYTE> TransmitEnable { get { return this.InstantiateProperty<UBYTE>("TransmitEnable"); } }
 
         /// <summary>
         /// Returns ReadOnlyI24Property [Dropouts]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.Dropouts, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.Dropouts, MemberID.MemberTypes.Property)]
         public ReadOnlyI24Property<ULWORD> Dropouts { get { return this.InstantiateReadOnlyProperty<ULWORD>("Dropouts"); } }
 
         /// <summary>
         /// Returns ReadOnlyI24Property [TransmissionPosition]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.TransmissionPosition, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.TransmissionPosition, MemberID.MemberTypes.Property)]
         public ReadOnlyI24Property<ULWORD> TransmissionPosition { get { return this.InstantiateReadOnlyProperty<ULWORD>("TransmissionPosition"); } }
 
         /// <summary>
         /// Returns ReadOnlyI24Property [RequestedReceivers]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.RequestedReceivers, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.RequestedReceivers, MemberID.MemberTypes.Property)]
         public ReadOnlyI24Property<ULWORD> RequestedReceivers { get { return this.InstantiateReadOnlyProperty<ULWORD>("RequestedReceivers"); } }
 
         /// <summary>
         /// Returns I24Property [EmergencyBundleNumber]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.EmergencyBundleNumber, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.EmergencyBundleNumber, MemberID.MemberTypes.Property)]
         public I24Property<UWORD> EmergencyBundleNumber { get { return this.InstantiateProperty<UWORD>("EmergencyBundleNumber"); } }
 
 
@@ -84,7 +83,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects
         /// Returns I24Property [EmergencyPriority]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.EmergencyPriority, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.EmergencyPriority, MemberID.MemberTypes.Property)]
         public I24Property<UWORD> EmergencyPriority { get { return this.InstantiateProperty<UWORD>("EmergencyPriority"); } }
 
 
@@ -121,56 +120,56 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects
         /// Returns I24Property [SubChannel1RouteSource]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel1RouteSource, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel1RouteSource, MemberID.MemberTypes.Property)]
         public I24Property<UBYTE> SubChannel1RouteSource { get { return this.InstantiateProperty<UBYTE>("SubChannel1RouteSource"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannel2RouteSource]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel2RouteSource, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel2RouteSource, MemberID.MemberTypes.Property)]
         public I24Property<UBYTE> SubChannel2RouteSource { get { return this.InstantiateProperty<UBYTE>("SubChannel2RouteSource"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannel3RouteSource]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel3RouteSource, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel3RouteSource, MemberID.MemberTypes.Property)]
         public I24Property<UBYTE> SubChannel3RouteSource { get { return this.InstantiateProperty<UBYTE>("SubChannel3RouteSource"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannel4RouteSource]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel4RouteSource, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel4RouteSource, MemberID.MemberTypes.Property)]
         public I24Property<UBYTE> SubChannel4RouteSource { get { return this.InstantiateProperty<UBYTE>("SubChannel4RouteSource"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannel5RouteSource]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel5RouteSource, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel5RouteSource, MemberID.MemberTypes.Property)]
         public I24Property<UBYTE> SubChannel5RouteSource { get { return this.InstantiateProperty<UBYTE>("SubChannel5RouteSource"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannel6RouteSource]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel6RouteSource, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel6RouteSource, MemberID.MemberTypes.Property)]
         public I24Property<UBYTE> SubChannel6RouteSource { get { return this.InstantiateProperty<UBYTE>("SubChannel6RouteSource"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannel7RouteSource]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel7RouteSource, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel7RouteSource, MemberID.MemberTypes.Property)]
         public I24Property<UBYTE> SubChannel7RouteSource { get { return this.InstantiateProperty<UBYTE>("SubChannel7RouteSource"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannel8RouteSource]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel8RouteSource, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel8RouteSource, MemberID.MemberTypes.Property)]
         public I24Property<UBYTE> SubChannel8RouteSource { get { return this.InstantiateProperty<UBYTE>("SubChannel8RouteSource"); } }
 
 
@@ -205,63 +204,63 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects
         /// Returns I24Property [SubChannel1TransmitFormat]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel1TransmitFormat, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel1TransmitFormat, MemberID.MemberTypes.Property)]
         public I24Property<ULWORD> SubChannel1TransmitFormat { get { return this.InstantiateProperty<ULWORD>("SubChannel1TransmitFormat"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannel2TransmitFormat]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel2TransmitFormat, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel2TransmitFormat, MemberID.MemberTypes.Property)]
         public I24Property<ULWORD> SubChannel2TransmitFormat { get { return this.InstantiateProperty<ULWORD>("SubChannel2TransmitFormat"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannel3TransmitFormat]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel3TransmitFormat, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel3TransmitFormat, MemberID.MemberTypes.Property)]
         public I24Property<ULWORD> SubChannel3TransmitFormat { get { return this.InstantiateProperty<ULWORD>("SubChannel3TransmitFormat"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannel4TransmitFormat]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel4TransmitFormat, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel4TransmitFormat, MemberID.MemberTypes.Property)]
         public I24Property<ULWORD> SubChannel4TransmitFormat { get { return this.InstantiateProperty<ULWORD>("SubChannel4TransmitFormat"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannel5TransmitFormat]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel5TransmitFormat, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel5TransmitFormat, MemberID.MemberTypes.Property)]
         public I24Property<ULWORD> SubChannel5TransmitFormat { get { return this.InstantiateProperty<ULWORD>("SubChannel5TransmitFormat"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannel6TransmitFormat]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel6TransmitFormat, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel6TransmitFormat, MemberID.MemberTypes.Property)]
         public I24Property<ULWORD> SubChannel6TransmitFormat { get { return this.InstantiateProperty<ULWORD>("SubChannel6TransmitFormat"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannel7TransmitFormat]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel7TransmitFormat, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel7TransmitFormat, MemberID.MemberTypes.Property)]
         public I24Property<ULWORD> SubChannel7TransmitFormat { get { return this.InstantiateProperty<ULWORD>("SubChannel7TransmitFormat"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannel8TransmitFormat]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel8TransmitFormat, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannel8TransmitFormat, MemberID.MemberTypes.Property)]
         public I24Property<ULWORD> SubChannel8TransmitFormat { get { return this.InstantiateProperty<ULWORD>("SubChannel8TransmitFormat"); } }
 
         /// <summary>
         /// Returns I24Property [SubChannelDefaultFormat]
         /// </summary>
         /// <returns></returns>
-        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannelDefaultFormat, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(4, (byte)CobraNetTransmitPropertyIDs.SubChannelDefaultFormat, MemberID.MemberTypes.Property)]
         public I24Property<ULWORD> SubChannelDefaultFormat { get { return this.InstantiateProperty<ULWORD>("SubChannelDefaultFormat"); } }
 
     } //Transmitter
@@ -295,14 +294,14 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects
         /// Returns I24Property [Enable]
         /// </summary>
         /// <returns></returns>
-        [MemberID(CID_OBJ1USER_INTERFACE, (byte)UserInterfacePropertyIDs.Enable, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(CID_OBJ1USER_INTERFACE, (byte)UserInterfacePropertyIDs.Enable, MemberID.MemberTypes.Property)]
         public I24Property<BOOLEAN> Enable { get { return this.InstantiateProperty<BOOLEAN>("Enable"); } }
 
         /// <summary>
         /// Returns I24Property [Visible]
         /// </summary>
         /// <returns></returns>
-        [MemberID(CID_OBJ1USER_INTERFACE, (byte)UserInterfacePropertyIDs.Visible, I24Object.MemberID.MemberTypes.Property)]
+        [MemberID(CID_OBJ1USER_INTERFACE, (byte)UserInterfacePropertyIDs.Visible, MemberID.MemberTypes.Property)]
         public I24Property<BOOLEAN> Visible { get { return this.InstantiateProperty<BOOLEAN>("Visible"); } }
 
     }

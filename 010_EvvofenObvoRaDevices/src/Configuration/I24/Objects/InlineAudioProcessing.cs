@@ -1,5 +1,4 @@
 using Evvofen.Garrinor.I24.Types;
-using Evvofen.Garrinor.I24.Commands;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects
 {

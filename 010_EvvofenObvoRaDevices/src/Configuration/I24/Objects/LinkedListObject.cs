@@ -1,6 +1,5 @@
 using Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
 using Evvofen.Garrinor.I24.Types;
-using Evvofen.Garrinor.I24.Commands;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects
 {

@@ -1,6 +1,5 @@
 using Evvofen.Garrinor.I24.Types;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Events;
-using Evvofen.ObvoRa.Devices.Constructs;
 using Evvofen.Garrinor.I24;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Mics

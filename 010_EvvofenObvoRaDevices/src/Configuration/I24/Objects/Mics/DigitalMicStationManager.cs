@@ -1,4 +1,3 @@
-using Evvofen.ObvoRa.Devices.Attributes;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Events;
 using Evvofen.ObvoRa.Types;
 

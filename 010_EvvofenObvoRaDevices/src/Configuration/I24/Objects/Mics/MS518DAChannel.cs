@@ -1,4 +1,3 @@
-using Evvofen.ObvoRa.Devices.Attributes;
 using Evvofen.ObvoRa.Types;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Mics

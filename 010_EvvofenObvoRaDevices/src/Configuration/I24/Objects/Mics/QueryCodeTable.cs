@@ -1,5 +1,4 @@
 using Evvofen.Garrinor.I24.Types;
-using Evvofen.ObvoRa.Devices.Constructs;
 using System.Collections.Generic;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Mics

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Evvofen.ObvoRa.Devices.Configuration.I24.Attributes;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
 using Evvofen.ObvoRa.Logging;
 using Evvofen.Garrinor.I24.Types;

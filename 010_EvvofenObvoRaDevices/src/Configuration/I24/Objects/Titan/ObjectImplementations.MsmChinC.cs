@@ -1,6 +1,5 @@
 using Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
 using Evvofen.Garrinor.I24;
-using Evvofen.Garrinor.I24.Messages;
 using Evvofen.Garrinor.I24.Types;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using Evvofen.ObvoRa.Devices.Constructs;
 using Evvofen.Garrinor.I24.Types;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Titan.Subunits

@@ -1,7 +1,6 @@
 using Evvofen.Garrinor.I24;
 using Evvofen.Garrinor.I24.Types;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Events;
-using Evvofen.ObvoRa.Devices.Constructs;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Titan.Subunits

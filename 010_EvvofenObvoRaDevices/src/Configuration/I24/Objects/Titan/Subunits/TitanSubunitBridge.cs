@@ -1,5 +1,4 @@
 using Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
-using Evvofen.ObvoRa.Devices.Constructs;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Titan.Subunits
 {
