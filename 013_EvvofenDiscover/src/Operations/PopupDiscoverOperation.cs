@@ -1,5 +1,4 @@
 using DynamicData;
-using Evvofen.Discover.Utility;
 using Evvofen.Discover.ViewModels;
 using Evvofen.Discover.Views;
 using Evvofen.ObvoRa.Devices;

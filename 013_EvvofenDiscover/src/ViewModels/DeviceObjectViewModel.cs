@@ -1,6 +1,4 @@
 using Evvofen.Atmosphere.Devices;
-using Evvofen.Atmosphere.Devices.Atmosphere;
-using Evvofen.Atmosphere.Devices.Dante;
 using ReactiveUI;
 using System.Reactive.Threading.Tasks;
 

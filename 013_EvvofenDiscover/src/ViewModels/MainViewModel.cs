@@ -31,6 +31,7 @@ using Evvofen.ObvoRa.Logging;
 using Evvofen.Server.BootP;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
+using Splat;
 
 namespace Evvofen.Discover.ViewModels
 {
@@ -871,8 +872,8 @@ namespace Evvofen.Discover.ViewModels
         {
             switch (e.Action)
             {
-                case DiscoveryAction.Add:
-                case DiscoveryAction.Update:
+                case DiscoveryAction.Discovered:
+                case DiscoveryAction.Rediscovered:
 
                     if (e.Device == null) return;
 
@@ -902,11 +903,11 @@ namespace Evvofen.Discover.ViewModels
                     model.LastResponse = DateTime.Now;
 
                     // A new device, or an offline one that answers again, is marked Connecting.
-                    if (e.Action == DiscoveryAction.Add || (e.Action == DiscoveryAction.Update &&
+                    if (e.Action == DiscoveryAction.Discovered || (e.Action == DiscoveryAction.Rediscovered &&
                                                             model.Status == DeviceConnectionState.Offline))
                         model.Status = DeviceConnectionState.Connecting;
                     break;
-                case DiscoveryAction.Remove:
+                case DiscoveryAction.WentOffline:
                     // A removed device is kept in the list and shown as Offline. SingleOrDefault
                     // throws if two view models wrap the same device.
                     var foundDevice =

@@ -82,7 +82,7 @@ public partial class SetNetworkSettingsPopup : ReactiveWindow<SetNetworkProperti
             if (device is IDhcpEnabled dhcp)
             {
                 var enabled = await dhcp.GetDhcpEnabledAsync();
-                mode = enabled ? AddressingMode.BOOTP : AddressingMode.Static;
+                mode = enabled ? AddressingMode.Dhcp : AddressingMode.Static;
             }
             else
             {

@@ -59,7 +59,7 @@ namespace Evvofen.Discover.Repositories.LogPullers
                 Messages.SendStatus($"Downloaded {e} from {LogDevice.IP}");
             string t = null;
             if (!sshDownloader.DownloadDirectory(LogDevice.IP.ToString(), Username, Password, "/var/log/", tempdir,
-                ref t))
+                out t))
             {
                 t = t ?? "";
                 // A missing path or a failure on /var/log/boot is tolerated; any other download
@@ -72,7 +72,7 @@ namespace Evvofen.Discover.Repositories.LogPullers
             }
             string s = null;
             if (!sshDownloader.DownloadFile(LogDevice.IP.ToString(), Username, Password, "/home/ieduser/MicEvents.log",
-                Path.Combine(tempdir, "MicEvents.log"), ref s))
+                Path.Combine(tempdir, "MicEvents.log"), out s))
             {
                 s = s ?? "";
                 // A missing MicEvents.log is tolerated; other failures abort the pull.

@@ -247,7 +247,7 @@ namespace Evvofen.Discover.Repositories.Operations
             // Building this array reads every Value, so all twelve operations are constructed here
             // and none are deferred. The array order sets the order in which Operations enumerates
             // them.
-            _operations = new[]
+            _operations = new IDiscoverOperation[]
             {
                 WebConfigureOperation,
                 RefreshPropertiesOperation,

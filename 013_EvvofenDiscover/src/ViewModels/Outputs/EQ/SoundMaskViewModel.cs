@@ -1,8 +1,6 @@
-using Evvofen.Discover.Extensions;
 using Evvofen.ObvoRa.Devices.Configuration;
 using Evvofen.ObvoRa.Devices.Configuration.Channels;
 using Evvofen.ObvoRa.Devices.Generic;
-using Evvofen.ObvoRa.Devices.Stereotypes;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
 using ReactiveUI.Validation.Extensions;
