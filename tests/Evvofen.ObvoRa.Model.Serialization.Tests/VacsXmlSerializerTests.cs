@@ -8,7 +8,7 @@ namespace Evvofen.ObvoRa.Model.Serialization.Tests
 {
     public class VacsXmlSerializerTests
     {
-        // A system configuration made for the test: two devices (one with a zone), two actions, a
+        // A system configuration made for the test: two devices (one with a zone), four actions, a
         // zone group, a SIP trunk, and a tone schedule.
         private const string Config = @"
 <IEDvACSConfig>
@@ -30,6 +30,8 @@ namespace Evvofen.ObvoRa.Model.Serialization.Tests
       <Start value='17'/>
       <IP instance='1' value='127.0.0.1' name='primary'/>
       <Zone ID='1' Description='Lobby speakers' PageLevel='-10' PageBoost='2'/>
+      <ButtonAction instance='1' value='DialNumber' extensions='1234' eventID='9'/>
+      <ButtonAction instance='2' value='StartEvent' eventID='9'/>
     </device>
     <device id='2'>
       <Type value='BroadcastGroup'/>
@@ -48,6 +50,8 @@ namespace Evvofen.ObvoRa.Model.Serialization.Tests
       <TTSText value='Please leave the building'/>
       <ZoneGroupID value='Prompt_2'/>
     </action>
+    <action id='5' DeviceID='2' InputType='OdysseySwitchboard'><Type value='Switch'/></action>
+    <action id='6' DeviceID='1' InputType='MS528'><Type value='Switch'/></action>
   </actions>
   <zonegroups>
     <zonegroup id='7'>
@@ -99,9 +103,13 @@ namespace Evvofen.ObvoRa.Model.Serialization.Tests
             Assert.Equal("Lobby speakers", zone.Description);
             Assert.Equal(-10, zone.LevelsDictionary["PageLevel"].CurrentValue);
             Assert.Equal(2, zone.LevelsDictionary["PageLevel"].CurrentBoost);
+            Assert.Equal("1234", mic.ButtonActions.Single(b => b.ActionType == IntercomButtonActionType.DialNumber).NumbersToDial);
+            Assert.Equal(9, mic.ButtonActions.Single(b => b.ActionType == IntercomButtonActionType.StartEvent).EventIDToStart);
             var group = vacs.Devices.Single(d => d.ID == 2);
             Assert.Equal(DeviceTypes.IPEndpointGroup, group.Type);
             Assert.Equal("Paging group", group.Description);
+            // A switch action is kept only when its input is a switchboard.
+            Assert.Equal(new[] { 3, 4, 5 }, vacs.Actions.Select(a => a.ID));
             var live = vacs.Actions.Single(a => a.ID == 3);
             Assert.Equal(ActionTypes.Live, live.Type);
             Assert.Equal(ActionDestinationTypes.Zone, live.DestinationType);
@@ -122,6 +130,11 @@ namespace Evvofen.ObvoRa.Model.Serialization.Tests
             Assert.Equal("Lobby", (string)writtenMic.Element("Location").Attribute("value"));
             Assert.Equal("6", (string)writtenMic.Elements("MicNumber").Single(m => (string)m.Attribute("instance") == "2").Attribute("value"));
             Assert.Equal("Lobby speakers", (string)writtenMic.Element("Zone").Attribute("Description"));
+            // A button action is written with the attributes of its own type only.
+            var dial = writtenMic.Elements("ButtonAction").Single(b => (string)b.Attribute("value") == "DialNumber");
+            Assert.Equal("1234", (string)dial.Attribute("extensions"));
+            Assert.Null(dial.Attribute("eventID"));
+            Assert.Equal("9", (string)writtenMic.Elements("ButtonAction").Single(b => (string)b.Attribute("value") == "StartEvent").Attribute("eventID"));
             var writtenGroup = written.Element("devices").Elements("device").Single(d => (string)d.Attribute("id") == "2");
             Assert.Equal("BroadcastGroup", (string)writtenGroup.Element("Type").Attribute("value"));
             Assert.Equal("RTP", (string)writtenGroup.Element("AudioTransport").Attribute("value"));
