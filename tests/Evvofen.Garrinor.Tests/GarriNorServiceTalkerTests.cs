@@ -18,8 +18,12 @@ namespace Evvofen.Garrinor.Tests
 
         public TalkerFixture()
         {
+            // Mono refuses the pipe's message read mode; the talker takes that as a failed connect
+            // and waits one health-check interval before it reads.
+            GarriNorServiceTalker.HealthCheckInterval = TimeSpan.FromMilliseconds(100);
             Talker = GarriNorServiceTalker.Instance;
-            SpinWait.SpinUntil(() => Talker.RegistrationID == GarriNorServiceStandIn.RegistrationID, 5000);
+            if (!SpinWait.SpinUntil(() => Talker.RegistrationID == GarriNorServiceStandIn.RegistrationID, 5000))
+                throw new TimeoutException("The talker did not register.");
         }
 
         public void Dispose()
