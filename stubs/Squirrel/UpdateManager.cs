@@ -1,7 +1,8 @@
 // Stands in for Squirrel.Windows' UpdateManager. Installing an update is the host's work (the
 // installer that placed the app); this plain stand-in reads the RELEASES list at the update
-// location (a folder or an http(s) URL), compares its versions with the running program's and
-// downloads the newer full package into the app's "packages" folder for the host to apply.
+// location (a folder or an http(s) URL), compares its versions with the program's (the assembly
+// that created the UpdateManager) and downloads the newer full package into the app's
+// "packages" folder for the host to apply.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -9,6 +10,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using NuGet;
@@ -18,17 +20,19 @@ namespace Squirrel
     public class UpdateManager : IDisposable
     {
         private readonly string _updateUrlOrPath;
+        private readonly Assembly _application;
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
         public UpdateManager(string urlOrPath)
         {
             _updateUrlOrPath = urlOrPath;
+            _application = Assembly.GetCallingAssembly();
         }
 
-        /// <summary>The version of the running program.</summary>
+        /// <summary>The version of the program that uses this manager.</summary>
         public SemanticVersion CurrentlyInstalledVersion()
         {
-            var assembly = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
-            return new SemanticVersion(assembly.GetName().Version);
+            return new SemanticVersion(_application.GetName().Version);
         }
 
         public Task<UpdateInfo> CheckForUpdate()
