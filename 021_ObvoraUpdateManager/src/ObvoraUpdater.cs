@@ -74,6 +74,11 @@ namespace ObvoraUpdateManager
 			_fileWorker.RunWorkerAsync();
 		}
 
+		public void Stop()
+		{
+			_closing = true;
+		}
+
 		~ObvoraUpdater()
 		{
 			_closing = true;
@@ -81,6 +86,10 @@ namespace ObvoraUpdateManager
 
 		private void fileWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			if (_closing)
+			{
+				return;
+			}
 			Logger.Warning("Fileworker dropped");
 			_fileWorker.RunWorkerAsync();
 		}
@@ -756,8 +765,8 @@ namespace ObvoraUpdateManager
 			
 			try
 			{
-				sourcePath = sourcePath.Replace('/', '\\').ToLower();
-				destinationPath = destinationPath.Replace('/', '\\').ToLower();
+				sourcePath = sourcePath.Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar).ToLower();
+				destinationPath = destinationPath.Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar).ToLower();
 				if (FileSystem.DirectoryExists(sourcePath))
 				{
 					try
@@ -773,7 +782,7 @@ namespace ObvoraUpdateManager
 						SendLiveFeedMessage("Error creating (" + destinationPath + ")");
 					}
 
-					var fileList = FileSystem.GetFiles(sourcePath).Select(p => p.Replace('/', '\\').ToLower());
+					var fileList = FileSystem.GetFiles(sourcePath).Select(p => p.Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar).ToLower());
 					foreach (var file in fileList)
 					{
 						try
@@ -1069,7 +1078,11 @@ namespace ObvoraUpdateManager
 			}
 			using (var output = new ZipOutputStream(File.Create(outputFileName)))
 			{
-				output.Password = Hardy;
+				// Only a .gce package is encrypted: ExtractPackage opens a .gcz without the password.
+				if (new FileInfo(outputFileName).Extension.ToLower() == ".gce")
+				{
+					output.Password = Hardy;
+				}
 				var manifestEntryName = manifestLocation.Replace(package.BaseDirectory, string.Empty);
 				output.PutNextEntry(manifestEntryName);
 				using (var fs = File.OpenRead(manifestLocation))

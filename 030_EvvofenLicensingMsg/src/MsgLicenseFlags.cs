@@ -12,6 +12,11 @@ namespace Evvofen.Licensing.Msg
         Invalid = 8,
         Legacy = 16,
         ExpiredLicense = ActivatedLicense | Expired,
-        InvalidLegacy = Legacy | Invalid
+        InvalidLegacy = Legacy | Invalid,
+        // Names the Updater's .gce gate tests. Current is an activated licence, so that
+        // Current | Expired is ExpiredLicense; this version's licensor never sets the other two.
+        Current = ActivatedLicense,
+        None = 32,
+        MaintenanceExpired = 64
     }
 }

@@ -34,6 +34,25 @@ namespace Evvofen.Licensing.SAFE
 
         string ILicenseConfiguration.LicenseFilePath => Path.Combine(SafePath, "LicenseFile.lfx");
         public int FreshEvaluationDuration => 30;
+
+        public IEnumerable<SystemIdentifierAlgorithm> SystemIdentifierAlgorithms =>
+            Environment.OSVersion.Platform == PlatformID.Win32NT
+                ? new List<SystemIdentifierAlgorithm>
+                {
+                    new NicIdentifierAlgorithm(),
+                    new HardDiskVolumeSerialIdentifierAlgorithm(HardDiskVolumeSerialFilterType.SystemVolume),
+                    new ComputerNameIdentifierAlgorithm(),
+                    new BiosUuidIdentifierAlgorithm(),
+                    new ProcessorIdentifierAlgorithm(ProcessorIdentifierAlgorithmTypes.ProcessorId,
+                        ProcessorIdentifierAlgorithmTypes.ProcessorModelInfo,
+                        ProcessorIdentifierAlgorithmTypes.ProcessorFeatureInfo)
+                }
+                : new List<SystemIdentifierAlgorithm>
+                {
+                    new HardDiskVolumeSerialIdentifierAlgorithm(HardDiskVolumeSerialFilterType.SystemVolume),
+                    new NicIdentifierAlgorithm(),
+                    new ComputerNameIdentifierAlgorithm()
+                };
         public string SafePath
         {
             get

@@ -26,6 +26,12 @@ namespace Evvofen.Licensing.Vacs
         ExpiredVacs = Expired | ActivatedVacs,
         InvalidLegacy = Invalid | Legacy,
         ExpiredLifeline = Expired | ActivatedLifeline,
+        // Names the Updater's .gce gate tests. Current is an activated vACS licence, so that
+        // Current | Expired is ExpiredVacs; this version's licensor never sets the other three.
+        Current = ActivatedVacs,
+        None = 128,
+        NoProductForTier = 256,
+        MaintenanceExpired = 512,
     }
 
     [Flags]
@@ -285,11 +291,11 @@ namespace Evvofen.Licensing.Vacs
         {
             if ( newLicense != null )
             {
-                newLicense.LoadFile( vacsConfiguration.LicenseFilePath );
+                newLicense.LoadFile( ( ( ILicenseConfiguration ) vacsConfiguration ).LicenseFilePath );
             }
             if ( newLifelineLicense != null )
             {
-                newLifelineLicense.LoadFile( lifelineConfiguration.LicenseFilePath );
+                newLifelineLicense.LoadFile( ( ( ILicenseConfiguration ) lifelineConfiguration ).LicenseFilePath );
             }
             Legacy.RefreshLicense();
         }

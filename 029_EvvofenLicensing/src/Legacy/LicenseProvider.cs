@@ -16,6 +16,8 @@ namespace Evvofen.Licensing.Legacy
         #region Fields
 
         public const byte SanityCheckByte = 165;
+        protected const int LICENSE_LENGTH = 7;
+        protected const byte LICENSE_TYPE = SanityCheckByte;
         private readonly string storageKey;
         private readonly string password;
         private string encryptedString;
