@@ -2,12 +2,11 @@
  * Stand-in for Windows' Shell32.dll on Mono (Linux): it exports SHEmptyRecycleBin, which the
  * ObvoRa Updater calls before every pass over its update folder. A Linux service has no
  * recycle bin, so there is nothing to empty: it reports success (S_OK).
- * Built by 022_ObvoRaUpdater's build with the machine's C compiler into libshell32stub.so,
- * which the dllmap in the Updater's configuration names.
+ * Built by 021_ObvoraUpdateManager's build with the machine's C compiler into libshell32stub.so,
+ * which the dllmap in ObvoraUpdateManager.dll.config names.
  */
-#include <stdint.h>
-
-uint32_t SHEmptyRecycleBin(void *hwnd, const uint16_t *pszRootPath, uint32_t dwFlags)
+/* No headers and no C library (-nostdlib): a 32-bit UINT is unsigned int here. */
+unsigned int SHEmptyRecycleBin(void *hwnd, const void *pszRootPath, unsigned int dwFlags)
 {
     (void)hwnd;
     (void)pszRootPath;
