@@ -19,11 +19,9 @@ namespace com.softwarekey.Client.Licensing
     {
         protected LicenseAlias(AuthorEncryptionKey key, bool writeAccess)
         {
-            Key = key;
             WriteAccess = writeAccess;
         }
 
-        public AuthorEncryptionKey Key { get; }
         public bool WriteAccess { get; }
         public DateTime LastUpdated { get; protected set; } = DateTime.MinValue;
         public string Contents { get; protected set; }

@@ -5,15 +5,16 @@ namespace com.softwarekey.Client.Licensing
 {
     public class LicenseError
     {
+        private readonly int errorNumber;
+        private readonly Exception exception;
+
         public LicenseError(int errorNumber, Exception exception)
         {
-            ErrorNumber = errorNumber;
-            Exception = exception;
+            this.errorNumber = errorNumber;
+            this.exception = exception;
         }
 
-        public int ErrorNumber { get; }
-        public Exception Exception { get; }
-        public string ErrorString => Exception?.Message ?? ("License error " + ErrorNumber);
+        public string ErrorString => exception?.Message ?? ("License error " + errorNumber);
 
         internal static LicenseError Refused(string why) => new LicenseError(9000, new Exception(why));
     }

@@ -21,15 +21,13 @@ namespace com.softwarekey.Client.Licensing
         public WritableLicense(AuthorEncryptionKey key, bool verifySignature, bool writable, int productId, string productOption,
             List<SystemIdentifierAlgorithm> identifierAlgorithms)
         {
-            EncryptionKey = key;
             ThisProductID = productId;
             Product = new Product { ProductID = productId };
             CurrentIdentifiers = identifierAlgorithms.SelectMany(a => a.GetIdentifiers()).ToList();
         }
 
-        public AuthorEncryptionKey EncryptionKey { get; }
         public int ThisProductID { get; }
-        public Product Product { get; set; }
+        public Product Product { get; }
         public string InstallationID { get; set; }
         public string InstallationName { get; set; }
         public DateTime EffectiveStartDate { get; set; }
