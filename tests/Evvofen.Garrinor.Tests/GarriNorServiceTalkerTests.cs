@@ -3,6 +3,8 @@ using System.Collections.Concurrent;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using Evvofen.Garrinor.I24;
+using Evvofen.Garrinor.I24.Types;
 using Evvofen.Garrinor.Messages;
 using Evvofen.Garrinor.Messages.Objects.NodeMonitor;
 using Evvofen.Garrinor.Messages.Objects.ReportReceiver;
@@ -97,11 +99,19 @@ namespace Evvofen.Garrinor.Tests
     public class ResponseMessageTests
     {
         [Fact]
-        public void WholeMessageBuffer_HasTheLayoutOfAnOutgoingMessage()
+        public void I24Reply_ReadsBackFromItsWholeMessageBuffer()
         {
-            var message = new ResponseMessage(0xFF00, 0x8001, 0x0C05, new byte[] { 1, 2 });
+            var i24Reply = new i24Message(new aesMETHOD_ID(0x8001), new aesMESSAGE_ID(0), i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NORMAL_ACK,
+                new aesOBJECT_ADDR(0, 0x8015, 0), new aesOBJECT_ADDR(0, 0x0012, 0x0034));
+            i24Reply.Parameters.Add(new aesPROPERTY_ID(0x0405, aesPROPERTY_ID.PropertySizes.psTwoBytes));
+            i24Reply.Parameters.Add(new UWORD(1234));
+            var message = new ResponseMessage(0xFF00, 0x8001, 0x0C05, i24Reply.GarriNorFields);
 
-            Assert.Equal(GarriNorServiceTalker.BuildMessageBuffer(0xFF00, 0x8001, 0x0C05, new byte[] { 1, 2 }), message.WholeMessageBuffer());
+            var read = i24Methods.GetProp.interpretResponse(message.WholeMessageBuffer());
+
+            Assert.Equal(0x8001, read.MethodID.Value);
+            Assert.Equal(0x0012, read.Reply.Value.DevHandle.Value);
+            Assert.Equal(1234, Assert.IsType<UWORD>(read.Parameters[1]).Value);
         }
     }
 }
