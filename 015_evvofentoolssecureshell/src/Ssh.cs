@@ -42,6 +42,11 @@ namespace evvofen.tools.secureshell
         {
             get { return string.Format("{0}{1}{2}{3}{4}{5}", DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second); }
         }
+
+        /// <summary>
+        /// SSH Port of the Host
+        /// </summary>
+        public int Port { get; set; } = 22;
         #endregion
         #region Functions
         #region Connection Functions
@@ -54,7 +59,7 @@ namespace evvofen.tools.secureshell
             errMsg = "";
             try
             {
-                var conInfo = new ConnectionInfo(host, user, new PasswordAuthenticationMethod(user, password), new PrivateKeyAuthenticationMethod(Rsakey));
+                var conInfo = new ConnectionInfo(host, Port, user, new PasswordAuthenticationMethod(user, password), new PrivateKeyAuthenticationMethod(Rsakey));
                 using (var sshclient = new SshClient(conInfo))
                 {
                     PipeStream pipe = new PipeStream();
@@ -118,7 +123,7 @@ namespace evvofen.tools.secureshell
             errMsg = "";
             try
             {
-                var conInfo = new ConnectionInfo(host, user, new PasswordAuthenticationMethod(user, password), new PrivateKeyAuthenticationMethod(Rsakey));
+                var conInfo = new ConnectionInfo(host, Port, user, new PasswordAuthenticationMethod(user, password), new PrivateKeyAuthenticationMethod(Rsakey));
 
                 // Receive Output from Command and convert to String
                 var memStream = new MemoryStream();
@@ -180,7 +185,7 @@ namespace evvofen.tools.secureshell
                 {
                     if (_scpClient == null)
                     {
-                        var conInfo = new ConnectionInfo(host, user, new PasswordAuthenticationMethod(user, password), new PrivateKeyAuthenticationMethod(Rsakey));
+                        var conInfo = new ConnectionInfo(host, Port, user, new PasswordAuthenticationMethod(user, password), new PrivateKeyAuthenticationMethod(Rsakey));
                         _scpClient = new ScpClient(conInfo);
                         _scpClient.Connect();
                     }
@@ -231,7 +236,7 @@ namespace evvofen.tools.secureshell
 
                 if (_scpClient == null)
                 {
-                    var conInfo = new ConnectionInfo(host, user, new PasswordAuthenticationMethod(user, password), new PrivateKeyAuthenticationMethod(Rsakey));
+                    var conInfo = new ConnectionInfo(host, Port, user, new PasswordAuthenticationMethod(user, password), new PrivateKeyAuthenticationMethod(Rsakey));
                     _scpClient = new ScpClient(conInfo);
                     _scpClient.Connect();
                 }
@@ -271,7 +276,7 @@ namespace evvofen.tools.secureshell
 
                 if (_scpClient == null)
                 {
-                    var conInfo = new ConnectionInfo(host, user, new PasswordAuthenticationMethod(user, password), new PrivateKeyAuthenticationMethod(Rsakey));
+                    var conInfo = new ConnectionInfo(host, Port, user, new PasswordAuthenticationMethod(user, password), new PrivateKeyAuthenticationMethod(Rsakey));
                     _scpClient = new ScpClient(conInfo);
                     _scpClient.Connect();
                 }
@@ -337,7 +342,7 @@ namespace evvofen.tools.secureshell
             errorMsg = "";
             try
             {
-                ConnectionInfo conInfo = new ConnectionInfo(host, user, new PasswordAuthenticationMethod(user, password), new PrivateKeyAuthenticationMethod(Rsakey));
+                ConnectionInfo conInfo = new ConnectionInfo(host, Port, user, new PasswordAuthenticationMethod(user, password), new PrivateKeyAuthenticationMethod(Rsakey));
                 MemoryStream memStream = new MemoryStream();
                 FileInfo fileInfo = new FileInfo(localPath + localFileName);
 

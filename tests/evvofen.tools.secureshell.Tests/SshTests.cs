@@ -1,0 +1,67 @@
+using System.IO;
+using Xunit;
+
+namespace evvofen.tools.secureshell.Tests
+{
+    public class SshTests : IClassFixture<SshServer>
+    {
+        private readonly SshServer _server;
+        private readonly string _local;
+
+        public SshTests(SshServer server)
+        {
+            _server = server;
+            _local = server.NewFolder("local");
+        }
+
+        private Ssh NewSsh() => new Ssh { Port = _server.Port };
+
+        [Fact]
+        public void RunsACommandAndReturnsItsOutput()
+        {
+            var output = NewSsh().ConnectRunCommand("127.0.0.1", SshServer.User, _server.Password, "echo hello $(whoami)", out var error);
+
+            Assert.Equal("", error);
+            Assert.Equal("hello " + SshServer.User + "\n", output);
+        }
+
+        [Fact]
+        public void UploadsAFileAndDownloadsItBack()
+        {
+            File.WriteAllText(Path.Combine(_local, "a.txt"), "file content");
+            var remote = _server.NewFolder("remote");
+
+            Assert.True(NewSsh().UploadFile("127.0.0.1", SshServer.User, _server.Password, _local + "/", "a.txt", "a.txt", remote + "/", out var upError), upError);
+            var back = Path.Combine(_local, "back.txt");
+            Assert.True(NewSsh().DownloadFile("127.0.0.1", SshServer.User, _server.Password, remote + "/a.txt", back, out var downError), downError);
+
+            Assert.Equal("file content", File.ReadAllText(back));
+        }
+
+        [Fact]
+        public void UploadsAFolderAndDownloadsItBack()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(_local, "logs"));
+            File.WriteAllText(Path.Combine(folder.FullName, "one.log"), "1");
+            File.WriteAllText(Path.Combine(folder.FullName, "two.log"), "2");
+            var remote = _server.NewFolder("remote");
+
+            Assert.True(NewSsh().UploadDirectoryToHost("127.0.0.1", SshServer.User, _server.Password, folder, remote + "/", out var upError), upError);
+            var back = Directory.CreateDirectory(Path.Combine(_local, "back")).FullName;
+            Assert.True(NewSsh().DownloadDirectory("127.0.0.1", SshServer.User, _server.Password, remote, back, out var downError), downError);
+
+            Assert.Equal("1", File.ReadAllText(Path.Combine(back, "one.log")));
+            Assert.Equal("2", File.ReadAllText(Path.Combine(back, "two.log")));
+        }
+
+        [Fact]
+        public void MissingRemoteFileFailsWithAMessageNamingIt()
+        {
+            // The log puller tolerates a missing file by finding "no such" in the message.
+            var ok = NewSsh().DownloadFile("127.0.0.1", SshServer.User, _server.Password, "/nonexistent/MicEvents.log", Path.Combine(_local, "x"), out var error);
+
+            Assert.False(ok);
+            Assert.Contains("no such", error.ToLowerInvariant());
+        }
+    }
+}
