@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Net;
 using System.Threading;
 using System.Timers;
+using Evvofen.Communication.mDNS.Discovery.Discovery;
 using Timer = System.Timers.Timer;
 
 namespace Evvofen.En54.Communication.Dante.Discovery.Discovery

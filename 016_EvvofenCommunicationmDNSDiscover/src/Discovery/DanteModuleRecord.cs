@@ -1,5 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+// 017's older DanteDiscoveryServer creates and stamps these records too.
+[assembly: InternalsVisibleTo("Evvofen.En54.Communication.Dante.Discovery")]
 
 namespace Evvofen.Communication.mDNS.Discovery.Discovery {
     /// <summary>
@@ -11,7 +15,7 @@ namespace Evvofen.Communication.mDNS.Discovery.Discovery {
         public List<string> DeviceNames { get; }
         public DateTime LastResponse { get; internal set; }
         /// <summary>
-        /// Created only inside this assembly.
+        /// Created only inside this assembly and 017's DanteDiscoveryServer.
         /// </summary>
         internal DanteModuleRecord(string ipAddress) {
             this.IpAddress = ipAddress;
