@@ -10,9 +10,7 @@ using System.Xml.Linq;
 using Evvofen.ObvoRa.Devices.Configuration;
 using Evvofen.ObvoRa.Logging;
 
-using Evvofen.Garrinor.DiscoveryManager;
 using Evvofen.Garrinor.Messages;
-using Evvofen.Garrinor.Messages.Objects.General;
 using Evvofen.Garrinor.Messages.Objects.NodeMonitor;
 
 namespace Evvofen.ObvoRa.Devices

@@ -1,7 +1,6 @@
 using Evvofen.ObvoRa.Devices.Events;
 using Evvofen.ObvoRa.Devices.Helpers;
 using Evvofen.Garrinor.Messages.Objects.NodeMonitor;
-using Evvofen.Garrinor.Messages.Objects.Network;
 using System;
 using System.Net;
 using System.Threading.Tasks;

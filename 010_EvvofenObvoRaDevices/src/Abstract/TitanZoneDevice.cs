@@ -3,7 +3,6 @@ using System.Linq;
 using Evvofen.ObvoRa.Devices.Configuration.Cobranet;
 using Evvofen.ObvoRa.Devices.Configuration.I24;
 using Evvofen.ObvoRa.Devices.TitanFrame;
-using Evvofen.Garrinor.Messages.Objects.Settings;
 
 namespace Evvofen.ObvoRa.Devices.Abstract
 {
