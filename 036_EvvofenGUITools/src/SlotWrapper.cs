@@ -11,7 +11,7 @@ namespace Evvofen.GUI.Tools
     /// </summary>
     public class SlotWrapper<TItem, TIdentifier> : SlotWrapper where TItem : class, ISlottable<TIdentifier>
     {
-        public SlotWrapper(IEnumerable<TItem> itemsSource, TItem item)
+        public SlotWrapper(IEnumerable<TItem> itemsSource, TItem item = null)
         {
             this.ItemsSource = itemsSource;
             this.SelectedItem = item;
