@@ -1,8 +1,10 @@
 using System;
 using System.IO;
+using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Evvofen.Discover.Properties;
 using Evvofen.Discover.Repositories;
+using Evvofen.Discover.ViewModels;
 using Xunit;
 
 namespace Evvofen.Discover.Tests
@@ -37,6 +39,26 @@ namespace Evvofen.Discover.Tests
                 Assert.Equal("999.1.0", info.FutureReleaseEntry.Version.ToString());
                 Assert.Single(info.ReleasesToApply);
                 Assert.True(info.FutureReleaseEntry.Version > info.CurrentlyInstalledVersion.Version);
+            }
+        }
+
+        [Fact]
+        public async Task Updating_fetches_the_newer_package_and_then_allows_a_restart()
+        {
+            WriteReleases("Discover-999.1.0-full.nupkg");
+            File.WriteAllText(Path.Combine(_updateFolder, "Discover-999.1.0-full.nupkg"), "package");
+            var packages = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "packages", "Discover-999.1.0-full.nupkg");
+
+            using (var manager = new SquirrelUpdateManager())
+            {
+                var viewModel = new SoftwareUpdateViewModel(manager);
+                Assert.False(await viewModel.RestartCommand.CanExecute.FirstAsync());
+
+                await viewModel.UpdateCommand.Execute();
+
+                Assert.Equal(100, viewModel.CurrentProgress);
+                Assert.True(await viewModel.RestartCommand.CanExecute.FirstAsync());
+                Assert.Equal("package", File.ReadAllText(packages));
             }
         }
 
