@@ -178,7 +178,8 @@ namespace Evvofen.En54.Common
                 }
                 else
                 {
-                    Helpers.DisposeAndNull(ref _transitionTask);
+                    // Not disposed: the worker clears this from inside its own, still running, task.
+                    _transitionTask = null;
                 }
             }
         }
@@ -205,7 +206,8 @@ namespace Evvofen.En54.Common
 
         private void ProcessPendingTransitions()
         {
-            if (!HasPendingTransition)
+            // The worker may start before Task.Run's result is stored, so the request itself is checked.
+            if (_pendingTransition.Equals(StateTransition.None))
             {
                 return;
             }

@@ -51,7 +51,7 @@ namespace Evvofen.En54.Common
         public bool ContainsKey(int key)
         {
             // Entries equal to default(T) count as missing, so a null value cannot be stored.
-            return key >= 0 && key < values.Length && !ReferenceEquals(values[key], NULL);
+            return key >= 0 && key < values.Length && !Equals(values[key], NULL);
         }
 
         public bool TryGetValue(int key, out T value)
