@@ -12,7 +12,7 @@ namespace Evvofen.ObvoRa.Devices
     /// </summary>
     public class Bas1544 : NetconDevice
     {
-        public override SystemTypes SystemTypeID { get { return SystemTypes.BAS; } }
+        public override SystemTypes SystemTypeID { get { return SystemTypes.Bas1544; } }
 
         public Bas1544()
             : base()

@@ -11,6 +11,7 @@ using Evvofen.ObvoRa.Devices.Configuration;
 using Evvofen.ObvoRa.Logging;
 
 using Evvofen.Garrinor.Messages;
+using static Evvofen.Garrinor.Messages.Objects.General;
 using Evvofen.Garrinor.Messages.Objects.NodeMonitor;
 
 namespace Evvofen.ObvoRa.Devices

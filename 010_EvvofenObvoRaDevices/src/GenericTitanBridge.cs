@@ -8,6 +8,6 @@ namespace Evvofen.ObvoRa.Devices
     /// </summary>
     public sealed class GenericTitanBridge : TitanDevice<TitanSubunits.TitanBridgeObjects<Configuration.I24.Objects.Titan.Subunits.TitanSubunitManager>>
     {
-        public override SystemTypes SystemTypeID => SystemTypes.GenericTitanBridge;
+        public override SystemTypes SystemTypeID => SystemTypes.Titanbridge;
     }
 }

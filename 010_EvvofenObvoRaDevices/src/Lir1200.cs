@@ -81,7 +81,7 @@ namespace Evvofen.ObvoRa.Devices
         {
             get
             {
-                return SystemTypes.LogicInputRelayUnit1200;
+                return SystemTypes.Lir1012;
             }
         }
 

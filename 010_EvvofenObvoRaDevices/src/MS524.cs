@@ -29,7 +29,7 @@ namespace Evvofen.ObvoRa.Devices
         /// <summary>
         /// TIM, Titan or I24Device
         /// </summary>
-        public SystemTypes SystemTypeID => (SystemTypes)HardwareIDs.MS524;
+        public SystemTypes SystemTypeID => SystemTypes.Mic524;
 
         /// <summary>
         /// Firmware version of device

@@ -17,7 +17,7 @@ namespace Evvofen.ObvoRa.Devices
     /// <summary>
     /// TEL-1100 intercom interface device
     /// </summary>
-    public class Tel1100 : IVirtualDevice
+    public class Tel1100 : IVirtualDevice, IDevice
     {
         /// <summary>
         /// The WCF client for the remote telephone service. Every remote call below opens an

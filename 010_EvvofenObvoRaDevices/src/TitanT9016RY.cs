@@ -24,7 +24,7 @@ namespace Evvofen.ObvoRa.Devices
         /// <summary>
         /// System type of this titan variant
         /// </summary>
-        public override SystemTypes SystemTypeID => (SystemTypes)HardwareIDs.Titan16RelayController;
+        public override SystemTypes SystemTypeID => SystemTypes.T9016RY;
 
         /// <summary>
         /// Titan relay card

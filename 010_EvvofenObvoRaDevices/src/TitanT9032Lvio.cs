@@ -24,7 +24,7 @@ namespace Evvofen.ObvoRa.Devices
         /// <summary>
         /// System type of this titan variant
         /// </summary>
-        public override SystemTypes SystemTypeID => (SystemTypes)HardwareIDs.Titan32ControlPower;
+        public override SystemTypes SystemTypeID => SystemTypes.T9032Lvio;
 
         /// <summary>
         /// Titan LVIO card

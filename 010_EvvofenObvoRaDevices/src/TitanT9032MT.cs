@@ -25,7 +25,7 @@ namespace Evvofen.ObvoRa.Devices
         /// <summary>
         /// System type of this titan variant
         /// </summary>
-        public override SystemTypes SystemTypeID => (SystemTypes)HardwareIDs.Titan32MonitorStation;
+        public override SystemTypes SystemTypeID => SystemTypes.T9032MT;
 
         /// <summary>
         /// Titan monitor station card

@@ -25,7 +25,7 @@ namespace Evvofen.ObvoRa.Devices
         /// <summary>
         /// System type of this titan variant
         /// </summary>
-        public override SystemTypes SystemTypeID => (SystemTypes)HardwareIDs.Titan32NoiseSensor;
+        public override SystemTypes SystemTypeID => SystemTypes.T9032NS;
 
         /// <summary>
         /// Titan noise sensing card

@@ -30,7 +30,7 @@ namespace Evvofen.ObvoRa.Devices
 			_subUnits.Add(RelayCard2);
 		}
 
-		public override SystemTypes SystemTypeID => SystemTypes.TitanT9032Ry;
+		public override SystemTypes SystemTypeID => SystemTypes.T9032RY;
 
 		public RYCard RelayCard1 { get; }
 

@@ -27,7 +27,7 @@ namespace Evvofen.ObvoRa.Devices
 			_subUnits.Add(NoiseLogicCard);
 		}
 
-		public override SystemTypes SystemTypeID => SystemTypes.TitanT9040Nlr;
+		public override SystemTypes SystemTypeID => SystemTypes.T9040Nlr;
 
 		public NLCard NoiseLogicCard { get; }
 

@@ -31,7 +31,7 @@ namespace Evvofen.ObvoRa.Devices
 			_subUnits.Add(LogicVoltageCard2);
 		}
 
-		public override SystemTypes SystemTypeID => SystemTypes.TitanT9064Lvio;
+		public override SystemTypes SystemTypeID => SystemTypes.T9064Lvio;
 
 		/// <summary>
 		/// These properties have setters, but replacing a card here does not update the sub-unit

@@ -70,11 +70,11 @@ namespace Evvofen.ObvoRa.Devices.Abstract
         /// <summary>
         /// Any version and any file name are accepted.
         /// </summary>
-        public (bool success, string message) CanUpdateToVersion(string versionString)
+        public (bool can, string reason) CanUpdateToVersion(string versionString)
         {
             return (true, "");
         }
-        public (bool success, string message) CanUpdateToFilename(string filename)
+        public (bool can, string reason) CanUpdateToFilename(string filename)
         {
             return (true, "");
         }

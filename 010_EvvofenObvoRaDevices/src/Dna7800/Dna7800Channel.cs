@@ -13,6 +13,7 @@ using Evvofen.ObvoRa.Devices.Configuration.SNMP;
 using Evvofen.ObvoRa.Devices.Configuration.SNMP.Types;
 using Evvofen.ObvoRa.Logging;
 using Evvofen.ObvoRa.Types;
+using AmbientMode = Evvofen.ObvoRa.Devices.Configuration.AmbientMode;
 using Microsoft.VisualStudio.Threading;
 
 namespace Evvofen.ObvoRa.Devices.Dna7800
@@ -23,7 +24,7 @@ namespace Evvofen.ObvoRa.Devices.Dna7800
     /// 1 as a zero-based index, so ChannelNumber must be at least 1 and no larger than the table
     /// size, or ElementAt throws.
     /// </summary>
-    public class Dna7800Channel : IMonitorableChannel<CobranetAudioSource>, IDuckableBgmListenerChannel<CobranetAudioSource>, IAmbientChannel, ISoundmaskingChannel
+    public class Dna7800Channel : IMonitorableChannel<CobranetAudioSource>, IDuckableBgmListenerChannel<CobranetAudioSource>, IAmbientChannel, ISoundmaskingChannel, IEQChannel
     {
        
         

@@ -260,7 +260,7 @@ namespace Evvofen.ObvoRa.Devices.IPX
 
                 if (e.Response.Content is StringContent content)
                 {
-                    Logger.Verbose("Received message from {Uri}: {Message}", Uri, content);
+                    Logger.Verbose("Received message from {Uri}: {Message}", Logger.LogParams(Uri, content));
                     // Errors while reading the payload are swallowed, so one bad message cannot
                     // end the receive loop.
                     try

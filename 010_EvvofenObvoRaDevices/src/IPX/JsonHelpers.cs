@@ -57,7 +57,7 @@ namespace Evvofen.ObvoRa.Devices.IPX
                 }
 
                 // Non-string values are logged and returned as ToString text, so 42 becomes "42".
-                Logger.Verbose("Converting non-string property via ToString(): {Value}", value);
+                Logger.Verbose("Converting non-string property via ToString(): {Value}", Logger.LogParams(value));
                 return value.ToString();
             }
 

@@ -39,7 +39,7 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
         }
 
         public override Evvofen.Garrinor.Messages.Objects.NodeMonitor.SystemTypes SystemTypeID => 
-            Evvofen.Garrinor.Messages.Objects.NodeMonitor.SystemTypes.ICM;
+            Evvofen.Garrinor.Messages.Objects.NodeMonitor.SystemTypes.Icm;
 
         /// <summary>
         /// Every index returns this unit, and the index is never range-checked.
@@ -101,7 +101,7 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
                 // Zero or negative values in either one fall back to a multicast flow.
                 var req = new Evvofen.Garrinor.Messages.Objects.AnnouncementManager.DigitalAudioConnectionRequest()
                 {
-                    ResponseBehavior = Evvofen.Garrinor.Messages.ResponseBehaviors.NoAckExpected,
+                    ResponseBehavior = Evvofen.Garrinor.Messages.ResponseBehaviors.DoNotRespond,
                     ConnectionType = source.Bundle > 0 && source.Channel > 0
                         ? Evvofen.Garrinor.Messages.Objects.AnnouncementManager.DigitalAudioConnectionTypes.UnicastFlow
                         : Evvofen.Garrinor.Messages.Objects.AnnouncementManager.DigitalAudioConnectionTypes.MulticastFlow,

@@ -62,7 +62,7 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
 
         public IEnumerable<IMicInputChannel> MicInputs { get; }
 
-        public override SystemTypes SystemTypeID => SystemTypes.SO2_SRM1;
+        public override SystemTypes SystemTypeID => SystemTypes.Srm;
         #endregion
 
         #region Explicit Interface Properties

@@ -38,7 +38,7 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
 			{
 				DigitalAudioConnectionRequest request = new DigitalAudioConnectionRequest
 				{
-					ResponseBehavior = Evvofen.Garrinor.Messages.ResponseBehaviors.ExpectResponse,
+					ResponseBehavior = Evvofen.Garrinor.Messages.ResponseBehaviors.ImmediateResponse,
 					ConnectionType = destination.Bundle > 0 && destination.Channel > 0 ? DigitalAudioConnectionTypes.CobranetSource : DigitalAudioConnectionTypes.RtpSource,
 					ConnectionID = 0xfffd,
 					ChannelNumber = 1,

@@ -19,6 +19,8 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
         : IDuckableBgmListenerChannel<CobranetAudioSource>
         , IToneChannel
         , IPagingChannel
+        , IEQChannel
+        , IDirectOutEQChannel
     {
         private readonly Srm _owner;
 
@@ -135,7 +137,7 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
         {
             return Task.Run(() => {
                 DigitalAudioConnectionRequest request = new DigitalAudioConnectionRequest() {
-                    ResponseBehavior = Evvofen.Garrinor.Messages.ResponseBehaviors.RetryForReponse,
+                    ResponseBehavior = Evvofen.Garrinor.Messages.ResponseBehaviors.ImmediateResponse,
                     ConnectionType = source.Bundle > 0 && source.Channel > 0
                         ? DigitalAudioConnectionTypes.NetworkBasedSrmBgm
                         : DigitalAudioConnectionTypes.CobranetBasedBgm,

@@ -160,7 +160,7 @@ namespace Evvofen.ObvoRa.Devices.MS528
                 }).Forget();
         }
 
-        public override SystemTypes SystemTypeID => SystemTypes.J528;
+        public override SystemTypes SystemTypeID => SystemTypes.Mic528CM1;
 
         public override CobranetModule CobranetModule => CobranetModule.CM2;
 
@@ -275,8 +275,8 @@ namespace Evvofen.ObvoRa.Devices.MS528
                 var systemType = response.SystemType;
                 // Both the original J528 system type and the new-screen J528 system type are
                 // accepted.
-                return systemType == SystemTypes.J528 ||
-                       systemType == SystemTypes.J528New;
+                return systemType == SystemTypes.Mic528CM1 ||
+                       systemType == SystemTypes.Mic528CM2;
             });
         }
 

@@ -47,7 +47,7 @@ namespace Evvofen.ObvoRa.Devices.MS571C
 
         #endregion Constructors
 
-        public override SystemTypes SystemTypeID { get { return SystemTypes.MicStation571C; } }
+        public override SystemTypes SystemTypeID { get { return SystemTypes.MSCS571C; } }
 
         /// <summary>
         /// The getter re-adds a default module if the list was emptied, so it only returns null

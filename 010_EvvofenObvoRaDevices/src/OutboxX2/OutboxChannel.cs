@@ -305,49 +305,49 @@ namespace Evvofen.ObvoRa.Devices.OutboxX2
                 await Owner.Transmitters.First().SetSubMapAsync(1,
                     destination.Bundle > 0 && destination.Channel == 1
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
-                        : CobranetAudioTransmittingChannel.Mute).ConfigureAwait(false);
+                        : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(2,
                     destination.Bundle > 0 && destination.Channel == 2
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
-                        : CobranetAudioTransmittingChannel.Mute).ConfigureAwait(false);
+                        : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(3,
                     destination.Bundle > 0 && destination.Channel == 3
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
-                        : CobranetAudioTransmittingChannel.Mute).ConfigureAwait(false);
+                        : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(4,
                     destination.Bundle > 0 && destination.Channel == 4
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
-                        : CobranetAudioTransmittingChannel.Mute).ConfigureAwait(false);
+                        : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(5,
                     destination.Bundle > 0 && destination.Channel == 5
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
-                        : CobranetAudioTransmittingChannel.Mute).ConfigureAwait(false);
+                        : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(6,
                     destination.Bundle > 0 && destination.Channel == 6
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
-                        : CobranetAudioTransmittingChannel.Mute).ConfigureAwait(false);
+                        : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(7,
                     destination.Bundle > 0 && destination.Channel == 7
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
-                        : CobranetAudioTransmittingChannel.Mute).ConfigureAwait(false);
+                        : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(8,
                     destination.Bundle > 0 && destination.Channel == 8
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
-                        : CobranetAudioTransmittingChannel.Mute).ConfigureAwait(false);
+                        : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                     Logger.Verbose("Device is listening to a local BGM source");
                     // The BGM input for a channel sits 16 router outputs above its PGM input, so
                     // channel 3 uses output 19.
-                    Logger.Debug("Making input router connecting from {output} to {output}", bgmSourceZone, ChannelNumber + 16);
+                    Logger.Debug("Making input router connecting from {output} to {output}", Logger.LogParams(bgmSourceZone, ChannelNumber + 16));
                     _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)(byte)bgmSourceZone, (Evvofen.Garrinor.I24.Types.UBYTE)(byte)(ChannelNumber + 16), Configuration.I24.Methods.SetConnection.ConnectionActions.Connect)
                         .ConfigureAwait(false);
                 }
@@ -56,9 +56,9 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
 
                         // A disconnect needs the current source, so it is read back first; both
                         // failures are wrapped so the message names the step that failed.
-                        byte source = await Owner.ObjectSet.InputRouter.GetInputAsync(ChannelNumber + 16)
+                        byte source = (byte)await Owner.ObjectSet.InputRouter.GetInputAsync(ChannelNumber + 16)
                             .ConfigureAwait(false);
-                        Logger.Debug("Disconnecting input router connection from {input} to {output}", source, ChannelNumber + 16);
+                        Logger.Debug("Disconnecting input router connection from {input} to {output}", Logger.LogParams(source, ChannelNumber + 16));
                         _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)source, (Evvofen.Garrinor.I24.Types.UBYTE)(byte)(ChannelNumber + 16), Configuration.I24.Methods.SetConnection.ConnectionActions.Disconnect)
                             .ConfigureAwait(false);
                     }
@@ -84,7 +84,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                 if (bgmSourceZone > 0)
                 {
                     Logger.Verbose("Device is listening to a local PGM source");
-                    Logger.Debug("Making input router connecting from {output} to {output}", bgmSourceZone, ChannelNumber);
+                    Logger.Debug("Making input router connecting from {output} to {output}", Logger.LogParams(bgmSourceZone, ChannelNumber));
                     _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)(byte)bgmSourceZone, (Evvofen.Garrinor.I24.Types.UBYTE)(byte)ChannelNumber, Configuration.I24.Methods.SetConnection.ConnectionActions.Connect)
                         .ConfigureAwait(false);
                 }
@@ -94,9 +94,9 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                     {
                         Logger.Verbose("Device is not listening to PGM");
 
-                        byte source = await Owner.ObjectSet.InputRouter.GetInputAsync(ChannelNumber)
+                        byte source = (byte)await Owner.ObjectSet.InputRouter.GetInputAsync(ChannelNumber)
                             .ConfigureAwait(false);
-                        Logger.Debug("Disconnecting input router connection from {input} to {output}", source, ChannelNumber);
+                        Logger.Debug("Disconnecting input router connection from {input} to {output}", Logger.LogParams(source, ChannelNumber));
                         _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)source, (Evvofen.Garrinor.I24.Types.UBYTE)(byte)ChannelNumber, Configuration.I24.Methods.SetConnection.ConnectionActions.Disconnect)
                             .ConfigureAwait(false);
                     }
@@ -162,7 +162,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                     Logger.Verbose("Remote PGM source");
                     // Network channel n is router input n + 28, so channel 1 maps to input 29,
                     // which GetPgmChannelAsync reads back as 29 - 27 = 2.
-                    Logger.Debug("Making input router connecting from {intput} to {output}", cobranetChannel + 4 + 24, ChannelNumber);
+                    Logger.Debug("Making input router connecting from {intput} to {output}", Logger.LogParams(cobranetChannel + 4 + 24, ChannelNumber));
                     _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)(byte)(cobranetChannel + 4 + 24), (Evvofen.Garrinor.I24.Types.UBYTE)(byte)ChannelNumber, Configuration.I24.Methods.SetConnection.ConnectionActions.Connect)
                         .ConfigureAwait(false);
                 }
@@ -172,9 +172,9 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                     {
                         Logger.Verbose("Device is not listening to PGM");
 
-                        byte source = await Owner.ObjectSet.InputRouter.GetInputAsync(ChannelNumber)
+                        byte source = (byte)await Owner.ObjectSet.InputRouter.GetInputAsync(ChannelNumber)
                             .ConfigureAwait(false);
-                        Logger.Debug("Disconnecting input router connection from {input} to {output}", source, ChannelNumber);
+                        Logger.Debug("Disconnecting input router connection from {input} to {output}", Logger.LogParams(source, ChannelNumber));
                         _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)source, (Evvofen.Garrinor.I24.Types.UBYTE)(byte)ChannelNumber, Configuration.I24.Methods.SetConnection.ConnectionActions.Disconnect)
                             .ConfigureAwait(false);
                     }
@@ -221,7 +221,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                 if (source.Channel is { } channel && channel > 0)
                 {
                     Logger.Verbose("Remote BGM source");
-                    Logger.Debug("Making input router connecting from {input} to {output}", source.Channel + 4 + 24, ChannelNumber + bgmOffset);
+                    Logger.Debug("Making input router connecting from {input} to {output}", Logger.LogParams(source.Channel + 4 + 24, ChannelNumber + bgmOffset));
                     _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)(byte)(channel + 4 + 24), (Evvofen.Garrinor.I24.Types.UBYTE)(byte)(ChannelNumber + bgmOffset), Configuration.I24.Methods.SetConnection.ConnectionActions.Connect)
                         .ConfigureAwait(false);
                 }
@@ -231,9 +231,9 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                     {
                         Logger.Verbose("Device is not listening to BGM");
 
-                        byte source2 = await Owner.ObjectSet.InputRouter.GetInputAsync(ChannelNumber + bgmOffset)
+                        byte source2 = (byte)await Owner.ObjectSet.InputRouter.GetInputAsync(ChannelNumber + bgmOffset)
                             .ConfigureAwait(false);
-                        Logger.Debug("Disconnecting input router connection from {input} to {output}", source2, ChannelNumber + bgmOffset);
+                        Logger.Debug("Disconnecting input router connection from {input} to {output}", Logger.LogParams(source2, ChannelNumber + bgmOffset));
                         _ = await Owner.ObjectSet.InputRouter.SetConnectionMethod.ExecuteAsync((Evvofen.Garrinor.I24.Types.UBYTE)source2, (Evvofen.Garrinor.I24.Types.UBYTE)(byte)(ChannelNumber + bgmOffset), Configuration.I24.Methods.SetConnection.ConnectionActions.Disconnect)
                             .ConfigureAwait(false);
                     }

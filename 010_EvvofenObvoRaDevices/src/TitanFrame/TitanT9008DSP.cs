@@ -23,7 +23,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
         /// <summary>
         /// Reports the gateway system type, not a DSP one, while ToString gives "T9008DSP".
         /// </summary>
-        public override SystemTypes SystemTypeID => SystemTypes.Titan_Gateway;
+        public override SystemTypes SystemTypeID => SystemTypes.T9008Dsp;
 
         public override string ToString()
         {

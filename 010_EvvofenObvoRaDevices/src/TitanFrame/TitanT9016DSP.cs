@@ -22,7 +22,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                 this.TitanChannels.Add(ch, new TitanDspChannel(this, (TitanDspChannelName)ch));
         }
 
-        public override SystemTypes SystemTypeID => SystemTypes.TitanT9016DSP;
+        public override SystemTypes SystemTypeID => SystemTypes.T9016Dsp;
         
         /// <summary>
         /// Short model name used as the display text.

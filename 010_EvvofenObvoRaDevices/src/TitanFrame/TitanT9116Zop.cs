@@ -28,7 +28,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
         /// The system type and the ToString text are separate identifiers for this model; changing
         /// one does not change the other.
         /// </summary>
-        public override SystemTypes SystemTypeID => SystemTypes.Titan_ZOP16;
+        public override SystemTypes SystemTypeID => SystemTypes.T9116Zop;
 
         public override string ToString()
         {

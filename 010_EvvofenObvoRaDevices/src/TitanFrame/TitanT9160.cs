@@ -24,7 +24,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
             }
         }
 
-        public override SystemTypes SystemTypeID => SystemTypes.Titan_IP;
+        public override SystemTypes SystemTypeID => SystemTypes.T9160Ipau;
 
         public override string ToString()
         {

@@ -22,7 +22,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
             }
         }
 
-        public override SystemTypes SystemTypeID => SystemTypes.TitanT9160MT48;
+        public override SystemTypes SystemTypeID => SystemTypes.T9160MT48;
         public override string ToString()
         {
             return "TitanIPAU L-MT";

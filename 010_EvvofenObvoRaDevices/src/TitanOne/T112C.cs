@@ -12,7 +12,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Evvofen.ObvoRa.Devices.TitanOne;
 public class T112C : TitanOneFrame
-	, IContainsSubunits<GenericCobranetDevice>
+	, IContainsSubunits<GenericCobranetDevice>, IContainsSubunits
 	, IInputDevice<Evvofen.ObvoRa.Devices.TitanOne.T112C.T112CAuxInputChannel>
 	, IHasAudioOutputs<Evvofen.ObvoRa.Devices.TitanOne.T112C.T112CChannel>
 {

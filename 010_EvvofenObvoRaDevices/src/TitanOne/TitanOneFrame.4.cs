@@ -10,6 +10,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
     using Evvofen.ObvoRa.Logging;
     using Evvofen.ObvoRa.Services.Helpers;
     using Evvofen.ObvoRa.Types;
+    using AmbientMode = Evvofen.ObvoRa.Devices.Configuration.AmbientMode;
     using System;
     using System.Collections.Concurrent;
     using System.Collections.Generic;

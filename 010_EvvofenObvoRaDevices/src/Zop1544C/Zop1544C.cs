@@ -343,7 +343,7 @@ namespace Evvofen.ObvoRa.Devices.Zop1544C
                                 AmbientLevel = (int)Math.Round((double)amb.FilteredGain.Value),
                                 ChannelLevel = (int)Math.Round((double)(int)dsp.OutputMeter.Value),
                                 FeedbackConstant = (int)Math.Round((double)amb.CalibrationConstant.Value),
-                                AmbientProcessingMode = (AmbientProcessingMode)(int)amb.AmbientAnalysisMode.Value
+                                AmbientProcessingMode = (Dna7800.AmbientProcessingMode)(int)amb.AmbientAnalysisMode.Value
                             };
                             callback.Invoke(res);
                         }
@@ -822,7 +822,7 @@ namespace Evvofen.ObvoRa.Devices.Zop1544C
         }
         public SystemTypes SystemTypeID
         {
-            get { return SystemTypes.Zop1544c; }
+            get { return SystemTypes.ZOP1544C; }
         }
         public double BgmLevel { get; set; } // Saved as the gain to apply to the BGM when ducking
         public Task SetPersistEnableAsync(bool isEnabled)

@@ -44,7 +44,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet
                 {
                     // For a nonzero bundle, unconnected sub-maps are skipped. Bundle 0 sends every
                     // channel so all of them are disconnected.
-                    if (subMaps[sm] == CobranetAudioReceivingChannel.SubMapUnconnected && bundle != 0)
+                    if (subMaps[sm] == CobranetAudioReceivingChannel.Silence && bundle != 0)
                     {
                         continue;
                     }
@@ -60,7 +60,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet
                         CobranetChannelOrRtpPayload = (byte)(sm + 1),
                         IONumber = InputNumber,
                         IsAllCall = true,
-                        ResponseBehavior = ResponseBehaviors.WaitForResponse
+                        ResponseBehavior = ResponseBehaviors.ImmediateResponse
                     };
 
                     var resp = msg.Send(Owner.IP.ToString(), Owner);
@@ -128,7 +128,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet
         {
             // Marking a channel unconnected is ignored while a bundle is active. It is accepted
             // only when Bundle is 0.
-            if (!(subMap == CobranetAudioReceivingChannel.SubMapUnconnected && Bundle != 0))
+            if (!(subMap == CobranetAudioReceivingChannel.Silence && Bundle != 0))
             {
                 subMaps[channelNumber - 1] = subMap;
             }

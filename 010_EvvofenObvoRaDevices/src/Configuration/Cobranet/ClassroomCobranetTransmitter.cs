@@ -42,7 +42,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet
 
                     var bundleCmd = new DigitalAudioConnectionRequest
                     {
-                        ResponseBehavior = ResponseBehaviors.ReceiveResponseAndMarkCompleted,
+                        ResponseBehavior = ResponseBehaviors.ImmediateResponse,
                         ConnectionType = bundle > 0
                             ? DigitalAudioConnectionTypes.InputChannelToCobranetTxBundle
                             : DigitalAudioConnectionTypes.DisableInput,

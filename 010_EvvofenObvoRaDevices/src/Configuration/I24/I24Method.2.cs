@@ -27,16 +27,21 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
 
         public override aesMETHOD_ID MethodID { get { return ID; } protected set => ID = value; }
 
+        /// <summary>
+        /// A send field whose type is that of the value placed at its position.
+        /// </summary>
+        protected void addSendParameter(string name) => addSendParameter(name, I24DataType.TypeID);
 
-        public Task<i24Message> ExecuteAsync(Collection<I24DataType> parameters, i24TransportStatus transportStatus, i24MessageStatus messageStatus)
+
+        public Task<i24Message> ExecuteAsync(IList<I24DataType> parameters, i24TransportStatus transportStatus = i24TransportStatus.tstat_ACK, i24MessageStatus messageStatus = i24MessageStatus.mstat_ERROR_ACK)
         {
             return ExecuteAsync(ParentObject.Device.IP, ParentObject.Device.DeviceHandle, ParentObject.Handle, parameters, transportStatus, messageStatus);
         }
-        public Task<i24Message> ExecuteAsync(Collection<I24DataType> parameters, i24TransportStatus transportStatus, i24MessageStatus messageStatus, TimeSpan? timeout, int? retries, ushort? responseObjectHandle)
+        public Task<i24Message> ExecuteAsync(IList<I24DataType> parameters, i24TransportStatus transportStatus, i24MessageStatus messageStatus, TimeSpan? timeout, int? retries, ushort? responseObjectHandle)
         {
             return ExecuteAsync(ParentObject.Device.IP, ParentObject.Device.DeviceHandle, ParentObject.Handle, parameters, transportStatus, messageStatus, timeout, retries, responseObjectHandle);
         }
-        public Task<i24Message> ExecuteAsync(IPAddress deviceIp, ushort deviceHandle, ushort objectHandle, Collection<I24DataType> parameters, i24TransportStatus transportStatus, i24MessageStatus messageStatus)
+        public Task<i24Message> ExecuteAsync(IPAddress deviceIp, ushort deviceHandle, ushort objectHandle, IList<I24DataType> parameters, i24TransportStatus transportStatus = i24TransportStatus.tstat_ACK, i24MessageStatus messageStatus = i24MessageStatus.mstat_ERROR_ACK)
         {
             return ExecuteAsync(deviceIp, deviceHandle, objectHandle, parameters, transportStatus, messageStatus, null, null, null);
         }
@@ -44,7 +49,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
         /// Null timeout, retries or response handle fall back to defaults; a null parameter
         /// collection is sent as an empty list.
         /// </summary>
-        public async Task<i24Message> ExecuteAsync(IPAddress deviceIp, ushort deviceHandle, ushort objectHandle, Collection<I24DataType> parameters, i24TransportStatus transportStatus, i24MessageStatus messageStatus, TimeSpan? timeout, int? retries, ushort? responseObjectHandle)
+        public async Task<i24Message> ExecuteAsync(IPAddress deviceIp, ushort deviceHandle, ushort objectHandle, IList<I24DataType> parameters, i24TransportStatus transportStatus, i24MessageStatus messageStatus, TimeSpan? timeout, int? retries, ushort? responseObjectHandle)
         {
             retries = retries ?? Defaults.Retries;
             timeout = timeout ?? Defaults.Timeout;
@@ -56,7 +61,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
 
                 request = new i24Message(
                     MethodID,
-                    aesMESSAGE_ID.ZERO,
+                    (aesMESSAGE_ID)(ushort)0,
                     transportStatus,
                     messageStatus,
                     new aesOBJECT_ADDR(0, deviceHandle, objectHandle),
@@ -80,7 +85,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
                         // A 16-bit property identifier flagged propFollows gets a one-byte length
                         // inserted before its value. Example: parameters [propId, value] become
                         // [propId, UBYTE(len), value], and count skips the inserted byte.
-                        if (request.Parameters[count] is aesPROPERTY_ID && ((aesPROPERTY_ID)request.Parameters[count]).PropertySize == aesPROPERTY_ID.PropertySizes._16Bit)
+                        if (request.Parameters[count] is aesPROPERTY_ID && ((aesPROPERTY_ID)request.Parameters[count]).PropertySize == aesPROPERTY_ID.PropertySizes.psTwoBytes)
                         {
                             // The cast to byte keeps only the low 8 bits, so a value longer than
                             // 255 bytes is sent with a wrapped length. When GetDataLength reports
@@ -97,10 +102,10 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
 
                 // Only a TRANSACTION_END message is sent without waiting for a reply, and it
                 // returns null. Every other status expects a response.
-                if (messageStatus != i24MessageStatus.TRANSACTION_END)
+                if (messageStatus != i24MessageStatus.mstat_NEVER_ACK)
                 {
                     string possibleMfrMessage = string.Empty;
-                    ResponseMessage reply = GarriNorServiceTalker.Instance.SendMessageWithRetries(deviceIp.ToString(), 0xFF00, (ushort)(UWORD)request.MethodID, request.EVVOFENNetFields, ParentObject.Device, timeout, retries.Value);
+                    ResponseMessage reply = GarriNorServiceTalker.Instance.SendMessageWithRetries(deviceIp.ToString(), 0xFF00, (ushort)(UWORD)request.MethodID, request.GarriNorFields, ParentObject.Device, timeout, retries.Value);
                     if (reply == null)
                         throw new TimeoutException("No reply" + Environment.NewLine + possibleMfrMessage);
 
@@ -124,7 +129,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
                 }
                 else
                 {
-                    GarriNorServiceTalker.Instance.SendMessage(deviceIp.ToString(), 0xFF00, (ushort)(UWORD)request.MethodID, request.EVVOFENNetFields);
+                    GarriNorServiceTalker.Instance.SendMessage(deviceIp.ToString(), 0xFF00, (ushort)(UWORD)request.MethodID, request.GarriNorFields);
                     await Task.Delay(I24Helper.I24SetDelayTimeMs).ConfigureAwait(false);
                     return null;
                 }

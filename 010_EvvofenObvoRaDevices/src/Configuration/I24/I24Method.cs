@@ -14,7 +14,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
         /// </summary>
         protected async Task<TReturnType> ExecuteAsync(params I24DataType[] sendParams)
         {
-            i24Message mIIIBack = await base.ExecuteAsync(new Collection<I24DataType>(sendParams), i24TransportStatus.ResendIfUnacknowledged, i24MessageStatus.RespondOnFailure).ConfigureAwait(false);
+            i24Message mIIIBack = await base.ExecuteAsync(new Collection<I24DataType>(sendParams), i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ERROR_ACK).ConfigureAwait(false);
 
             return InterpretResponse(mIIIBack);
         }

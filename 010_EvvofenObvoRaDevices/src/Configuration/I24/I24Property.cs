@@ -50,6 +50,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
 
 		Type II24Property.PropertyType => typeof(TDataType);
 
+		Task II24Property.SetAsync( I24DataType value ) => SetAsync( (TDataType)value );
+
 		public aesPROPERTY_ID PropertyID { get; protected set; }
 
 		public I24Object ParentObject { get; protected set; }
@@ -87,7 +89,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
 					// run it asynchronously without awaiting, because awaiting blocks the calling thread
 					Task.Run( async () =>
 					{
-						await PropertyChangedEvent.RegisterForAsync( _propertyChangedID, ResponseWindow, PropertyID, DetectionWindow,
+						await PropertyChangedEvent.RegisterForAsync( _propertyChangedID, ResponseWindow, PropertyID.Value, DetectionWindow,
 							new evvofenDATA_TYPE( I24DataType.GetTypeID<TDataType>() ), 2, new evvofenBitSet( ( (I24DataType)PropertyID ).Data ) ).ConfigureAwait( false );
 						// The handler is attached only after the registration completes, so
 						// reports arriving earlier are not delivered.

@@ -33,7 +33,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
     /// Typed counterpart. It does not derive from II24Property, so implementers expose both
     /// interfaces separately.
     /// </summary>
-    public interface II24Property<TDataType>
+    public interface II24Property<TDataType> : II24Property
         where TDataType : I24DataType
     {
         I24Object ParentObject { get; }

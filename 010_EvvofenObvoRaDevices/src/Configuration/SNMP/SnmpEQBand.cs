@@ -13,7 +13,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.SNMP
 			Band = band;
 		}
 		
-		public Types.EqBand Band { get; }
+		public EqBand Band { get; }
 		
 		public bool? IsBypassed { get; set; }
 		public double CenterFrequency { get; set; }
@@ -133,7 +133,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.SNMP
 	/// </summary>
 	public class SnmpParametricEQBand : SnmpEQBand, IParametricEQFilter
 	{
-		public SnmpParametricEQBand(Types.EqBand band) : base(band) { }
+		public SnmpParametricEQBand(EqBand band) : base(band) { }
 
 		protected override async Task SetFilterTypeAsync(FilterTypes filterType)
 		{
@@ -287,7 +287,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.SNMP
 			}
 		}
 
-		public SnmpPassEQBand(Types.EqBand band, FilterTypes lockType) : base(band)
+		public SnmpPassEQBand(EqBand band, FilterTypes lockType) : base(band)
 		{
 			LockType = lockType;
 		}

@@ -217,7 +217,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.SNMP
         /// <param name="community">Community string for write requests.</param>
         /// <param name="useFullRangeOfRequestIds">Whether to use the full range of request IDs. Some older devices don't respond if this is true.</param>
         public static Task SetAsync(IPAddress ip, IEnumerable<ISnmpProperty> properties,
-            object synchronizationContext, TimeSpan? timeout, int? retries, string community = defaultWriteCommunity, bool useFullRangeOfRequestIds = true)
+            object synchronizationContext, TimeSpan? timeout = null, int? retries = null, string community = defaultWriteCommunity, bool useFullRangeOfRequestIds = true)
         {
             // This is a static setting on Messenger, so it affects every concurrent request in the
             // process, not only this one.
@@ -315,7 +315,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.SNMP
         /// <param name="community">Community string for read requests.</param>
         /// <param name="useFullRangeOfRequestIds">Whether to use the full range of request IDs. Some older devices don't respond if this is true.</param>
         public static async Task<IEnumerable<ISnmpProperty>> GetAsync(IPAddress ip, IEnumerable<ISnmpProperty> properties,
-            object synchronizationContext, TimeSpan? timeout, int? retries, string community = defaultReadCommunity, bool useFullRangeOfRequestIds = true)
+            object synchronizationContext, TimeSpan? timeout = null, int? retries = null, string community = defaultReadCommunity, bool useFullRangeOfRequestIds = true)
         {
             Messenger.UseFullRange = useFullRangeOfRequestIds;
             return await Task.Run(() =>

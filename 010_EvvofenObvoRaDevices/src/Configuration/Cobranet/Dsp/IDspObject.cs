@@ -1,6 +1,4 @@
 using Evvofen.ObvoRa.Devices.Configuration.Cobranet.Mibs;
-using Evvofen.ObvoRa.Devices.Configuration.Iednet.Protocols;
-using Evvofen.ObvoRa.Devices.Configuration.Iednet.Snmp;
 using System;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet.Dsp

@@ -6,7 +6,6 @@ using Evvofen.ObvoRa.Devices.Helpers;
 using Mibs;
 using SNMP;
 using SNMP.Types;
-using Devices.Cobranet;
 
 /// <summary>
 /// Parametric peaking filter band

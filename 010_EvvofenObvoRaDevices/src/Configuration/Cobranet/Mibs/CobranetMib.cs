@@ -2,7 +2,6 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet.Mibs;
 
 using System;
 using System.Linq;
-using Devices.Cobranet;
 using SNMP;
 using SNMP.Types;
 

@@ -36,7 +36,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
                 }
             }
 
-            return base.ExecuteAsync(extraParams, i24TransportStatus.i24TRANSPORT_STATUS_NONE, i24MessageStatus.i24MESSAGE_STATUS_NONE);
+            return base.ExecuteAsync(extraParams, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NORMAL_ACK);
         }
     }
 }

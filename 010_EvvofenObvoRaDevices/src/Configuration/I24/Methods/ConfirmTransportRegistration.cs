@@ -26,8 +26,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         public Task ExecuteAsync(ushort deviceHandleToConfirm, byte transportChannel, byte transportPortID, uint transportAddress, ushort registrationType)
         {
             return this.ExecuteAsync(new I24DataType[] { (aesDEV_HANDLE)deviceHandleToConfirm, (UBYTE)transportChannel, (UBYTE)transportPortID, (UDWORD)transportAddress, (UWORD)registrationType },
-                                     i24TransportStatus.Connected,
-                                     i24MessageStatus.NoReply);
+                                     i24TransportStatus.tstat_ACK,
+                                     i24MessageStatus.mstat_NEVER_ACK);
         }
     }
 }

@@ -18,14 +18,14 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
             this.ReplyTypeList.Clear();
 
             // The property ID is sent as type 78 with a length byte in front.
-            addSendParameter("Property ID", 78, includeLengthByte: true);
+            addSendParameter("Property ID", 78, propFollows: true);
             addSendParameter("Amount", I24DataType.GetTypeID<TDataType>());
 
             addReplyParameter("Value", I24DataType.GetTypeID<TDataType>());
 
             // Even though NoReply is requested, the first reply parameter is still read and cast
             // to TDataType.
-            var reply = await this.ExecuteAsync(new[] { (I24DataType)property.PropertyID, amount }, i24TransportStatus.Connected, i24MessageStatus.NoReply).ConfigureAwait(false);
+            var reply = await this.ExecuteAsync(new[] { (I24DataType)property.PropertyID, amount }, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK).ConfigureAwait(false);
 
             return (TDataType)reply.Parameters[0];
         }

@@ -14,7 +14,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         public Task<Evvofen.Garrinor.I24.i24Message> ExecuteAsync(aesOBJ_HANDLE objectID)
         {
             // Uses Confirm rather than NoReply, and the raw message is returned to the caller.
-            return base.ExecuteAsync(new I24DataType[] { objectID }, Evvofen.Garrinor.I24.i24TransportStatus.Connected, Evvofen.Garrinor.I24.i24MessageStatus.Confirm);
+            return base.ExecuteAsync(new I24DataType[] { objectID }, Evvofen.Garrinor.I24.i24TransportStatus.tstat_ACK, Evvofen.Garrinor.I24.i24MessageStatus.mstat_ALWAYS_ACK);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         /// </summary>
         public Task ExecuteAsync(ushort referenceNumber)
         {
-            return this.ExecuteAsync(new I24DataType[] { (UWORD)referenceNumber }, i24TransportStatus.Connected, i24MessageStatus.NoReply);
+            return this.ExecuteAsync(new I24DataType[] { (UWORD)referenceNumber }, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK);
         }
     }
 }

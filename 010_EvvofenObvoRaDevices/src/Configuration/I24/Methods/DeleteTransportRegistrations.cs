@@ -17,7 +17,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         /// </summary>
         public Task ExecuteAsync(ushort deviceHandle)
         {
-            return base.ExecuteAsync(new Collection<I24DataType>() { (aesDEV_HANDLE)deviceHandle }, i24TransportStatus.Connected, i24MessageStatus.NoReply);
+            return base.ExecuteAsync(new Collection<I24DataType>() { (aesDEV_HANDLE)deviceHandle }, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK);
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
             // GetComputerDevHandle with argument 5, plus the caller's response ID.
             var addr = new aesOBJECT_ADDR(0, i24Methods.GetComputerDevHandle(I24Helper.GetComputerIpAddress().ToString(), 5), responseID);
 
-            return this.ExecuteAsync(new I24DataType[] { (aesEVENT_ID)eventID, addr }, i24TransportStatus.Connected, i24MessageStatus.NoReply);
+            return this.ExecuteAsync(new I24DataType[] { (aesEVENT_ID)eventID, addr }, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using Evvofen.Garrinor.I24;
 using Evvofen.Garrinor.I24.Types;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
@@ -48,7 +49,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
                 index++;
             }
 
-            await ExecuteAsync(parameters, i24TransportStatus.RESPONSE_REQUIRED, i24MessageStatus.READ)
+            await ExecuteAsync(parameters, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ALWAYS_ACK)
                 .ConfigureAwait(false);
         }
     }

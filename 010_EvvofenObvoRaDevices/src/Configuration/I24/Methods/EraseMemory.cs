@@ -1,3 +1,4 @@
+using Evvofen.Garrinor.I24;
 using Evvofen.Garrinor.I24.Types;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
@@ -21,7 +22,7 @@ public class EraseMemory : I24Method
     public Task ExecuteAsync(byte addressSpaceCode, uint addressOffset, ushort length)
     {
         return ExecuteAsync([(UBYTE)addressSpaceCode, (UDWORD)addressOffset, (UWORD)length],
-            i24TransportStatus.RESPONSE_REQUIRED, i24MessageStatus.WRITE);
+            i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ALWAYS_ACK);
     }
 
     /// <summary>
@@ -30,6 +31,6 @@ public class EraseMemory : I24Method
     public Task ExecuteAsync(byte addressSpaceCode, uint addressOffset, ushort length, byte fullValue)
     {
         return ExecuteAsync([(UBYTE)addressSpaceCode, (UDWORD)addressOffset, (UWORD)length, (UBYTE)fullValue],
-            i24TransportStatus.RESPONSE_REQUIRED, i24MessageStatus.WRITE);
+            i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ALWAYS_ACK);
     }
 }

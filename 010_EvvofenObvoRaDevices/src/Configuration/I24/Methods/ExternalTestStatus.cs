@@ -18,6 +18,6 @@ public class ExternalTestStatus : I24Method
     public Task<i24Message> ExecuteAsync(ushort testCode, ushort testItem, byte statusCode)
     {
         return ExecuteAsync([(UWORD)testCode, (UWORD)testItem, (UBYTE)statusCode],
-            i24TransportStatus.RESPONSE_REQUIRED, i24MessageStatus.READ);
+            i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ALWAYS_ACK);
     }
 }

@@ -1,3 +1,4 @@
+using Evvofen.Garrinor.I24;
 using Evvofen.Garrinor.I24.Types;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
@@ -14,7 +15,7 @@ public class FlushTemporaryEvents : I24Method
     /// </summary>
     public Task ExecuteAsync()
     {
-        return ExecuteAsync([], i24TransportStatus.RESPONSE_REQUIRED, i24MessageStatus.WRITE);
+        return ExecuteAsync([], i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ALWAYS_ACK);
     }
 
     /// <summary>
@@ -22,6 +23,6 @@ public class FlushTemporaryEvents : I24Method
     /// </summary>
     public Task ExecuteAsync(byte actionCode)
     {
-        return ExecuteAsync([(UBYTE)actionCode], i24TransportStatus.RESPONSE_REQUIRED, i24MessageStatus.WRITE);
+        return ExecuteAsync([(UBYTE)actionCode], i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ALWAYS_ACK);
     }
 }

@@ -19,6 +19,6 @@ public class FlushTestResults : I24Method
         ushort testSeqOrSerialNumber)
     {
         return ExecuteAsync([(UWORD)selectionMode, (UWORD)testSeqOrSerialNumber],
-            i24TransportStatus.RESPONSE_REQUIRED, i24MessageStatus.READ);
+            i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ALWAYS_ACK);
     }
 }

@@ -1,3 +1,4 @@
+using Evvofen.Garrinor.I24;
 using Evvofen.Garrinor.I24.Types;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
@@ -14,6 +15,6 @@ public class ForceUpdate : I24Method
     /// </summary>
     public Task ExecuteAsync(bool designChange)
     {
-        return ExecuteAsync([(BOOLEAN)designChange], i24TransportStatus.RESPONSE_REQUIRED, i24MessageStatus.WRITE);
+        return ExecuteAsync([(BOOLEAN)designChange], i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ALWAYS_ACK);
     }
 }

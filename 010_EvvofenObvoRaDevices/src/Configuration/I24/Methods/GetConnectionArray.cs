@@ -30,7 +30,7 @@ public class GetConnectionArray : I24Method
             sendParameters = [];
         }
 
-        return ExecuteAsync(sendParameters, i24TransportStatus.RESPONSE_REQUIRED, i24MessageStatus.READ);
+        return ExecuteAsync(sendParameters, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ALWAYS_ACK);
     }
 
     public async Task<byte[][]> GetAllRowsAsync()

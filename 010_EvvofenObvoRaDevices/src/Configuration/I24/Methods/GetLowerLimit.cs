@@ -1,3 +1,4 @@
+using Evvofen.Garrinor.I24;
 using Evvofen.Garrinor.I24.Types;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
@@ -19,7 +20,7 @@ public class GetLowerLimit
         addReplyParameter("Value", I24DataType.GetTypeID<TDataType>());
 
         // Index 1 is the value, and index 0 echoes the property ID.
-        return (TDataType)(await ExecuteAsync([property.PropertyID], i24TransportStatus.RESPONSE_REQUIRED,
-            i24MessageStatus.RESPONSE_EXPECTED).ConfigureAwait(false)).Parameters[1];
+        return (TDataType)(await ExecuteAsync([property.PropertyID], i24TransportStatus.tstat_ACK,
+            i24MessageStatus.mstat_ALWAYS_ACK).ConfigureAwait(false)).Parameters[1];
     }
 }

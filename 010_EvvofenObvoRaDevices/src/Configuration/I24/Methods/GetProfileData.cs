@@ -24,11 +24,11 @@ public class GetProfileData : I24Method
     /// </summary>
     public Task<i24Message> ExecuteAsync()
     {
-        return ExecuteAsync([], i24TransportStatus.RESPONSE_REQUIRED, i24MessageStatus.RESPONSE_EXPECTED);
+        return ExecuteAsync([], i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ALWAYS_ACK);
     }
 
     public Task<i24Message> ExecuteAsync(ushort itemOffset)
     {
-        return ExecuteAsync([(UWORD)itemOffset], i24TransportStatus.RESPONSE_REQUIRED, i24MessageStatus.RESPONSE_EXPECTED);
+        return ExecuteAsync([(UWORD)itemOffset], i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ALWAYS_ACK);
     }
 }

@@ -20,9 +20,9 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 			SendTypeList.Clear();
 			ReplyTypeList.Clear();
 
-			addSendParameter("Property ID", aesPROPERTY_ID.UD_WORD);
+			addSendParameter("Property ID", aesPROPERTY_ID.TypeID);
 
-            addReplyParameter("Property ID", aesPROPERTY_ID.UD_WORD, true);
+            addReplyParameter("Property ID", aesPROPERTY_ID.TypeID, true);
 			addReplyParameter("Value", I24DataType.GetTypeID(typeof(TDataType)));
 
 			return ExecuteAsync([propertyID]);
@@ -37,9 +37,9 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
             SendTypeList.Clear();
             ReplyTypeList.Clear();
 
-            addSendParameter("Property ID", aesPROPERTY_ID.UD_WORD);
+            addSendParameter("Property ID", aesPROPERTY_ID.TypeID);
 
-            addReplyParameter("Property ID", aesPROPERTY_ID.UD_WORD, true);
+            addReplyParameter("Property ID", aesPROPERTY_ID.TypeID, true);
             addReplyParameter("Value", I24DataType.GetTypeID(propertyType));
 
             return ExecuteAsync([propertyId]);
@@ -54,9 +54,9 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
             SendTypeList.Clear();
             ReplyTypeList.Clear();
 
-            addSendParameter("Property ID", aesPROPERTY_ID.UD_WORD);
+            addSendParameter("Property ID", aesPROPERTY_ID.TypeID);
 
-            addReplyParameter("Property ID", aesPROPERTY_ID.UD_WORD, true);
+            addReplyParameter("Property ID", aesPROPERTY_ID.TypeID, true);
             addReplyParameter("Value", I24DataType.GetTypeID(property.PropertyType));
 
             return ExecuteAsync([property.PropertyID]);

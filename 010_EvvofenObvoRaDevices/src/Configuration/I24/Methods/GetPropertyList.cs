@@ -14,12 +14,12 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 	{
 		public GetPropertyList()
 		{
-			addSendParameter("Offset", evvofenDATA_TYPE.UD_WORD, false, true);
+			addSendParameter("Offset", UWORD.TypeID, false, true);
 
-			addReplyParameter("Number of properties in list", evvofenDATA_TYPE.UD_WORD);
-			addReplyParameter("Property Type", evvofenDATA_TYPE.UD_TYPE, false, false, 0);
-			addReplyParameter("Property ID", aesPROPERTY_ID.UD_WORD, false, false, 0);
-			addReplyParameter("Value", evvofenDATA_TYPE.VARIANT, false, false, 0, false, false, 1);
+			addReplyParameter("Number of properties in list", UWORD.TypeID);
+			addReplyParameter("Property Type", evvofenDATA_TYPE.TypeID, false, false, 0);
+			addReplyParameter("Property ID", aesPROPERTY_ID.TypeID, false, false, 0);
+			addReplyParameter("Value", evvofenUNKNOWN.TypeID, false, false, 0, false, false, 1);
 		}
 
 		public Task<List<GetPropertyListRecord>> ExecuteAsync()

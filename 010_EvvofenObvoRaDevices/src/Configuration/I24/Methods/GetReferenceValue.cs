@@ -12,15 +12,15 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 	{
 		public GetReferenceValue()
 		{
-			addSendParameter("Reference Number", evvofenDATA_TYPE.UD_WORD);
+			addSendParameter("Reference Number", UWORD.TypeID);
 
             // 0 Reference Number: UWORD
             // 1 Reference Value Data Length: UBYTE
             // 2 - xx Reference Value Data: BITSET
-            addReplyParameter("Reference Number", evvofenDATA_TYPE.UD_WORD);
+            addReplyParameter("Reference Number", UWORD.TypeID);
             // The length is marked mappable so that it can size the repeating bitset that follows.
-            addReplyParameter("Reference Value Data Length", evvofenDATA_TYPE.UD_BYTE, isMappable: true);
-			addReplyParameter("Reference Value Data", evvofenDATA_TYPE.BITSET, isRepeatingParameter: true);
+            addReplyParameter("Reference Value Data Length", UBYTE.TypeID, lengthController: true);
+			addReplyParameter("Reference Value Data", evvofenBitSet.TypeID, isLengthControlled: true);
 		}
 
 		public Task<GetReferenceValueResponse> ExecuteAsync(ushort referenceNumber)

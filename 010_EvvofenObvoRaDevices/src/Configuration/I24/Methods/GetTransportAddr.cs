@@ -12,8 +12,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 	{
 		public GetTransportAddr()
 		{
-			addSendParameter("Transport Channel", evvofenDATA_TYPE.UD_BYTE);
-			addSendParameter("Transport Port ID", evvofenDATA_TYPE.UD_BYTE);
+			addSendParameter("Transport Channel", UBYTE.TypeID);
+			addSendParameter("Transport Port ID", UBYTE.TypeID);
 
 			//0 Transport Channel: UBYTE
 			//1 Transport Port ID: UBYTE
@@ -24,16 +24,16 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 			//6 Send IP Port: UWORD
 			//7 LAN MAC Address: BITSET
 
-			addReplyParameter("Transport Channel", evvofenDATA_TYPE.UD_BYTE);
-			addReplyParameter("Transport Port ID", evvofenDATA_TYPE.UD_BYTE);
+			addReplyParameter("Transport Channel", UBYTE.TypeID);
+			addReplyParameter("Transport Port ID", UBYTE.TypeID);
 			// The three address fields use type ID 74, which is the same type InterpretResponse
 			// casts to aesTRANSPORT_ADDR.
 			addReplyParameter("Transport Address", 74);
 			addReplyParameter("Transport Mask", 74);
 			addReplyParameter("Default Router Address", 74);
-			addReplyParameter("Receive IP Port", evvofenDATA_TYPE.UD_WORD);
-			addReplyParameter("Send IP Port", evvofenDATA_TYPE.UD_WORD);
-			addReplyParameter("LAN MAC Address", evvofenDATA_TYPE.BITSET);
+			addReplyParameter("Receive IP Port", UWORD.TypeID);
+			addReplyParameter("Send IP Port", UWORD.TypeID);
+			addReplyParameter("LAN MAC Address", evvofenBitSet.TypeID);
 		}
 
 		/// <summary>
@@ -61,18 +61,18 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         public override aesMETHOD_ID MethodID { get => (aesMETHOD_ID)"2m0"; protected set { base.MethodID = value; } }
 
 
-        public Task<GetTransportAddrResponse> ExecuteAsync(UBYTE transportChannel, UBYTE transportPortID)
+        public Task<GetTransportAddrResponse> ExecuteAsync(UBYTE Channel, UBYTE PortId)
 		{
-			return ExecuteAsync([transportChannel, transportPortID]);
+			return ExecuteAsync([Channel, PortId]);
 		}
 
 		/// <summary>
 		/// This overload sends the request straight to one IP address with the fixed handle values
 		/// shown, and does not rely on the transport addressing.
 		/// </summary>
-		public async Task<GetTransportAddrResponse> ExecuteAsync(IPAddress deviceIP, UBYTE transportChannel, UBYTE transportPortID)
+		public async Task<GetTransportAddrResponse> ExecuteAsync(IPAddress deviceIP, UBYTE Channel, UBYTE PortId)
 		{
-			var response = await ExecuteAsync(deviceIP, 32752, 0, [transportChannel, transportPortID]).ConfigureAwait(false);
+			var response = await ExecuteAsync(deviceIP, 32752, 0, [Channel, PortId]).ConfigureAwait(false);
 			return InterpretResponse(response);
 		}
 	}

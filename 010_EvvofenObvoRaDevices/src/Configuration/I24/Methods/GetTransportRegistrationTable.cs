@@ -13,17 +13,17 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 	{
 		public GetTransportRegistrationTable()
 		{
-			addSendParameter("Registration Type", evvofenDATA_TYPE.UD_WORD);
+			addSendParameter("Registration Type", UWORD.TypeID);
 			// The item offset can be left out, so the single-argument overload sends only the
 			// registration type.
-			addSendParameter("Item Offset", evvofenDATA_TYPE.UD_WORD, false, true);
+			addSendParameter("Item Offset", UWORD.TypeID, false, true);
 
-			addReplyParameter("Number of entries", evvofenDATA_TYPE.UD_WORD);
-			addReplyParameter("Device Handle", evvofenDATA_TYPE.UD_DEV_HANDLE, false, false, 0);
-			addReplyParameter("Transport Channel", evvofenDATA_TYPE.UD_BYTE, false, false, 0);
-			addReplyParameter("Transport Port ID", evvofenDATA_TYPE.UD_BYTE, false, false, 0);
-			addReplyParameter("Transport Address", evvofenDATA_TYPE.UD_DWORD, false, false, 0);
-			addReplyParameter("Registration Type/Time", evvofenDATA_TYPE.UD_DWORD, false, false, 0);
+			addReplyParameter("Number of entries", UWORD.TypeID);
+			addReplyParameter("Device Handle", aesDEV_HANDLE.TypeID, false, false, 0);
+			addReplyParameter("Transport Channel", UBYTE.TypeID, false, false, 0);
+			addReplyParameter("Transport Port ID", UBYTE.TypeID, false, false, 0);
+			addReplyParameter("Transport Address", UDWORD.TypeID, false, false, 0);
+			addReplyParameter("Registration Type/Time", UDWORD.TypeID, false, false, 0);
 
 		}
 

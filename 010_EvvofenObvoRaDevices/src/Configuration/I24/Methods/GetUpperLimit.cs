@@ -20,16 +20,16 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 			SendTypeList.Clear();
 			ReplyTypeList.Clear();
 
-            addSendParameter("Property ID", aesPROPERTY_ID.UD_WORD);
+            addSendParameter("Property ID", aesPROPERTY_ID.TypeID);
 
-            addReplyParameter("Property ID", aesPROPERTY_ID.UD_WORD, true);
+            addReplyParameter("Property ID", aesPROPERTY_ID.TypeID, true);
             addReplyParameter("Value", I24DataType.GetTypeID<TDataType>());
 
             // The call goes through the non-generic base so that it gets the raw message, not the
             // result of InterpretResponse.
             var response = await ((I24Method)this).ExecuteAsync(
                 new Collection<I24DataType> { property.PropertyID },
-                i24TransportStatus.Use_Transport_Addr,
+                i24TransportStatus.tstat_ACK,
                 default(i24MessageStatus)).ConfigureAwait(false);
 
             // Slot 1 holds the value, because slot 0 is the echoed property ID.

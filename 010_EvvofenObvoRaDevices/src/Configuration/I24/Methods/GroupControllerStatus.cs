@@ -17,19 +17,19 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 		public GroupControllerStatus()
 		{
 			ID = (aesMETHOD_ID)"3m103";
-			addSendParameter("Group Number", evvofenDATA_TYPE.UD_BYTE);
-			addSendParameter("Controller Status Request", evvofenDATA_TYPE.UD_BYTE);
-			addSendParameter("Backup Main Flag", evvofenDATA_TYPE.UD_FLAG);
+			addSendParameter("Group Number", UBYTE.TypeID);
+			addSendParameter("Controller Status Request", UBYTE.TypeID);
+			addSendParameter("Backup Main Flag", BOOLEAN.TypeID);
 			// The main and backup announcement manager fields are object addresses. The IP, mask
 			// and gateway fields use type ID 74.
-			addSendParameter("Main ACS Announcement Manager", aesPROPERTY_ID.UD_OBJECT_ADDR);
+			addSendParameter("Main ACS Announcement Manager", aesOBJECT_ADDR.TypeID);
 			addSendParameter("Main ACS IP Address", 74);
-			addSendParameter("Backup ACS Announcement Manager", aesPROPERTY_ID.UD_OBJECT_ADDR);
+			addSendParameter("Backup ACS Announcement Manager", aesOBJECT_ADDR.TypeID);
 			addSendParameter("Backup IP Address", 74);
 			addSendParameter("ACS Subnet Mask", 74);
 			addSendParameter("ACS Default IP Gateway", 74);
-			addSendParameter("ACS Type", evvofenDATA_TYPE.UD_BYTE);
-			addSendParameter("Reset Announce State", evvofenDATA_TYPE.UD_FLAG);
+			addSendParameter("ACS Type", UBYTE.TypeID);
+			addSendParameter("Reset Announce State", BOOLEAN.TypeID);
 		}
 
 		/// <summary>
@@ -65,7 +65,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 				(BOOLEAN)resetAnnounceState
 			};
 
-			return ExecuteAsync(parameters, i24TransportStatus.Use_Transport_Addr, i24MessageStatus.No_Reply);
+			return ExecuteAsync(parameters, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK);
 		}
 
 		/// <summary>
@@ -106,7 +106,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 				(BOOLEAN)resetAnnounceState
 			};
 
-			return ExecuteAsync(ip, deviceHandle, objectHandle, parameters, i24TransportStatus.Use_Transport_Addr, i24MessageStatus.No_Reply);
+			return ExecuteAsync(ip, deviceHandle, objectHandle, parameters, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK);
 		}
 	}
 }

@@ -16,14 +16,14 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
     {
         public StopTestMethod() : base()
         {
-            addSendParameter("Test Seq Number", aesDATA_TYPE.UWORD, false, true);
+            addSendParameter("Test Seq Number", UWORD.TypeID, false, true);
         }
 
         public async Task<i24Message> ExecuteAsync(ushort? testSeqNumber = null)
         {
             // With no sequence number a null parameter list is passed, and the call waits for a
             // delayed response instead of an immediate one.
-            return await ExecuteAsync(testSeqNumber != null ? new Collection<I24DataType> { (UWORD)testSeqNumber.Value } : null, default, i24MessageStatus.DelayedResponse);
+            return await ExecuteAsync(testSeqNumber != null ? new Collection<I24DataType> { (UWORD)testSeqNumber.Value } : null, default, i24MessageStatus.mstat_ALWAYS_ACK);
         }
     }
 
@@ -54,7 +54,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
                 addSendParameter($"Sensor {cnt.ToString()} Number");
                 sendParameters.Add((UBYTE)rpt.Key);
 
-                addSendParameter($"Sensor {cnt.ToString()} Voltage", aesDATA_TYPE.evvofenVOLT2);
+                addSendParameter($"Sensor {cnt.ToString()} Voltage", evvofenVOLT2.TypeID);
                 sendParameters.Add((evvofenVOLT2)rpt.Value);
                 cnt++;
             }
@@ -73,8 +73,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         /// </summary>
         public SetMasterReference() : base()
         {
-            addSendParameter("Reference Number", aesDATA_TYPE.UWORD);
-            addSendParameter("Master Reference Number", aesDATA_TYPE.UWORD);
+            addSendParameter("Reference Number", UWORD.TypeID);
+            addSendParameter("Master Reference Number", UWORD.TypeID);
         }
 
         /// <summary>
@@ -131,11 +131,11 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 
         public WriteMemory() : base()
         {
-            addSendParameter("Address Space Code", aesDATA_TYPE.UBYTE); // UBYTE
-            addSendParameter("Address Offset", aesDATA_TYPE.UDWORD); // UDWORD
-            addSendParameter("Length (bytes)", aesDATA_TYPE.UWORD); // UWORD
+            addSendParameter("Address Space Code", UBYTE.TypeID); // UBYTE
+            addSendParameter("Address Offset", UDWORD.TypeID); // UDWORD
+            addSendParameter("Length (bytes)", UWORD.TypeID); // UWORD
             // Repeating data-byte entry; its count comes from the length field that precedes it.
-            addSendParameter("Data Byte", aesDATA_TYPE.UBYTE, false, false, 2);
+            addSendParameter("Data Byte", UBYTE.TypeID, false, false, 2);
         }
 
         /// <summary>
@@ -167,8 +167,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         /// </summary>
         public SetOutputs() : base()
         {
-            addSendParameter("Clear Outputs Vector", aesDATA_TYPE.ByteArray);
-            addSendParameter("Report Types", aesDATA_TYPE.ByteArray);
+            addSendParameter("Clear Outputs Vector", evvofenByteArray.TypeID);
+            addSendParameter("Report Types", evvofenByteArray.TypeID);
         }
 
         /// <summary>
@@ -193,10 +193,10 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         {
             SendTypeList.Clear();
             ReplyTypeList.Clear();
-            addSendParameter("Property ID", aesDATA_TYPE.aesPROPERTY_ID, true);
+            addSendParameter("Property ID", aesPROPERTY_ID.TypeID, true);
             addSendParameter("Value", DevType.GetTypeID(property.PropertyType));
 
-            await ExecuteAsync(new Collection<DevType> { property.PropertyID, value }, default, i24MessageStatus.DelayedResponse).ConfigureAwait(false);
+            await ExecuteAsync(new Collection<DevType> { property.PropertyID, value }, default, i24MessageStatus.mstat_ALWAYS_ACK).ConfigureAwait(false);
             // The cached value is updated only after the send completes, so a failed send leaves
             // the old value in place.
             property.PropValue = value;
@@ -210,14 +210,14 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 
             SendTypeList.Clear();
 
-            addSendParameter("Number of Properties", aesDATA_TYPE.UWORD);
+            addSendParameter("Number of Properties", UWORD.TypeID);
             // The count is cast to ushort, so more than 65535 properties wrap.
             parameters.Add(new UWORD((ushort)properties.Count));
             int indx = 0;
             foreach (var p in properties)
             {
                 // indx is never incremented in this loop, so every label reads "Property ID 0".
-                addSendParameter($"Property ID {indx}", aesDATA_TYPE.aesPROPERTY_CODE);
+                addSendParameter($"Property ID {indx}", aesPROPERTY_ID.TypeID);
                 addSendParameter("Value", DevType.GetTypeID(p.PropValue.GetType()));
                 parameters.Add(p.PropertyID);
                 parameters.Add(p.PropValue);
@@ -241,9 +241,9 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
     {
         public SetReferenceValue() : base()
         {
-            addSendParameter("Reference Number", aesDATA_TYPE.UWORD);
+            addSendParameter("Reference Number", UWORD.TypeID);
             addSendParameter("Reference Value Data Length");
-            addSendParameter("Reference Value Data", aesDATA_TYPE.ByteArray);
+            addSendParameter("Reference Value Data", evvofenByteArray.TypeID);
         }
         public async Task ExecuteAsync(ushort referenceNumber, byte[] referenceData)
         {
@@ -260,19 +260,19 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         {
             addSendParameter("Transport Channel");
             addSendParameter("Transport Port ID");
-            addSendParameter("Transport Address", aesDATA_TYPE.aesTRANSPORT_ADDR);
-            addSendParameter("Transport Mask", aesDATA_TYPE.aesTRANSPORT_ADDR);
-            addSendParameter("Default Router Address", aesDATA_TYPE.aesTRANSPORT_ADDR);
-            addSendParameter("Receive IP Port", aesDATA_TYPE.UWORD);
-            addSendParameter("Send IP Port", aesDATA_TYPE.UWORD);
+            addSendParameter("Transport Address", aesTRANSPORT_ADDR.TypeID);
+            addSendParameter("Transport Mask", aesTRANSPORT_ADDR.TypeID);
+            addSendParameter("Default Router Address", aesTRANSPORT_ADDR.TypeID);
+            addSendParameter("Receive IP Port", UWORD.TypeID);
+            addSendParameter("Send IP Port", UWORD.TypeID);
         }
 
-        internal async Task<i24Message> ExecuteAsync(UBYTE transportChannel, UBYTE transportPortID, aesTRANSPORT_ADDR transportAddress, aesTRANSPORT_ADDR transportMask, aesTRANSPORT_ADDR defaultRouterAddress, UWORD receiverPort, UWORD sendPort)
+        internal async Task<i24Message> ExecuteAsync(UBYTE Channel, UBYTE PortId, aesTRANSPORT_ADDR TransportAddress, aesTRANSPORT_ADDR TransportMask, aesTRANSPORT_ADDR RoutingMask, UWORD ReceiveIpPort, UWORD SendIpPort)
         {
             // A 250 ms pause is placed before and after the send, around a change to the device's
             // network address.
             await Task.Delay(250).ConfigureAwait(false);
-            var ret = await ExecuteAsync(new Collection<DevType> { transportChannel, transportPortID, transportAddress, transportMask, defaultRouterAddress, receiverPort, sendPort }).ConfigureAwait(false);
+            var ret = await ExecuteAsync(new Collection<DevType> { Channel, PortId, TransportAddress, TransportMask, RoutingMask, ReceiveIpPort, SendIpPort }).ConfigureAwait(false);
             await Task.Delay(250).ConfigureAwait(false);
 
             return ret;
@@ -319,14 +319,14 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         /// </summary>
         public UploadProperties() : base()
         {
-            addSendParameter("Selection Criteria", aesDATA_TYPE.UWORD);
-            addSendParameter("Item Offset", aesDATA_TYPE.UWORD, false, true);
+            addSendParameter("Selection Criteria", UWORD.TypeID);
+            addSendParameter("Item Offset", UWORD.TypeID, false, true);
 
-            addReplyParameter("Number of Properties", aesDATA_TYPE.UWORD);
-            addReplyParameter("Object Handle", aesDATA_TYPE.aesOBJ_HANDLE, false, false, 0);
-            addReplyParameter("Property ID", aesDATA_TYPE.aesPROPERTY_ID, true, false, 0);
+            addReplyParameter("Number of Properties", UWORD.TypeID);
+            addReplyParameter("Object Handle", aesOBJ_HANDLE.TypeID, false, false, 0);
+            addReplyParameter("Property ID", aesPROPERTY_ID.TypeID, true, false, 0);
             // The value type is declared as none, so each value is decoded by its property ID.
-            addReplyParameter("Value", aesDATA_TYPE.none, false, false, 0);
+            addReplyParameter("Value", evvofenUNKNOWN.TypeID, false, false, 0);
         }
 
         /// <summary>
@@ -378,7 +378,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         public UnlockObject() : base()
         {
             // The key is sent as a single string parameter.
-            addSendParameter("Key", aesDATA_TYPE.STRING);
+            addSendParameter("Key", STRING.TypeID);
         }
 
         /// <summary>
@@ -402,7 +402,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         {
             SendTypeList.Clear();
             ReplyTypeList.Clear();
-            addSendParameter("Property ID", aesDATA_TYPE.aesPROPERTY_ID, true);
+            addSendParameter("Property ID", aesPROPERTY_ID.TypeID, true);
             addSendParameter("Value", DevType.GetTypeID<TDataType>());
 
             await ExecuteAsync(new Collection<DevType> { (DevType)property.PropertyID, upperlimit });
@@ -413,8 +413,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
     {
         public SoftResetMethod() : base()
         {
-            addSendParameter("Validity Stamp", aesDATA_TYPE.UWORD);
-            addSendParameter("Boot Loader Flag", aesDATA_TYPE.UWORD);
+            addSendParameter("Validity Stamp", UWORD.TypeID);
+            addSendParameter("Boot Loader Flag", UWORD.TypeID);
         }
 
         internal async Task<i24Message> ExecuteAsync()
@@ -425,7 +425,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
                 new[]
                 {
                     (UWORD)0x5AA5,
-                }), default, i24MessageStatus.NoResponse);
+                }), default, i24MessageStatus.mstat_NEVER_ACK);
         }
     }
 }

@@ -22,12 +22,12 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 			SendTypeList.Clear();
 			ReplyTypeList.Clear();
 
-			addSendParameter("Property ID", aesPROPERTY_ID.UD_WORD, true);
+			addSendParameter("Property ID", aesPROPERTY_ID.TypeID, true);
 			addSendParameter("Amount", I24DataType.GetTypeID<TDataType>());
 
 			addReplyParameter("Value", I24DataType.GetTypeID<TDataType>());
 
-			var response = await ExecuteAsync([property.PropertyID, amount], i24TransportStatus.Use_Transport_Addr, i24MessageStatus.No_Reply).ConfigureAwait(false);
+			var response = await ExecuteAsync([property.PropertyID, amount], i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK).ConfigureAwait(false);
 
 			// The result is taken from the first slot of the response, which matches the single
 			// "Value" reply parameter.

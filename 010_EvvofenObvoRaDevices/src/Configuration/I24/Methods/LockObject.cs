@@ -12,8 +12,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 	{
 		public LockObject()
 		{
-			addSendParameter("Owner Object", aesPROPERTY_ID.UD_OBJECT_ADDR);
-			addSendParameter("Key", evvofenDATA_TYPE.UD_STRING);
+			addSendParameter("Owner Object", aesOBJECT_ADDR.TypeID);
+			addSendParameter("Key", STRING.TypeID);
 		}
 
 		/// <summary>
@@ -21,6 +21,6 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 		/// slot.
 		/// </summary>
 		public Task ExecuteAsync(aesOBJECT_ADDR ownerobjecta, string key)
-			=> ExecuteAsync([ownerobjecta, (STRING)key], i24TransportStatus.Use_Transport_Addr, i24MessageStatus.No_Reply);
+			=> ExecuteAsync([ownerobjecta, (STRING)key], i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK);
 	}
 }

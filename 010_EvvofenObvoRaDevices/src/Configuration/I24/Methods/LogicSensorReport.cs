@@ -19,13 +19,13 @@ public class LogicSensorReport : I24Method
         // Clear the send type list and add a parameter for the unit number
         sendTypeList.Clear();
         var parameters = new Collection<I24DataType>();
-        addSendParameter("Unit Number", evvofenDATA_TYPE.UD_BYTE);
+        addSendParameter("Unit Number", UBYTE.TypeID);
         // Each type added to the send list is paired with one value in parameters, so the two stay
         // the same length and in the same order.
         parameters.Add((UBYTE)unitNumber);
 
         // Add a parameter indicating the number of sensors reading
-        addSendParameter("Number of Sensors Reporting", evvofenDATA_TYPE.UD_BYTE);
+        addSendParameter("Number of Sensors Reporting", UBYTE.TypeID);
         // The count is sent as one byte, so the dictionary size must fit in 0 to 255.
         parameters.Add((UBYTE)(byte)sensorVoltageReadings.Count);
 
@@ -35,16 +35,16 @@ public class LogicSensorReport : I24Method
         // byte. An empty dictionary sends only the unit and a count of 0.
         foreach (var sensor in sensorVoltageReadings)
         {
-            addSendParameter("Sensor " + sensorCount.ToString() + " Number", evvofenDATA_TYPE.UD_BYTE);
+            addSendParameter("Sensor " + sensorCount.ToString() + " Number", UBYTE.TypeID);
             parameters.Add((UBYTE)sensor.Key);
-            addSendParameter("Sensor " + sensorCount.ToString() + " Voltage", evvofenDATA_TYPE.UD_BYTE);
+            addSendParameter("Sensor " + sensorCount.ToString() + " Voltage", UBYTE.TypeID);
             parameters.Add((UBYTE)sensor.Value);
 
             sensorCount++;
         }
 
         // Send this command
-        return ExecuteAsync(parameters, i24TransportStatus.Use_Transport_Addr, i24MessageStatus.No_Reply);
+        return ExecuteAsync(parameters, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK);
 
     }
 }

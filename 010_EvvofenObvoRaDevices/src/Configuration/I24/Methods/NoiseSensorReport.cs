@@ -19,11 +19,11 @@ public class NoiseSensorReport : I24Method
         // Clear the send type list and add a parameter for the unit number
         sendTypeList.Clear();
         var parameters = new Collection<I24DataType>();
-        addSendParameter("Unit Number", evvofenDATA_TYPE.UD_BYTE);
+        addSendParameter("Unit Number", UBYTE.TypeID);
         parameters.Add((UBYTE)unitNumber);
 
         // Add a parameter indicating the number of sensors reading
-        addSendParameter("Number of Sensors Reporting", evvofenDATA_TYPE.UD_BYTE);
+        addSendParameter("Number of Sensors Reporting", UBYTE.TypeID);
         // The count is a single byte, so the dictionary size must fit in 0 to 255.
         parameters.Add((UBYTE)(byte)sensorNoiseReadings.Count);
 
@@ -33,9 +33,9 @@ public class NoiseSensorReport : I24Method
         // three sensors, 8 values are sent in all.
         foreach (var sensor in sensorNoiseReadings)
         {
-            addSendParameter("Sensor " + sensorCount.ToString() + " Number", evvofenDATA_TYPE.UD_BYTE);
+            addSendParameter("Sensor " + sensorCount.ToString() + " Number", UBYTE.TypeID);
             parameters.Add((UBYTE)sensor.Key);
-            addSendParameter("Sensor " + sensorCount.ToString() + " Level", evvofenDATA_TYPE.UD_DB2);
+            addSendParameter("Sensor " + sensorCount.ToString() + " Level", evvofenDB2.TypeID);
             // Each double reading is converted to evvofenDB2 to match the UD_DB2 slot.
             parameters.Add((evvofenDB2)sensor.Value);
 
@@ -43,7 +43,7 @@ public class NoiseSensorReport : I24Method
         }
 
         // Send this command
-        return ExecuteAsync(parameters, i24TransportStatus.Use_Transport_Addr, i24MessageStatus.No_Reply);
+        return ExecuteAsync(parameters, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK);
 
     }
 

@@ -27,16 +27,16 @@ public class ReadMemory : I24Method<ReadMemoryResponse>
 {
     public ReadMemory()
     {
-        addSendParameter("Address Space Code", evvofenDATA_TYPE.UD_BYTE);
-        addSendParameter("Address Offset", evvofenDATA_TYPE.UD_DWORD);
+        addSendParameter("Address Space Code", UBYTE.TypeID);
+        addSendParameter("Address Offset", UDWORD.TypeID);
         // The length is a UWORD, so one request can ask for at most 65535 bytes.
-        addSendParameter("Length (bytes)", evvofenDATA_TYPE.UD_WORD);
+        addSendParameter("Length (bytes)", UWORD.TypeID);
 
-        addReplyParameter("Address Space Code", evvofenDATA_TYPE.UD_BYTE);
-        addReplyParameter("Absolute Address", evvofenDATA_TYPE.UD_DWORD);
-        addReplyParameter("Length", evvofenDATA_TYPE.UD_WORD);
+        addReplyParameter("Address Space Code", UBYTE.TypeID);
+        addReplyParameter("Absolute Address", UDWORD.TypeID);
+        addReplyParameter("Length", UWORD.TypeID);
         // The data bytes repeat after the length field, which is reply slot 2.
-        addReplyParameter("Data Byte", evvofenDATA_TYPE.UD_BYTE, false, false, 2);
+        addReplyParameter("Data Byte", UBYTE.TypeID, false, false, 2);
     }
 
     public Task<ReadMemoryResponse> ExecuteAsync(

@@ -29,7 +29,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 
         public Task<List<ReadTestsRecord>> ExecuteAsync(ushort testSequenceNumber)
         {
-            return base.ExecuteAsync(testSequenceNumber);
+            return base.ExecuteAsync((UWORD)testSequenceNumber);
         }
 
         protected override List<ReadTestsRecord> InterpretResponse(i24Message response)

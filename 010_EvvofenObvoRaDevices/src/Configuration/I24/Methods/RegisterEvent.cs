@@ -67,7 +67,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 
             // Waits up to three seconds for an acknowledged reply, which is sent to address 0 with
             // the response ID as the port.
-            return ExecuteAsync(parameters, transportStatus: i24TransportStatus.Normal, messageStatus: i24MessageStatus.ReplyAck, timeOut: TimeSpan.FromMilliseconds(3000), destinationAddress: 0, destinationPort: responseID);
+            return ExecuteAsync(parameters, transportStatus: i24TransportStatus.tstat_ACK, messageStatus: i24MessageStatus.mstat_ALWAYS_ACK, timeout: TimeSpan.FromMilliseconds(3000), retries: null, responseObjectHandle: responseID);
         }
     }
 }

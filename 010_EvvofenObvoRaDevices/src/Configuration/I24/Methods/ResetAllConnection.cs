@@ -20,7 +20,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         public Task<i24Message> ExecuteAsync(UWORD receiverVector, UWORD transmitterVector)
         {
             // Uses the Reply status, unlike the TranAck used by most setters here.
-            return ExecuteAsync(new Collection<I24DataType>() { receiverVector, transmitterVector }, transportStatus: i24TransportStatus.Normal, messageStatus: i24MessageStatus.Reply);
+            return ExecuteAsync(new Collection<I24DataType>() { receiverVector, transmitterVector }, transportStatus: i24TransportStatus.tstat_ACK, messageStatus: i24MessageStatus.mstat_ALWAYS_ACK);
         }
     }
 }

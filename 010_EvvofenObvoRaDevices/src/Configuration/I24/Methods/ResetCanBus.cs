@@ -13,7 +13,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
     {
         public Task ExecuteAsync()
         {
-            return ExecuteAsync(new Collection<I24DataType>(), transportStatus: i24TransportStatus.Normal, messageStatus: i24MessageStatus.TranAck);
+            return ExecuteAsync(new Collection<I24DataType>(), transportStatus: i24TransportStatus.tstat_ACK, messageStatus: i24MessageStatus.mstat_ALWAYS_ACK);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 
         public Task<SelectReferenceResponse> ExecuteAsync(ushort referenceNumber)
         {
-            return ExecuteAsync(new I24DataType[] { referenceNumber });
+            return ExecuteAsync(new I24DataType[] { (UWORD)referenceNumber });
         }
 
         protected override SelectReferenceResponse InterpretResponse(i24Message response)

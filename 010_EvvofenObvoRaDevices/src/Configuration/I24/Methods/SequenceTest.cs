@@ -68,7 +68,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
             
             // Both event IDs are sent whether or not their report flag is set; the parent must be
             // a TestManager or the casts throw.
-            return ExecuteAsync((UWORD)(ushort)testMode, testSequenceNumber, (aesMESSAGE_ID)((TestManager)ParentObject).TestCompleteReportEvent.EventID.Value, (aesMESSAGE_ID)((TestManager)ParentObject).LiveTestReportEvent.EventID.Value);
+            return ExecuteAsync((UWORD)(ushort)testMode, (UWORD)testSequenceNumber, (aesMESSAGE_ID)((TestManager)ParentObject).TestCompleteReportEvent.EventID.Value, (aesMESSAGE_ID)((TestManager)ParentObject).LiveTestReportEvent.EventID.Value);
         }
 
         protected override SequenceTestResponse InterpretResponse(i24Message response)

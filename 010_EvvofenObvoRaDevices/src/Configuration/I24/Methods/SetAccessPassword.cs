@@ -14,16 +14,16 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
     {
         public SetAccessPassword()
         {
-            addSendParameter("Old Password Length", 1, lengthIndicator: true);
-            addSendParameter("Old Password", 14, usePresetLength: true);
-            addSendParameter("New Password Length", 1, lengthIndicator: true);
-            addSendParameter("New Password", 14, usePresetLength: true);
+            addSendParameter("Old Password Length", 1, lengthController: true);
+            addSendParameter("Old Password", 14, isLengthControlled: true);
+            addSendParameter("New Password Length", 1, lengthController: true);
+            addSendParameter("New Password", 14, isLengthControlled: true);
         }
 
         public Task ExecuteAsync(string oldPassword, string newPassword)
         {
             // A null password throws on Length before anything is sent.
-            return ExecuteAsync(new Collection<I24DataType>() { (UBYTE)(byte)oldPassword.Length, (STRING)oldPassword, (UBYTE)(byte)newPassword.Length, (STRING)newPassword}, transportStatus: i24TransportStatus.Normal, messageStatus: i24MessageStatus.TranAck);
+            return ExecuteAsync(new Collection<I24DataType>() { (UBYTE)(byte)oldPassword.Length, (STRING)oldPassword, (UBYTE)(byte)newPassword.Length, (STRING)newPassword}, transportStatus: i24TransportStatus.tstat_ACK, messageStatus: i24MessageStatus.mstat_ALWAYS_ACK);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         public Task<i24Message> ExecuteAsync(UWORD byteOffset, UWORD numberOfBytes, evvofenBitSet data)
         {
             // Waits for an acknowledged reply and returns the raw message.
-            return base.ExecuteAsync(new Collection<I24DataType>() { byteOffset, numberOfBytes, data }, transportStatus: i24TransportStatus.Normal, messageStatus: i24MessageStatus.ReplyAck);
+            return base.ExecuteAsync(new Collection<I24DataType>() { byteOffset, numberOfBytes, data }, transportStatus: i24TransportStatus.tstat_ACK, messageStatus: i24MessageStatus.mstat_ALWAYS_ACK);
         }
     }
 }

@@ -36,7 +36,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         public Task<SetConnectionResponse> ExecuteAsync(UBYTE input, UBYTE output, ConnectionActions action)
         {
             // The action goes on the wire as its byte value, for example Connect as 2.
-            return ExecuteAsync(new I24DataType[] { input, output, (byte)action });
+            return ExecuteAsync(new I24DataType[] { input, output, (UBYTE)(byte)action });
         }
 
         protected override SetConnectionResponse InterpretResponse(i24Message response)

@@ -22,7 +22,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 
         public Task<i24Message> ExecuteAsync(UBYTE destinationBus, UBYTE receiverNumber, UBYTE receiverSubChannel)
         {
-            return base.ExecuteAsync(new Collection<I24DataType>() { destinationBus, receiverNumber, receiverSubChannel }, transportStatus: i24TransportStatus.Normal, messageStatus: i24MessageStatus.TranAck);
+            return base.ExecuteAsync(new Collection<I24DataType>() { destinationBus, receiverNumber, receiverSubChannel }, transportStatus: i24TransportStatus.tstat_ACK, messageStatus: i24MessageStatus.mstat_ALWAYS_ACK);
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 
             // The property ID is marked as an address parameter, and the value follows it with the
             // property's own type ID.
-            addSendParameter("Property ID", 78, isAddress: true);
+            addSendParameter("Property ID", 78, propFollows: true);
             addSendParameter("Value", I24DataType.GetTypeID<TDataType>());
 
             return ExecuteAsync(new Collection<I24DataType>() { property.PropertyID, lowerlimit });

@@ -15,105 +15,105 @@ public class TitanDSP16Objects : TitanDSP8Objects
     /// and on up to 60602 for channel 16. Each channel's other objects take handles just above its
     /// page bus input.
     /// </summary>
-    private readonly DuckableObjectInput channel9PageBusInput = new DuckableObjectInput(60462u);
+    private readonly DuckableObjectInput channel9PageBusInput = new DuckableObjectInput(60462);
 
-    private readonly OutputGainControl channel9MixerOutput = new OutputGainControl(60463u);
+    private readonly OutputGainControl channel9MixerOutput = new OutputGainControl(60463);
 
-    private readonly DuckableObjectInput channel9LocalRoomInput = new DuckableObjectInput(60464u);
+    private readonly DuckableObjectInput channel9LocalRoomInput = new DuckableObjectInput(60464);
 
     /// <summary>
     /// Remote room inputs are registered in Objects by handle, but no grouped list below yields
     /// them.
     /// </summary>
-    private readonly DuckableObjectInput channel9RemoteRoomInput = new DuckableObjectInput(60465u);
+    private readonly DuckableObjectInput channel9RemoteRoomInput = new DuckableObjectInput(60465);
 
-    private readonly TestInsert channel9TestInsert = new TestInsert(60470u);
+    private readonly TestInsert channel9TestInsert = new TestInsert(60470);
 
-    private readonly PeakAudiometer channel9Meter = new PeakAudiometer(60479u);
+    private readonly PeakAudiometer channel9Meter = new PeakAudiometer(60479);
 
-    private readonly DuckableObjectInput channel10PageBusInput = new DuckableObjectInput(60482u);
+    private readonly DuckableObjectInput channel10PageBusInput = new DuckableObjectInput(60482);
 
-    private readonly OutputGainControl channel10MixerOutput = new OutputGainControl(60483u);
+    private readonly OutputGainControl channel10MixerOutput = new OutputGainControl(60483);
 
-    private readonly DuckableObjectInput channel10LocalRoomInput = new DuckableObjectInput(60484u);
+    private readonly DuckableObjectInput channel10LocalRoomInput = new DuckableObjectInput(60484);
 
-    private readonly DuckableObjectInput channel10RemoteRoomInput = new DuckableObjectInput(60485u);
+    private readonly DuckableObjectInput channel10RemoteRoomInput = new DuckableObjectInput(60485);
 
-    private readonly TestInsert channel10TestInsert = new TestInsert(60490u);
+    private readonly TestInsert channel10TestInsert = new TestInsert(60490);
 
-    private readonly PeakAudiometer channel10Meter = new PeakAudiometer(60499u);
+    private readonly PeakAudiometer channel10Meter = new PeakAudiometer(60499);
 
-    private readonly DuckableObjectInput channel11PageBusInput = new DuckableObjectInput(60502u);
+    private readonly DuckableObjectInput channel11PageBusInput = new DuckableObjectInput(60502);
 
-    private readonly OutputGainControl channel11MixerOutput = new OutputGainControl(60503u);
+    private readonly OutputGainControl channel11MixerOutput = new OutputGainControl(60503);
 
-    private readonly DuckableObjectInput channel11LocalRoomInput = new DuckableObjectInput(60504u);
+    private readonly DuckableObjectInput channel11LocalRoomInput = new DuckableObjectInput(60504);
 
-    private readonly DuckableObjectInput channel11RemoteRoomInput = new DuckableObjectInput(60505u);
+    private readonly DuckableObjectInput channel11RemoteRoomInput = new DuckableObjectInput(60505);
 
-    private readonly TestInsert channel11TestInsert = new TestInsert(60510u);
+    private readonly TestInsert channel11TestInsert = new TestInsert(60510);
 
-    private readonly PeakAudiometer channel11Meter = new PeakAudiometer(60519u);
+    private readonly PeakAudiometer channel11Meter = new PeakAudiometer(60519);
 
-    private readonly DuckableObjectInput channel12PageBusInput = new DuckableObjectInput(60522u);
+    private readonly DuckableObjectInput channel12PageBusInput = new DuckableObjectInput(60522);
 
-    private readonly OutputGainControl channel12MixerOutput = new OutputGainControl(60523u);
+    private readonly OutputGainControl channel12MixerOutput = new OutputGainControl(60523);
 
-    private readonly DuckableObjectInput channel12LocalRoomInput = new DuckableObjectInput(60524u);
+    private readonly DuckableObjectInput channel12LocalRoomInput = new DuckableObjectInput(60524);
 
-    private readonly DuckableObjectInput channel12RemoteRoomInput = new DuckableObjectInput(60525u);
+    private readonly DuckableObjectInput channel12RemoteRoomInput = new DuckableObjectInput(60525);
 
-    private readonly TestInsert channel12TestInsert = new TestInsert(60530u);
+    private readonly TestInsert channel12TestInsert = new TestInsert(60530);
 
-    private readonly PeakAudiometer channel12Meter = new PeakAudiometer(60539u);
+    private readonly PeakAudiometer channel12Meter = new PeakAudiometer(60539);
 
-    private readonly DuckableObjectInput channel13PageBusInput = new DuckableObjectInput(60542u);
+    private readonly DuckableObjectInput channel13PageBusInput = new DuckableObjectInput(60542);
 
-    private readonly OutputGainControl channel13MixerOutput = new OutputGainControl(60543u);
+    private readonly OutputGainControl channel13MixerOutput = new OutputGainControl(60543);
 
-    private readonly DuckableObjectInput channel13LocalRoomInput = new DuckableObjectInput(60544u);
+    private readonly DuckableObjectInput channel13LocalRoomInput = new DuckableObjectInput(60544);
 
-    private readonly DuckableObjectInput channel13RemoteRoomInput = new DuckableObjectInput(60545u);
+    private readonly DuckableObjectInput channel13RemoteRoomInput = new DuckableObjectInput(60545);
 
-    private readonly TestInsert channel13TestInsert = new TestInsert(60550u);
+    private readonly TestInsert channel13TestInsert = new TestInsert(60550);
 
-    private readonly PeakAudiometer channel13Meter = new PeakAudiometer(60559u);
+    private readonly PeakAudiometer channel13Meter = new PeakAudiometer(60559);
 
-    private readonly DuckableObjectInput channel14PageBusInput = new DuckableObjectInput(60562u);
+    private readonly DuckableObjectInput channel14PageBusInput = new DuckableObjectInput(60562);
 
-    private readonly OutputGainControl channel14MixerOutput = new OutputGainControl(60563u);
+    private readonly OutputGainControl channel14MixerOutput = new OutputGainControl(60563);
 
-    private readonly DuckableObjectInput channel14LocalRoomInput = new DuckableObjectInput(60564u);
+    private readonly DuckableObjectInput channel14LocalRoomInput = new DuckableObjectInput(60564);
 
-    private readonly DuckableObjectInput channel14RemoteRoomInput = new DuckableObjectInput(60565u);
+    private readonly DuckableObjectInput channel14RemoteRoomInput = new DuckableObjectInput(60565);
 
-    private readonly TestInsert channel14TestInsert = new TestInsert(60570u);
+    private readonly TestInsert channel14TestInsert = new TestInsert(60570);
 
-    private readonly PeakAudiometer channel14Meter = new PeakAudiometer(60579u);
+    private readonly PeakAudiometer channel14Meter = new PeakAudiometer(60579);
 
-    private readonly DuckableObjectInput channel15PageBusInput = new DuckableObjectInput(60582u);
+    private readonly DuckableObjectInput channel15PageBusInput = new DuckableObjectInput(60582);
 
-    private readonly OutputGainControl channel15MixerOutput = new OutputGainControl(60583u);
+    private readonly OutputGainControl channel15MixerOutput = new OutputGainControl(60583);
 
-    private readonly DuckableObjectInput channel15LocalRoomInput = new DuckableObjectInput(60584u);
+    private readonly DuckableObjectInput channel15LocalRoomInput = new DuckableObjectInput(60584);
 
-    private readonly DuckableObjectInput channel15RemoteRoomInput = new DuckableObjectInput(60585u);
+    private readonly DuckableObjectInput channel15RemoteRoomInput = new DuckableObjectInput(60585);
 
-    private readonly TestInsert channel15TestInsert = new TestInsert(60580u);
+    private readonly TestInsert channel15TestInsert = new TestInsert(60580);
 
-    private readonly PeakAudiometer channel15Meter = new PeakAudiometer(60589u);
+    private readonly PeakAudiometer channel15Meter = new PeakAudiometer(60589);
 
-    private readonly DuckableObjectInput channel16PageBusInput = new DuckableObjectInput(60602u);
+    private readonly DuckableObjectInput channel16PageBusInput = new DuckableObjectInput(60602);
 
-    private readonly OutputGainControl channel16MixerOutput = new OutputGainControl(60603u);
+    private readonly OutputGainControl channel16MixerOutput = new OutputGainControl(60603);
 
-    private readonly DuckableObjectInput channel16LocalRoomInput = new DuckableObjectInput(60604u);
+    private readonly DuckableObjectInput channel16LocalRoomInput = new DuckableObjectInput(60604);
 
-    private readonly DuckableObjectInput channel16RemoteRoomInput = new DuckableObjectInput(60605u);
+    private readonly DuckableObjectInput channel16RemoteRoomInput = new DuckableObjectInput(60605);
 
-    private readonly TestInsert channel16TestInsert = new TestInsert(60610u);
+    private readonly TestInsert channel16TestInsert = new TestInsert(60610);
 
-    private readonly PeakAudiometer channel16Meter = new PeakAudiometer(60619u);
+    private readonly PeakAudiometer channel16Meter = new PeakAudiometer(60619);
 
     /// <summary>
     /// The base constructor runs first, so Objects already holds channels one to eight when these

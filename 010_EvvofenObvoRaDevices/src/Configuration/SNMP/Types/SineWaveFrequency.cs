@@ -35,12 +35,12 @@ namespace Evvofen.ObvoRa.Devices.Configuration.SNMP.Types
             return value.ToString(CultureInfo.InvariantCulture);
         }
 
-        ISnmpData ISnmpDataType.ToSharpLibType() => new Integer32(((ISnmpDataType<int>)this).Value);
+        ISnmpData ISnmpDataType.ToSharpLibType() => new Lextm.SharpSnmpLib.Integer32(((ISnmpDataType<int>)this).Value);
 
         ISnmpDataType ISnmpDataType.FromSharpLibType(ISnmpData value)
         {
             var result = new SineWaveFrequency();
-            ((ISnmpDataType<int>)result).Value = ((Integer32)value).ToInt32();
+            ((ISnmpDataType<int>)result).Value = ((Lextm.SharpSnmpLib.Integer32)value).ToInt32();
             return result;
         }
 

@@ -47,12 +47,12 @@ namespace Evvofen.ObvoRa.Devices.Configuration.SNMP.Types
             return Value.ToString(CultureInfo.InvariantCulture);
         }
 
-        ISnmpData ISnmpDataType.ToSharpLibType() => new Integer32(((ISnmpDataType<int>)this).Value);
+        ISnmpData ISnmpDataType.ToSharpLibType() => new Lextm.SharpSnmpLib.Integer32(((ISnmpDataType<int>)this).Value);
 
         ISnmpDataType ISnmpDataType.FromSharpLibType(ISnmpData value)
         {
             var result = new Threshold();
-            ((ISnmpDataType<int>)result).Value = ((Integer32)value).ToInt32();
+            ((ISnmpDataType<int>)result).Value = ((Lextm.SharpSnmpLib.Integer32)value).ToInt32();
             return result;
         }
 

@@ -53,14 +53,14 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Titan
 
         public class ReportActionTableEntry : BlobEntry
         {
-            public UBYTE UnitNumber { get; set; } = new UBYTE();
-            public UBYTE SensorNumber { get; set; } = new UBYTE();
+            public UBYTE UnitNumber { get; set; } = new UBYTE(0);
+            public UBYTE SensorNumber { get; set; } = new UBYTE(0);
             /// <summary>
             /// Bit layout of the packed word: bits 15-14 are the action type, 13-10 the action code
             /// and 9-0 the action item. For example, type 2, code 5 and item 7 give 0x8000 + 0x1400
             /// + 7 = 0x9407.
             /// </summary>
-            private UWORD _encodedActionWord = new UWORD();
+            private UWORD _encodedActionWord = new UWORD(0);
             public UBYTE ActionType
             {
                 get => (UBYTE)((_encodedActionWord & 0xC000) >> 14);

@@ -61,12 +61,12 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Titan
             /// each field holds at enumeration time, so replacing a field's object changes what is
             /// yielded.
             /// </summary>
-            public UWORD SeqNumber = new UWORD();
-            public UWORD PointID = new UWORD();
-            public UWORD SettingsCode = new UWORD();
-            public UBYTE PlusThreshold = new UBYTE();
-            public UBYTE MinusThreshold = new UBYTE();
-            public evvofenDB2 SetLevel = new evvofenDB2();
+            public UWORD SeqNumber = new UWORD(0);
+            public UWORD PointID = new UWORD(0);
+            public UWORD SettingsCode = new UWORD(0);
+            public UBYTE PlusThreshold = new UBYTE(0);
+            public UBYTE MinusThreshold = new UBYTE(0);
+            public evvofenDB2 SetLevel = new evvofenDB2(0);
 
             public override System.Collections.Generic.IEnumerable<I24DataType> Members
             {

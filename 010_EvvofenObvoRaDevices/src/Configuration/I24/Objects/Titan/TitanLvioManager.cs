@@ -1,5 +1,6 @@
 using Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
 using Evvofen.Garrinor.I24.Types;
+using Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Titan.Subunits;
 
 namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Titan
 {
