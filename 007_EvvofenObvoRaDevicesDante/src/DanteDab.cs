@@ -3,16 +3,11 @@ using System.Net.Http;
 using Flurl;
 using Flurl.Http;
 
-using Evvofen.Dante.Api.Contracts.JsonContracts;
 using Evvofen.ObvoRa.Devices.Dante.Generic;
-using Evvofen.ObvoRa.Devices.Dante.Net;
 using Evvofen.ObvoRa.Logging;
 using Evvofen.ObvoRa.Types;
-using Evvofen.ObvoRa.Types.System.Extensions;
 using Evvofen.Garrinor.I24;
 using Evvofen.Garrinor.Messages;
-using Evvofen.Garrinor.Transceivers;
-using Evvofen.Garrinor.Transmitters;
 
 namespace Evvofen.ObvoRa.Devices.Dante
 {

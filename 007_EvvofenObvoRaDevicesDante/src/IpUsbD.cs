@@ -1,4 +1,3 @@
-using Evvofen.Dante.Api.Contracts.JsonContracts;
 using Evvofen.ObvoRa.Devices.Dante.Generic;
 
 namespace Evvofen.ObvoRa.Devices.Dante

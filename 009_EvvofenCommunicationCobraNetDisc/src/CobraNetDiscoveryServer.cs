@@ -1,7 +1,7 @@
 using PacketDotNet;
 using SharpPcap;
 using SharpPcap.LibPcap;
-using SharpPcap.WinPcap;
+using WinPcapDevice = SharpPcap.LibPcap.LibPcapLiveDevice;
 
 using System;
 using System.Collections.Generic;
@@ -52,12 +52,10 @@ namespace Evvofen.Communication.CobraNet.Discovery
             {
                 captureDevice.StopCapture();
                 captureDevice.Close();
-                captureDevice.Open(DeviceMode.Promiscuous);
+                captureDevice.Open(DeviceModes.Promiscuous);
                 captureDevice.Filter = "ether dst 01:60:2B:FF:FF:01 and ether proto 0x8819";
                 captureDevice.OnPacketArrival -= CaptureDevice_OnPacketArrival;
                 captureDevice.OnPacketArrival += CaptureDevice_OnPacketArrival;
-                captureDevice.OnPcapStatistics -= CaptureDeviceOnOnPcapStatistics;
-                captureDevice.OnPcapStatistics += CaptureDeviceOnOnPcapStatistics;
                 captureDevice.OnCaptureStopped -= CaptureDevice_OnCaptureStopped;
                 captureDevice.OnCaptureStopped += CaptureDevice_OnCaptureStopped;
                 captureDevice.StartCapture();
@@ -100,7 +98,6 @@ namespace Evvofen.Communication.CobraNet.Discovery
                 // Handlers are detached before stopping and attached again after opening so each
                 // device has exactly one subscription of each handler.
                 captureDevice.OnPacketArrival -= CaptureDevice_OnPacketArrival;
-                captureDevice.OnPcapStatistics -= CaptureDeviceOnOnPcapStatistics;
                 captureDevice.OnCaptureStopped -= CaptureDevice_OnCaptureStopped;
                 try
                 {
@@ -126,10 +123,9 @@ namespace Evvofen.Communication.CobraNet.Discovery
 
                 // The filter admits only frames to 01:60:2B:FF:FF:01 with EtherType 0x8819, so the
                 // arrival handler sees only those frames.
-                captureDevice.Open(DeviceMode.Promiscuous);
+                captureDevice.Open(DeviceModes.Promiscuous);
                 captureDevice.Filter = "ether dst 01:60:2B:FF:FF:01 and ether proto 0x8819";
                 captureDevice.OnPacketArrival += CaptureDevice_OnPacketArrival;
-                captureDevice.OnPcapStatistics += CaptureDeviceOnOnPcapStatistics;
                 captureDevice.OnCaptureStopped += CaptureDevice_OnCaptureStopped;
                 captureDevice.StartCapture();
             }
@@ -164,28 +160,24 @@ namespace Evvofen.Communication.CobraNet.Discovery
         {
         }
 
-        private void CaptureDeviceOnOnPcapStatistics(object sender, StatisticsModeEventArgs statisticsModeEventArgs)
-        {
-
-        }
-
         public event EventHandler<CobraNetDeviceDiscoveredEventArgs> CobraNetDeviceDiscovered;
         /// <summary>
         /// Runs on the capture thread of each open device, so several adapters can call it at once;
         /// the dedupe list is therefore guarded by its own lock.
         /// </summary>
-        private void CaptureDevice_OnPacketArrival(object sender, CaptureEventArgs e)
+        private void CaptureDevice_OnPacketArrival(object sender, PacketCapture c)
         {
             try
             {
-                if (e.Packet.Data.Length < EthernetFields.HeaderLength)
+                RawCapture packet = c.GetPacket();
+                if (packet.Data.Length < EthernetFields.HeaderLength)
                 {
                     return;
                 }
                 byte[] macBytes = new byte[6];
                 // Bytes 6 to 11 of an Ethernet frame are the source hardware address; the length
                 // check above guarantees they exist.
-                Array.Copy(e.Packet.Data, 6, macBytes, 0, 6);
+                Array.Copy(packet.Data, 6, macBytes, 0, 6);
                 lock (_macLocker)
                 {
                     if (_cnMacs.Any(a => a.SequenceEqual(macBytes)))
@@ -200,8 +192,8 @@ namespace Evvofen.Communication.CobraNet.Discovery
                     // Packets sent by the capturing adapter itself are ignored.
                     if (
                         sender is WinPcapDevice device &&
-                        e.Packet.LinkLayerType == PacketDotNet.LinkLayers.Ethernet &&
-                        Packet.ParsePacket(PacketDotNet.LinkLayers.Ethernet, e.Packet.Data) is EthernetPacket p &&
+                        packet.LinkLayerType == PacketDotNet.LinkLayers.Ethernet &&
+                        Packet.ParsePacket(PacketDotNet.LinkLayers.Ethernet, packet.Data) is EthernetPacket p &&
                         !p.SourceHardwareAddress.Equals(device.MacAddress))
                     {
                         // Only payloads at least 15 bytes long whose first byte is 1 are reported;

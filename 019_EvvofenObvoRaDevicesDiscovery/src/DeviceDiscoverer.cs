@@ -402,7 +402,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                 if (matchedDevice != null)
                 {
                     matchedDevice.LastResponse = DateTime.Now;
-                    DevicesChanged?.Invoke(this, new DeviceFoundEventArgs(DiscoveryAction.Rediscovered, matchedDevice));
+                    DevicesChanged?.Invoke(this, new DeviceFoundEventArgs(DiscoveryAction.Update, matchedDevice));
                     return;
                 }
                 IDevice device = null;
@@ -793,7 +793,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                                 Task.Run(() =>
                                 {
                                     DevicesChanged?.Invoke(this,
-                                        new DeviceFoundEventArgs(DiscoveryAction.WentOffline, a));
+                                        new DeviceFoundEventArgs(DiscoveryAction.Remove, a));
                                 }).Forget();
                             });
                         }
@@ -1306,11 +1306,11 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                     }
                     // BeginInvoke raises the event on a thread-pool thread so a slow subscriber
                     // does not hold up discovery.
-                    DevicesChanged?.BeginInvoke(this, new DeviceFoundEventArgs(DiscoveryAction.Discovered, discDev), null, null);
+                    DevicesChanged?.BeginInvoke(this, new DeviceFoundEventArgs(DiscoveryAction.Add, discDev), null, null);
                 }
                 else
                 {
-                    DevicesChanged?.BeginInvoke(this, new DeviceFoundEventArgs(DiscoveryAction.Rediscovered, discDev), null, null);
+                    DevicesChanged?.BeginInvoke(this, new DeviceFoundEventArgs(DiscoveryAction.Update, discDev), null, null);
                 }
 
                 if (discDev.Mac != null)

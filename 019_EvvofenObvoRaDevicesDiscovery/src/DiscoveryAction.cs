@@ -1,12 +1,13 @@
 namespace Evvofen.ObvoRa.Devices.Discovery
 {
     /// <summary>
-    /// Rediscovered marks a device seen again after being known before; WentOffline marks its loss.
+    /// Update marks a device seen again after being known before; Remove marks its loss.
     /// </summary>
     public enum DiscoveryAction
     {
-        Discovered,
-        Rediscovered,
-        WentOffline
+        Add,
+        Update,
+        Remove,
+        Found = Add
     }
 }

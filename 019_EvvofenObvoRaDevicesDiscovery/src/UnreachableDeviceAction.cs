@@ -6,6 +6,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
     public enum UnreachableDeviceAction
     {
         Add,
-        Remove
+        Remove,
+        Found = Add
     }
 }

@@ -6,7 +6,7 @@ using Evvofen.ObvoRa.Logging;
 
 namespace Evvofen.ObvoRa.Devices.Dante.Abstract;
 
-public abstract class DanteI24MicStation<TObjectSet> : I24MicStation<TObjectSet>, IContainsSubunits<IDanteModule> where TObjectSet : II24ObjectSet<DigitalMicStationManager>, new()
+public abstract class DanteI24MicStation<TObjectSet> : I24MicStation<TObjectSet>, IContainsSubunits<IDanteModule>, IContainsSubunits, IRequiresInitialization where TObjectSet : II24ObjectSet<DigitalMicStationManager>, new()
 {
     /// <summary>
     /// One generic Dante module per chip; with zero chips, the DanteModules getter adds one on

@@ -13,7 +13,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Abstract;
 /// </summary>
 /// <typeparam name="TMib"></typeparam>
 /// <typeparam name="TChannelObject"></typeparam>
-public abstract class DanteOutputSnmpDevice<TMib, TChannelObject> : SnmpDevice<TMib>, IHasAudioOutputs<TChannelObject>, IFrame, IContainsSubunits<IDanteModule>, IRequiresInitialization
+public abstract class DanteOutputSnmpDevice<TMib, TChannelObject> : SnmpDevice<TMib>, IHasAudioOutputs<TChannelObject>, IFrame, IContainsSubunits<IDanteModule>, IContainsSubunits, IRequiresInitialization
     where TMib : SnmpMib, new() where TChannelObject : IAudioOutputChannel
 {
     /// <summary>

@@ -2,6 +2,7 @@ using System.Net;
 using Evvofen.Beacon.Communication;
 using Evvofen.Beacon.Communication.Model;
 using Evvofen.ObvoRa.Devices.Events;
+using Evvofen.ObvoRa.Devices.Generic;
 using Newtonsoft.Json.Linq;
 
 namespace Evvofen.ObvoRa.Devices.Dante.Beacon;

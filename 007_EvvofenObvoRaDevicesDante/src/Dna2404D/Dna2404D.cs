@@ -1275,7 +1275,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
             Channel2B = 4
         }
 
-        public interface IDna2404Channel : IDanteChannel
+        public interface IDna2404Channel : IDanteChannel, IAmbientChannel, IPagingChannel, IEmergencyChannel, IDuckableBgmListenerChannel, IEQChannel
         {
             Task SetSpeakerLineTestToleranceAsync(double threshold);
             Task<double> GetTestResultsAsync();

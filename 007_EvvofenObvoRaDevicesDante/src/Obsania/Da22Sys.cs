@@ -1,4 +1,3 @@
-using Evvofen.Beacon.Communication.Models;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.EQ;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Messages;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Speaker_Files;

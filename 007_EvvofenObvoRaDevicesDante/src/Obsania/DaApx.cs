@@ -1,8 +1,6 @@
 using Evvofen.ObvoRa.Devices.Configuration;
 
 using Evvofen.ObvoRa.Devices.Configuration.Channels.Outputs;
-using Evvofen.ObvoRa.Devices.Configuration.Devices;
-using Evvofen.ObvoRa.Devices.Configuration.UserAccess;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.EQ;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Speaker_Files;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Types;

@@ -1,11 +1,9 @@
 using System.Net;
-using Evvofen.Beacon.Communication.Models;
 using Evvofen.ObvoRa.Devices.Configuration.Channels;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.EQ;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Messages;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Speaker_Files;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Types;
-using Type = Evvofen.ObvoRa.Devices.Configuration.Channels.Type;
 
 namespace Evvofen.ObvoRa.Devices.Dante.Obsania;
 

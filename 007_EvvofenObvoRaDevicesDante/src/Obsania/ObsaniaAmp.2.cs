@@ -1,19 +1,15 @@
 using System.Linq;
 using System.Threading.Tasks;
-using Evvofen.Dante.Api.Contracts.Local;
 using Evvofen.ObvoRa.Types;
 using System.Collections.Generic;
 using Evvofen.ObvoRa.Devices.Generic;
 using Evvofen.ObvoRa.Devices.Configuration;
-using Evvofen.ObvoRa.Devices.Configuration.Amplifiers;
 using Evvofen.ObvoRa.Devices.Configuration.Channels.Inputs;
 using Evvofen.ObvoRa.Devices.Configuration.Channels.Outputs;
-using Evvofen.ObvoRa.Devices.Configuration.EQ;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.EQ;
 using System;
 using AdaptiveCards;
 using Newtonsoft.Json;
-using Evvofen.ObvoRa.Devices.Dante.Contracts;
 using System.Threading;
 
 
@@ -117,8 +113,8 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
                                 // high-pass to 20 Hz, low-pass to 20000 Hz. Any other filter type
                                 // keeps its frequency; all are bypassed.
                                 pass.CenterFrequency = pass.FilterType switch {
-                                    FilterTypes.High => 20,
-                                    FilterTypes.Low => 20000,
+                                    FilterTypes.HighPass => 20,
+                                    FilterTypes.LowPass => 20000,
                                     _ => pass.CenterFrequency,
                                 };
                                 pass.IsBypassed = true;
@@ -150,8 +146,8 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
                             case ObsaniaPassFilter pass:
                                 pass.CenterFrequency = pass.FilterType switch
                                 {
-                                    FilterTypes.High => 20,
-                                    FilterTypes.Low => 20000,
+                                    FilterTypes.HighPass => 20,
+                                    FilterTypes.LowPass => 20000,
                                     _ => pass.CenterFrequency,
                                 };
                                 pass.IsBypassed = true;

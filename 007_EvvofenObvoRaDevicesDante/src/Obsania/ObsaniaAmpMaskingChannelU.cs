@@ -28,7 +28,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
                                            ObsaniaDataExtensionsU.MaskingHighPassSlopeIndexU,
                                            ObsaniaDataExtensionsU.MaskingHighPassEnabledIndexU)
                 {
-                    FilterType = FilterTypes.KillLowPass
+                    FilterType = FilterTypes.HighPass
                 }
             };
 
@@ -52,7 +52,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
                                            ObsaniaDataExtensionsU.MaskingLowPassSlopeIndexU,
                                            ObsaniaDataExtensionsU.MaskingLowPassEnabledIndexU)
             {
-                FilterType = FilterTypes.KillHighPass
+                FilterType = FilterTypes.LowPass
             });
 
             // Soundmask

@@ -1,6 +1,4 @@
 using Evvofen.ObvoRa.Devices.Configuration.Channels.Outputs;
-using Evvofen.ObvoRa.Devices.Configuration.Devices;
-using Evvofen.ObvoRa.Devices.Configuration.UserAccess;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.EQ;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Messages;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Types;

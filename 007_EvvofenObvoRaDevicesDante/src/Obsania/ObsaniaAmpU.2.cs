@@ -3,7 +3,6 @@ using Evvofen.ObvoRa.Devices.Configuration.Channels.Inputs;
 using Evvofen.ObvoRa.Devices.Configuration.Channels.Outputs;
 using Evvofen.ObvoRa.Devices.Generic;
 using Evvofen.ObvoRa.Logging;
-using Evvofen.ObvoRa.TypeExtensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;

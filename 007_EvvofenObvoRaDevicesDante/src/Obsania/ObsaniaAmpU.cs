@@ -220,13 +220,13 @@ public abstract class ObsaniaAmpU : ObsaniaAmp, ILEDBrightness, ITempTrackable, 
 
     public event EventHandler<FileProgressEventArgs> FileProgress;
 
-    public override (bool Valid, string message) CanUpdateToFilename(string filename)
+    public override (bool, string) CanUpdateToFilename(string filename)
     {
         var newVersion = ParseHexFileVersion(filename);
         return (true, newVersion.ToString());
     }
 
-    public override (bool Valid, string message) CanUpdateToVersion(string versionString) => (true, "");
+    public override (bool, string) CanUpdateToVersion(string versionString) => (true, "");
 
     public override async Task UpdateFirmwareFileAsync(string filePath, SemaphoreSlim cts)
     {

@@ -8,7 +8,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Evvofen.ObvoRa.Devices.Dante.T112;
 
-public class T112 : TitanOneFrame, IContainsSubunits<IDanteModule>
+public class T112 : TitanOneFrame, IContainsSubunits<IDanteModule>, IContainsSubunits
 {
     private readonly List<ISubunit> _danteModules = [];
     private bool _initialized;

@@ -1400,8 +1400,8 @@ namespace Evvofen.ObvoRa.Devices.Dante.Zop1544
                         _eqBands.Add(new SnmpParametricEQBand(Owner.Mib.DspSection.DspChannels[ChannelNumber - 1].ProcessingSection.ParametricFilter7));
                         _eqBands.Add(new SnmpParametricEQBand(Owner.Mib.DspSection.DspChannels[ChannelNumber - 1].ProcessingSection.ParametricFilter8));
                         _eqBands.Add(new SnmpParametricEQBand(Owner.Mib.DspSection.DspChannels[ChannelNumber - 1].ProcessingSection.ParametricFilter9));
-                        _eqBands.Add(new SnmpPassEQBand(Owner.Mib.DspSection.DspChannels[ChannelNumber - 1].ProcessingSection.HighPassFilter, FilterTypes.highPass));
-                        _eqBands.Add(new SnmpPassEQBand(Owner.Mib.DspSection.DspChannels[ChannelNumber - 1].ProcessingSection.LowPassFilter, FilterTypes.lowPass));
+                        _eqBands.Add(new SnmpPassEQBand(Owner.Mib.DspSection.DspChannels[ChannelNumber - 1].ProcessingSection.HighPassFilter, FilterTypes.HighPass));
+                        _eqBands.Add(new SnmpPassEQBand(Owner.Mib.DspSection.DspChannels[ChannelNumber - 1].ProcessingSection.LowPassFilter, FilterTypes.LowPass));
                     }
                     return _eqBands;
                 }

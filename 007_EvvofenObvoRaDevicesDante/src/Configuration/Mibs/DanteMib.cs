@@ -1,6 +1,5 @@
 using Evvofen.ObvoRa.Devices.Configuration;
 using Evvofen.ObvoRa.Devices.Configuration.SNMP;
-using Evvofen.ObvoRa.Devices.Discovery;
 using System;
 
 namespace Evvofen.ObvoRa.Devices.Dante.Configuration.Mibs

@@ -44,7 +44,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
         /// <summary>
         /// Always reports Parametric; assignments are ignored.
         /// </summary>
-        public FilterTypes FilterType { get => FilterTypes.Parametric; set { } }
+        public FilterTypes FilterType { get => FilterTypes.Peaking; set { } }
 
         public ObsaniaAmp Owner { get; }
 

@@ -2,11 +2,9 @@ using Evvofen.ObvoRa.Devices.Configuration;
 using Evvofen.ObvoRa.Devices.Configuration.Channels.Outputs;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Messages;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Types;
-using Evvofen.ObvoRa.Devices.Utility;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using static Evvofen.ObvoRa.Devices.Dante.Obsania.ObsaniaNexusMic;
 
 namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
 {

@@ -2,7 +2,6 @@ using Evvofen.ObvoRa.Devices.Configuration.Channels.Outputs;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Messages;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Types;
 using Evvofen.ObvoRa.Devices.Configuration;
-using Evvofen.ObvoRa.Devices.Utility;
 using Evvofen.ObvoRa.Logging;
 using System;
 using System.Threading.Tasks;

@@ -38,14 +38,14 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
         public double CenterFrequency { get; set; }
         public EQFilterClasses FilterClass { get; set; }
 
-        private FilterTypes _filterType = FilterTypes.HiPass;
+        private FilterTypes _filterType = FilterTypes.HighPass;
 
         public FilterTypes FilterType
         {
             get { return _filterType; }
             set
             {
-                if (value != FilterTypes.HiPass && value != FilterTypes.LoPass)
+                if (value != FilterTypes.HighPass && value != FilterTypes.LowPass)
                     throw new ArgumentOutOfRangeException(nameof(value), "Only hi-pass and lo-pass are valid for obsania amps");
                 _filterType = value;
             }
@@ -180,12 +180,12 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
             };
             if (IsMasking)
             {
-                if (FilterType == FilterTypes.HiPass)
+                if (FilterType == FilterTypes.HighPass)
                 {
                     await new AL003MSetMaskingHiPassMessage(enabled, centerFrequency, newSlope)
                         .SendConmonMessageAsync(Owner.DanteServicePath, Owner.DanteName ?? throw new InvalidOperationException("Must provide dante name"), Owner.Vendor, Owner.CommunicationLocker);
                 }
-                else if (FilterType == FilterTypes.LoPass)
+                else if (FilterType == FilterTypes.LowPass)
                 {
                     await new AL003MSetMaskingLoPassMessage(enabled, centerFrequency, newSlope)
                         .SendConmonMessageAsync(Owner.DanteServicePath, Owner.DanteName ?? throw new InvalidOperationException("Must provide dante name"), Owner.Vendor, Owner.CommunicationLocker);

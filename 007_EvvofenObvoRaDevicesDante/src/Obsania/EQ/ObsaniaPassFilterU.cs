@@ -17,7 +17,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
 
         #region Constructors (1) 
 
-        public ObsaniaPassFilterU(ObsaniaAmpU owner, bool isMasking, AccParameter frequencyHighIndex, AccParameter frequencyLowIndex, AccParameter slopeIndex, AccParameter enabledIndex, FilterTypes filtertype = FilterTypes.HiPass)
+        public ObsaniaPassFilterU(ObsaniaAmpU owner, bool isMasking, AccParameter frequencyHighIndex, AccParameter frequencyLowIndex, AccParameter slopeIndex, AccParameter enabledIndex, FilterTypes filtertype = FilterTypes.HighPass)
         {
             Owner = owner;
             IsMasking = isMasking;
@@ -43,7 +43,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
         public double CenterFrequency { get; set; }
         public EQFilterClasses FilterClass { get; set; }
 
-        private FilterTypes _filterType = FilterTypes.HiPass;
+        private FilterTypes _filterType = FilterTypes.HighPass;
         public int ChannelNumber { get; set; }
 
         public FilterTypes FilterType
@@ -54,8 +54,8 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
                 // The setter accepts shelf types too, but SetFilterPropertiesAsync sends nothing
                 // for a masking shelf filter and sends a hi-pass message for every non-masking
                 // filter.
-                if (value != FilterTypes.HiPass && value != FilterTypes.LoPass
-                    && value != FilterTypes.HiShelf && value != FilterTypes.LoShelf)
+                if (value != FilterTypes.HighPass && value != FilterTypes.LowPass
+                    && value != FilterTypes.ShelfHigh && value != FilterTypes.ShelfLow)
                     throw new ArgumentOutOfRangeException(nameof(value), "Only hi-pass lo-pass hi-shelf lo-shelf are valid for obsania amps");
                 _filterType = value;
             }
@@ -180,13 +180,13 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
                 // type sends nothing.
                 if (IsMasking)
                 {
-                    if (FilterType == FilterTypes.HiPass)
+                    if (FilterType == FilterTypes.HighPass)
                     {
                         await new AL006SetMaskingHiPassMessageCH1(enabled, centerFrequency, newSlope)
                             .SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5))
                             .ConfigureAwait(false);
                     }
-                    else if (FilterType == FilterTypes.LoPass)
+                    else if (FilterType == FilterTypes.LowPass)
                     {
                         await new AL006SetMaskingLoPassMessageCH1(enabled, centerFrequency, newSlope)
                             .SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5))
@@ -215,13 +215,13 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
                 };
                 if (IsMasking)
                 {
-                    if (FilterType == FilterTypes.HiPass)
+                    if (FilterType == FilterTypes.HighPass)
                     {
                         await new AL006SetMaskingHiPassMessageCH2(enabled, centerFrequency, newSlope)
                             .SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5))
                             .ConfigureAwait(false);
                     }
-                    else if (FilterType == FilterTypes.LoPass)
+                    else if (FilterType == FilterTypes.LowPass)
                     {
                         await new AL006SetMaskingLoPassMessageCH2(enabled, centerFrequency, newSlope)
                             .SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5))

@@ -2,12 +2,9 @@ using Evvofen.ObvoRa.Devices.Configuration;
 using Evvofen.ObvoRa.Devices.Configuration.Channels.Outputs;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Messages;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Types;
-using Evvofen.ObvoRa.Devices.Utility;
 using Evvofen.ObvoRa.Logging;
-using Evvofen.ObvoRa.Types.CommunicationEvent;
 using System;
 using System.Threading.Tasks;
-using static Evvofen.ObvoRa.Devices.Dante.Obsania.ObsaniaNexusMic;
 
 namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
 {
@@ -62,7 +59,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
             {
                 // Only the four pass and shelf kinds are accepted, since the send path only knows
                 // how to encode shelf filters.
-                if (value != FilterTypes.HighPass && value != FilterTypes.LowPass && value != FilterTypes.ShelfingLo && value != FilterTypes.ShelfingHi)
+                if (value != FilterTypes.HighPass && value != FilterTypes.LowPass && value != FilterTypes.ShelfLow && value != FilterTypes.ShelfHigh)
                     throw new ArgumentOutOfRangeException(nameof(value), "Invalid Filter type");
                 _filterType = value;
             }
@@ -159,10 +156,10 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
             {
                 // Only the shelf kinds send anything; HighPass and LowPass pass the channel check
                 // and return without a message.
-                if (shelfType == FilterTypes.ShelfingHi)
+                if (shelfType == FilterTypes.ShelfHigh)
                     await new AL006SetDanteShelvingHiPassMessageCH1(enabled, centerFrequency, Gain, slope).SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5)).ConfigureAwait(false);
 
-                if (shelfType == FilterTypes.ShelfingLo)
+                if (shelfType == FilterTypes.ShelfLow)
                     await new AL006SetDanteShelvingLoPassMessageCH1(enabled, centerFrequency, Gain, slope).SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5)).ConfigureAwait(false);
             }
             else
