@@ -88,9 +88,9 @@ public abstract class ObsaniaAmp : Generic.GenericDanteDevice, IRequiresInitiali
     {
 
         var payload = await GetAllDataAsync(useCache: true).ConfigureAwait(false);
-        int minutes = (payload[AccParameter.PWR_ON_TIME_H] << 16)
-           + (payload[AccParameter.PWR_ON_TIME_M] << 8)
-           + (payload[AccParameter.PWR_ON_TIME_L]);
+        int minutes = (payload[AccParameter.CURRENT_UPTIME_1] << 16)
+           + (payload[AccParameter.CURRENT_UPTIME_2] << 8)
+           + (payload[AccParameter.CURRENT_UPTIME_3]);
 
         return (Uptime = TimeSpan.FromMinutes(minutes));
     }
@@ -420,7 +420,7 @@ public abstract class ObsaniaAmp : Generic.GenericDanteDevice, IRequiresInitiali
 
         var payload = await GetAllDataAsync(useCache: true);
 
-        var level = payload[AccParameter.TEST_LEVEL];
+        var level = payload[AccParameter.VOL_FINDME];
         LocateLevel = level - 50;
 
         return LocateLevel;
@@ -624,7 +624,7 @@ public abstract class ObsaniaAmp : Generic.GenericDanteDevice, IRequiresInitiali
     public virtual async Task<PoEType> GetPoETypeAsync()
     {
         var payload = await GetAllDataAsync(useCache: true).ConfigureAwait(false);
-        var poeSetting = payload[AccParameter.SETTING_POE];
+        var poeSetting = payload[AccParameter.T2P_TYPE];
 
         var type = poeSetting switch
         {
@@ -688,7 +688,7 @@ public abstract class ObsaniaAmp : Generic.GenericDanteDevice, IRequiresInitiali
 
         var payload = await GetAllDataAsync(useCache: true).ConfigureAwait(false);
 
-        var seconds = payload[AccParameter.LOC_TIMEOUT_H] * 256 + payload[AccParameter.LOC_TIMEOUT_L];
+        var seconds = payload[AccParameter.FINDME_TIME_H] * 256 + payload[AccParameter.FINDME_TIME];
 
         return (LocateTimeout = TimeSpan.FromSeconds(seconds));
     }
@@ -857,7 +857,7 @@ public abstract class ObsaniaAmp : Generic.GenericDanteDevice, IRequiresInitiali
     public virtual async Task<bool> GetMaskingEnabledAsync()
     {
         var payload = await GetAllDataAsync(useCache: true).ConfigureAwait(false);
-        return MaskingEnabled = payload[AccParameter.SETTING_EQ] != 0;
+        return MaskingEnabled = payload[AccParameter.SWITCH_MASKING_EQ] != 0;
     }
 
     public virtual async Task SetMaskingEnabledAsync(bool enabled)
@@ -900,44 +900,44 @@ public abstract class ObsaniaAmp : Generic.GenericDanteDevice, IRequiresInitiali
 
             var userNameBytes = new byte[]
             {
-                payload[AccParameter.ADMIN_USERNAME_1],
-                payload[AccParameter.ADMIN_USERNAME_2],
-                payload[AccParameter.ADMIN_USERNAME_3],
-                payload[AccParameter.ADMIN_USERNAME_4],
-                payload[AccParameter.ADMIN_USERNAME_5],
-                payload[AccParameter.ADMIN_USERNAME_6],
-                payload[AccParameter.ADMIN_USERNAME_7],
-                payload[AccParameter.ADMIN_USERNAME_8],
-                payload[AccParameter.ADMIN_USERNAME_9],
-                payload[AccParameter.ADMIN_USERNAME_10],
-                payload[AccParameter.ADMIN_USERNAME_11],
-                payload[AccParameter.ADMIN_USERNAME_12],
-                payload[AccParameter.ADMIN_USERNAME_13],
-                payload[AccParameter.ADMIN_USERNAME_14],
-                payload[AccParameter.ADMIN_USERNAME_15],
-                payload[AccParameter.ADMIN_USERNAME_16]
+                payload[AccParameter.USERNAME_1],
+                payload[AccParameter.USERNAME_2],
+                payload[AccParameter.USERNAME_3],
+                payload[AccParameter.USERNAME_4],
+                payload[AccParameter.USERNAME_5],
+                payload[AccParameter.USERNAME_6],
+                payload[AccParameter.USERNAME_7],
+                payload[AccParameter.USERNAME_8],
+                payload[AccParameter.USERNAME_9],
+                payload[AccParameter.USERNAME_10],
+                payload[AccParameter.USERNAME_11],
+                payload[AccParameter.USERNAME_12],
+                payload[AccParameter.USERNAME_13],
+                payload[AccParameter.USERNAME_14],
+                payload[AccParameter.USERNAME_15],
+                payload[AccParameter.USERNAME_16]
             };
 
             var userName = System.Text.Encoding.ASCII.GetString(userNameBytes).Replace("\0", string.Empty);
 
             var passwordBytes = new byte[]
             {
-                payload[AccParameter.ADMIN_PASSWORD_1],
-                payload[AccParameter.ADMIN_PASSWORD_2],
-                payload[AccParameter.ADMIN_PASSWORD_3],
-                payload[AccParameter.ADMIN_PASSWORD_4],
-                payload[AccParameter.ADMIN_PASSWORD_5],
-                payload[AccParameter.ADMIN_PASSWORD_6],
-                payload[AccParameter.ADMIN_PASSWORD_7],
-                payload[AccParameter.ADMIN_PASSWORD_8],
-                payload[AccParameter.ADMIN_PASSWORD_9],
-                payload[AccParameter.ADMIN_PASSWORD_10],
-                payload[AccParameter.ADMIN_PASSWORD_11],
-                payload[AccParameter.ADMIN_PASSWORD_12],
-                payload[AccParameter.ADMIN_PASSWORD_13],
-                payload[AccParameter.ADMIN_PASSWORD_14],
-                payload[AccParameter.ADMIN_PASSWORD_15],
-                payload[AccParameter.ADMIN_PASSWORD_16]
+                payload[AccParameter.PASSWORD_1],
+                payload[AccParameter.PASSWORD_2],
+                payload[AccParameter.PASSWORD_3],
+                payload[AccParameter.PASSWORD_4],
+                payload[AccParameter.PASSWORD_5],
+                payload[AccParameter.PASSWORD_6],
+                payload[AccParameter.PASSWORD_7],
+                payload[AccParameter.PASSWORD_8],
+                payload[AccParameter.PASSWORD_9],
+                payload[AccParameter.PASSWORD_10],
+                payload[AccParameter.PASSWORD_11],
+                payload[AccParameter.PASSWORD_12],
+                payload[AccParameter.PASSWORD_13],
+                payload[AccParameter.PASSWORD_14],
+                payload[AccParameter.PASSWORD_15],
+                payload[AccParameter.PASSWORD_16]
             };
 
             var passwordMatched = false;

@@ -32,7 +32,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
             // Fetches all the amp data, and a mute byte of 1 means muted while any other value
             // means unmuted.
             var payload = await Owner.GetAllDataUAsync(true).ConfigureAwait(false);
-            MuteState = payload[AccParameter.InputMute] == 1;
+            MuteState = payload[AccParameter.MUTE_DANTE] == 1;
             return (bool)MuteState;
         }
 
@@ -50,7 +50,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
         public async Task<double> GetNetworkInputLevelAsync()
         {
             var payload = await Owner.GetAllDataUAsync(true).ConfigureAwait(false);
-            var levelBytes = new byte[] { payload[AccParameter.InputLevelLSB], payload[AccParameter.InputLevelMSB] };
+            var levelBytes = new byte[] { payload[AccParameter.VOL_DANTE], payload[AccParameter.VOL_DANTE_H] };
             // The little-endian raw value is in tenths of a dB, offset by 50, so a raw 300 gives
             // 30.0 - 50 = -20.0 dB.
             var convertedLevel = BitConverter.ToInt16(levelBytes, 0) / 10.0 - 50.0;

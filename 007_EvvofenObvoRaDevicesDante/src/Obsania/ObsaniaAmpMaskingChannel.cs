@@ -80,7 +80,7 @@ public class ObsaniaAmpMaskingChannel : ObsaniaAmpPrimaryChannel, ISoundmaskingC
     {
         Dictionary<AccParameter, byte> payload = await Owner.GetAllDataAsync(true).ConfigureAwait(false);
 
-        byte payloadMute = payload[AccParameter.MASKING_MUTE__CH1];
+        byte payloadMute = payload[AccParameter.MUTE_MASKING];
         // A mute byte of 0 means masking is on; any other value means off.
         SoundmaskingEnabled = payloadMute == 0x00;
         

@@ -92,7 +92,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
             var payload = await Owner.GetAllDataUAsync(true).ConfigureAwait(false);
             // Reads the first mute flag for both channels, and a value of 0 means masking is
             // enabled.
-            var payloadMute = payload[AccParameter.SoundmaskingMuteState1];
+            var payloadMute = payload[AccParameter.MUTE_MASKING];
 
             SoundmaskingEnabled = payloadMute == 0;
 

@@ -84,7 +84,7 @@ public class ObsaniaAmpPrimaryChannelU
     public async Task<double> GetChannelLevelAsync()
     {
         var payload = await Owner.GetAllDataUAsync();
-        byte[] levelBytes = [payload[AccParameter.Vol1], payload[AccParameter.PhyIn1VolFine]];
+        byte[] levelBytes = [payload[AccParameter.VOL_CH1], payload[AccParameter.VOL_CH1_H]];
         // Two payload bytes are combined as a signed 16-bit value in tenths of a unit, offset by
         // 50. With the machine's little-endian order, Vol1 is the low byte: bytes 0x58, 0x02 give
         // 600, so 600 / 10 - 50 = 10.
@@ -147,7 +147,7 @@ public class ObsaniaAmpPrimaryChannelU
         var payload = await Owner.GetAllDataUAsync().ConfigureAwait(false);
         // Any Mute1 value other than 0x01 reads as unmuted.
         MuteState = false;
-        if (payload[AccParameter.Mute1] == 0x01)
+        if (payload[AccParameter.MUTE_CH1] == 0x01)
             MuteState = true;
         return MuteState.Value;
     }

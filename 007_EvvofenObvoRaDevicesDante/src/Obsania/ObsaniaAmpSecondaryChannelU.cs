@@ -60,7 +60,7 @@ public class ObsaniaAmpSecondaryChannelU(ObsaniaAmpPrimaryChannelU primary, int 
     public async Task<double> GetChannelLevelAsync()
     {
         var payload = await Owner.GetAllDataUAsync().ConfigureAwait(false);
-        byte[] levelBytes = [payload[AccParameter.Vol2], payload[AccParameter.PhyIn2VolFine]];
+        byte[] levelBytes = [payload[AccParameter.VOL_CH2], payload[AccParameter.VOL_CH2_H]];
         // Unlike the primary channel, this reads the value as unsigned, so levels below -50 cannot
         // appear. For example, 0xFFFF gives 6503.5, not -50.1.
         var level = BitConverter.ToUInt16(levelBytes, 0);
@@ -108,7 +108,7 @@ public class ObsaniaAmpSecondaryChannelU(ObsaniaAmpPrimaryChannelU primary, int 
         }
 
         var payload = await Owner.GetAllDataUAsync().ConfigureAwait(false);
-        MuteState = payload[AccParameter.Mute2] != 0x00;
+        MuteState = payload[AccParameter.MUTE_CH2] != 0x00;
         return MuteState.Value;
     }
 

@@ -766,19 +766,19 @@ public abstract class ObsaniaAmpU : ObsaniaAmp, ILEDBrightness, ITempTrackable, 
         {
             var payload = await GetAllDataUAsync(useCache: false).ConfigureAwait(false);
 
-            byte[] userNameBytes = [payload[AccParameter.USER_NAME_1], payload[AccParameter.USER_NAME_2],
-                payload[AccParameter.USER_NAME_3], payload[AccParameter.USER_NAME_4],payload[AccParameter.USER_NAME_5],payload[AccParameter.USER_NAME_6],
-                payload[AccParameter.USER_NAME_7], payload[AccParameter.USER_NAME_8],payload[AccParameter.USER_NAME_9],payload[AccParameter.USER_NAME_10],
-                payload[AccParameter.USER_NAME_11], payload[AccParameter.USER_NAME_12],payload[AccParameter.USER_NAME_13],payload[AccParameter.USER_NAME_14],
-                payload[AccParameter.USER_NAME_15], payload[AccParameter.USER_NAME_16]];
+            byte[] userNameBytes = [payload[AccParameter.USERNAME_1], payload[AccParameter.USERNAME_2],
+                payload[AccParameter.USERNAME_3], payload[AccParameter.USERNAME_4],payload[AccParameter.USERNAME_5],payload[AccParameter.USERNAME_6],
+                payload[AccParameter.USERNAME_7], payload[AccParameter.USERNAME_8],payload[AccParameter.USERNAME_9],payload[AccParameter.USERNAME_10],
+                payload[AccParameter.USERNAME_11], payload[AccParameter.USERNAME_12],payload[AccParameter.USERNAME_13],payload[AccParameter.USERNAME_14],
+                payload[AccParameter.USERNAME_15], payload[AccParameter.USERNAME_16]];
 
             string userName = Encoding.ASCII.GetString(userNameBytes).Replace("\0", string.Empty);
 
-            byte[] passwordBytes = [payload[AccParameter.USER_PASSWORD_1], payload[AccParameter.USER_PASSWORD_2],payload[AccParameter.USER_PASSWORD_3],
-                payload[AccParameter.USER_PASSWORD_4],payload[AccParameter.USER_PASSWORD_5],payload[AccParameter.USER_PASSWORD_6],payload[AccParameter.USER_PASSWORD_7],
-                payload[AccParameter.USER_PASSWORD_8],payload[AccParameter.USER_PASSWORD_9],payload[AccParameter.USER_PASSWORD_10],payload[AccParameter.USER_PASSWORD_11],
-                payload[AccParameter.USER_PASSWORD_12],payload[AccParameter.USER_PASSWORD_13],payload[AccParameter.USER_PASSWORD_14],payload[AccParameter.USER_PASSWORD_15],
-                payload[AccParameter.USER_PASSWORD_16]];
+            byte[] passwordBytes = [payload[AccParameter.PASSWORD_1], payload[AccParameter.PASSWORD_2],payload[AccParameter.PASSWORD_3],
+                payload[AccParameter.PASSWORD_4],payload[AccParameter.PASSWORD_5],payload[AccParameter.PASSWORD_6],payload[AccParameter.PASSWORD_7],
+                payload[AccParameter.PASSWORD_8],payload[AccParameter.PASSWORD_9],payload[AccParameter.PASSWORD_10],payload[AccParameter.PASSWORD_11],
+                payload[AccParameter.PASSWORD_12],payload[AccParameter.PASSWORD_13],payload[AccParameter.PASSWORD_14],payload[AccParameter.PASSWORD_15],
+                payload[AccParameter.PASSWORD_16]];
 
             var passwordMatched = false;
             var passwordString = Encoding.ASCII.GetString(passwordBytes).Replace("\0", string.Empty);
