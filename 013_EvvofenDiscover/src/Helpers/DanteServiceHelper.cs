@@ -21,7 +21,7 @@ namespace Evvofen.Discover.Helpers
             {
                 using (var sc = new ServiceController("conmon"))
                 {
-                    ObvoRa.Logging.Logger.Verbose("Dante Control and Monitoring service status: {Status}", sc.Status);
+                    ObvoRa.Logging.Logger.Verbose("Dante Control and Monitoring service status: {Status}", new object[] { sc.Status });
                     if (sc.Status != ServiceControllerStatus.Running)
                     {
                         try
@@ -33,14 +33,14 @@ namespace Evvofen.Discover.Helpers
                         }
                         catch (Exception ex)
                         {
-                            ObvoRa.Logging.Logger.Warning("Dante Control and Monitoring service exception: {exception}", ex.Message);
+                            ObvoRa.Logging.Logger.Warning("Dante Control and Monitoring service exception: {exception}", new object[] { ex.Message });
                         }
                     }
                 }
             }
             catch (InvalidOperationException ex)
             {
-                ObvoRa.Logging.Logger.Warning("Dante Control and Monitoring service exception: {exception}", ex.Message);
+                ObvoRa.Logging.Logger.Warning("Dante Control and Monitoring service exception: {exception}", new object[] { ex.Message });
                 ObvoRa.Logging.Logger.Info("Installing Dante Control and Monitoring service");
 
                 // The file name has no directory, so the installer is written to the current
@@ -61,7 +61,7 @@ namespace Evvofen.Discover.Helpers
             {
                 using (var sc = new ServiceController("Dante Service"))
                 {
-                    ObvoRa.Logging.Logger.Verbose("EVVOFEN Dante Service service status: {Status}", sc.Status);
+                    ObvoRa.Logging.Logger.Verbose("EVVOFEN Dante Service service status: {Status}", new object[] { sc.Status });
                     if (sc.Status != ServiceControllerStatus.Running)
                     {
                         try
@@ -71,14 +71,14 @@ namespace Evvofen.Discover.Helpers
                         }
                         catch (Exception ex)
                         {
-                            ObvoRa.Logging.Logger.Warning("EVVOFEN Dante Service service exception: {exception}", ex.Message);
+                            ObvoRa.Logging.Logger.Warning("EVVOFEN Dante Service service exception: {exception}", new object[] { ex.Message });
                         }
                     }
                 }
             }
             catch (InvalidOperationException ex)
             {
-                ObvoRa.Logging.Logger.Warning("EVVOFEN Dante Service service exception: {exception}", ex.Message);
+                ObvoRa.Logging.Logger.Warning("EVVOFEN Dante Service service exception: {exception}", new object[] { ex.Message });
                 ObvoRa.Logging.Logger.Info("Installing EVVOFEN Dante Service service");
 
                 // A process already running under the service name ends the whole method without

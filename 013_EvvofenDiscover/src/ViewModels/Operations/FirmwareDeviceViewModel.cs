@@ -8,6 +8,7 @@ namespace Evvofen.Discover.ViewModels.Operations
 	using ReactiveUI.Fody.Helpers;
 	using Splat;
 	using System;
+	using System.Diagnostics;
 	using System.IO;
 	using System.Linq;
 	using System.Net.NetworkInformation;
