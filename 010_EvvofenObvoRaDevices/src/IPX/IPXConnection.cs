@@ -31,7 +31,7 @@ namespace Evvofen.ObvoRa.Devices.IPX
         /// adding a second one.
         /// </summary>
         private readonly Dictionary<string, EventHandler<ReceivedMessageEventArgs>> _eventRegistrations = new Dictionary<string, EventHandler<ReceivedMessageEventArgs>>();
-        private System.Net.WebSockets.Managed.ClientWebSocket _socket;
+        private System.Net.WebSockets.ClientWebSocket _socket;
         private CancellationTokenSource _connectionCloser = new CancellationTokenSource();
         /// <summary>
         /// Updated on each send, each received frame and each reply seen while a send waits.
@@ -116,7 +116,7 @@ namespace Evvofen.ObvoRa.Devices.IPX
                 timeoutCloser.CancelAfter(timeout.Value);
             }
 
-            _socket = new System.Net.WebSockets.Managed.ClientWebSocket();
+            _socket = new System.Net.WebSockets.ClientWebSocket();
             try
             {
                 await _socket.ConnectAsync(Uri, timeoutCloser.Token).ConfigureAwait(false);
