@@ -954,7 +954,7 @@ namespace Evvofen.Atmosphere.Devices
 		/// </summary>
 		/// <param name="versionString">string representation of version</param>
 		/// <returns></returns>
-		public (bool result, string filenameOrMessage) CanUpdateToVersion(string versionString)
+		public (bool can, string reason) CanUpdateToVersion(string versionString)
 		{
 			return (true, "");
 		}
@@ -964,7 +964,7 @@ namespace Evvofen.Atmosphere.Devices
 		/// </summary>
 		/// <param name="filename">The file name of the candidate firmware to update to</param>
 		/// <returns></returns>
-		public (bool result, string filenameOrMessage) CanUpdateToFilename(string filename)
+		public (bool can, string reason) CanUpdateToFilename(string filename)
 		{
 			return (true, "");
 		}

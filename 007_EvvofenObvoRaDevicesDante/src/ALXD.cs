@@ -118,7 +118,7 @@ namespace Evvofen.ObvoRa.Devices.Dante
                             if (receivedData.Count == 0)
                             {
                                 retries++;
-                                Logger.Warning("from Melbevik ALX: didnt receive message response for " + sendMessage + " attempt #{n}", retries);
+                                Logger.Warning("from Melbevik ALX: didnt receive message response for " + sendMessage + " attempt #{n}", Logger.LogParams(retries));
                             }
                             else
                             {
@@ -128,7 +128,7 @@ namespace Evvofen.ObvoRa.Devices.Dante
                         catch
                         {
                             retries++;
-                            Logger.Warning("from Melbevik ALX: udp socket was busy, attempting to try again retry attempt: {n}", retries);
+                            Logger.Warning("from Melbevik ALX: udp socket was busy, attempting to try again retry attempt: {n}", Logger.LogParams(retries));
                             await Task.Delay(100).ConfigureAwait(false);
                         }
                     }
@@ -197,7 +197,7 @@ namespace Evvofen.ObvoRa.Devices.Dante
                     }
                     catch (Exception ex)
                     {
-                        Logger.Warning("from Melbevik ALX: error sending message on port {port} with error {ex}", sendport, ex);
+                        Logger.Warning("from Melbevik ALX: error sending message on port {port} with error {ex}", Logger.LogParams(sendport, ex));
                         throw ex;
                     }
                 }
@@ -292,7 +292,7 @@ namespace Evvofen.ObvoRa.Devices.Dante
                 // int.Parse throws on a non-integer temperature. The whole fault read then fails
                 // rather than skipping the temperature check.
                 int temp = int.Parse(await GetTempAsync().ConfigureAwait(false));
-                Logger.Info("from Melbevik ALX: received temp {temp}", temp);
+                Logger.Info("from Melbevik ALX: received temp {temp}", Logger.LogParams(temp));
                 // Readings from 20 to 80 inclusive raise no temperature fault.
                 if (temp < 20)
                 {
@@ -323,13 +323,13 @@ namespace Evvofen.ObvoRa.Devices.Dante
                         //if fault value is 1, fault exists on bitindex
                         if (((speakerFaultArray[byteIndex] & mask) >> bitIndex) == 1)
                         {
-                            Logger.Info("from Melbevik ALX: Checking SpeakerFault{speaker} with value {error}", byteIndex, speakerFaultArray[byteIndex]);
+                            Logger.Info("from Melbevik ALX: Checking SpeakerFault{speaker} with value {error}", Logger.LogParams(byteIndex, speakerFaultArray[byteIndex]));
                             // Fault numbers are 1-based across all six bytes: bit 0 of byte 0 is
                             // fault 1, and bit 7 of byte 2 is 7 + 1 + 16 = 24.
                             ushort speakerError = (ushort)((bitIndex + 1) + (byteIndex * 8)); //+1 to remove 0th element
                             //speakerXFault64 = speaker fault, and fault number
                             faultList.Add(new Tuple<ushort, ushort>(1, speakerError));
-                            Logger.Info("from Melbevik ALX: adding fault: {1}, {2}", "1", speakerError);
+                            Logger.Info("from Melbevik ALX: adding fault: {1}, {2}", Logger.LogParams("1", speakerError));
                         }
                     }
                 }

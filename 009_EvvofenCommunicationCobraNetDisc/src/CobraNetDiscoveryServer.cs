@@ -263,20 +263,20 @@ namespace Evvofen.Communication.CobraNet.Discovery
         {
             // Reads a single integer from the device over SNMP; any failure comes out of
             // SnmpMib.GetAsync.
-            return (int)(await SnmpMib.GetAsync(deviceIp, new SnmpProperty<Types.Integer32>("1.3.6.1.4.1.2680.1.1.1.5.0"))
+            return (int)(await SnmpMib.GetAsync(deviceIp, new SnmpProperty<Types.Integer32>("1.3.6.1.4.1.2680.1.1.1.5.0"), null, null, null)
                 .ConfigureAwait(false));
         }
 
         public static async Task<int> GetProductIDAsync(IPAddress deviceIp)
         {
-            return (int)(await SnmpMib.GetAsync(deviceIp, new SnmpProperty<Types.Integer32>("1.3.6.1.4.1.2680.1.1.1.6.0"))
+            return (int)(await SnmpMib.GetAsync(deviceIp, new SnmpProperty<Types.Integer32>("1.3.6.1.4.1.2680.1.1.1.6.0"), null, null, null)
                 .ConfigureAwait(false));
         }
 
         public static async Task<string> GetDescriptionAsync(IPAddress deviceIp)
         {
             // Reads the standard system description string over SNMP.
-            return (string)(await SnmpMib.GetAsync(deviceIp, new SnmpProperty<Types.OctetString>("1.3.6.1.2.1.1.1.0"))
+            return (string)(await SnmpMib.GetAsync(deviceIp, new SnmpProperty<Types.OctetString>("1.3.6.1.2.1.1.1.0"), null, null, null)
                 .ConfigureAwait(false));
         }
 

@@ -201,10 +201,10 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                 // as Slave.
                 return mode switch
                 {
-                    AmbientProcessingMode.Calibration => AmbientMode.Calibrate,
+                    AmbientProcessingMode.Calibration => AmbientMode.Automatic,
                     AmbientProcessingMode.Fixed => AmbientMode.Fixed,
-                    AmbientProcessingMode.Auto => AmbientMode.Calibrate,
-                    _ => AmbientMode.Slave
+                    AmbientProcessingMode.Auto => AmbientMode.Automatic,
+                    _ => AmbientMode.Slaved
                 };
             }
 
@@ -244,7 +244,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                     case AmbientProcessingMode.Auto:
                     case AmbientProcessingMode.Calibration:
                         SlaveZoneID = 0;
-                        ProcessingMode = AmbientMode.Calibrate;
+                        ProcessingMode = AmbientMode.Automatic;
                         break;
                     case AmbientProcessingMode.Fixed:
                         SlaveZoneID = 0;
@@ -252,19 +252,19 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                         break;
                     case AmbientProcessingMode.SlaveCh1:
                         SlaveZoneID = 1;
-                        ProcessingMode = AmbientMode.Slave;
+                        ProcessingMode = AmbientMode.Slaved;
                         break;
                     case AmbientProcessingMode.SlaveCh2:
                         SlaveZoneID = 2;
-                        ProcessingMode = AmbientMode.Slave;
+                        ProcessingMode = AmbientMode.Slaved;
                         break;
                     case AmbientProcessingMode.SlaveCh3:
                         SlaveZoneID = 3;
-                        ProcessingMode = AmbientMode.Slave;
+                        ProcessingMode = AmbientMode.Slaved;
                         break;
                     case AmbientProcessingMode.SlaveCh4:
                         SlaveZoneID = 4;
-                        ProcessingMode = AmbientMode.Slave;
+                        ProcessingMode = AmbientMode.Slaved;
                         break;
                     // For an unrecognised mode, 0 is returned without updating SlaveZoneID or
                     // ProcessingMode.
@@ -320,7 +320,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                             .SetAsync((Integer32) (int) AmbientProcessingMode.Fixed).ConfigureAwait(false);
                         ProcessingMode = mode;
                         return;
-                    case AmbientMode.Calibrate:
+                    case AmbientMode.Automatic:
                         await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].AmbientAnalysisMode
                             .SetAsync((Integer32) (int) AmbientProcessingMode.Auto).ConfigureAwait(false);
                         ProcessingMode = mode;
@@ -393,31 +393,31 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                     // Zone 0 means no slave source, so the channel goes back to Calibrate, which
                     // writes Auto. Zones above 4 are ignored.
                     case 0:
-                        await SetProcessingModeAsync(AmbientMode.Calibrate).ConfigureAwait(false);
+                        await SetProcessingModeAsync(AmbientMode.Automatic).ConfigureAwait(false);
                         SlaveZoneID = slaveZoneId;
                         return;
                     case 1:
                         await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].AmbientAnalysisMode
                             .SetAsync((Integer32) (int) AmbientProcessingMode.SlaveCh1).ConfigureAwait(false);
-                        ProcessingMode = AmbientMode.Slave;
+                        ProcessingMode = AmbientMode.Slaved;
                         SlaveZoneID = slaveZoneId;
                         return;
                     case 2:
                         await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].AmbientAnalysisMode
                             .SetAsync((Integer32) (int) AmbientProcessingMode.SlaveCh2).ConfigureAwait(false);
-                        ProcessingMode = AmbientMode.Slave;
+                        ProcessingMode = AmbientMode.Slaved;
                         SlaveZoneID = slaveZoneId;
                         return;
                     case 3:
                         await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].AmbientAnalysisMode
                             .SetAsync((Integer32) (int) AmbientProcessingMode.SlaveCh3).ConfigureAwait(false);
-                        ProcessingMode = AmbientMode.Slave;
+                        ProcessingMode = AmbientMode.Slaved;
                         SlaveZoneID = slaveZoneId;
                         return;
                     case 4:
                         await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].AmbientAnalysisMode
                             .SetAsync((Integer32) (int) AmbientProcessingMode.SlaveCh4).ConfigureAwait(false);
-                        ProcessingMode = AmbientMode.Slave;
+                        ProcessingMode = AmbientMode.Slaved;
                         SlaveZoneID = slaveZoneId;
                         return;
                 }
@@ -621,13 +621,13 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                 var pointId = ChannelNumber;
                 switch (point)
                 {
-                    case MonitorPoint.MicLevel:
+                    case MonitorPoint.AnalogIn:
                         //Do nothing
                         break;
-                    case MonitorPoint.PreEq:
+                    case MonitorPoint.AmpIn:
                         pointId = pointId + 4;
                         break;
-                    case MonitorPoint.PostEq:
+                    case MonitorPoint.AmpOut:
                         pointId = pointId + 8;
                         break;
                     default:

@@ -83,7 +83,7 @@ public class ObsaniaAmpPrimaryChannelU
 
     public async Task<double> GetChannelLevelAsync()
     {
-        var payload = await Owner.GetAllDataUAsync();
+        var payload = await Owner.GetAllDataUAsync(true);
         byte[] levelBytes = [payload[AccParameter.VOL_CH1], payload[AccParameter.VOL_CH1_H]];
         // Two payload bytes are combined as a signed 16-bit value in tenths of a unit, offset by
         // 50. With the machine's little-endian order, Vol1 is the low byte: bytes 0x58, 0x02 give
@@ -144,7 +144,7 @@ public class ObsaniaAmpPrimaryChannelU
 
     public async Task<bool> GetMuteStateAsync()
     {
-        var payload = await Owner.GetAllDataUAsync().ConfigureAwait(false);
+        var payload = await Owner.GetAllDataUAsync(true).ConfigureAwait(false);
         // Any Mute1 value other than 0x01 reads as unmuted.
         MuteState = false;
         if (payload[AccParameter.MUTE_CH1] == 0x01)

@@ -27,13 +27,13 @@ public class ObsaniaAmpSecondaryChannelU(ObsaniaAmpPrimaryChannelU primary, int 
             throw new InvalidOperationException("Must set dante name");
         }
 
-        var payload = await Owner.GetAllDataUAsync().ConfigureAwait(false);
-        var configMode = payload[AccParameter.ConfigCh1];
-        var configPreset1 = payload[AccParameter.ConfigPreset1Ch1];
-        var configPreset2 = payload[AccParameter.ConfigPreset2Ch1];
-        var configPreset3 = payload[AccParameter.ConfigPreset3Ch1];
-        var configPreset4 = payload[AccParameter.ConfigPreset4Ch1];
-        var configPreset5 = payload[AccParameter.ConfigPreset5Ch1];
+        var payload = await Owner.GetAllDataUAsync(true).ConfigureAwait(false);
+        var configMode = payload[AccParameter.CONFIG_MODE];
+        var configPreset1 = payload[AccParameter.CONFIG_1_PRESET];
+        var configPreset2 = payload[AccParameter.CONFIG_2_PRESET];
+        var configPreset3 = payload[AccParameter.CONFIG_3_PRESET];
+        var configPreset4 = payload[AccParameter.CONFIG_4_PRESET];
+        var configPreset5 = payload[AccParameter.CONFIG_5_PRESET];
 
         // Only ConfigCh1 decides the result: 0x00 means disabled and any other value means
         // enabled. The preset values read above do not affect it.
@@ -59,7 +59,7 @@ public class ObsaniaAmpSecondaryChannelU(ObsaniaAmpPrimaryChannelU primary, int 
 
     public async Task<double> GetChannelLevelAsync()
     {
-        var payload = await Owner.GetAllDataUAsync().ConfigureAwait(false);
+        var payload = await Owner.GetAllDataUAsync(true).ConfigureAwait(false);
         byte[] levelBytes = [payload[AccParameter.VOL_CH2], payload[AccParameter.VOL_CH2_H]];
         // Unlike the primary channel, this reads the value as unsigned, so levels below -50 cannot
         // appear. For example, 0xFFFF gives 6503.5, not -50.1.
@@ -83,7 +83,7 @@ public class ObsaniaAmpSecondaryChannelU(ObsaniaAmpPrimaryChannelU primary, int 
     {
         Dictionary<AccParameter, byte> propsToSet = new()
         {
-            [AccParameter.PolCh2] = (byte)(invert ? 0x01 : 0x00)
+            [AccParameter.INVERT_CH2] = (byte)(invert ? 0x01 : 0x00)
         };
 
         var message = new AL006SetUserParameterMessage(propsToSet);
@@ -93,9 +93,9 @@ public class ObsaniaAmpSecondaryChannelU(ObsaniaAmpPrimaryChannelU primary, int 
 
     public async Task<bool> GetIsInvertedAsync()
     {
-        var payload = await Owner.GetAllDataUAsync().ConfigureAwait(false);
+        var payload = await Owner.GetAllDataUAsync(true).ConfigureAwait(false);
         // Any non-zero PolCh2 byte counts as inverted; the setter only writes 0x01 or 0x00.
-        return IsInverted = payload[AccParameter.PolCh2] != 0x00;
+        return IsInverted = payload[AccParameter.INVERT_CH2] != 0x00;
     }
 
     public bool? MuteState { get; set; }
@@ -107,7 +107,7 @@ public class ObsaniaAmpSecondaryChannelU(ObsaniaAmpPrimaryChannelU primary, int 
             throw new InvalidOperationException("Must set dante name");
         }
 
-        var payload = await Owner.GetAllDataUAsync().ConfigureAwait(false);
+        var payload = await Owner.GetAllDataUAsync(true).ConfigureAwait(false);
         MuteState = payload[AccParameter.MUTE_CH2] != 0x00;
         return MuteState.Value;
     }

@@ -256,7 +256,7 @@ public abstract class ObsaniaAmpU : ObsaniaAmp, ILEDBrightness, ITempTrackable, 
 
             if (fileChecksum == checksumFromDevice)
             {
-                Logger.Verbose("Expected Checksum: {fileChecksum} Received Checksum: {checksumFromDevice}", fileChecksum, checksumFromDevice);
+                Logger.Verbose("Expected Checksum: {fileChecksum} Received Checksum: {checksumFromDevice}", Logger.LogParams(fileChecksum, checksumFromDevice));
                 if (await cts.WaitAsync(10))
                 {
                     cts.Release();
@@ -332,7 +332,7 @@ public abstract class ObsaniaAmpU : ObsaniaAmp, ILEDBrightness, ITempTrackable, 
                 FileProgress?.Invoke(this, new FileProgressEventArgs(index, firmwareBlob.Length));
                 byte[] chunk = firmwareBlob.Skip(index).Take(480).ToArray();
                 ushort expectedChecksum = chunk.GetFirmwareChunkChecksum();
-                Logger.Verbose("Sending sequence {sequenceNumber} with index {index} and checksum {expectedChecksum} to IP {IP}", sequenceNumber, index, expectedChecksum.ToString("x"), IP.ToString());
+                Logger.Verbose("Sending sequence {sequenceNumber} with index {index} and checksum {expectedChecksum} to IP {IP}", Logger.LogParams(sequenceNumber, index, expectedChecksum.ToString("x"), IP.ToString()));
 
                 Array.Resize(ref chunk, 480);
                 var msg = new AL006SendFirmwareChunkMessage(AccFirmwareStorageType.Amplifier, sequenceNumber, chunk);
@@ -366,7 +366,7 @@ public abstract class ObsaniaAmpU : ObsaniaAmp, ILEDBrightness, ITempTrackable, 
                         sequenceNumber = 0;
                         continue;
                     }
-                    Logger.Error("Error sending firmware data. Error = {exception}. Retry count exceeded, aborting on IP {IP}", ex.Message, IP.ToString());
+                    Logger.Error("Error sending firmware data. Error = {exception}. Retry count exceeded, aborting on IP {IP}", Logger.LogParams(ex.Message, IP.ToString()));
                     throw;
                 }
             }

@@ -864,12 +864,12 @@ namespace Evvofen.ObvoRa.Devices.Dante.Zop1544
                     // gives 2, 6 and 10 for the three points. Null writes 0.
                     int pointId = ChannelNumber;
                     switch (point) {
-                        case MonitorPoint.AudioProcessingInput:
+                        case MonitorPoint.AmpIn:
                             break;
-                        case MonitorPoint.OutputGainMetering:
+                        case MonitorPoint.AmpOut:
                             pointId += 4;
                             break;
-                        case MonitorPoint.ProgramMetering:
+                        case MonitorPoint.ChannelOut:
                             pointId += 8;
                             break;
                         default:
@@ -1129,9 +1129,9 @@ namespace Evvofen.ObvoRa.Devices.Dante.Zop1544
                     .ConfigureAwait(false);
                 return (AmbientProcessingMode)(int)mode switch {
                     AmbientProcessingMode.Fixed => AmbientMode.Fixed,
-                    AmbientProcessingMode.Auto => AmbientMode.SensorGain,
-                    AmbientProcessingMode.Calibration => AmbientMode.SensorGain,
-                    _ => AmbientMode.SlaveZone,
+                    AmbientProcessingMode.Auto => AmbientMode.Automatic,
+                    AmbientProcessingMode.Calibration => AmbientMode.Automatic,
+                    _ => AmbientMode.Slaved,
                 };
             }
 
@@ -1170,7 +1170,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Zop1544
                     case AmbientProcessingMode.Auto:
                     case AmbientProcessingMode.Calibration:
                         SlaveZoneID = 0;
-                        ProcessingMode = AmbientMode.SensorGain;
+                        ProcessingMode = AmbientMode.Automatic;
                         break;
                     case AmbientProcessingMode.Fixed:
                         SlaveZoneID = 0;
@@ -1178,19 +1178,19 @@ namespace Evvofen.ObvoRa.Devices.Dante.Zop1544
                         break;
                     case AmbientProcessingMode.SlaveCh1:
                         SlaveZoneID = 1;
-                        ProcessingMode = AmbientMode.SlaveZone;
+                        ProcessingMode = AmbientMode.Slaved;
                         break;
                     case AmbientProcessingMode.SlaveCh2:
                         SlaveZoneID = 2;
-                        ProcessingMode = AmbientMode.SlaveZone;
+                        ProcessingMode = AmbientMode.Slaved;
                         break;
                     case AmbientProcessingMode.SlaveCh3:
                         SlaveZoneID = 3;
-                        ProcessingMode = AmbientMode.SlaveZone;
+                        ProcessingMode = AmbientMode.Slaved;
                         break;
                     case AmbientProcessingMode.SlaveCh4:
                         SlaveZoneID = 4;
-                        ProcessingMode = AmbientMode.SlaveZone;
+                        ProcessingMode = AmbientMode.Slaved;
                         break;
                     default:
                         return 0;
@@ -1241,7 +1241,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Zop1544
                             .SetAsync((int)AmbientProcessingMode.Fixed).ConfigureAwait(false);
                         ProcessingMode = mode;
                         break;
-                    case AmbientMode.SensorGain:
+                    case AmbientMode.Automatic:
                         await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].AmbientAnalysisMode
                             .SetAsync((int)AmbientProcessingMode.Auto).ConfigureAwait(false);
                         ProcessingMode = mode;
@@ -1305,31 +1305,31 @@ namespace Evvofen.ObvoRa.Devices.Dante.Zop1544
                 // ProcessingMode to SlaveZone. Other values are ignored without a write.
                 switch (slaveZoneId) {
                     case 0:
-                        await SetProcessingModeAsync(AmbientMode.SensorGain).ConfigureAwait(false);
+                        await SetProcessingModeAsync(AmbientMode.Automatic).ConfigureAwait(false);
                         SlaveZoneID = slaveZoneId;
                         break;
                     case 1:
                         await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].AmbientAnalysisMode
                             .SetAsync((int)AmbientProcessingMode.SlaveCh1).ConfigureAwait(false);
-                        ProcessingMode = AmbientMode.SlaveZone;
+                        ProcessingMode = AmbientMode.Slaved;
                         SlaveZoneID = slaveZoneId;
                         break;
                     case 2:
                         await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].AmbientAnalysisMode
                             .SetAsync((int)AmbientProcessingMode.SlaveCh2).ConfigureAwait(false);
-                        ProcessingMode = AmbientMode.SlaveZone;
+                        ProcessingMode = AmbientMode.Slaved;
                         SlaveZoneID = slaveZoneId;
                         break;
                     case 3:
                         await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].AmbientAnalysisMode
                             .SetAsync((int)AmbientProcessingMode.SlaveCh3).ConfigureAwait(false);
-                        ProcessingMode = AmbientMode.SlaveZone;
+                        ProcessingMode = AmbientMode.Slaved;
                         SlaveZoneID = slaveZoneId;
                         break;
                     case 4:
                         await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].AmbientAnalysisMode
                             .SetAsync((int)AmbientProcessingMode.SlaveCh4).ConfigureAwait(false);
-                        ProcessingMode = AmbientMode.SlaveZone;
+                        ProcessingMode = AmbientMode.Slaved;
                         SlaveZoneID = slaveZoneId;
                         break;
                 }
