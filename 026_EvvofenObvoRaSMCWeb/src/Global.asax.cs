@@ -43,7 +43,7 @@ namespace Evvofen.ObvoRa.SMC.Web
 
     internal sealed class MyAppDomainServiceFactory : IDomainServiceFactory
     {
-        static private IKernel Kernel { get; }
+        static internal IKernel Kernel { get; }
 
         static MyAppDomainServiceFactory()
         {

@@ -47,6 +47,8 @@ namespace Evvofen.ObvoRa.SMC.Web.Entities
         public string Model { get; set; }
         [DataMember]
         public bool? IsHorizontal { get; set; }
+        [DataMember]
+        public Types.ALXType? ALXType { get; set; }
 
         /// <summary>
         /// isOnline defaults to true, so callers must pass false for offline devices.

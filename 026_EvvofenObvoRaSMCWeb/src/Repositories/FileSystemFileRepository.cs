@@ -33,6 +33,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Repositories
 			@"conf\sip_profiles\external\evvofen\evvofen-gateways.xml"
 		};
 		private static Byte[] _downloadBytes;
+		private static Properties.Settings Default => Properties.Settings.Default; //   the page class Evvofen.ObvoRa.SMC.Default would hide the using static
 
 		private readonly List<Byte> _largeFileBytes = new List<Byte>();
 		private readonly List<Byte> _updateBytes = new List<Byte>();
@@ -1304,7 +1305,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Repositories
 				if (!Directory.Exists(pushDir))
 					Directory.CreateDirectory(pushDir);
 				var filesToSave = new List<(string filePath, TakeFormatEntry settings)>(); //   Source/dest filepath for saving the content to a directory (dir being pushed to controller, or pushed subfolder, or telephone format subfolder, etc.)
-				if (takeType == TakeTypes.General || takeType == TakeTypes.TelephonePrompt) //   In case TelephonePrompt is saved as a General Take :/ this code block will still handle it
+				if (takeType == TakeTypes.Take || takeType == TakeTypes.TelephonePrompt) //   In case TelephonePrompt is saved as a General Take :/ this code block will still handle it
 					filesToSave.Add((Path.Combine(pushDir, String.Format("{0}_{1}",
 					                                                      systemNumber, fileName)),
 					                 new TakeFormatEntry() //   Default save location (resample settings for vectors samples/dac in switches)

@@ -4,9 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Data;
 using System.Linq;
 using System.Threading.Tasks;
-using OpenRiaServices.DomainServices;
 using OpenRiaServices.DomainServices.Hosting;
-using OpenRiaServices.DomainServices.Queries;
 using OpenRiaServices.DomainServices.Server;
 using Evvofen.ObvoRa.SMC.Web.Entities;
 using System.Xml.Linq;
@@ -18,7 +16,6 @@ using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Model.Devices;
 
 using System.Web;
-using Evvofen.ObvoRa.SMC.Web.Entities.Helpers;
 using System.Web.UI;
 using Evvofen.ObvoRa.Types;
 
@@ -226,7 +223,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Services
         [Invoke]
         public List<DiscoveredDevice> GetOnlineDevices()
         {
-            ControllerConfigurer.StartServices("svcvACSDiscovery");
+            ControllerConfigurer.StartServices(new[] { "svcvACSDiscovery" });
             return ServiceCommunicator.GetOnlineDevices()?.Select(d => DiscoveredDevice.FromDevice(d, true)).ToList();
         }
 

@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+// The tests point Properties.Settings at a temporary folder.
+[assembly: InternalsVisibleTo("Evvofen.ObvoRa.SMC.Web.Tests")]
