@@ -238,7 +238,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                 // lose their high bits, e.g. 70000 becomes [112, 17].
                 data[0] = (byte)(announcementId % 256);
                 data[1] = (byte)(announcementId / 256);
-                EVVOFENNetServiceTalker.Instance.SendMessage(ipAddress, (ushort)4096, (ushort)2, data);
+                GarriNorServiceTalker.Instance.SendMessage(ipAddress, (ushort)4096, (ushort)2, data);
                 return GenericResponse.Succeed();
             }
             catch (Exception ex)
@@ -255,7 +255,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                 // The system number is cast to byte, so only its low 8 bits are sent: 257 goes out
                 // as 1.
                 List<byte> response = new List<byte> { (byte)systemNumber, (byte)1 };
-                EVVOFENNetServiceTalker.Instance.SendMessage("127.0.0.1", (ushort)256, (ushort)25, response.ToArray());
+                GarriNorServiceTalker.Instance.SendMessage("127.0.0.1", (ushort)256, (ushort)25, response.ToArray());
                 return GenericResponse.Succeed();
             }
             catch (Exception e)
@@ -269,7 +269,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
         {
             try
             {
-                EVVOFENNetServiceTalker.Instance.SendMessage(ip, (ushort)256, (ushort)10, new byte[0]);
+                GarriNorServiceTalker.Instance.SendMessage(ip, (ushort)256, (ushort)10, new byte[0]);
                 return GenericResponse.Succeed();
             }
             catch (Exception e)

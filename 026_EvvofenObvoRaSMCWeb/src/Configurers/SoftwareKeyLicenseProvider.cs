@@ -64,9 +64,9 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
 
                         var vacsLicenseFlags = vacsLicensor.GetLicenseFlags();
 
-                        // Enum.HasFlag with a combined mask is true only when both L12Bit and
-                        // L10Bit_EBU are set.
-                        if (vacsLicenseFlags.HasFlag(VacsLicenseFlags.L12Bit | VacsLicenseFlags.L10Bit_EBU))
+                        // Enum.HasFlag with a combined mask is true only when both ActivatedVacs and
+                        // ActivatedLifeline are set.
+                        if (vacsLicenseFlags.HasFlag(VacsLicenseFlags.ActivatedVacs | VacsLicenseFlags.ActivatedLifeline))
                         {
                             // This goes through ClearLicense, so the license is wiped and the vACS
                             // service is stopped and restarted from inside a read.
@@ -86,17 +86,17 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                             return systemType == SystemType.Lifeline ? LegacyLicenseToLicenseEntity(new LifelineLicenseProvider()) : LegacyLicenseToLicenseEntity(new VACSLicenseProvider());
                         }
 
-                        // Both trial flags must be set for Trial to be true, by the same HasFlag
-                        // rule.
-                        var trial = vacsLicenseFlags.HasFlag(VacsLicenseFlags.Trial10Hour | VacsLicenseFlags.Trial90Day);
-                        var activated = vacsLicenseFlags.HasFlag(VacsLicenseFlags.Activated);
+                        // Both flags of ActiveVacsTrial (Trial and ActivatedVacs) must be set for
+                        // Trial to be true, by the same HasFlag rule.
+                        var trial = vacsLicenseFlags.HasFlag(VacsLicenseFlags.ActiveVacsTrial);
+                        var activated = vacsLicenseFlags.HasFlag(VacsLicenseFlags.ActivatedVacs);
 
                         // Lifeline never reports a trial, and its activation comes from
-                        // LLActivated rather than Activated.
+                        // ActivatedLifeline rather than ActivatedVacs.
                         if (systemType == SystemType.Lifeline)
                         {
                             trial = false;
-                            activated = vacsLicenseFlags.HasFlag(VacsLicenseFlags.LLActivated);
+                            activated = vacsLicenseFlags.HasFlag(VacsLicenseFlags.ActivatedLifeline);
                         }
 
                         // Dates use the invariant culture so the strings do not depend on the
@@ -136,7 +136,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                         // As with vACS, the legacy view is used only when forceNew is false.
                         if (msgLicenseFlags.HasFlag(MsgLicenseFlags.Legacy) && !forceNew) return LegacyLicenseToLicenseEntity(new MsgLicenseProvider());
 
-                        var msgActivated = msgLicenseFlags.HasFlag(MsgLicenseFlags.Activated);
+                        var msgActivated = msgLicenseFlags.HasFlag(MsgLicenseFlags.ActivatedLicense);
 
                         var msgLicenseEntity = new LicenseEntity
                         {
