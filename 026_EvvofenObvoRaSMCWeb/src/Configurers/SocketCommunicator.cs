@@ -74,7 +74,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                 List<DeviceLevel> levels = new List<DeviceLevel>();
                 if (deviceType == DeviceTypes.AtlasIPSpeaker)
                 {
-                    Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker sp1 = new AtlasIPSpeaker(AtlasIPSpeaker.Option.Enable_Security) { IP = System.Net.IPAddress.Parse(ip) };
+                    Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker sp1 = new AtlasIPSpeaker(AtlasIPSpeaker.Option.Unspecified) { IP = System.Net.IPAddress.Parse(ip) };
                     ((Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker)sp1).GetLevels();
                     if (deviceLevels.Contains("MicLevel"))
                     {
@@ -175,9 +175,9 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                     ZoneGroupIDs = zoneGroupIDs != null && zoneGroupIDs.Any() ? zoneGroupIDs.ToList() : null
                 });
 
-                // Only StatusCodes.Failure counts as a failure. On success the response id is
+                // Only StatusCodes.Error counts as a failure. On success the response id is
                 // passed back to the caller.
-                return response.Status.Code == StatusCodes.Failure ? GenericResponse.Fail($"Take failed to start: {response.Status.HelpfulMessage}") : GenericResponse.Succeed(response.Id);
+                return response.Status.Code == StatusCodes.Error ? GenericResponse.Fail($"Take failed to start: {response.Status.HelpfulMessage}") : GenericResponse.Succeed(response.Id);
             }
             catch (EndpointNotFoundException ex)
             {
@@ -196,7 +196,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
             try
             {
                 var response = _vacsTalker.Start(new EventAnnouncementRequest() { EventId = eventID });
-                return response.Status.Code == StatusCodes.Failure ? GenericResponse.Fail($"Event failed to start. Controller may have been busy please try again. ({response.Status.HelpfulMessage})") : GenericResponse.Succeed(response.Id);
+                return response.Status.Code == StatusCodes.Error ? GenericResponse.Fail($"Event failed to start. Controller may have been busy please try again. ({response.Status.HelpfulMessage})") : GenericResponse.Succeed(response.Id);
             }
             catch (EndpointNotFoundException ex)
             {
@@ -216,7 +216,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
             {
                 // Stopping also goes through Start. The request type decides the action.
                 var response = _vacsTalker.Start(new EventStopRequest() { EventId = eventID });
-                return response.Status.Code != StatusCodes.Failure ? GenericResponse.Succeed() : GenericResponse.Fail($"Error stopping event: {response.Status.Code}");
+                return response.Status.Code != StatusCodes.Error ? GenericResponse.Succeed() : GenericResponse.Fail($"Error stopping event: {response.Status.Code}");
             }
             catch (Exception ex)
             {
@@ -378,7 +378,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                 List<DanteDevice> danteDevices = null;
 
                 var settings = ControllerInfoProvider.GetApplicationSettings();
-                if (settings.SoundcardMode == SoundcardTypes.DanteSoundcard96Channel ||
+                if (settings.SoundcardMode == SoundcardTypes.DanteSoundcard32Channel ||
                     settings.SoundcardMode == SoundcardTypes.DanteSoundcard16Channel ||
                     settings.SoundcardMode == SoundcardTypes.DanteSoundcard8Channel)
                 {

@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
 
-// The tests point Properties.Settings at a temporary folder.
+// The tests and the example host point Properties.Settings at a folder of their own.
 [assembly: InternalsVisibleTo("Evvofen.ObvoRa.SMC.Web.Tests")]
+[assembly: InternalsVisibleTo("Evvofen.ObvoRa.SMC.Web.Host")]
