@@ -182,7 +182,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Properties
         }
 
         [global::System.Configuration.ApplicationScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute(@"5550100123")]
+        [global::System.Configuration.DefaultSettingValueAttribute(@"")]
         public string GuiRestrictionPassword
         {
             get { return ((string)(this["GuiRestrictionPassword"])); }
