@@ -15,6 +15,10 @@ namespace Evvofen.ObvoRa.Types
         Visual = 2,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "Both")]
-        Both = 3
+        Both = 3,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        Sound = 4,
+        VisualOnly = 5,
     }
 }

@@ -14,6 +14,9 @@ namespace Evvofen.ObvoRa.Types
         Rpid = 1,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "None")]
-        None = 2
+        None = 2,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        Raw = 3,
     }
 }

@@ -21,6 +21,13 @@ namespace Evvofen.ObvoRa.Types
         RemoteOnly = 3,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "Unused")]
-        Unused = 4
+        Unused = 4,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        Breakout = 5,
+        Disabled = 6,
+        Multicast = 7,
+        None = 8,
+        Unicast = 9,
     }
 }

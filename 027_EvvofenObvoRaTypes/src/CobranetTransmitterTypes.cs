@@ -20,6 +20,17 @@ namespace Evvofen.ObvoRa.Types
         RemoteOnly = 3,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "Unused")]
-        Unused = 4
+        Unused = 4,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        Bgm = 5,
+        BgmOrDigitalMic = 6,
+        Dante = 7,
+        Disabled = 8,
+        FeedType = 9,
+        Multicast = 10,
+        None = 11,
+        Remote = 12,
+        RemoteBackup = 13,
     }
 }

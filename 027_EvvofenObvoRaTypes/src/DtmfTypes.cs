@@ -11,6 +11,9 @@ namespace Evvofen.ObvoRa.Types
         Rfc2833 = 0,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "Info")]
-        Info = 1
+        Info = 1,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        RFC2833 = 2,
     }
 }

@@ -17,6 +17,12 @@ namespace Evvofen.ObvoRa.Types
         LinkwitzRiley = 2,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "None")]
-        None = 3
+        None = 3,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        AllPass = 4,
+        BW = 5,
+        Butterworth = 6,
+        Linkwitz = 7,
     }
 }

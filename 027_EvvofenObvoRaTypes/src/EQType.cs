@@ -23,6 +23,34 @@ namespace Evvofen.ObvoRa.Types
         AllPass = 4,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "Disabled")]
-        Disabled = 5
+        Disabled = 5,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        AdvHighpass = 6,
+        AdvLowpass = 7,
+        AdvParametricEq = 8,
+        AdvSixBandEq = 9,
+        Allpass = 10,
+        BassLifter = 11,
+        ChannelDelay = 12,
+        GainLevel = 13,
+        HPass36 = 14,
+        Hi_Pass = 15,
+        HighPass = 16,
+        Highpass = 17,
+        Hpf = 18,
+        LPass24 = 19,
+        Linear = 20,
+        Lo_Pass = 21,
+        LowPass = 22,
+        Lowpass = 23,
+        Lpf = 24,
+        None = 25,
+        Normal = 26,
+        Parametric = 27,
+        Peak = 28,
+        Peq = 29,
+        VEm = 30,
+        Xover = 31,
     }
 }

@@ -21,6 +21,13 @@ namespace Evvofen.ObvoRa.Types
         DevSpecific = 3,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "FaultException")]
-        Exception = 4
+        Exception = 4,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        DEVICE_SPECIFIC = 5,
+        DEVICE_TYPE_SPECIFIC = 6,
+        EXCEPTION = 7,
+        GENERIC = 8,
+        SPECIFIC = 9,
     }
 }

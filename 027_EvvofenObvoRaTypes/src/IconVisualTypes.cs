@@ -13,6 +13,12 @@ namespace Evvofen.ObvoRa.Types
         [Display(ResourceType = typeof(ApplicationStrings), Name = "SecurityCamera")]
         SecurityCamera = 1,
 
-        Zone_Security_Icon = 2
+        Zone_Security_Icon = 2,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        GenericFund = 3,
+        PredefinedWebpage = 4,
+        SecureCamera = 5,
+        SecurityCameraFeed = 6,
     }
 }

@@ -24,6 +24,10 @@ namespace Evvofen.ObvoRa.Types
 
         IntercomAnnouncement = 6,
 
-        IntercomMsgRequest = 7
+        IntercomMsgRequest = 7,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        CallPagePage = 8,
+        GlobalAction = 9,
     }
 }

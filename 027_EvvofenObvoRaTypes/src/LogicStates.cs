@@ -11,6 +11,12 @@ namespace Evvofen.ObvoRa.Types
         Off = 0,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "On")]
-        On = 1
+        On = 1,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        NC = 2,
+        NO = 3,
+        OFF = 4,
+        ON = 5,
     }
 }

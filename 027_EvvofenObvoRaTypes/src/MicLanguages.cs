@@ -43,6 +43,9 @@ namespace Evvofen.ObvoRa.Types
         Chinese = 4,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "Korean")]
-        Korean = 5
+        Korean = 5,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        January2008 = 6,
     }
 }

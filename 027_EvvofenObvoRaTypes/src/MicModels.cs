@@ -15,6 +15,13 @@ namespace Evvofen.ObvoRa.Types
         VFM = 1,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "HorizontalDesktopGooseneck")]
-        HDTG = 2
+        HDTG = 2,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        EVVOFEN2Tx = 3,
+        HandHeldMic = 4,
+        NestledCapsuleSideMic = 5,
+        NestledCapsuleTopMic = 6,
+        SKM = 7,
     }
 }

@@ -11,6 +11,10 @@ namespace Evvofen.ObvoRa.Types
         Pink = 0,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "White")]
-        White = 1
+        White = 1,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        PinkNoise = 2,
+        WhiteNoise = 3,
     }
 }

@@ -11,6 +11,14 @@ namespace Evvofen.ObvoRa.Types
         sm32Group = 0,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "sm16Group")]
-        sm16Group = 1
+        sm16Group = 1,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        BhHandle = 2,
+        Legacy = 3,
+        NewIei = 4,
+        Normal = 5,
+        Ug3 = 6,
+        VirtuaLink = 7,
     }
 }

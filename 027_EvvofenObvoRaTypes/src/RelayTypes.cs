@@ -14,6 +14,9 @@ namespace Evvofen.ObvoRa.Types
         Momentary = 1,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "Pulsating")]
-        Pulsating = 2
+        Pulsating = 2,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        NoneSelected = 3,
     }
 }

@@ -27,6 +27,9 @@ namespace Evvofen.ObvoRa.Types
         IEDPCM16 = 5,
 
         [Display(ResourceType = typeof(ApplicationStrings), Name = "IEDPCM32")]
-        IEDPCM32 = 6
+        IEDPCM32 = 6,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        Slin = 7,
     }
 }

@@ -14,5 +14,8 @@ namespace Evvofen.ObvoRa.Types
         FME = 1,
         [Display(Name = "FourButtonMic", ResourceType = typeof(ApplicationStrings))]
         Sidekick = 2,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        Six_Button = 3,
     }
 }

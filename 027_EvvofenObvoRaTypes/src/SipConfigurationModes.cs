@@ -13,5 +13,12 @@ namespace Evvofen.ObvoRa.Types
         ExternalViaExtensions = 1,
         [Display(Name = "ExternalViaTrunking", ResourceType = typeof(ApplicationStrings))]
         ExternalViaTrunking = 2,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        Advanced = 3,
+        DevicesViaKsu = 4,
+        DevicesViaPbx = 5,
+        ExtensionViaExternalPbx = 6,
+        NotConfigured = 7,
     }
 }

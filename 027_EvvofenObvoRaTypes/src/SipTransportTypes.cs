@@ -11,5 +11,8 @@ namespace Evvofen.ObvoRa.Types
         Udp = 0,
         [Display(Name = "Tcp", ResourceType = typeof(ApplicationStrings))]
         Tcp = 1,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        UDP = 2,
     }
 }

@@ -20,5 +20,24 @@ namespace Evvofen.ObvoRa.Types
         DanteSoundcard16Channel = 4,
         [Display(Name = "DanteSoundcard32Channel", ResourceType = typeof(ApplicationStrings))]
         DanteSoundcard32Channel = 5,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        Adat = 6,
+        Cobranet = 7,
+        CobranetRedundant = 8,
+        DANTE_32 = 9,
+        DANTE_64 = 10,
+        DANTE_MADI = 11,
+        Dante = 12,
+        DanteCobranet = 13,
+        Default = 14,
+        DualCore = 15,
+        HDSoundcardCobranetPrimary = 16,
+        HDSoundcardCobranetSecondary = 17,
+        HDSoundcardDantePrimary = 18,
+        HDSoundcardDanteSecondary = 19,
+        NONE = 20,
+        NON_REDUNDANT = 21,
+        REDUNDANT = 22,
     }
 }

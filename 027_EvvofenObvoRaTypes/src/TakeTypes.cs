@@ -8,6 +8,14 @@ namespace Evvofen.ObvoRa.Types
     {
         Take = 1,
         Chime = 2,
-        TelephonePrompt = 4
+        TelephonePrompt = 4,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        CHIME = 5,
+        File = 6,
+        LegendTelephonePrompt = 7,
+        PROMPT = 8,
+        TAKE = 9,
+        Telephone = 10,
     }
 }

@@ -10,6 +10,9 @@ namespace Evvofen.ObvoRa.Types
         [Display(Name = "Edit", ResourceType = typeof(ApplicationStrings))]
         Edit = 0,
         [Display(Name = "Delete", ResourceType = typeof(ApplicationStrings))]
-        Delete = 1
+        Delete = 1,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        Undefined = 2,
     }
 }

@@ -13,5 +13,8 @@ namespace Evvofen.ObvoRa.Types
         AutoFrom = 1,
         [Display(Name = "Custom", ResourceType = typeof(ApplicationStrings))]
         Custom = 2,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        UserProvided = 3,
     }
 }

@@ -14,5 +14,8 @@ namespace Evvofen.ObvoRa.Types
         Greedy = 1,
         [Display(Name = "Scrooge", ResourceType = typeof(ApplicationStrings))]
         Scrooge = 2,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        MatchStrategyWithPreferenceOrder = 3,
     }
 }

@@ -39,7 +39,21 @@ namespace Evvofen.ObvoRa.Types
 		[Display(ResourceType = typeof(ApplicationStrings), Name = "PromptForRoomNumber")]
 		PromptForAccessCode = 4,
 
-		UserDevice = 5
+		UserDevice = 5,
+
+		// Members the configuration objects (033) use, added after the existing numbers.
+		Abbreviated = 6,
+		Group = 7,
+		IndividualStations = 8,
+		LiveMic = 9,
+		MicPage = 10,
+		Pages = 11,
+		PromptForZones = 12,
+		ZoneGroups = 13,
+		Zones = 14,
+		dtAccessCode = 15,
+		dtZone = 16,
+		dtZoneGroup = 17,
 	}
 
 	/// <summary>
@@ -64,6 +78,10 @@ namespace Evvofen.ObvoRa.Types
 		/// </summary>
 		[Display(ResourceType = typeof(ApplicationStrings), Name = "Slaved")]
 		Slaved = 2,
+
+		// Members the configuration objects (033) use, added after the existing numbers.
+		Adapt = 3,
+		CloneExisting = 4,
 	}
 
 	/// <summary>
@@ -164,6 +182,10 @@ namespace Evvofen.ObvoRa.Types
 		/// </summary>
 		[Display(ResourceType = typeof(ApplicationStrings), Name = "T2LD")]
 		T2LD,
+
+		// Members the configuration objects (033) use, added after the existing numbers.
+		InputMono = 8,
+		StereoVirtual = 9,
 	}
 
 	/// <summary>
@@ -329,7 +351,58 @@ namespace Evvofen.ObvoRa.Types
 
 		Sign,
 
-		Switch
+		Switch,
+
+		// Members the configuration objects (033) use, added after the existing numbers.
+		ACInnovationsGAILivePlayback = 28,
+		ACInnovationsGAIPlayback = 29,
+		AddConference = 30,
+		Alert = 31,
+		Button = 32,
+		ButtonIntercom = 33,
+		ButtonMonitor = 34,
+		ClearFault = 35,
+		CustomLiveMicPlayback = 36,
+		Definition = 37,
+		DialToStation = 38,
+		Email = 39,
+		ExtAnnouncement = 40,
+		FD = 41,
+		Fault = 42,
+		FaultSend = 43,
+		GAILivePlayback = 44,
+		GAIPlayback = 45,
+		GlobalAllCall = 46,
+		LiveMessageAnnouncement = 47,
+		LiveMicPlayback = 48,
+		LiveSpeakerPageByStation = 49,
+		LogicStateGroupCallActivation = 50,
+		MAS = 51,
+		MonitorStationAll = 52,
+		MusicOff = 53,
+		MusicPage = 54,
+		None = 55,
+		NotSet = 56,
+		OnOff = 57,
+		OneAudioVisual = 58,
+		PlayTakeSlot = 59,
+		PlayVacsFilesScheduled = 60,
+		Record = 61,
+		RecordTakeSlot = 62,
+		RecordedMessageAnnouncement = 63,
+		RunEvent = 64,
+		SecondaryArbitratedMicrophone = 65,
+		SendVisualMessage = 66,
+		SilentConference = 67,
+		SpeakerPage = 68,
+		StartGlobalAction = 69,
+		StopAlarm = 70,
+		StopGlobalAction = 71,
+		TTSMessageAnnouncement = 72,
+		TextToSpeech = 73,
+		UPSLiveMicPlayback = 74,
+		calltrigger = 75,
+		camera = 76,
 	}
 
 	/// <summary>
@@ -381,7 +454,18 @@ namespace Evvofen.ObvoRa.Types
 
 		StandaloneUplinkFacility,
 
-		StandaloneDownlinkFacility
+		StandaloneDownlinkFacility,
+
+		// Members the configuration objects (033) use, added after the existing numbers.
+		Acs = 9,
+		AcsLifeline = 10,
+		Lifeline = 11,
+		LocalController = 12,
+		REMOTE_5400 = 13,
+		REMOTE_8000 = 14,
+		Remote = 15,
+		Remote5400 = 16,
+		VacsLifeline = 17,
 	}
 
 	/// <summary>
@@ -456,6 +540,20 @@ namespace Evvofen.ObvoRa.Types
 		/// </summary>
 		[Display(ResourceType = typeof(ApplicationStrings), Name = "DanteOut")]
 		DanteOut = 512,
+
+		// Members the configuration objects (033) use, added after the existing numbers.
+		Analog = 1024,
+		BGM_1 = 2048,
+		BGM_2 = 4096,
+		Bgm = 8192,
+		Cobranet = 16384,
+		Dante = 32768,
+		External_BGM = 65536,
+		Ip = 131072,
+		MicrophoneZone = 262144,
+		No_Feed = 524288,
+		Other_BGM = 1048576,
+		RequiresBgmFeed = 2097152,
 	}
 
 	/// <summary>
@@ -504,5 +602,19 @@ namespace Evvofen.ObvoRa.Types
 		/// </summary>
 		[Display(ResourceType = typeof(ApplicationStrings), Name = "CobranetDante")]
 		DAB1100_CD,
+
+		// Members the configuration objects (033) use, added after the existing numbers.
+		AoIP = 7,
+		AudioBus = 8,
+		COBRANET = 9,
+		Cobranet = 10,
+		CobranetBridge = 11,
+		DAC = 12,
+		DanteBridge = 13,
+		DanteCobranet = 14,
+		EVVOFEN = 15,
+		Remote5400 = 16,
+		Spirit = 17,
+		Tunneled = 18,
 	}
 }

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Resources;
-using ImageTools.Controls;
 using ImageTools.IO.Png;
 using System.IO;
 using System.Windows.Media.Imaging;
@@ -15,8 +14,6 @@ using Evvofen.GUI.Interfaces;
 using System.ComponentModel.DataAnnotations;
 using Evvofen.ObvoRa.ConfigurationObjects.Validators;
 using System.Windows.Media;
-using Evvofen.GUI.ModelSerialization;
-using Evvofen.ObvoRa.ModelSerializer;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects
 {

@@ -4,8 +4,6 @@ using Model= Evvofen.ObvoRa.Model;
 using ConfigObjects = Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using COMIM= Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using GUITools= Evvofen.GUI.Tools;
-using EVVOFEN.GUI.ImageConverters;
-using Evvofen.ObvoRa.Types.Interfaces;
 using Evvofen.GUI.Tools;
 using Evvofen.GUI.Tools.DataAnnotations;
 using Evvofen.GUI.Interfaces;

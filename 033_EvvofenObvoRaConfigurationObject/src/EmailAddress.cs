@@ -1,12 +1,10 @@
 using Evvofen.ObvoRa.Model;
-using Evvofen.GUI.I18n;
 using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;
 using Evvofen.GUI.Tools.DataAnnotations;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.Types;
-using Evvofen.ObvoRa.Types.Interfaces;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 

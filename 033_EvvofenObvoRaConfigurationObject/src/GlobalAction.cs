@@ -2,13 +2,10 @@ using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using COMIM = Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using GUITools = Evvofen.GUI.Tools;
-using Evvofen.GUI.Types.Interfaces;
 using Evvofen.ObvoRa.Types;
 using ConfigObjects = Evvofen.ObvoRa.ConfigurationObjects;
 using Evvofen.GUI.Tools.DataAnnotations;
-using Evvofen.ObvoRa.Types.Interfaces;
 using Evvofen.GUI.Interfaces;
-using EVVOFEN.GUI.ImageConverters;
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,8 +1,6 @@
 using Evvofen.ObvoRa.Model;
 using COMIM = Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using GUITools = Evvofen.GUI.Tools;
-using EVVOFEN.GUI.ImageConverters;
-using Evvofen.GUI.Types.Interfaces;
 using System.Collections.Generic;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.GUI.Interfaces;

@@ -7,6 +7,7 @@ using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Tools;
 using Model = Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.GUI.Interfaces;
 

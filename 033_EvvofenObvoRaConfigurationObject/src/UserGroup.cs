@@ -6,7 +6,6 @@ using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using System.ComponentModel;
-using MessageID = Evvofen.ObvoRa.Types.MessageID;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects
 {

@@ -11,7 +11,6 @@ using GalaSoft.MvvmLight.Command;
 
 using Evvofen.GUI;
 using Evvofen.GUI.Tools;
-using Evvofen.ObvoRa.Presentation.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 
 using IEvvofenViewModelBase = Evvofen.GUI.Interfaces.IEvvofenViewModelBase;
@@ -19,24 +18,13 @@ using Evvofen.ObvoRa.ConfigurationObjects.Controllers;
 using Evvofen.ObvoRa.ConfigurationObjects.Controllers.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices;
-using Evvofen.ObvoRa.ConfigurationObjects.Presentation.ViewModels;
-using IValidatableModelParser = Evvofen.ObvoRa.ConfigurationObjects.Presentation.Interfaces.IValidatableModelParser;
-using Evvofen.ObvoRa.ViewModel.Controls.ViewModels;
-using Evvofen.ObvoRa.ConfigurationObjects.Controllers.ViewModels;
-using Evvofen.ObvoRa.ConfigurationObjects.Controllers.Presentation.Interfaces;
-using Evvofen.ObvoRa.Presentation.Interfaces.IVacs;
 using Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules;
 using Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules.Interfaces;
 using Evvofen.ObvoRa.Types;
-using Evvofen.ObvoRa.Types.Interfaces;
 
-using Evvofen.ObvoRa.Types.EnumExtensions;
 using Evvofen.ObvoRa.Logging;
 using GalaSoft.MvvmLight.Messaging;
-using Evvofen.GUI.Infrastructure.Messages;
-using Evvofen.ObvoRa.ConfigurationObjects.Messages;
 using IActionOwner = Evvofen.ObvoRa.ConfigurationObjects.Interfaces.IActionOwner;
-using Evvofen.ObvoRa.Types.HardwareConfigParsers;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects
 {

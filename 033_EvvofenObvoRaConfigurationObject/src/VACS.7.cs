@@ -11,8 +11,6 @@ using Evvofen.ObvoRa.ConfigurationObjects.Controllers;
 using Evvofen.ObvoRa.ConfigurationObjects.Controllers.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Enclosures;
-using Evvofen.ObvoRa.ConfigurationObjects.Enclosures.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.SystemSupervision;
 using Evvofen.ObvoRa.ConfigurationObjects.SystemSupervision.Interfaces;
@@ -24,6 +22,7 @@ using Evvofen.ObvoRa.Model.Serialization;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;
+using Telerik.Windows.Controls;
 namespace Evvofen.ObvoRa.ConfigurationObjects
 {
     public partial class VACS :EvvofenViewModelBase, IVacs, IModelParser<Model.Vacs>

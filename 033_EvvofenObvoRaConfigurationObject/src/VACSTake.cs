@@ -1,7 +1,6 @@
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Validators;
 using Evvofen.ObvoRa.Model;
-using Evvofen.ObvoRa.Model.Mapping;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;

@@ -5,7 +5,6 @@ using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;
 using Evvofen.ObvoRa.Model;
-using Evvofen.ObvoRa.Model.Mapping;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects
 {

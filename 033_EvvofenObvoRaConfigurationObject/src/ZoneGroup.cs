@@ -9,7 +9,6 @@ using System.Linq;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects
 {
-    using CallElements;
     using Devices;
     using Devices.Interfaces;
     using System.Collections;
@@ -21,7 +20,6 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
     using System.Windows;
     using Evvofen.GUI;
     using Evvofen.ObvoRa.Types;
-    using Evvofen.ObvoRa.ConfigurationObjects.Modules.Interfaces;
 
     /// <summary>
     /// The validator named in the attribute checks the whole group.

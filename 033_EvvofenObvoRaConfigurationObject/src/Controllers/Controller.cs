@@ -9,6 +9,7 @@ using Evvofen.ObvoRa.ConfigurationObjects.Controllers.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Interfaces;

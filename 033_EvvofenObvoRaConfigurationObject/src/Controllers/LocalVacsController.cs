@@ -15,6 +15,7 @@ using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Properties;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.ObvoRa.ConfigurationObjects.Validators.Controllers;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Types;
@@ -22,7 +23,6 @@ using Evvofen.GUI.Tools;
 using Evvofen.GUI.Tools.DataAnnotations;
 using GalaSoft.MvvmLight.Command;
 
-using Microsoft.Runtime.CompilerServices;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 {

@@ -9,6 +9,7 @@ using Evvofen.ObvoRa.ConfigurationObjects.Devices;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Model.Serialization;
 using Evvofen.ObvoRa.Types;

@@ -19,8 +19,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
     using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
     using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
     using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+    using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
     using Evvofen.ObvoRa.Model;
-    using Evvofen.ObvoRa.ConfigurationObjects.Vms;
     using Evvofen.ObvoRa.Types;
 
     using Evvofen.GUI.Tools;

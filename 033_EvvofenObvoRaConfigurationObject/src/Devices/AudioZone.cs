@@ -8,7 +8,6 @@ using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.Model.Serialization;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Interfaces;
-using IModelParser = Evvofen.ObvoRa.Model.IModelParser<Evvofen.ObvoRa.Model.Zone>;
 using AZC = Evvofen.ObvoRa.Model.Zone;
 using ZC = Evvofen.ObvoRa.Model.Zone;
 using ModelLevel = Evvofen.ObvoRa.Model.Level;

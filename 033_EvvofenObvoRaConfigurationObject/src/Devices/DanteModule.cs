@@ -1,8 +1,7 @@
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Dialogs;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
-using Evvofen.ObvoRa.ConfigurationObjects.ViewModels.PAControls.Dialogs;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.ObvoRa.Model.Devices;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Interfaces;

@@ -11,7 +11,6 @@ using Evvofen.ObvoRa.Types;
 using Evvofen.GUI;
 using Evvofen.GUI.Tools;
 using Evvofen.ObvoRa.Model;
-using Evvofen.ObvoRa.ConfigurationObjects.Devices.Components;
 using GalaSoft.MvvmLight.Messaging;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices

@@ -3,7 +3,6 @@ using System.Linq;
 using GalaSoft.MvvmLight.Command;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.WarningsErrors;
 using Evvofen.ObvoRa.Model.Devices;
 using Evvofen.ObvoRa.Types;
 using System.ComponentModel.DataAnnotations;

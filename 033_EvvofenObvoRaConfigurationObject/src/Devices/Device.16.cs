@@ -5,19 +5,15 @@ using GalaSoft.MvvmLight.Command;
 using System.ComponentModel.DataAnnotations;
 using Evvofen.ObvoRa.ConfigurationObjects.Validators.Devices;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
-using EvvofenGui.Runtime;
 using GalaSoft.MvvmLight.Messaging;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Tools;
 using Evvofen.ObvoRa.Model.Devices;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
-using Evvofen.Interfaces;
 using System.Linq.Expressions;
 using GalaSoft.MvvmLight;
 using System.Net;
-using Evvofen.ObvoRa.Types.Interfaces;
 using Evvofen.GUI.Tools.DataAnnotations;
-using Microsoft.Threading.Tasks.Extensions;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 {

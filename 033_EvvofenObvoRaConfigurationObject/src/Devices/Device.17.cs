@@ -3,29 +3,16 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Linq.Expressions;
 using GalaSoft.MvvmLight.Command;
-using Evvofen.ObvoRa.ConfigurationObjects.Devices.AmpSlots;
-using Evvofen.ObvoRa.ConfigurationObjects.Devices.AmpSlots.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Events;
-using Evvofen.ObvoRa.ConfigurationObjects.Security;
 using Evvofen.ObvoRa.ConfigurationObjects.Validators.Devices;
-using Evvofen.ObvoRa.Model.Devices.LogicDefinition;
-using Evvofen.ObvoRa.Resources.Extensions;
 using Evvofen.ObvoRa.Types;
-using Evvofen.ObvoRa.Types.Events.TriggerEffects;
-using Evvofen.ObvoRa.Types.Events.Trigger;
 using Evvofen.GUI.Tools.DataAnnotations;
 using Evvofen.ObvoRa.Model.Devices;
 using System.Collections.Generic;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 {
-    using Evvofen.ObvoRa.ConfigurationObjects.Annotations;
-    using Evvofen.ObvoRa.ConfigurationObjects.Events.Interfaces;
-    using Evvofen.ObvoRa.ConfigurationObjects.Events.Itp;
-    using Evvofen.ObvoRa.Model.Devices.Interfaces;
     using Evvofen.ObvoRa.Model.Serialization;
-    using Evvofen.ObvoRa.Types.Events;
     using Evvofen.GUI.Tools;
 
     public partial class Device : EvvofenViewModelBase, IMonitorTestOwner, Interfaces.IZoneOwner, IDevice, ConfigurationObjects.Interfaces.IIPv4Device, IModelParser<Model.Devices.Device>, IAudioZoneOwner, IAmpSlotOwner, ICobranetTransmitterOwner, IVisScreenOwner, IDanteModuleOwner, ICobranetReceiverOwner, ISipExtensionOwner, ConfigurationObjects.Interfaces.IActionOwner, ILogicInputOwner, IAudioSourceDevice, ILevelOwner

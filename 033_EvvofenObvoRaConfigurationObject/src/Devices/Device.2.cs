@@ -5,7 +5,6 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 	using System.ComponentModel.DataAnnotations;
 	using System.Globalization;
 	using System.Linq;
-	using Evvofen.ObvoRa.ConfigurationObjects.Behaviors;
 	using Types;
 	using Validators.Devices;
 	using System.Windows.Media.Imaging;

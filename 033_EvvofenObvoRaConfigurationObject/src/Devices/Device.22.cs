@@ -1,15 +1,9 @@
 #region Using
 
-using Evvofen.ObvoRa.ConfigurationObjects.Audio;
-using Evvofen.ObvoRa.ConfigurationObjects.CoNet;
-using Evvofen.ObvoRa.ConfigurationObjects.Filters;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Validators.Devices;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Model.Devices;
-using Evvofen.ObvoRa.Model.Filters;
-using Evvofen.ObvoRa.Model.Pages;
-using Evvofen.ObvoRa.Model.Parsers;
 using Evvofen.ObvoRa.Model.Serialization;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Interfaces;
@@ -18,12 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
-using Evvofen.ObvoRa.Model.Devices.Dynamics;
-using Evvofen.ObvoRa.Types.Dynamics;
-using Evvofen.ObvoRa.Types.Ethernet;
 using System.ComponentModel.DataAnnotations;
-using Evvofen.ObvoRa.ConfigurationObjects.Devices.NAAAA.Dynamics;
-using Evvofen.ObvoRa.ConfigurationObjects.Audio.NAAAA;
 #endregion
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices

@@ -4,7 +4,6 @@ using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Tools;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel;
-using Evvofen.ObvoRa.ConfigurationObjects.Extensions;
 using System.Linq;
 using Evvofen.ObvoRa.ConfigurationObjects.Validators.Devices;
 using Ip = Evvofen.ObvoRa.ConfigurationObjects.Validators.Devices.DeviceValidator;

@@ -2,24 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
-using Evvofen.ObvoRa.ConfigurationObjects.Attributes;
-using Evvofen.ObvoRa.ConfigurationObjects.Audio;
-using Evvofen.ObvoRa.ConfigurationObjects.BaseObjects;
-using Evvofen.ObvoRa.ConfigurationObjects.Computer;
 using Evvofen.ObvoRa.ConfigurationObjects.Controllers;
 using Evvofen.ObvoRa.ConfigurationObjects.Controllers.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Controllers.Logic;
-using Evvofen.ObvoRa.ConfigurationObjects.Devices.Editors;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Exceptions;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Intercom;
-using Evvofen.ObvoRa.ConfigurationObjects.Schedule;
 using Evvofen.ObvoRa.ConfigurationObjects.Validators.Devices;
 using Evvofen.ObvoRa.Model.Devices;
 using Evvofen.ObvoRa.Types;
+using Evvofen.GUI.Tools;
 using DeviceTypes = Evvofen.ObvoRa.Types.DeviceTypes;
-using Enumeration = Evvofen.GUI.Tools.Enumeration;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 {

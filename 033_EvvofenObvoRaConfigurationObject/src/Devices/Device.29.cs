@@ -4,18 +4,13 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Windows;
 using System.Xml.Linq;
-using Evvofen.ObvoRa.ConfigurationObjects.Samples;
 using Evvofen.ObvoRa.ConfigurationObjects.Validators.Devices;
 using Evvofen.ObvoRa.Types;
-using Evvofen.ObvoRa.Types.Alive;
 using Evvofen.ObvoRa.Model.Serialization;
 using Evvofen.GUI;
 using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;
-using Microsoft.Runtime.CompilerServices;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Logic;
-using PortType = Evvofen.ObvoRa.Types.PortType;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 {

@@ -7,7 +7,6 @@ using Evvofen.GUI.Tools;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Model.Devices;
 using Evvofen.ObvoRa.Types;
-using Evvofen.ObvoRa.Types.Errors.Exceptions;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices {
   /// <summary>

@@ -5,20 +5,12 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq.Expressions;
 using System.Windows.Input;
 using Evvofen.GUI.Tools;
-using Evvofen.GUI.Tools.Definitions.Implementations;
-using Evvofen.GUI.Tools.Definitions.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Controllers.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Definitions;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Devices.TwilioObjects;
-using Evvofen.ObvoRa.ConfigurationObjects.Devices.TwilioObjects.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Definitions.Helpers;
-using Evvofen.ObvoRa.ConfigurationObjects.Definitions.Implementations;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.Types;
 using Evvofen.ObvoRa.ConfigurationObjects.Validators.Devices;
 using System.Runtime.CompilerServices;
-using Evvofen.ObvoRa.Types.BaseValues.Controllers;
 using Evvofen.GUI.Interfaces;
 
 

@@ -8,6 +8,7 @@ using Evvofen.GUI.Tools;
 using Evvofen.GUI.Tools.DataAnnotations;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.ObvoRa.Types;
 using Evvofen.ObvoRa.Model.Serialization;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;

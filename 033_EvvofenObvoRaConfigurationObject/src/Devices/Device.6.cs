@@ -6,18 +6,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
     using System.Linq;
     using System.Windows;
     using GalaSoft.MvvmLight.Messaging;
-    using Evvofen.ObvoRa.ConfigurationObjects.Audio;
-    using Evvofen.ObvoRa.ConfigurationObjects.Cable;
-    using Evvofen.ObvoRa.ConfigurationObjects.Devices.Definitions;
     using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
-    using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces.Audio;
     using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
-    using Evvofen.ObvoRa.ConfigurationObjects.Messages;
-    using Evvofen.ObvoRa.ConfigurationObjects.Messages.Devices;
     using Evvofen.ObvoRa.Model;
-    using Evvofen.ObvoRa.Model.Devices.Amps;
-    using Evvofen.ObvoRa.Model.Devices.SerialPorts;
     using Evvofen.ObvoRa.Types;
+    using Evvofen.GUI.Tools;
 
     public partial class Device : EvvofenViewModelBase, IMonitorTestOwner, IZoneOwner, IDevice, IIPv4Device, IAudioZoneOwner, IAmpSlotOwner, ICobranetTransmitterOwner, IVisScreenOwner, IDanteModuleOwner, ICobranetReceiverOwner, ISipExtensionOwner, IActionOwner, ILogicInputOwner, IAudioSourceDevice, ILevelOwner
     {

@@ -615,19 +615,6 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
         #region Nested classes
 
-        public class MicModelImage
-        {
-            public MicModelImage(MicModels micModel, BitmapImage image)
-            {
-                MicModel = micModel;
-                Image = image;
-            }
-
-            public MicModels MicModel { get; private set; }
-
-            public BitmapImage Image { get; private set; }
-        }
-
         #endregion
 
         private string _busManagerIP;
@@ -730,8 +717,6 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         private ObservableCollection<ISIPExtension> sipExtensions;
         private int? start;
         private int? subUnit;
-        private string supervisionDetails;
-        private string supervisionMethod;
         private int systemNumber;
         private bool? testMicCapsule;
         private int? timeSlice;

@@ -12,7 +12,6 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
     using Evvofen.ObvoRa.Model.Devices;
     using Evvofen.ObvoRa.Types;
 
-    using Resources = Evvofen.ObvoRa.ConfigurationObjects.Properties.Resources;
     using System.Linq.Expressions;
 
     public class LogicInput : EvvofenViewModelBase, ILogicInput, IModelParser<Model.Devices.LogicInput>

@@ -3,7 +3,7 @@ using System.ComponentModel.DataAnnotations;
 using Evvofen.ObvoRa.Types;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
-using Evvofen.ObvoRa.ConfigurationObjects.Utilities;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.GUI.Interfaces;
 using Evvofen.ObvoRa.Model;
 using Evvofen.GUI.Tools;

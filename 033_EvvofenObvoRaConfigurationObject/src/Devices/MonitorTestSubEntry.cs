@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GalaSoft.MvvmLight.Command;
-using Evvofen.ObvoRa.ConfigurationObjects.Equipment;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 {

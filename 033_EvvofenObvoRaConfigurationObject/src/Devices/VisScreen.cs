@@ -11,6 +11,7 @@ using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Interfaces;

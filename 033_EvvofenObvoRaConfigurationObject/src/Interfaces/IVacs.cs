@@ -96,7 +96,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Interfaces
         IList<IDaySchedule> ToneScheduleDays { get; set; }
         IList<IToneTemplate> ToneScheduleTemplates { get; set; }
         IToneTemplate CurrentlySelectedToneScheduleTemplate { get; set; }
-        IList<DayNightEntry> DayNightSchedule { get; set; }
+        IList<global::Evvofen.ObvoRa.ConfigurationObjects.DayNightEntry> DayNightSchedule { get; set; }
         IScheduledAction CurrentlySelectedScheduledAction { get; set; }
         SoundcardTypes SoundcardType { get; set; }
         bool RequireSystemNumberUniqueness { get; set; }

@@ -1,7 +1,7 @@
 namespace Evvofen.ObvoRa.ConfigurationObjects.Interfaces
 {
     using System.Collections.Generic;
-    using Annotations;
+    using JetBrains.Annotations;
 
     public interface IVacsFeatures
     {

@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.SystemSupervision.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Serialization;
 using Evvofen.ObvoRa.Model.Serialization;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Interfaces;

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
-using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Audio;
-using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Dialing;
-using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Menus;
-using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Rooms;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;

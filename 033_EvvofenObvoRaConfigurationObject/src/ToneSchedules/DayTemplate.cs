@@ -144,7 +144,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
 
 		#region IModelParser<DayTemplate> Members
 
-		public void ApplyToModel (Model.DayTemplate model)
+		public void ApplyToModel (Model.ToneSchedules.DayTemplate model)
 		{
 			model.TemplateID = this.TemplateID;
 			model.ToneChanges = ToneChanges?.Select(c =>
@@ -154,7 +154,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
 				return model2;
 			}).ToList();
 		}
-		public  void ParseModel (Model.DayTemplate model)
+		public  void ParseModel (Model.ToneSchedules.DayTemplate model)
 		{
 			TemplateID = model.TemplateID;
 		    if (model.ToneChanges != null)

@@ -4,12 +4,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules.Interfaces;
-using Evvofen.ObvoRa.Model.Protocol.Components.Leds;
 using Evvofen.ObvoRa.Model.Serialization;
 using Evvofen.ObvoRa.Model.ToneSchedules;
-using Evvofen.ObvoRa.Model.Zones;
 using Evvofen.ObvoRa.Types;
-using Evvofen.ObvoRa.Types.TimingProgramming;
 using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;
 

@@ -6,7 +6,6 @@ using Evvofen.GUI.Tools;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.Types;
 using System.Linq;
-using Evvofen.ObvoRa.Types.Extensions;
 using Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules.Interfaces;
 using System.Linq.Expressions;
 

@@ -2,7 +2,6 @@
 using GalaSoft.MvvmLight.Command;
 using Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
-using Evvofen.ObvoRa.Serialization;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;

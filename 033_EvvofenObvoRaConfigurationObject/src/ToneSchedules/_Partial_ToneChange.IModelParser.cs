@@ -1,6 +1,5 @@
 using System;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
-using Evvofen.ObvoRa.Types.Extensions;
 using Evvofen.ObvoRa.Types;
 
 

@@ -5,6 +5,7 @@ using Evvofen.ObvoRa.Types;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.GUI.Interfaces;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Validators

@@ -3,6 +3,7 @@ using System.Linq;
 
 using Evvofen.ObvoRa.Types;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Validators
 {

@@ -1,6 +1,7 @@
 using Evvofen.ObvoRa.ConfigurationObjects.Devices;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.ObvoRa.Types;
 using System;
 using System.Linq;

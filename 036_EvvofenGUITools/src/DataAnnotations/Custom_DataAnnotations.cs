@@ -96,7 +96,7 @@ namespace Evvofen.GUI.Tools.DataAnnotations
     #endregion
 
     #region Hidden
-    [AttributeUsage(AttributeTargets.Property)]
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Method)]
     public sealed class HiddenAttribute : Attribute
     {
     }

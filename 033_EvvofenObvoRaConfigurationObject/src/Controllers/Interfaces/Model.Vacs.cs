@@ -5,7 +5,7 @@ using System.Net;
 using Evvofen.ObvoRa.Types;
 using Evvofen.ObvoRa.ConfigurationObjects.Controllers.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
-using Evvofen.ObvoRa.ConfigurationObjects.Utilities;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.GUI.Interfaces;
 using Evvofen.ObvoRa.Model;
 using Evvofen.GUI.Tools;
@@ -13,13 +13,9 @@ using Evvofen.GUI.Tools.DataAnnotations;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using System.Collections.Generic;
-using Evvofen.ObvoRa.ConfigurationObjects.Devices.RDX.Ethernet;
-using Evvofen.ObvoRa.ConfigurationObjects.Devices.RX;
-using Evvofen.ObvoRa.ConfigurationObjects.Devices.TX;
-using Evvofen.ObvoRa.ConfigurationObjects.Extensions;
-using Evvofen.ObvoRa.ConfigurationObjects.Managers;
 using System.Collections;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices;
+using Evvofen.ObvoRa.ConfigurationObjects.Properties;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers.Interfaces
 {

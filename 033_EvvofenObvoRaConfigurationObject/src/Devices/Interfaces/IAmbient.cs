@@ -16,7 +16,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
 	/// device and zone are each exposed both by ID and as an object, and the two forms must be kept
 	/// consistent.
 	/// </summary>
-	public interface IAmbient : IModelParser<Ambient>, IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo
+	public interface IAmbient : IModelParser<global::Evvofen.ObvoRa.Model.Devices.Ambient>, IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo
 	{
 		int? NoiseSensorDeviceID { get; set; }
 

@@ -12,7 +12,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
 	/// <summary>
 	/// Contract for an audio zone that also carries ambient-noise control.
 	/// </summary>
-	public interface IAmbientOwner : IAudioZone, IZone, IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, IModelParser<Zone>, ICloneable<IZone>
+	public interface IAmbientOwner : IAudioZone, IZone, IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, IModelParser<global::Evvofen.ObvoRa.Model.Zone>, ICloneable<IZone>
 	{
         IAmbient Ambient { get; }
     }

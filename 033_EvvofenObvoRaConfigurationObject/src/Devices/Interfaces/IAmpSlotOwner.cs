@@ -11,7 +11,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
 	/// <summary>
 	/// Contract for a device that holds amplifier slots and may also have a backup amplifier.
 	/// </summary>
-	public interface IAmpSlotOwner : IZoneOwner, IDevice, IIPv4Device, IEvvofenViewModelBase, IModelParser<Device>
+	public interface IAmpSlotOwner : IZoneOwner, IDevice, IIPv4Device, IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.Devices.Device>
 	{
         IList<IAmpSlot> AmpSlots { get; set; }
         /// <summary>

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates;
-using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Business;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI;

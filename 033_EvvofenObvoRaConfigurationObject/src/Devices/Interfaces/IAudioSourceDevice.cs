@@ -11,7 +11,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
 	/// <summary>
 	/// Contract for a device that provides audio inputs and can act as a background-music source.
 	/// </summary>
-	public interface IAudioSourceDevice : IDevice, IIPv4Device, IEvvofenViewModelBase, IModelParser<Device>
+	public interface IAudioSourceDevice : IDevice, IIPv4Device, IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.Devices.Device>
 	{
 		bool HasInputLevels { get; }
 		IList<IAudioSource> AudioFeeds { get; set; }

@@ -12,7 +12,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
 	/// Contract for an audio zone on a device, covering background-music routing, level offsets,
 	/// delay and EQ.
 	/// </summary>
-	public interface IAudioZone : IZone, IEvvofenViewModelBase, IModelParser<Zone>, ICloneable<IZone>
+	public interface IAudioZone : IZone, IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.Zone>, ICloneable<IZone>
 	{
         IAudioZoneOwner Owner { get; }
 

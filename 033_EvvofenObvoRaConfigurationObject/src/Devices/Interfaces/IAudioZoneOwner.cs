@@ -1,19 +1,17 @@
 using System.Collections.Generic;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates;
-using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Business;
 using Evvofen.ObvoRa.Model.Devices;
 using Evvofen.GUI.Interfaces;
 
 using Evvofen.GUI.Tools;
-using Evvofen.GUI.Tools.Validation;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
 {
 	/// <summary>
 	/// Contract for a device that owns audio zones and exposes named output levels.
 	/// </summary>
-	public interface IAudioZoneOwner : IZoneOwner , IDevice, IIPv4Device, IEvvofenViewModelBase, IModelParser<Device>
+	public interface IAudioZoneOwner : IZoneOwner , IDevice, IIPv4Device, IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.Devices.Device>
 	{
         bool ListensToBgm { get; }
 

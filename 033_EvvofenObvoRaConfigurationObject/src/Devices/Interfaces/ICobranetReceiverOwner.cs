@@ -11,7 +11,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
     /// <summary>
     /// Contract for a device that holds networked audio receivers.
     /// </summary>
-    public interface ICobranetReceiverOwner : IDevice, IIPv4Device, IEvvofenViewModelBase, IModelParser<Device>
+    public interface ICobranetReceiverOwner : IDevice, IIPv4Device, IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.Devices.Device>
     {
         /// <summary>
         /// Supplies the ID to give a newly added receiver.

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates;
-using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Business;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Types;

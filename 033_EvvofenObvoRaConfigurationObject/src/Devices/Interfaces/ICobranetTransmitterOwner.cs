@@ -11,7 +11,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
     /// <summary>
     /// Contract for a device that holds networked audio transmitters.
     /// </summary>
-    public interface ICobranetTransmitterOwner : IDevice, IIPv4Device, IEvvofenViewModelBase, IModelParser<Device>
+    public interface ICobranetTransmitterOwner : IDevice, IIPv4Device, IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.Devices.Device>
     {
         int NextTransmitterID();
 

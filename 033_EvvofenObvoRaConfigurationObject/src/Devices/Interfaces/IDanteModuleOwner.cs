@@ -11,7 +11,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
     /// <summary>
     /// Contract for a device that carries Dante modules, sharing one netmask and gateway.
     /// </summary>
-    public interface IDanteModuleOwner : IDevice, IIPv4Device, IEvvofenViewModelBase, IModelParser<Device>
+    public interface IDanteModuleOwner : IDevice, IIPv4Device, IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.Devices.Device>
     {
         IList<IDanteModule> DanteModules { get; set; }
 

@@ -11,7 +11,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
     /// <summary>
     /// Contract for one Dante receive channel.
     /// </summary>
-    public interface IDanteReceiver : IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, ICloneable<IDanteReceiver>, IModelParser<DanteReceiver>
+    public interface IDanteReceiver : IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, ICloneable<IDanteReceiver>, IModelParser<global::Evvofen.ObvoRa.Model.Devices.DanteReceiver>
     {
         IDanteReceiverOwner Owner { get; }
 

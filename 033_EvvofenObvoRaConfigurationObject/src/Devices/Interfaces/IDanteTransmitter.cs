@@ -11,7 +11,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
     /// <summary>
     /// Contract for one Dante transmit channel.
     /// </summary>
-    public interface IDanteTransmitter : IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, IModelParser<DanteTransmitter>, ICloneable<IDanteTransmitter>
+    public interface IDanteTransmitter : IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, IModelParser<global::Evvofen.ObvoRa.Model.Devices.DanteTransmitter>, ICloneable<IDanteTransmitter>
     {
         IDanteTransmitterOwner Owner { get; }
 

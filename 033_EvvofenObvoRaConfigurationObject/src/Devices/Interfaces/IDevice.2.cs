@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates;
-using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Business;
 using Evvofen.ObvoRa.Model.Devices;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Interfaces;
 
 using Evvofen.GUI.Tools;
-using Evvofen.GUI.Tools.Validation;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
 {
@@ -16,7 +14,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
     /// Contract for any configured device in the system, covering identity, network addresses, mic
     /// numbers, ownership links, intercom and phone settings, and flags for the device family.
     /// </summary>
-    public interface IDevice : IIPv4Device, IEvvofenViewModelBase, IModelParser<Device>
+    public interface IDevice : IIPv4Device, IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.Devices.Device>
     {
         IVacs ParentSystem { get; set; }
 

@@ -1,5 +1,4 @@
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
-using Evvofen.ObvoRa.Model.Services;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces {
   /// <summary>Interface for devices configured under the Devices section of the new config tool.</summary>

@@ -1,13 +1,11 @@
 using System;
 using System.ComponentModel;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates;
-using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Business;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.Model;
 using Evvofen.GUI.Interfaces;
 
 using Evvofen.GUI.Tools;
-using Evvofen.GUI.Tools.Validation;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
 {

@@ -13,7 +13,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
     /// Contract for what an intercom button does. ActionType decides which field applies: the
     /// event, the digits to dial or the global action.
     /// </summary>
-    public interface IIntercomButtonAction : IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, IModelParser<IntercomButtonAction>
+    public interface IIntercomButtonAction : IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, IModelParser<global::Evvofen.ObvoRa.Model.IntercomButtonAction>
     {
         IDevice ParentDevice { get;  }
 

@@ -6,7 +6,6 @@ using Evvofen.ObvoRa.Model;
 using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;
 
-using Evvofen.GUI.Tools.Validation;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
 {
@@ -14,7 +13,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
 	/// Contract for an adjustable level. CurrentValue is expected to lie between Minimum and
 	/// Maximum.
 	/// </summary>
-	public interface ILevel : IEvvofenViewModelBase, IModelParser<Level>, ICloneable<ILevel>
+	public interface ILevel : IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.Level>, ICloneable<ILevel>
 	{
 	    int Minimum { get; }
         int Maximum { get; }

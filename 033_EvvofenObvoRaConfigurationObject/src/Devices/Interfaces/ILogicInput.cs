@@ -6,7 +6,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
     /// <summary>
     /// Contract for one logic input, which fires separate actions on its on and off transitions.
     /// </summary>
-    public interface ILogicInput : IModelParser<LogicInput>
+    public interface ILogicInput : IModelParser<global::Evvofen.ObvoRa.Model.Devices.LogicInput>
     {
         int ID { get; set; }
 

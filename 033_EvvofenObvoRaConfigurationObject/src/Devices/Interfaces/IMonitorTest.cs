@@ -14,7 +14,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
     /// Contract for the line-monitoring test of a device. It holds one or more test runs and
     /// optional external monitor points.
     /// </summary>
-    public interface IMonitorTest : IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, IModelParser<MonitorTest>
+    public interface IMonitorTest : IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, IModelParser<global::Evvofen.ObvoRa.Model.Devices.MonitorTest>
     {
         IMonitorTestOwner Owner { get; }
 

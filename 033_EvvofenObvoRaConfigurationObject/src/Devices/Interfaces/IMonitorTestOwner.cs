@@ -11,7 +11,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
     /// <summary>
     /// Contract for a device that owns a monitoring test.
     /// </summary>
-    public interface IMonitorTestOwner : IZoneOwner, IDevice, IIPv4Device, IEvvofenViewModelBase, IModelParser<Device>
+    public interface IMonitorTestOwner : IZoneOwner, IDevice, IIPv4Device, IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.Devices.Device>
     {
         IMonitorTest MonTest { get; set; }
 

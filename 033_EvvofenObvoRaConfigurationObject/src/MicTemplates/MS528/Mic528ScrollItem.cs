@@ -3,20 +3,13 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 
 using GalaSoft.MvvmLight.Messaging;
-using Evvofen.ObvoRa.ConfigurationObjects.Messages;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Messages;
-using Evvofen.ObvoRa.ConfigurationObjects.Settings;
 using Evvofen.ObvoRa.ConfigurationObjects.Validators;
-using Evvofen.ObvoRa.ConfigurationObjects.Validators.Messages;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.MS528.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Validators.MicTemplates.MS528;
 using Evvofen.ObvoRa.Model.MicTemplates;
-using Evvofen.ObvoRa.Model.Interfaces.MicTemplates;
 using Evvofen.GUI.Tools;
 using Evvofen.GUI.Interfaces;
-using Evvofen.GUI.Messages;
-using VACS_Administrator.Common.Settings;
 using Mic528ScrollItemModel = Evvofen.ObvoRa.Model.MicTemplates.Mic528ScrollItem;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.MS528

@@ -20,7 +20,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.SystemSupervision.Interfaces
         /// <summary>
         /// A settable sequence beside the five lists below.
         /// </summary>
-        IEnumerable<IFaultDescription> FaultDescriptions { get; set; }
+        IEnumerable<IFaultDescription> FaultDescriptions { get; }
 
         IList<ISNMPEndpoint> SNMPEndpoints { get; set; }
 

@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using GalaSoft.MvvmLight.Command;
 using Evvofen.GUI.Tools;
 using Evvofen.GUI.Interfaces;

@@ -8,6 +8,7 @@ using System.Windows.Input;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Templates.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Validators.Attributes;
 using GalaSoft.MvvmLight.Command;

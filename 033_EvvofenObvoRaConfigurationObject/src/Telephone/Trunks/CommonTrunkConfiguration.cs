@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks.Interfaces;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Types;

@@ -1,10 +1,11 @@
 using GalaSoft.MvvmLight.Messaging;
 using Evvofen.ObvoRa.ConfigurationObjects.Controllers.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Extensions;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks.Interfaces;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Types;
+using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;
 using Evvofen.GUI.Tools.DataAnnotations;
 

@@ -13,6 +13,7 @@ using Evvofen.ObvoRa.ConfigurationObjects.Devices;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks.Interfaces;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Types;

@@ -10,7 +10,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules.Interfaces
     /// <summary>
     /// Interface for a DaySchedule
     /// </summary>
-    public interface IDaySchedule : IEvvofenViewModelBase, IToneOwner, IModelParser<DaySchedule>
+    public interface IDaySchedule : IEvvofenViewModelBase, IToneOwner, IModelParser<global::Evvofen.ObvoRa.Model.ToneSchedules.DaySchedule>
     {
         /// <summary>
         /// Unsubscribes and resubscribes to the tone event class changed handler

@@ -7,7 +7,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules.Interfaces
     /// <summary>
     /// Interface for a DayTemplate
     /// </summary>
-    public interface IDayTemplate : IEvvofenViewModelBase, IModelParser<DayTemplate>
+    public interface IDayTemplate : IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.ToneSchedules.DayTemplate>
     {
         /// <summary>
         /// Gets the template ID.

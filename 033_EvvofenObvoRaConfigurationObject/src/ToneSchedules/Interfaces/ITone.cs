@@ -8,7 +8,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules.Interfaces
     /// <summary>
     /// Interface for a tone
     /// </summary>
-    public interface ITone : IEvvofenViewModelBase, IModelParser<Tone>
+    public interface ITone : IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.ToneSchedules.Tone>
     {
         /// <summary>
         /// Gets the ID.

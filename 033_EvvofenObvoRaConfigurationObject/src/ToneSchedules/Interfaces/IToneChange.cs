@@ -9,7 +9,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules.Interfaces
     /// <summary>
     /// Interface for a tone change
     /// </summary>
-    public interface IToneChange : IEvvofenViewModelBase, IModelParser<ToneChange>
+    public interface IToneChange : IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.ToneSchedules.ToneChange>
     {
         /// <summary>
         /// Gets the tone.

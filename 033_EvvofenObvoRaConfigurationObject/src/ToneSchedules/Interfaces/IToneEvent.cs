@@ -10,7 +10,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules.Interfaces
     /// <summary>
     /// Interface for an event
     /// </summary>
-    public interface IToneEvent : IEvvofenViewModelBase, IModelParser<ToneEvent>
+    public interface IToneEvent : IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.ToneSchedules.ToneEvent>
     {
         /// <summary>
         /// Gets or sets the tone.

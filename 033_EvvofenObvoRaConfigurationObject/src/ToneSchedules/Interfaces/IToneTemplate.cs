@@ -9,7 +9,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules.Interfaces
     /// <summary>
     /// Interface for a tone template
     /// </summary>
-    public interface IToneTemplate : IEvvofenViewModelBase, IToneOwner, IModelParser<ToneTemplate>, ICloneable<IToneTemplate>
+    public interface IToneTemplate : IEvvofenViewModelBase, IToneOwner, IModelParser<global::Evvofen.ObvoRa.Model.ToneSchedules.ToneTemplate>, ICloneable<IToneTemplate>
     {
         /// <summary>
         /// Gets the ID.

@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates;
-using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Business;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;
-using Evvofen.GUI.Tools.Validation;
 using System.ComponentModel.DataAnnotations;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ.Interfaces
@@ -16,7 +14,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ.Interfaces
 	/// Contract for one band of an equalizer. Each optional parameter is paired with a Has flag,
 	/// and the nullable value only applies when that flag is true for the current Type.
 	/// </summary>
-	public interface IEQBand : IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, IModelParser<EQBand>,ICloneable<IEQBand>
+	public interface IEQBand : IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, IModelParser<global::Evvofen.ObvoRa.Model.EQBand>,ICloneable<IEQBand>
 	{
         IEQObject Owner { get; }
 		int ID { get; }

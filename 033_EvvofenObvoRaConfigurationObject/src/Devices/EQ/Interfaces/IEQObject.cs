@@ -2,14 +2,11 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates;
-using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Business;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces.Business;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;
-using Evvofen.GUI.Tools.Validation;
 using System.ComponentModel.DataAnnotations;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ.Interfaces
@@ -18,7 +15,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ.Interfaces
     /// Contract for an equalizer. It owns an ordered list of bands plus the bypass and gain
     /// settings shared by all of them.
     /// </summary>
-    public interface IEQObject : IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, IModelParser<EQ>, ICloneable<IEQObject>
+    public interface IEQObject : IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, IModelParser<Model.EQ>, ICloneable<IEQObject>
 	{
         /// <summary>
         /// The device that carries this EQ, which is distinct from the logical Owner and ZoneOwner

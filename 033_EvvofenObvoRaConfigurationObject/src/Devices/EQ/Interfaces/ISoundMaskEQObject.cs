@@ -14,7 +14,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ.Interfaces
 	/// Contract for a sound-masking EQ. It redeclares Owner with the sound-mask owner type, so
 	/// callers that hold it as IEQObject get the base Owner instead.
 	/// </summary>
-	public interface ISoundMaskEQObject : IEQObject, IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, IModelParser<EQ>, ICloneable<IEQObject>, IModelParser<SoundMaskEQ>
+	public interface ISoundMaskEQObject : IEQObject, IEvvofenViewModelBase, INotifyPropertyChanged, IEditableObject, IDataErrorInfo, IModelParser<Model.EQ>, ICloneable<IEQObject>, IModelParser<SoundMaskEQ>
 	{
         ISoundMaskEQOwner Owner { get; }
 	    

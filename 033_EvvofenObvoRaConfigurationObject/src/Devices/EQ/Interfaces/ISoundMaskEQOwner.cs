@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates;
-using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Business;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Types;

@@ -6,7 +6,6 @@ using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects;
 using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;
-using CommonResources = Evvofen.ObvoRa.Types.CommonResources;
 using TouchModel = Evvofen.ObvoRa.Model.MicTemplates;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Abstract

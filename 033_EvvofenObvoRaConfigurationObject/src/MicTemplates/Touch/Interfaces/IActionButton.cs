@@ -1,7 +1,7 @@
 using System.Windows.Media;
 namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces
 {
-    using Annotations;
+    using JetBrains.Annotations;
     using Evvofen.ObvoRa.Model.MicTemplates;
 
     public interface IActionButton : ITouchMicTemplateObject, ICloneable<ITouchMicTemplateObject>, IIdentifiable<int>, IModelParser<TouchMicTemplateActionButton>

@@ -1,6 +1,6 @@
 namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces
 {
-    using Annotations;
+    using JetBrains.Annotations;
 
     /// <summary>
     /// Covariant in T, so a clone of a derived interface can be used where a base is expected.

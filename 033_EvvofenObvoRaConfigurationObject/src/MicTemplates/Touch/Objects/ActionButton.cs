@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using Evvofen.ObvoRa.ConfigurationObjects;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices;
-using Evvofen.ObvoRa.ConfigurationObjects.ExtendedObjects;
 using Evvofen.ObvoRa.Types;
 using System.Windows.Media;
 using System.ComponentModel;

@@ -3,7 +3,6 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using Evvofen.ObvoRa.ConfigurationObjects.Common.Abstract;
     using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
     using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Abstract;
     using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;

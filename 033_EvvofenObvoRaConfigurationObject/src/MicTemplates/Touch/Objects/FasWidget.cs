@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using Evvofen.ObvoRa.ConfigurationObjects.Common.Abstract;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Abstract;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Evvofen.GUI.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Common.Abstract;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Abstract;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.Model.MicTemplates;

@@ -11,6 +11,7 @@ using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Abstract;
 using System.Windows.Media;
 using Evvofen.ObvoRa.Model.MicTemplates;
+using TouchMicTemplateObject = Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Abstract.TouchMicTemplateObject;
 using Evvofen.GUI.Interfaces;
 using Evvofen.ObvoRa.Types;
 using System.Collections.ObjectModel;

@@ -7,6 +7,7 @@ using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Abstract;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.Model.MicTemplates;
+using TouchMicTemplateObject = Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Abstract.TouchMicTemplateObject;
 using Evvofen.GUI.Interfaces;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects

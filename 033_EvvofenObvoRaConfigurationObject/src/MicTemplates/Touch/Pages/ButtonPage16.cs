@@ -3,7 +3,6 @@ using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects;
 using Evvofen.ObvoRa.Model.MicTemplates;
 using Evvofen.ObvoRa.Types;
-using Evvofen.GUI.Concrete;
 using Evvofen.GUI.Tools;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Pages

@@ -1,6 +1,5 @@
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.Model.MicTemplates;
-using Evvofen.GUI.Concrete;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Tools;

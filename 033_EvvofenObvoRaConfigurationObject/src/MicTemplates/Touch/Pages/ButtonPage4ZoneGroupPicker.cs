@@ -2,11 +2,10 @@ using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Abstract;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects;
 using Evvofen.ObvoRa.Model.MicTemplates;
+using TouchMicTemplatePage = Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Abstract.TouchMicTemplatePage;
 using Evvofen.ObvoRa.Types;
 using System.Collections.Generic;
 using System.Linq;
-using Evvofen.ObvoRa.Model.MicTemplates.Touch.Objects;
-using Evvofen.GUI.Log;
 using Evvofen.GUI.Tools;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Pages

@@ -4,7 +4,7 @@ using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Abstract;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects;
 using Evvofen.ObvoRa.Model.MicTemplates;
-using Evvofen.GUI.Concrete;
+using TouchMicTemplatePage = Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Abstract.TouchMicTemplatePage;
 using Evvofen.GUI.Tools;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Pages

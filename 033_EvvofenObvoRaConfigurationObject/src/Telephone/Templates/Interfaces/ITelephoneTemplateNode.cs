@@ -13,7 +13,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Templates.Interfaces
     /// <summary>
     /// Interface in which to model objects to build a tree for the creation of a telephone template
     /// </summary>
-    public interface ITelephoneTemplateNode : IModelParser<TelephoneTemplateNode>, ITelephoneTemplateNodeOwner, ICloneable<ITelephoneTemplateNode>
+    public interface ITelephoneTemplateNode : IModelParser<global::Evvofen.ObvoRa.Model.TelephoneTemplateNode>, ITelephoneTemplateNodeOwner, ICloneable<ITelephoneTemplateNode>
     {
         /// <summary>
         /// Gets or sets the keypress. Also mapped to the position constraint
@@ -69,7 +69,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Templates.Interfaces
         /// Generates the model.
         /// </summary>
         /// <returns>TelephoneTemplateNode.</returns>
-        TelephoneTemplateNode GenerateModel();
+        global::Evvofen.ObvoRa.Model.TelephoneTemplateNode GenerateModel();
 
         /// <summary>
         /// Reevaluates the commands.
