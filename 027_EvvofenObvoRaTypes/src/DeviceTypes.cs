@@ -1103,5 +1103,13 @@ namespace Evvofen.ObvoRa.Types
         Xio64Fn = 1350,
         Zonara250U = 1351,
         _500Network = 1352,
+        ANALOGOUT = 1353,
+        BGM_SOURCE = 1354,
+        DSP44Hi = 1355,
+        DSP44SR8 = 1356,
+        LOCAL_AUDIO = 1357,
+        MONITOR_MIC = 1358,
+        Spkr44Hi = 1359,
+        Spkr44SR8 = 1360,
     }
 }

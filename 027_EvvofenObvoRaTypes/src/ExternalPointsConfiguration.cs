@@ -18,6 +18,10 @@ namespace Evvofen.ObvoRa.Types
         /// <summary>
         /// The T9032RL configuration supporting upto 32 relay outputs and 16 optoisolated inputs.
         /// </summary>
-        MT32 = 2
+        MT32 = 2,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        Contacts = 3,
+        External = 4,
     }
 }

@@ -29,5 +29,9 @@ namespace Evvofen.ObvoRa.Types
         EXCEPTION = 7,
         GENERIC = 8,
         SPECIFIC = 9,
+        Device = 10,
+        Protocol = 11,
+        Special = 12,
+        SpecificDevice = 13,
     }
 }

@@ -23,6 +23,10 @@ namespace Evvofen.ObvoRa.Types
         [Display(ResourceType = typeof(ApplicationStrings), Name = "Yearly")]
         Yearly = 4,
 
-        MonthlyDayWeek = 5
+        MonthlyDayWeek = 5,
+
+        // Members the configuration objects (033) use, added after the existing numbers.
+        Every = 6,
+        WeeklyOnDay = 7,
     }
 }

@@ -20,5 +20,6 @@ namespace Evvofen.ObvoRa.Types
         DevicesViaPbx = 5,
         ExtensionViaExternalPbx = 6,
         NotConfigured = 7,
+        EachVacsServer = 8,
     }
 }

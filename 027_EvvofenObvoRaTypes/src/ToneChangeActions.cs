@@ -14,5 +14,7 @@ namespace Evvofen.ObvoRa.Types
 
         // Members the configuration objects (033) use, added after the existing numbers.
         Undefined = 2,
+        EnableTone = 3,
+        RemoveTone = 4,
     }
 }

@@ -403,6 +403,7 @@ namespace Evvofen.ObvoRa.Types
 		UPSLiveMicPlayback = 74,
 		calltrigger = 75,
 		camera = 76,
+		Undefined = 77,
 	}
 
 	/// <summary>

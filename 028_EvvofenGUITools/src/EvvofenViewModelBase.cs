@@ -86,9 +86,15 @@ namespace Evvofen.GUI.Tools
             return _valueCache.TryGetValue(NameOf(propertyExpression), out value) ? (T)value : default(T);
         }
 
+        /// <summary>
+        /// Caches a value and returns it; caching null drops the cached value.
+        /// </summary>
         protected T SetCachedValue<T>(Expression<Func<T>> propertyExpression, T value)
         {
-            _valueCache[NameOf(propertyExpression)] = value;
+            if (value == null)
+                _valueCache.Remove(NameOf(propertyExpression));
+            else
+                _valueCache[NameOf(propertyExpression)] = value;
             return value;
         }
 
@@ -107,10 +113,7 @@ namespace Evvofen.GUI.Tools
         /// </summary>
         protected void Set<T>(Expression<Func<T>> propertyExpression, T value)
         {
-            if (value == null)
-                InvalidateCache(propertyExpression);
-            else
-                SetCachedValue(propertyExpression, value);
+            SetCachedValue(propertyExpression, value);
             RaisePropertyChanged(propertyExpression);
         }
 

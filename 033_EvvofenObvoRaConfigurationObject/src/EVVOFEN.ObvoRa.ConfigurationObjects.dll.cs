@@ -76,7 +76,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 				// read. Enumerable.Count throws ArgumentNullException while DeviceList is null.
 				// For example, two HD amplifiers and one RIC_C8 give 2 here and 1 from
 				// SDEndpoints.
-				return (uint)Enumerable.Count<IDevice>(this.DeviceList, (IDevice device) => Enumerable.Contains<DeviceTypes>(hdList, device.DeviceType));
+				return (uint)Enumerable.Count<IDevice>(this.DeviceList, (IDevice device) => Enumerable.Contains<DeviceTypes>(hdList, device.Type.GetValueOrDefault()));
 			}
 		}
 
@@ -123,7 +123,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 				};
 				// Counts standard-definition devices the same way as HDEndpoints. A type in
 				// neither list is counted by neither property.
-				return (uint)Enumerable.Count<IDevice>(this.DeviceList, (IDevice device) => Enumerable.Contains<DeviceTypes>(sdList, device.DeviceType));
+				return (uint)Enumerable.Count<IDevice>(this.DeviceList, (IDevice device) => Enumerable.Contains<DeviceTypes>(sdList, device.Type.GetValueOrDefault()));
 			}
 		}
 

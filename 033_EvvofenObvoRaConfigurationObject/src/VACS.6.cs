@@ -354,7 +354,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 // default device of that type.
                 if (act.InputType != null)
                 {
-                    var a = DefaultDeviceList.FirstOrDefault(d => d.DeviceType.GetValueOrDefault() == act.InputType) as IActionOwner;
+                    var a = DefaultDeviceList.FirstOrDefault(d => d.Type.GetValueOrDefault() == act.InputType) as IActionOwner;
                     if (a != null) act.SetParent(a);
                 }
             }

@@ -57,7 +57,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 // therefore only allowed when the selected system is the only controller left.
                 var depList = Controllers.Where(c => c != CurrentlySelectedSystem).Aggregate("",(s, c) => s + Environment.NewLine + c.Description);
 
-                if (depList.IsNullOrWhitespace())
+                if (string.IsNullOrWhiteSpace(depList))
                 {
                     if (await RadWindow.ConfirmAsync(deleteItemMessage))
                     {

@@ -272,9 +272,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 				// Every DayOfWeek gets an entry here, so the getter can change the stored list.
 				// Before day d is handled, days 0 to d-1 already have entries, so inserting at
 				// index (int)day stays within the list.
-				foreach (DayOfWeek day in EnumHelper.GetValues(typeof(DayOfWeek)).Cast<DayOfWeek>().ToList())
+				foreach (DayOfWeek day in Enum.GetValues(typeof(DayOfWeek)).Cast<DayOfWeek>().ToList())
 				{
-					var entry = _dayNightSchedule.FirstOrDefault(e => e.Day == day);
+					var entry = _dayNightSchedule.FirstOrDefault(e => e.WeekDay == day);
 					if (entry == null)
 					{
 						entry = new DayNightEntry(day, null, null, false);
@@ -285,7 +285,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 				// The list is re-sorted by Day only if an entry was added. An incoming list that
 				// already covers all seven days keeps its own order.
 				if (changed)
-					_dayNightSchedule = _dayNightSchedule.OrderBy(e => e.Day).ToList();
+					_dayNightSchedule = _dayNightSchedule.OrderBy(e => e.WeekDay).ToList();
 				return _dayNightSchedule;
 			}
 			set

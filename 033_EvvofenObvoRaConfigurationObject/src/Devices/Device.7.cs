@@ -66,7 +66,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                         bgmIndexes.Add(index);
                         // An existing feed at this index is reused, so bindings to it survive a
                         // rebuild. Only its FeedType is overwritten below.
-                        var source = audioFeeds.FirstOrDefault(f => f.Index == index);
+                        var source = audioFeeds.FirstOrDefault(f => f.DeviceIndex == index);
                         if (source == null)
                         {
                             source = new AudioSource(this, index, feedTypeToSet);
@@ -81,13 +81,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     if (Type == DeviceTypes.EnovaDsp)
                     {
                         // ToList takes a snapshot before the flags are changed.
-                        foreach (var inputInBgm in audioFeeds.Where(s => IsTheAudioFeedIndexAnalogInput(s.Index)).ToList())
+                        foreach (var inputInBgm in audioFeeds.Where(s => IsTheAudioFeedIndexAnalogInput(s.DeviceIndex)).ToList())
                         {
                             inputInBgm.FeedType = inputInBgm.FeedType & ~AudioFeedType.Bgm;
                         }
                     }
                     // Remove all analog inputs that are not part of the device spec
-                    foreach (var extra in audioFeeds.Where(s => s.Index > 0 && s.Index < first || s.Index > NumberOfAnalogIns).ToList())
+                    foreach (var extra in audioFeeds.Where(s => s.DeviceIndex > 0 && s.DeviceIndex < first || s.DeviceIndex > NumberOfAnalogIns).ToList())
                         audioFeeds.Remove(extra);
 
                 }
@@ -238,7 +238,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     {
                         // Only missing choices are created. A feed that already exists at that
                         // index keeps its flags and description.
-                        var oldFeed = audioFeeds.FirstOrDefault(feed => feed.Index == newFeed.Item1);
+                        var oldFeed = audioFeeds.FirstOrDefault(feed => feed.DeviceIndex == newFeed.Item1);
                         if (oldFeed == null)
                         {
                             oldFeed = new AudioSource(this, newFeed.Item1, newFeed.Item2)
@@ -258,7 +258,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     // keep their current type.
                     for (int i = 0; i < NumberOfAnalogIns.Value; i++)
                     {
-                        var source = audioFeeds.FirstOrDefault(f => f.Index == (i + 1));
+                        var source = audioFeeds.FirstOrDefault(f => f.DeviceIndex == (i + 1));
                         if (source == null)
                         {
                             source = new AudioSource(this, i + 1, AudioFeedType.Analog);
@@ -270,13 +270,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
                 // For enova only, analog inputs can't be BGM feeds
                 // Remove the bgm flag if one has been set
-                foreach (var inputInBgm in audioFeeds.Where(s => Type == DeviceTypes.EnovaDsp && IsTheAudioFeedIndexAnalogInput(s.Index)))
+                foreach (var inputInBgm in audioFeeds.Where(s => Type == DeviceTypes.EnovaDsp && IsTheAudioFeedIndexAnalogInput(s.DeviceIndex)))
                 {
                     inputInBgm.FeedType = inputInBgm.FeedType & ~AudioFeedType.Bgm;
                 }
 
                 // Remove all local audio feeds that are not part of the device spec
-                foreach (var extra in audioFeeds.Where(s => s.Index < 0 && !bgmIndexes.Contains(s.Index)).ToList())
+                foreach (var extra in audioFeeds.Where(s => s.DeviceIndex < 0 && !bgmIndexes.Contains(s.DeviceIndex)).ToList())
                     audioFeeds.Remove(extra);
                 
 
