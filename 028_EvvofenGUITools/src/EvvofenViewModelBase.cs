@@ -133,7 +133,7 @@ namespace Evvofen.GUI.Tools
 
         #region Errors
 
-        protected void AddError(string propertyName, string message)
+        public void AddError(string propertyName, string message)
         {
             List<string> list;
             if (!_errors.TryGetValue(propertyName, out list))
@@ -147,6 +147,20 @@ namespace Evvofen.GUI.Tools
         {
             if (_errors.Remove(propertyName))
                 RaisePropertyChanged(propertyName);
+        }
+
+        /// <summary>True while errors added by <see cref="AddError"/> remain.</summary>
+        public bool HasErrors
+        {
+            get { return _errors.Values.Any(list => list.Any()); }
+        }
+
+        public void ClearErrors()
+        {
+            var names = _errors.Keys.ToList();
+            _errors.Clear();
+            foreach (var name in names)
+                RaisePropertyChanged(name);
         }
 
         /// <summary>

@@ -25,6 +25,14 @@ namespace Evvofen.GUI.Tools {
             get { return ResourceManager.GetString("ErrorParams_Unique", Culture); }
         }
 
+        public static string HideAdvancedProperties {
+            get { return ResourceManager.GetString("HideAdvancedProperties", Culture); }
+        }
+
+        public static string ShowAdvancedProperties {
+            get { return ResourceManager.GetString("ShowAdvancedProperties", Culture); }
+        }
+
         public static string ErrorParams_UniqueParentAndCollection {
             get { return ResourceManager.GetString("ErrorParams_UniqueParentAndCollection", Culture); }
         }

@@ -1,5 +1,8 @@
+using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
+using Evvofen.GUI.Converters;
 
 namespace Evvofen.GUI.Controls
 {
@@ -8,6 +11,21 @@ namespace Evvofen.GUI.Controls
     /// </summary>
     public class NullableComboBox : ComboBox
     {
+        /// <summary>
+        /// Marks the items as enum values: they are shown by their friendly names.
+        /// </summary>
+        public void SetEnum(bool isEnum)
+        {
+            if (!isEnum)
+            {
+                ItemTemplate = null;
+                return;
+            }
+            var text = new FrameworkElementFactory(typeof(TextBlock));
+            text.SetBinding(TextBlock.TextProperty, new Binding { Converter = new EnumToFriendlyNameConverter() });
+            ItemTemplate = new DataTemplate { VisualTree = text };
+        }
+
         protected override void OnKeyDown(KeyEventArgs e)
         {
             if (e.Key == Key.Delete || e.Key == Key.Back)

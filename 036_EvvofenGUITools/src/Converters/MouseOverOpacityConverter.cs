@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Linq;
 using Evvofen.GUI.Tools.MultiBinding;
+using IMultiValueConverter = Evvofen.GUI.Tools.MultiBinding.IMultiValueConverter;
 
 namespace Evvofen.GUI.Tools.Converters
 {

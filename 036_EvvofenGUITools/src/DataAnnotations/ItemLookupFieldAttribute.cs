@@ -25,7 +25,7 @@ namespace Evvofen.GUI.Tools.DataAnnotations
         /// Both paths are property names on the form's item type: the collection to list and the
         /// member shown for each entry.
         /// </summary>
-        public ItemLookupFieldAttribute(string itemsSourceMemberPath, string itemDisplayMemberPath)
+        public ItemLookupFieldAttribute(string itemsSourceMemberPath, string itemDisplayMemberPath = null)
         {
             this.ItemsSourceMemberPath = itemsSourceMemberPath;
             this.ItemDisplayMemberPath = itemDisplayMemberPath;

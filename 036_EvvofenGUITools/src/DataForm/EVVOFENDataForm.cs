@@ -18,9 +18,9 @@ using Evvofen.GUI.Controls;
 using Evvofen.GUI.Converters;
 using Evvofen.GUI.Tools.Converters;
 using Evvofen.GUI.Tools.DataAnnotations;
-using Evvofen.GUI.Tools.DataAnnotations.NestedProperties;
 using Evvofen.GUI.Tools.MultiBinding;
 using GalaSoft.MvvmLight.Command;
+using ValidationResult = System.ComponentModel.DataAnnotations.ValidationResult;
 
 namespace Evvofen.GUI.Tools.DataForm
 {
@@ -91,7 +91,7 @@ namespace Evvofen.GUI.Tools.DataForm
 
         private static DataTemplate CreateIpLocationTypeTemplate()
         {
-            return XamlReader.Load(@"<DataTemplate xmlns=""http://schemas.microsoft.com/winfx/2006/xaml/presentation"" 
+            return XamlReader.Parse(@"<DataTemplate xmlns=""http://schemas.microsoft.com/winfx/2006/xaml/presentation"" 
                                                    xmlns:x=""http://schemas.microsoft.com/winfx/2006/xaml""
                                                    x:Key=""IpLocationTypeTemplate"">
                                         <Grid>
@@ -654,7 +654,7 @@ namespace Evvofen.GUI.Tools.DataForm
                 {
                     var pwdBox = new PasswordBox();
                     var binding = new Binding(e.PropertyName) { Mode = BindingMode.TwoWay, NotifyOnValidationError = true, ValidatesOnNotifyDataErrors = true };
-                    pwdBox.SetBinding(PasswordBox.PasswordProperty, binding);
+                    pwdBox.SetBinding(PasswordBoxBinding.PasswordProperty, binding);
                     e.Field.Content = pwdBox;
                 }
 
