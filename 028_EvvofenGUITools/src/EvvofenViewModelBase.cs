@@ -86,9 +86,15 @@ namespace Evvofen.GUI.Tools
             return _valueCache.TryGetValue(NameOf(propertyExpression), out value) ? (T)value : default(T);
         }
 
+        /// <summary>
+        /// Caches a value and returns it; caching null drops the cached value.
+        /// </summary>
         protected T SetCachedValue<T>(Expression<Func<T>> propertyExpression, T value)
         {
-            _valueCache[NameOf(propertyExpression)] = value;
+            if (value == null)
+                _valueCache.Remove(NameOf(propertyExpression));
+            else
+                _valueCache[NameOf(propertyExpression)] = value;
             return value;
         }
 
@@ -107,10 +113,7 @@ namespace Evvofen.GUI.Tools
         /// </summary>
         protected void Set<T>(Expression<Func<T>> propertyExpression, T value)
         {
-            if (value == null)
-                InvalidateCache(propertyExpression);
-            else
-                SetCachedValue(propertyExpression, value);
+            SetCachedValue(propertyExpression, value);
             RaisePropertyChanged(propertyExpression);
         }
 
@@ -130,7 +133,7 @@ namespace Evvofen.GUI.Tools
 
         #region Errors
 
-        protected void AddError(string propertyName, string message)
+        public void AddError(string propertyName, string message)
         {
             List<string> list;
             if (!_errors.TryGetValue(propertyName, out list))
@@ -144,6 +147,20 @@ namespace Evvofen.GUI.Tools
         {
             if (_errors.Remove(propertyName))
                 RaisePropertyChanged(propertyName);
+        }
+
+        /// <summary>True while errors added by <see cref="AddError"/> remain.</summary>
+        public bool HasErrors
+        {
+            get { return _errors.Values.Any(list => list.Any()); }
+        }
+
+        public void ClearErrors()
+        {
+            var names = _errors.Keys.ToList();
+            _errors.Clear();
+            foreach (var name in names)
+                RaisePropertyChanged(name);
         }
 
         /// <summary>

@@ -10,10 +10,7 @@ using GalaSoft.MvvmLight.Command;
 using Evvofen.ObvoRa.ConfigurationObjects.Controllers;
 using Evvofen.ObvoRa.ConfigurationObjects.Controllers.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices;
-using Evvofen.ObvoRa.ConfigurationObjects.Devices.IoBoxes;
-using Evvofen.ObvoRa.ConfigurationObjects.Devices.IoBoxes.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Schedules;
 using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks;
 using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks.Interfaces;
 using Evvofen.ObvoRa.Types;
@@ -22,7 +19,6 @@ using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules.Interfaces;
 using GalaSoft.MvvmLight;
 using Evvofen.ObvoRa.Model;
-using Evvofen.ObvoRa.ConfigurationObjects.Users;
 using Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules;
 using Evvofen.ObvoRa.ConfigurationObjects.SystemSupervision;
 using Evvofen.GUI.Tools;
@@ -80,7 +76,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 				// read. Enumerable.Count throws ArgumentNullException while DeviceList is null.
 				// For example, two HD amplifiers and one RIC_C8 give 2 here and 1 from
 				// SDEndpoints.
-				return (uint)Enumerable.Count<IDevice>(this.DeviceList, (IDevice device) => Enumerable.Contains<DeviceTypes>(hdList, device.DeviceType));
+				return (uint)Enumerable.Count<IDevice>(this.DeviceList, (IDevice device) => Enumerable.Contains<DeviceTypes>(hdList, device.Type.GetValueOrDefault()));
 			}
 		}
 
@@ -127,7 +123,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 				};
 				// Counts standard-definition devices the same way as HDEndpoints. A type in
 				// neither list is counted by neither property.
-				return (uint)Enumerable.Count<IDevice>(this.DeviceList, (IDevice device) => Enumerable.Contains<DeviceTypes>(sdList, device.DeviceType));
+				return (uint)Enumerable.Count<IDevice>(this.DeviceList, (IDevice device) => Enumerable.Contains<DeviceTypes>(sdList, device.Type.GetValueOrDefault()));
 			}
 		}
 
