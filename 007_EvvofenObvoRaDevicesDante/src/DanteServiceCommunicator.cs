@@ -40,8 +40,8 @@ public static class DanteServiceCommunicator
                 .AppendPathSegment(deviceName)
                 .AppendPathSegment("conmon")
                 .AppendPathSegment("control")
-                .SetQueryParam("vendor", vendorName, Newtonsoft.Json.NullValueHandling.Ignore)
-                .SetQueryParam("timeoutMS", (int)timeout.TotalMilliseconds, Newtonsoft.Json.NullValueHandling.Ignore)
+                .SetQueryParam("vendor", vendorName, Flurl.NullValueHandling.Ignore)
+                .SetQueryParam("timeoutMS", (int)timeout.TotalMilliseconds, Flurl.NullValueHandling.Ignore)
                 .WithHeader("accept", "application/json")
                 .WithHeader("Content-Type", "application/json")
                 .WithTimeout(timeout + TimeSpan.FromSeconds(2));
@@ -49,7 +49,7 @@ public static class DanteServiceCommunicator
             if (returnResponseId.HasValue)
             {
                 request = request
-                    .SetQueryParam("returnResponseID", returnResponseId, Newtonsoft.Json.NullValueHandling.Ignore);
+                    .SetQueryParam("returnResponseID", returnResponseId, Flurl.NullValueHandling.Ignore);
             }
 
             string responseString = await request.PostJsonAsync(payloadString).ReceiveString();

@@ -58,7 +58,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
         public bool EnableMdns { get; set; } = true;
         private readonly SemaphoreSlim _syncObject = new SemaphoreSlim(1);
         public int MissedPollCycles { get; set; } = 10;
-        private Evvofen.Garrinor.Messages.IednetCallbackAggregator _iednetCallbackAggregator;
+        private Evvofen.Garrinor.Messages.GarrinorCallbackAggregator _iednetCallbackAggregator;
 
         public event EventHandler<DeviceFoundEventArgs> DevicesChanged;
         public event EventHandler<UnreachableDeviceFoundEventArgs> UnreachableDevicesChanged;
@@ -89,7 +89,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                 {
                     switch (sysType)
                     {
-                        case SystemTypes._1568:
+                        case SystemTypes.Titanbridge:
                             GenericTitanBridge titanT1568C = new GenericTitanBridge { IP = iP };
                             var cardsType = await titanT1568C.ObjectSet.SubunitMonitor.CardsType.GetAsync().ConfigureAwait(false);
                             // One card gives a single-card system type from the low five bits of
@@ -127,101 +127,101 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                                     break;
                             }
                             break;
-                        case SystemTypes._512:
+                        case SystemTypes.Ddc:
                             discDev = Ddc.Parse(iP, name);
                             break;
-                        case SystemTypes._1312 or SystemTypes._1313:
+                        case SystemTypes.Mic528CM1 or SystemTypes.Mic528CM2:
                             discDev = new MS528.MS528();
                             break;
-                        case SystemTypes._1344:
+                        case SystemTypes.Mic524:
                             discDev = new MS524();
                             break;
-                        case SystemTypes._1360 or SystemTypes._1392:
+                        case SystemTypes.CS550 or SystemTypes.CS570:
                             discDev = Evvofen.ObvoRa.Devices.CS550.CS550.Parse(name);
                             break;
-                        case SystemTypes._4384:
+                        case SystemTypes.T112Amplifier:
                             discDev = Evvofen.ObvoRa.Devices.Dante.T112.T112.Parse(DanteServicePath, name);
                             break;
-                        case SystemTypes._4400:
+                        case SystemTypes.T112CAmplifier:
                             discDev = Evvofen.ObvoRa.Devices.TitanOne.T112C.Parse(name);
                             break;
-                        case SystemTypes._30721:
+                        case SystemTypes.DNA2404D:
                             discDev = Evvofen.ObvoRa.Devices.Dante.Dna2404D.Dna2404D.Parse(DanteServicePath, name);
                             discDev.IP = iP;
                             break;
-                        case SystemTypes._30736:
+                        case SystemTypes.ZOP1544:
                             discDev = new Zop1544(DanteServicePath) { IP = iP };
                             break;
-                        case SystemTypes._30752:
+                        case SystemTypes.ZOP1544C:
                             discDev = new Devices.Zop1544C.Zop1544C() { IP = iP };
                             break;
-                        case SystemTypes._21521:
+                        case SystemTypes.CS5416:
                             discDev = new Evvofen.ObvoRa.Devices.Dante.IPCSD.CS5416(DanteServicePath) { IP = iP };
                             break;
-                        case SystemTypes._21520 or SystemTypes._1376 or SystemTypes._1393:
+                        case SystemTypes.CS5450 or SystemTypes.IPCSDTouch or SystemTypes.CS570D:
                             discDev = new Evvofen.ObvoRa.Devices.Dante.IPCSD.IPCSDTouch(DanteServicePath) { IP = iP };
                             break;
-                        case SystemTypes._1394:
+                        case SystemTypes.MSCS571C:
                             discDev = Evvofen.ObvoRa.Devices.MS571C.MS571C.Parse(name);
                             break;
-                        case SystemTypes._1395:
+                        case SystemTypes.MSCS571D:
                             discDev = new Evvofen.ObvoRa.Devices.Dante.MS571D.MS571D(this.DanteServicePath) { IP = iP };
                             break;
-                        case SystemTypes._1569:
+                        case SystemTypes.T9032MT:
                             //Titan T9032MT
                             discDev = new TitanT9032MT() { IP = iP };
                             break;
-                        case SystemTypes._1570:
+                        case SystemTypes.T9032NS:
                             //Titan T9032NS
                             discDev = new TitanT9032NS() { IP = iP, Name = name };
                             break;
-                        case SystemTypes._1573:
+                        case SystemTypes.T9016RY:
                             discDev = new TitanT9016RY() { IP = iP };
                             break;
-                        case SystemTypes._1574:
+                        case SystemTypes.T9032RY:
                             //Titan T9032RY
                             discDev = new TitanT9032RY() { IP = iP, Name = name };
                             break;
-                        case SystemTypes._1575:
+                        case SystemTypes.T9040Nlr:
                             //Titan T9040Nlr
                             discDev = new TitanT9040Nlr() { IP = iP, Name = name };
                             break;
-                        case SystemTypes._1571:
+                        case SystemTypes.T9032Lvio:
                             //Titan T9032Lvio
                             discDev = new TitanT9032Lvio() { IP = iP };
                             break;
-                        case SystemTypes._1572:
+                        case SystemTypes.T9064Lvio:
                             //Titan T9064Lvio 
                             discDev = new TitanT9064Lvio() { IP = iP };
                             break;
-                        case SystemTypes._2304 or SystemTypes._2305 or SystemTypes._2306 or SystemTypes._2307 or SystemTypes._2308:
+                        case SystemTypes.AtlasIPSpeaker or SystemTypes.I8Sck or SystemTypes.I8Smck or SystemTypes.I8Scck or SystemTypes.IpsZC:
                             discDev = new Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker(sysType) { IP = iP, Name = name };
                             break;
-                        case SystemTypes._5398:
+                        case SystemTypes.LI1516:
                             discDev = new LI1516() { IP = iP, Name = name };
                             break;
-                        case SystemTypes._5444:
+                        case SystemTypes.Bas1544:
                             discDev = new Bas1544() { IP = iP, Name = name };
                             break;
-                        case SystemTypes._1552:
+                        case SystemTypes.T9160Ipau:
                             discDev = new Devices.TitanFrame.TitanT9160 { IP = iP };
                             break;
-                        case SystemTypes._1558:
+                        case SystemTypes.T9160MT48:
                             discDev = new Devices.TitanFrame.TitanT9160MT48 { IP = iP };
                             break;
-                        case SystemTypes._1537:
+                        case SystemTypes.T9008Dsp:
                             discDev = new Devices.TitanFrame.TitanT9008DSP { IP = iP };
                             break;
-                        case SystemTypes._1538:
+                        case SystemTypes.T9016Dsp:
                             discDev = new Devices.TitanFrame.TitanT9016DSP { IP = iP };
                             break;
-                        case SystemTypes._1539:
+                        case SystemTypes.T9024Dsp:
                             discDev = new Devices.TitanFrame.TitanT9024DSP { IP = iP };
                             break;
-                        case SystemTypes._1540:
+                        case SystemTypes.T9032Dsp:
                             discDev = new Devices.TitanFrame.TitanT9032DSP { IP = iP };
                             break;
-                        case SystemTypes._1554:
+                        case SystemTypes.T9116Zop:
                             discDev = new Devices.TitanFrame.TitanT9116Zop { IP = iP };
                             break;
                         default:
@@ -1036,13 +1036,13 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                                     {
                                         discDev = requestI24DeviceResponse.SystemType switch
                                         {
-                                            SystemTypes._1552 => new TitanFrame.TitanT9160(),
-                                            SystemTypes._1558 => new TitanFrame.TitanT9160MT48(),
-                                            SystemTypes._1554 => new TitanFrame.TitanT9116Zop(),
-                                            SystemTypes._1537 => new TitanFrame.TitanT9008DSP(),
-                                            SystemTypes._1538 => new TitanFrame.TitanT9016DSP(),
-                                            SystemTypes._1539 => new TitanFrame.TitanT9024DSP(),
-                                            SystemTypes._1540 => new TitanFrame.TitanT9032DSP(),
+                                            SystemTypes.T9160Ipau => new TitanFrame.TitanT9160(),
+                                            SystemTypes.T9160MT48 => new TitanFrame.TitanT9160MT48(),
+                                            SystemTypes.T9116Zop => new TitanFrame.TitanT9116Zop(),
+                                            SystemTypes.T9008Dsp => new TitanFrame.TitanT9008DSP(),
+                                            SystemTypes.T9016Dsp => new TitanFrame.TitanT9016DSP(),
+                                            SystemTypes.T9024Dsp => new TitanFrame.TitanT9024DSP(),
+                                            SystemTypes.T9032Dsp => new TitanFrame.TitanT9032DSP(),
                                             _ => new GenericCobranetDevice(8, 4)
                                         };
                                     }
@@ -1454,7 +1454,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
             {
                 return;
             }
-            _iednetCallbackAggregator = new IednetCallbackAggregator(EVVOFENNetServiceTalker.Instance);
+            _iednetCallbackAggregator = new GarrinorCallbackAggregator(GarriNorServiceTalker.Instance);
             _iednetCallbackAggregator.AddHandler<RequestNetworkStatusResponse>(
                 (ip, message) =>
                 {
@@ -1521,11 +1521,11 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                 case 0x400:
                     if ((devConfig & 2) != 0)
                     {
-                        systemType = SystemTypes._21520;
+                        systemType = SystemTypes.CS5450;
                     }
                     else if ((devConfig & 4) != 0)
                     {
-                        systemType = SystemTypes._21521;
+                        systemType = SystemTypes.CS5416;
                     }
                     break;
                 case 0x00:

@@ -169,7 +169,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                                 .Channels[ChannelNumber - 1]
                                 .CalibrationConstant.Value),
                             AmbientProcessingMode =
-                                (AmbientProcessingMode) (int) (Integer32) Owner.Mib.AmbientSection
+                                (Devices.Dna7800.AmbientProcessingMode) (int) (Integer32) Owner.Mib.AmbientSection
                                     .Channels[ChannelNumber - 1].AmbientAnalysisMode.Value
                         };
                         callback(ambientResult);

@@ -25,9 +25,9 @@ namespace Evvofen.ObvoRa.Devices.Dante.MS571D
         #region Properties
 
         /// <summary>
-        /// Reports the device as the IMS571DPlus system type.
+        /// Reports the device as the MSCS571D system type.
         /// </summary>
-        public override SystemTypes SystemTypeID => SystemTypes.IMS571DPlus;
+        public override SystemTypes SystemTypeID => SystemTypes.MSCS571D;
 
         public bool EmergencyPageEnabled { get; set; }
 

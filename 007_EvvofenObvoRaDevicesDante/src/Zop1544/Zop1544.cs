@@ -54,7 +54,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Zop1544
             };
             // The singleton keeps this device reachable through this handler until Dispose(true)
             // removes it. The finalizer path does not unsubscribe.
-            EVVOFENNetServiceTalker.Instance.MessageReceived += ServiceTalker_MessageReceived;
+            GarriNorServiceTalker.Instance.MessageReceived += ServiceTalker_MessageReceived;
         }
         
         /// <summary>
@@ -669,7 +669,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Zop1544
             }
 
             if (disposing) {
-                EVVOFENNetServiceTalker.Instance.MessageReceived -= ServiceTalker_MessageReceived;
+                GarriNorServiceTalker.Instance.MessageReceived -= ServiceTalker_MessageReceived;
             }
 
             _disposed = true;

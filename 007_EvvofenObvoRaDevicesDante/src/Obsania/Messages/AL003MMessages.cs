@@ -356,10 +356,12 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.Messages
         protected override byte[] BuildPayload()
         {
             var bytes = new List<byte> { 0x45, 0xFF };
-            bytes.AddRange(AL006SetPasswordMessage.GeneratePasswordBytes(password));
+            bytes.AddRange(GeneratePasswordBytes(password));
             bytes.Add(0x00);
             return bytes.ToArray();
         }
+
+        internal static byte[] GeneratePasswordBytes(string password) => AL006SetPasswordMessage.GeneratePasswordBytes(password);
     }
 
     /// <summary>Twin of <see cref="AL006ReadUserParameterMessage"/>: asks for registers, gets (id high, id low, value) triples.</summary>
