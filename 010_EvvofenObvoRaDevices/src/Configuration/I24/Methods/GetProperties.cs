@@ -18,12 +18,17 @@ public class GetProperties : I24Method<List<GetPropertiesRecord>>
         addReplyParameter("Value", 0, false, false, 0);
     }
 
-    public Task<List<GetPropertiesRecord>> ExecuteAsync(IList<II24Property> properties)
+    public async Task<List<GetPropertiesRecord>> ExecuteAsync(IList<II24Property> properties)
     {
         var propertiesCount = properties.Count;
         // The count is cast to ushort, so more than 65535 properties wraps around. The IDs follow
         // in list order.
-        return base.ExecuteAsync((I24DataType[])[(UWORD)(ushort)propertiesCount, ..properties.Select(p => p.PropertyID)]);
+        var records = await base.ExecuteAsync((I24DataType[])[(UWORD)(ushort)propertiesCount, ..properties.Select(p => p.PropertyID)]).ConfigureAwait(false);
+        // Each value read is handed to the property it was asked for, in that property's own type.
+        foreach (var record in records)
+            foreach (var property in properties.Where(p => p.PropertyID.Value == record.PropertyID.Value))
+                property.PropValue = I24DataType.GetI24Data(record.Value.Data, I24DataType.GetTypeID(property.PropertyType));
+        return records;
     }
 
     public Task<List<GetPropertiesRecord>> ExecuteAsync(IList<aesPROPERTY_ID> propertyIDs)

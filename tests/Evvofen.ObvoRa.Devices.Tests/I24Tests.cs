@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
+using Evvofen.Garrinor;
+using Evvofen.Garrinor.I24;
+using Evvofen.Garrinor.I24.Types;
+using Evvofen.ObvoRa.Devices.Configuration;
+using Evvofen.ObvoRa.Devices.Configuration.I24;
+using Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
+using Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Titan;
+using Evvofen.ObvoRa.Devices.TitanFrame;
+using Xunit;
+
+namespace Evvofen.ObvoRa.Devices.Tests
+{
+    public sealed class GarriNorFixture : IDisposable
+    {
+        public GarriNorServiceStandIn Service { get; } = new GarriNorServiceStandIn();
+
+        public GarriNorFixture()
+        {
+            GarriNorServiceTalker.HealthCheckInterval = TimeSpan.FromMilliseconds(100);
+            if (!SpinWait.SpinUntil(() => GarriNorServiceTalker.Instance.RegistrationID == GarriNorServiceStandIn.RegistrationID, 5000))
+                throw new TimeoutException("The talker did not register.");
+        }
+
+        public void Dispose()
+        {
+            GarriNorServiceTalker.Instance.Close();
+            Service.Dispose();
+        }
+    }
+
+    /// <summary>
+    /// I24 methods as the devices run them: the request goes through the GarriNor pipe (a stand-in
+    /// here) and the reply comes back as bytes.
+    /// </summary>
+    public class I24Tests : IClassFixture<GarriNorFixture>
+    {
+        private readonly GarriNorServiceStandIn _service;
+
+        public I24Tests(GarriNorFixture fixture) => _service = fixture.Service;
+
+        private sealed class Destination : II24Destination
+        {
+            public string Name => "frame";
+            public IPAddress IP => IPAddress.Loopback;
+            public ushort DeviceHandle { get; set; } = 0x0012;
+            public Task SetDeviceHandleAsync(ushort handle) => Task.FromResult(DeviceHandle = handle);
+        }
+
+        /// <summary>
+        /// Answers GetProperties requests from a table of values keyed by property ID (size bits
+        /// cleared), with each ID's size bits set from its value's length.
+        /// </summary>
+        private void DeviceHolds(Dictionary<ushort, I24DataType> values) => _service.Device = (objectID, messageID, fields) =>
+        {
+            int count = new UWORD(new[] { fields[14], fields[15] }).Value;
+            var reply = new i24Message(new aesMETHOD_ID(messageID), new aesMESSAGE_ID(0), i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NORMAL_ACK,
+                new aesOBJECT_ADDR(0, 0, 0), new aesOBJECT_ADDR(0, 0x0012, 0));
+            reply.Parameters.Add(new UWORD((ushort)count));
+            for (int i = 0; i < count; i++)
+            {
+                ushort id = new aesPROPERTY_ID(new[] { fields[16 + 2 * i], fields[17 + 2 * i] }).Value;
+                I24DataType value = values[id];
+                reply.Parameters.Add(new aesPROPERTY_ID(id, value.Data.Length == 1 ? aesPROPERTY_ID.PropertySizes.psOneByte : aesPROPERTY_ID.PropertySizes.psTwoBytes));
+                reply.Parameters.Add(value);
+            }
+            return reply.GarriNorFields;
+        };
+
+        [Fact]
+        public async Task GroupControllerStatus_is_sent_in_its_declared_layout_without_waiting_for_a_reply()
+        {
+            int before = _service.Sent.Count;
+            var method = new GroupControllerStatus();
+
+            await method.ExecuteAsync(IPAddress.Loopback, 0x0012, 0x0034, 5, 1, true, new aesOBJECT_ADDR(0, 0x0020, 0x0021),
+                0x0A000001, new aesOBJECT_ADDR(0, 0x0030, 0x0031), 0x0A000002, 0xFFFFFF00, 0x0A0000FE, 2, false);
+
+            Assert.True(SpinWait.SpinUntil(() => _service.Sent.Count > before, 5000));
+            var sent = _service.Sent.Last();
+            Assert.Equal(0xFF00, sent.ObjectID);
+            Assert.Equal((ushort)i24MessageStatus.mstat_NEVER_ACK, sent.Fields[1]);
+            // The fields follow the 9 bytes of an I24 message head, and read back through the
+            // method's own send layout.
+            var request = method.interpretSend(new byte[9].Concat(sent.Fields).ToArray());
+            Assert.Equal(0x0012, request.Destination.Value.DevHandle.Value);
+            Assert.Equal(5, ((UBYTE)request.Parameters[0]).Value);
+            Assert.Equal(0x0021, ((aesOBJECT_ADDR)request.Parameters[3]).Value.ObjHandle.Value);
+            Assert.Equal(0x0A000002u, ((aesTRANSPORT_ADDR)request.Parameters[6]).Value);
+            Assert.Equal(2, ((UBYTE)request.Parameters[9]).Value);
+        }
+
+        [Fact]
+        public async Task GetProperties_reads_each_value_back_for_the_property_asked_for()
+        {
+            var band = new ParametricEQBand(0x0034) { Device = new Destination() };
+            DeviceHolds(new Dictionary<ushort, I24DataType>
+            {
+                [band.FilterType.PropertyID.Value] = new UBYTE(102),
+                [band.FilterOrder.PropertyID.Value] = new UBYTE(4),
+            });
+
+            var records = await band.GetPropertiesMethod.ExecuteAsync(new List<II24Property> { band.FilterType, band.FilterOrder });
+
+            Assert.Equal(new byte[] { 102, 4 }, records.Select(r => r.Value.Data[0]));
+            Assert.Equal(4, band.FilterOrder.PropValue.Value);
+        }
+
+        [Theory]
+        [InlineData(102, FilterTypes.HighPass, 24, false)]
+        [InlineData(101, FilterTypes.LowPass, 12, false)]
+        [InlineData(0, FilterTypes.Disabled, 0, true)]
+        public async Task Titan_EQ_band_reads_its_filter_type_slope_and_bypass_from_the_device_codes(byte typeCode, FilterTypes type, int slope, bool bypassed)
+        {
+            var parametric = new ParametricEQBand(0x0034) { Device = new Destination() };
+            var band = new TitanEQBand(parametric);
+            byte order = (byte)(typeCode == 0 ? 2 : slope / 6);
+            DeviceHolds(new Dictionary<ushort, I24DataType>
+            {
+                [parametric.FilterType.PropertyID.Value] = new UBYTE(typeCode),
+                [parametric.FilterOrder.PropertyID.Value] = new UBYTE(order),
+                [parametric.FilterClass.PropertyID.Value] = new UBYTE(1),
+                [parametric.Bandwidth.PropertyID.Value] = new evvofenBANDWIDTH2(0.602),
+                [parametric.CenterFrequency.PropertyID.Value] = new evvofenDECADE2(1000),
+                [parametric.EQGain.PropertyID.Value] = new evvofenDB1(-6),
+            });
+
+            await band.LoadAsync();
+
+            Assert.Equal(type, band.FilterType);
+            Assert.Equal(slope, ((IEQPassFilter)band).Slope);
+            Assert.Equal(bypassed, ((IBypassable)band).IsBypassed);
+            Assert.Equal(EQFilterClasses.Butterworth, band.FilterClass);
+            Assert.Equal(2.0, ((IParametricEQFilter)band).Bandwidth, 1);
+            Assert.Equal(-6.0, ((IParametricEQFilter)band).Gain, 1);
+        }
+    }
+}
