@@ -318,7 +318,7 @@ namespace Evvofen.ObvoRa.Devices.IPX
                     // through Errored.
                     message.Authenticate(authentication);
                     var buffer = new ArraySegment<byte>(
-                        Encoding.UTF8.GetBytes(await message.CreateWebsocketRequestMessage(Uri, addHeaders).ConfigureAwait(false))
+                        Encoding.UTF8.GetBytes(await message.SerializeAsync(addHeaders).ConfigureAwait(false))
                     );
 
                     var returnValue = false;
@@ -538,9 +538,11 @@ namespace Evvofen.ObvoRa.Devices.IPX
             IPXAuthentication authentication,
             int? timeoutMs = null,
             Action<StringBuilder> addHeaders = null,
-            string xRequestId = null)
+            string xRequestId = null,
+            string queryParams = null)
         {
-            var message = MessageHelpers.CreatePostMessage(path, content);
+            // Query parameters, such as "save", are appended to the path after a '?'.
+            var message = MessageHelpers.CreatePostMessage(queryParams == null ? path : path + "?" + queryParams, content);
 
             if (xRequestId != null)
             {

@@ -1,3 +1,4 @@
+using LoginResponseMessage = Evvofen.ObvoRa.Devices.TitanOne.Messages.LoginResponseMessage;
 using Evvofen.ObvoRa.Devices.IPX.Messages;
 using Evvofen.ObvoRa.Devices.IPX.Model.Extensions;
 using Evvofen.ObvoRa.Logging;
