@@ -74,7 +74,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                 List<DeviceLevel> levels = new List<DeviceLevel>();
                 if (deviceType == DeviceTypes.AtlasIPSpeaker)
                 {
-                    Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker sp1 = new AtlasIPSpeaker(AtlasIPSpeaker.Option.Enable_Security) { IP = System.Net.IPAddress.Parse(ip) };
+                    Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker sp1 = new AtlasIPSpeaker(AtlasIPSpeaker.Option.Unspecified) { IP = System.Net.IPAddress.Parse(ip) };
                     ((Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker)sp1).GetLevels();
                     if (deviceLevels.Contains("MicLevel"))
                     {
@@ -175,9 +175,9 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                     ZoneGroupIDs = zoneGroupIDs != null && zoneGroupIDs.Any() ? zoneGroupIDs.ToList() : null
                 });
 
-                // Only StatusCodes.Failure counts as a failure. On success the response id is
+                // Only StatusCodes.Error counts as a failure. On success the response id is
                 // passed back to the caller.
-                return response.Status.Code == StatusCodes.Failure ? GenericResponse.Fail($"Take failed to start: {response.Status.HelpfulMessage}") : GenericResponse.Succeed(response.Id);
+                return response.Status.Code == StatusCodes.Error ? GenericResponse.Fail($"Take failed to start: {response.Status.HelpfulMessage}") : GenericResponse.Succeed(response.Id);
             }
             catch (EndpointNotFoundException ex)
             {
@@ -196,7 +196,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
             try
             {
                 var response = _vacsTalker.Start(new EventAnnouncementRequest() { EventId = eventID });
-                return response.Status.Code == StatusCodes.Failure ? GenericResponse.Fail($"Event failed to start. Controller may have been busy please try again. ({response.Status.HelpfulMessage})") : GenericResponse.Succeed(response.Id);
+                return response.Status.Code == StatusCodes.Error ? GenericResponse.Fail($"Event failed to start. Controller may have been busy please try again. ({response.Status.HelpfulMessage})") : GenericResponse.Succeed(response.Id);
             }
             catch (EndpointNotFoundException ex)
             {
@@ -216,7 +216,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
             {
                 // Stopping also goes through Start. The request type decides the action.
                 var response = _vacsTalker.Start(new EventStopRequest() { EventId = eventID });
-                return response.Status.Code != StatusCodes.Failure ? GenericResponse.Succeed() : GenericResponse.Fail($"Error stopping event: {response.Status.Code}");
+                return response.Status.Code != StatusCodes.Error ? GenericResponse.Succeed() : GenericResponse.Fail($"Error stopping event: {response.Status.Code}");
             }
             catch (Exception ex)
             {
@@ -238,7 +238,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                 // lose their high bits, e.g. 70000 becomes [112, 17].
                 data[0] = (byte)(announcementId % 256);
                 data[1] = (byte)(announcementId / 256);
-                EVVOFENNetServiceTalker.Instance.SendMessage(ipAddress, (ushort)4096, (ushort)2, data);
+                GarriNorServiceTalker.Instance.SendMessage(ipAddress, (ushort)4096, (ushort)2, data);
                 return GenericResponse.Succeed();
             }
             catch (Exception ex)
@@ -255,7 +255,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                 // The system number is cast to byte, so only its low 8 bits are sent: 257 goes out
                 // as 1.
                 List<byte> response = new List<byte> { (byte)systemNumber, (byte)1 };
-                EVVOFENNetServiceTalker.Instance.SendMessage("127.0.0.1", (ushort)256, (ushort)25, response.ToArray());
+                GarriNorServiceTalker.Instance.SendMessage("127.0.0.1", (ushort)256, (ushort)25, response.ToArray());
                 return GenericResponse.Succeed();
             }
             catch (Exception e)
@@ -269,7 +269,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
         {
             try
             {
-                EVVOFENNetServiceTalker.Instance.SendMessage(ip, (ushort)256, (ushort)10, new byte[0]);
+                GarriNorServiceTalker.Instance.SendMessage(ip, (ushort)256, (ushort)10, new byte[0]);
                 return GenericResponse.Succeed();
             }
             catch (Exception e)
@@ -378,7 +378,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                 List<DanteDevice> danteDevices = null;
 
                 var settings = ControllerInfoProvider.GetApplicationSettings();
-                if (settings.SoundcardMode == SoundcardTypes.DanteSoundcard96Channel ||
+                if (settings.SoundcardMode == SoundcardTypes.DanteSoundcard32Channel ||
                     settings.SoundcardMode == SoundcardTypes.DanteSoundcard16Channel ||
                     settings.SoundcardMode == SoundcardTypes.DanteSoundcard8Channel)
                 {
