@@ -3,6 +3,7 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Windows;
 using ReactiveUI;
+using Splat;
 
 namespace Evvofen.Discover.Views
 {

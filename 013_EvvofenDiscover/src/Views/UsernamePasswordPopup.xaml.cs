@@ -6,6 +6,7 @@ using ReactiveUI;
 using Evvofen.Discover.ViewModels.Operations;
 using DynamicData;
 using DynamicData.Binding;
+using Splat;
 
 namespace Evvofen.Discover.Views;
 
