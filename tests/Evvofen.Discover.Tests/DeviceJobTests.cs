@@ -1,0 +1,75 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Threading.Tasks;
+using Evvofen.Discover.ViewModels;
+using Evvofen.Discover.ViewModels.Operations;
+using ReactiveUI;
+using Xunit;
+
+namespace Evvofen.Discover.Tests
+{
+    /// <summary>
+    /// The jobs run on one device through the program's view models and operations; the user's
+    /// confirmations are answered the way the main window answers them (on the message bus).
+    /// </summary>
+    public class DeviceJobTests : IDisposable
+    {
+        private readonly DeviceStandIn _device = new DeviceStandIn();
+        private readonly IDisposable _answers;
+        private readonly List<string> _questions = new List<string>();
+
+        public DeviceJobTests()
+        {
+            _answers = MessageBus.Current.Listen<Messages.UserVerification>().Subscribe(v =>
+            {
+                _questions.Add(v.Prompt);
+                Messages.SendUserVerificationResponse(Answer);
+            });
+        }
+
+        private bool Answer { get; set; } = true;
+
+        public void Dispose() => _answers.Dispose();
+
+        private IList<DeviceViewModel> Selection() => new List<DeviceViewModel> { new DeviceViewModel(_device) };
+
+        [Fact]
+        public async Task A_name_set_on_the_device_view_model_reaches_the_device()
+        {
+            var vm = new DeviceViewModel(_device);
+
+            await vm.Description.SetCommand.Execute("Lobby left");
+
+            Assert.Equal("Lobby left", _device.Name);
+            Assert.Equal("Lobby left", vm.Description.Value);
+            Assert.Single(_questions);
+        }
+
+        [Fact]
+        public async Task A_name_the_user_declines_is_not_sent()
+        {
+            Answer = false;
+            var vm = new DeviceViewModel(_device);
+
+            await vm.Description.SetCommand.Execute("Lobby left");
+
+            Assert.Equal("Stand-in", _device.Name);
+        }
+
+        [Fact]
+        public async Task New_credentials_open_a_new_session()
+        {
+            var vm = new UsernamePasswordDeviceViewModel(_device);
+
+            // An edit that differs from the device runs the command by itself.
+            vm.Password = "new";
+            await vm.SetUsernameAndPasswordCommand.IsExecuting.Where(x => !x).FirstAsync();
+            await Task.Delay(200);
+
+            Assert.Equal("new", _device.Password);
+            Assert.Equal("new", _device.SessionPassword);
+        }
+    }
+}
