@@ -39,5 +39,6 @@ namespace Evvofen.ObvoRa.Types
         NONE = 20,
         NON_REDUNDANT = 21,
         REDUNDANT = 22,
+        Synchronous = 23,
     }
 }

@@ -104,9 +104,15 @@ namespace Evvofen.GUI.Tools
             return request;
         }
 
-        public static Task<bool> UserVerifyDeletion(string itemName)
+        public static Task<bool> UserVerifyDeletion(this string itemName)
         {
-            var request = new UserVerificationRequest("Are you sure you wish to delete: " + itemName + "?");
+            return UserVerify("Are you sure you wish to delete: " + itemName + "?");
+        }
+
+        /// <summary>Asks the user a yes/no question; the task ends with the answer.</summary>
+        public static Task<bool> UserVerify(this string question)
+        {
+            var request = new UserVerificationRequest(question);
             Messenger.Default.Send(request);
             return request.Answer.Task;
         }

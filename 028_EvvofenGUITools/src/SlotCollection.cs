@@ -16,7 +16,8 @@ namespace Evvofen.GUI.Tools
     {
         private readonly IList<TItem> _itemsSource;
         private readonly ObservableCollection<TIdentifier> _identifiers;
-        private readonly HashSet<SlotWrapper> _autoAddSlots = new HashSet<SlotWrapper>();
+        // Compared by reference: a slot's Equals and hash code follow its changing identifier.
+        private readonly List<SlotWrapper> _autoAddSlots = new List<SlotWrapper>();
 
         public SlotCollection(IList<TItem> itemsSource, ObservableCollection<TIdentifier> identifiers)
         {
@@ -71,14 +72,15 @@ namespace Evvofen.GUI.Tools
             var slot = (SlotWrapper<TItem, TIdentifier>)sender;
             if (IsFilled(slot))
             {
-                if (_autoAddSlots.Contains(slot) && Slots.LastOrDefault() == slot)
+                if (_autoAddSlots.Any(s => ReferenceEquals(s, slot)) && ReferenceEquals(Slots.LastOrDefault(), slot))
                     AddSlot(new SlotWrapper<TItem, TIdentifier>(_itemsSource), autoAddIfLast: true);
             }
-            else if (RemoveCleared && Slots.LastOrDefault() != slot)
+            else if (RemoveCleared && !ReferenceEquals(Slots.LastOrDefault(), slot))
             {
                 slot.PropertyChanged -= Slot_PropertyChanged;
-                _autoAddSlots.Remove(slot);
-                Slots.Remove(slot);
+                _autoAddSlots.RemoveAll(s => ReferenceEquals(s, slot));
+                for (int i = 0; i < Slots.Count; i++)
+                    if (ReferenceEquals(Slots[i], slot)) { Slots.RemoveAt(i); break; }
             }
             SyncIdentifiers();
         }

@@ -435,7 +435,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 			Duck = model.Duck;
 			EmergencyFlag = model.EmergencyFlag;
 			GainAdj = model.GainAdj;
-			ID = model.ID;
+			ID = (byte)model.ID;
 			MaxTime = model.MaxTime;
 			MuteFlag = model.MuteFlag;
 			PartialAct = model.PartialAct;

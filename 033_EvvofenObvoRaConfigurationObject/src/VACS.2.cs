@@ -153,7 +153,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects {
                 // is returned as null.
                 if (_zoneGroups != null) {
                     foreach (var id in ZoneGroup.SpecialIDs) {
-                        var group = _zoneGroups.FirstOrDefault(g => g.GroupID == id);
+                        var group = _zoneGroups.FirstOrDefault(g => g.ID == id);
                         if (group == null) {
                             group = new ZoneGroup(this, id);
                             _zoneGroups.Add(group);

@@ -153,7 +153,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         List<Model.DayNightEntry> targetEntries = new List<Model.DayNightEntry>();
         // Entries are written in DayOfWeek order, not list order, so the stored schedule comes out
         // in the same order no matter how the user arranged it.
-        foreach (DayNightEntry targetEntry in DayNightSchedule.OrderBy(e => e.DayOfWeek).ToList())
+        foreach (DayNightEntry targetEntry in DayNightSchedule.OrderBy(e => e.WeekDay).ToList())
         {
           Model.DayNightEntry entry = new Model.DayNightEntry();
           targetEntry.ApplyToModel(entry);

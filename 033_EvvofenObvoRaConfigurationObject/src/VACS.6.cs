@@ -119,7 +119,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 var newDNSchedule = new List<DayNightEntry>();
                 // Entries are sorted by DayOfWeek before being wrapped, so the schedule view
                 // always lists days in weekday order whatever order the file holds them in.
-                foreach (var dne in model.DayNightSchedule.OrderBy(x => x.DayOfWeek).ToList())
+                foreach (var dne in model.DayNightSchedule.OrderBy(x => x.WeekDay).ToList())
                 {
                     DayNightEntry newEntry = new DayNightEntry();
                     newEntry.ParseModel(dne);
@@ -387,7 +387,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 }
             }
             // Output zones are invalidated before the action slots are rebuilt.
-            foreach (IDevice dev in DeviceList.Where(x => x.IsOutputDevice))
+            foreach (IDevice dev in DeviceList.Where(x => x.IsOutputDevice == true))
             {
                 dev.InvalidateZones();
             }

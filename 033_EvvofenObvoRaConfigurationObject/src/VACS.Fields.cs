@@ -77,6 +77,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 		private IMicPassword _currentlySelectedMicPassword;
 		private IDevice _currentlySelectedDevice;
 
+		private RelayCommand _removeScheduledActionCommand;
 		private RelayCommand _addMicPasswordCommand;
 		private RelayCommand _addSystemCommand;
 		private RelayCommand _addTelephoneTemplateCommand;
@@ -87,6 +88,39 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 		private RelayCommand _removeUserGroupCommand;
 		private SoundcardTypes _soundcardType;
 		private bool _requireSystemNumberUniqueness;
+
+		private UserPromptHandler _userPromptCallback;
+
+		/// <summary>
+		/// Asks through Messages unless a screen sets its own prompt: a confirmation waits for the
+		/// user's yes/no; a plain message is shown as an error and answers false; with
+		/// generateMessage the text also goes out as a status line.
+		/// </summary>
+		public UserPromptHandler UserPromptCallback
+		{
+			get
+			{
+				return _userPromptCallback ?? ((message, generateMessage, confirmOption, canCancel) =>
+				{
+					if (generateMessage)
+						Evvofen.GUI.Tools.Messages.SendStatus(message);
+					if (confirmOption)
+						return Evvofen.GUI.Tools.Messages.UserVerify(message);
+					Evvofen.GUI.Tools.Messages.SendError(message);
+					return System.Threading.Tasks.Task.FromResult(false);
+				});
+			}
+			set { _userPromptCallback = value; }
+		}
+
+		public RelayCommand RemoveScheduledActionCommand
+		{
+			get
+			{
+				return _removeScheduledActionCommand
+				       ?? (_removeScheduledActionCommand = new RelayCommand(RemoveScheduledAction_Execute, RemoveScheduledAction_CanExecute));
+			}
+		}
 
 		public IVacsFeatures Features
 		{

@@ -364,17 +364,17 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 		{
 			// The Id is matched against the enum value cast to short. The result is null if no
 			// action has that Id.
-			get { return ActionList.FirstOrDefault(a => a.Id == (short)ActionList528Enum.DialOutIntercom); }
+			get { return ActionList.FirstOrDefault(a => a.ID == (short)ActionList528Enum.DialOutIntercom); }
 		}
 
 		public VACSAction DialOutLiveAction
 		{
-			get { return ActionList.FirstOrDefault(a => a.Id == (short)ActionList528Enum.DialOutLive); }
+			get { return ActionList.FirstOrDefault(a => a.ID == (short)ActionList528Enum.DialOutLive); }
 		}
 
 		public VACSAction DialOutDelayedAction
 		{
-			get { return ActionList.FirstOrDefault(a => a.Id == (short)ActionList528Enum.DialOutDelayed); }
+			get { return ActionList.FirstOrDefault(a => a.ID == (short)ActionList528Enum.DialOutDelayed); }
 		}
 
 		public IDevice LocalTelephoneInterface

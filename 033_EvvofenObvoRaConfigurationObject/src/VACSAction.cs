@@ -1250,7 +1250,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 					// The list is replaced through the dispatcher, not inside this handler,
 					// because changing an ObservableCollection during its own CollectionChanged
 					// event throws. The first new item wins, e.g. adding 5 to [2] gives [5].
-					Application.Current.RootVisual.Dispatcher.BeginInvoke(() =>
+					Application.Current.Dispatcher.InvokeAsync(() =>
 					{
 						_zoneNumbers.Clear();
 						_zoneNumbers.Add(val);

@@ -309,7 +309,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             // int is free.
             var actions = ActionList.ToList();
             for (var i = 1; i < int.MaxValue; i++ )
-                if (actions.All(action => action.ActionNumber != i))
+                if (actions.All(action => action.ID != i))
                     return i;
             return 0;
         }
@@ -432,7 +432,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             // Class indexes run from 1 to 254. ignoreClass is skipped so a class being edited can
             // keep its own index. If all of them are used, 1 is returned anyway.
             for (byte classID = 1; classID < byte.MaxValue; classID = (byte)(classID + 1))
-                if (_announcementClasses.Count(class_ => class_ != ignoreClass && class_.ClassIndex == classID) == 0)
+                if (_announcementClasses.Count(class_ => class_ != ignoreClass && class_.ID == classID) == 0)
                     return classID;
 
             return (1);

@@ -45,7 +45,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             this.RemoteZoneGroups = new List<IRemoteZoneGroup>();
         }
 
-        public ZoneGroup(IVacs parentSystem, int id, string name) : this(parentSystem)
+        public ZoneGroup(IVacs parentSystem, int id, string name = null) : this(parentSystem)
         {
             ID = (ushort)id;
             Description = name;

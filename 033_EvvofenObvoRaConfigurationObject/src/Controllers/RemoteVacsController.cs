@@ -21,6 +21,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
     using Evvofen.ObvoRa.ConfigurationObjects.Resources;
     using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
     using Evvofen.ObvoRa.Model;
+    using RtpTransmitter = Evvofen.ObvoRa.ConfigurationObjects.RtpTransmitter;
     using Evvofen.ObvoRa.Types;
 
     using Evvofen.GUI.Tools;
@@ -518,7 +519,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
             {
                 // This is an iterator, so ParentSystem is read only when the sequence is
                 // enumerated, and a null ParentSystem throws at that point.
-                if (this.ParentSystem.SoundcardType == SoundcardType.Synchronous)
+                if (this.ParentSystem.SoundcardType == SoundcardTypes.Synchronous)
                 {
                     yield return AudioTransportType.AudioBus;
                     yield return AudioTransportType.DanteCobranet;

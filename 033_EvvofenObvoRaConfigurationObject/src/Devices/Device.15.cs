@@ -305,7 +305,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                                 if (count > 1)
                                     i = (from d in OwnerDevice.DeviceList
                                          where d.Type == DeviceTypes.Pci
-                                         orderby d.DeviceID
+                                         orderby d.ID
                                          select d).ToList().IndexOf(this) + 1;
                             }
                             else if (OwnerDeviceID == -1)
@@ -315,7 +315,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                                 if (count > 1)
                                     i = (from d in ParentSystem.LocalSystem.DeviceList
                                          where d.Type == DeviceTypes.Pci
-                                         orderby d.DeviceID
+                                         orderby d.ID
                                          select d).ToList().IndexOf(this) + 1;
                             }
                             // When there are more than two cards, a third or later card matches
@@ -350,7 +350,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                                 if (count > 1)
                                     i = (from d in OwnerDevice.DeviceList
                                          where d.Type == DeviceTypes.Usb
-                                         orderby d.DeviceID
+                                         orderby d.ID
                                          select d).ToList().IndexOf(this) + 1;
                             }
                             else if (OwnerDeviceID == -1)
@@ -360,7 +360,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                                 if (count > 1)
                                     i = (from d in ParentSystem.LocalSystem.DeviceList
                                          where d.Type == DeviceTypes.Usb
-                                         orderby d.DeviceID
+                                         orderby d.ID
                                          select d).ToList().IndexOf(this) + 1;
                             }
                             else if (OwnerDeviceID == -2 && ParentSystem.LocalSystem.LifelineSystem != null)
@@ -370,7 +370,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                                 if (count > 1)
                                     i = (from d in ParentSystem.LocalSystem.LifelineSystem.DeviceList
                                          where d.Type == DeviceTypes.Usb
-                                         orderby d.DeviceID
+                                         orderby d.ID
                                          select d).ToList().IndexOf(this) + 1;
                             }
                             if (count > 1)

@@ -53,7 +53,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
                 // ParentSystem must be set here, because the category also depends on the system's
                 // soundcard type.
-                var category = this.GetDeviceCategory(this.Type.Value, ParentSystem.SoundcardType);
+                var category = GetDeviceCategory(this.Type.Value, ParentSystem.SoundcardType);
 
                 return category;
             }

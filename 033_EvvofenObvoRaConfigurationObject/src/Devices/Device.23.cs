@@ -56,7 +56,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             if (ButtonActions != null)	{ m.ButtonActions					= new List<Model.IntercomButtonAction>();			foreach (var o in ButtonActions)	{ var m1 = new Model.IntercomButtonAction();		o.ApplyToModel(m1); m.ButtonActions.Add(m1);				} }
 			// The model's ButtonTemplateID is filled from MicTemplateID.
 			m.ButtonTemplateID				= MicTemplateID;
-			if (CoControllers != null)	m.CoControllerIPs				= CoControllers.Select(c => c.IP).ToList();						
+			if (CoControllers != null)	m.CoControllerIPs				= CoControllers.Select(c => c.IpAddress).ToList();						
 			m.Codec							= Codec;
 			m.CommandPort					= CommandPort;
 			m.ControllerIP					= ControllerIP;

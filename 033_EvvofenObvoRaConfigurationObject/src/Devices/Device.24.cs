@@ -67,7 +67,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 this.ParentSystem.ActionList.Add(action);
             // When RefreshActionList is false the effective actions and ActionString are left
             // stale; BuildActionSlots calls BuildEffectiveActions at its end anyway.
-            if (this.RefreshActionList)
+            if (RefreshActionList)
             {
                 this.BuildEffectiveActions();
                 this.RaisePropertyChanged(() => this.ActionString);
@@ -82,7 +82,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             action.InputType = null;
             if (this.ParentSystem.ActionList.Contains(action))
                 this.ParentSystem.ActionList.Remove(action);
-            if (this.RefreshActionList)
+            if (RefreshActionList)
             {
                 this.BuildEffectiveActions();
                 this.RaisePropertyChanged(() => this.ActionString);
@@ -476,15 +476,15 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     case LEVEL_AUX2:
                     case LEVEL_AUX3:
                     case LEVEL_AUX4:
-                        return new Level(this, Device.GetLevelName(this.Type.Value, levelName), minValue: -60, maxValue: 10);
+                        return new Level(this, Device.GetLevelName(this.Type.Value, levelName), minimum: -60, maximum: 10);
                 }
             }
             else if (this.IsIpSpeaker)
             {
                 // IP speakers use a 0 to 9 range that starts at 7.
-                return new Level(this, Device.GetLevelName(this.Type.GetValueOrDefault(), levelName), minValue: 0, maxValue: 9) { CurrentValue = 7 };
+                return new Level(this, Device.GetLevelName(this.Type.GetValueOrDefault(), levelName), minimum: 0, maximum: 9) { CurrentValue = 7 };
             }
-            return new Level(this, Device.GetLevelName(this.Type.GetValueOrDefault(), levelName), minValue: -60, maxValue: 10);
+            return new Level(this, Device.GetLevelName(this.Type.GetValueOrDefault(), levelName), minimum: -60, maximum: 10);
         }
     }
 }

@@ -210,12 +210,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 		{
 			// The flag, fault text and online state are derived from the fault list, so each one
 			// is raised for bindings to refresh.
-			RaisePropertyChanged(x => x.FaultList);
-			RaisePropertyChanged(x => x.HasFaults);
-			RaisePropertyChanged(x => x.FaultString);
-			RaisePropertyChanged(x => x.ExpandedFaultString);
+			RaisePropertyChanged(() => FaultList);
+			RaisePropertyChanged(() => HasFaults);
+			RaisePropertyChanged(() => FaultString);
+			RaisePropertyChanged(() => ExpandedFaultString);
 
-			RaisePropertyChanged(x => x.IsOnline);
+			RaisePropertyChanged(() => IsOnline);
 		}
 
 		public Device Clone()

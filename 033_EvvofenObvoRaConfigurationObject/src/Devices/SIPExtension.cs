@@ -311,7 +311,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 // When the SIP configuration is missing or does not allow an authorization ID,
                 // null is returned whatever was stored. The stored value is kept, so it reappears
                 // if the setting is switched back on.
-                if (!((IActionOwner) Owner)?.ParentSystem?.SipConfiguration?.CanHaveAuthorizationId.GetValueOrDefault() ?? true)
+                if (!((IActionOwner) Owner)?.ParentSystem?.SipConfiguration?.CanHaveAuthorizationId ?? true)
                     return null;
                 return _authorizationId;
             }

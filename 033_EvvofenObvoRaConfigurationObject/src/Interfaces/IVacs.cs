@@ -25,6 +25,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Interfaces
     {
         IVacs ParentSystem { get; }
         IVacsFeatures Features { get; }
+
+        /// <summary>Asks the user (or only tells, when no confirmation is wanted); the screens may replace it.</summary>
+        UserPromptHandler UserPromptCallback { get; set; }
         IEnumerable<IIPv4Device> IPv4Devices { get; }
         IList<ITelephoneTemplate> TelephoneTemplates { get; set; }
         IList<IVacsTake> TelephonePrompts { get; set; }

@@ -149,7 +149,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
 			model.TemplateID = this.TemplateID;
 			model.ToneChanges = ToneChanges?.Select(c =>
 			{
-				var model2 = new Model.ToneChange();
+				var model2 = new Model.ToneSchedules.ToneChange();
 				c.ApplyToModel(model2);
 				return model2;
 			}).ToList();

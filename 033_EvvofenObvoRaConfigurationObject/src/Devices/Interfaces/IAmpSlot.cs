@@ -12,7 +12,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
 	/// <summary>
 	/// Contract for one amplifier slot of a device.
 	/// </summary>
-	public interface IAmpSlot : IEvvofenViewModelBase, IModelParser<AmpSlot>, ICloneable<IAmpSlot>
+	public interface IAmpSlot : IEvvofenViewModelBase, IModelParser<global::Evvofen.ObvoRa.Model.AmpSlot>, ICloneable<IAmpSlot>
 	{
         IAmpSlotOwner Owner { get; }
         int SlotNumber { get; }

@@ -5,7 +5,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces
     using Evvofen.ObvoRa.Types;
     using Evvofen.GUI.Interfaces;
 
-    public interface IActionIcon : ICloneable<IActionIcon>, IModelParser<TouchMicTemplateActionIcon>
+    public interface IActionIcon : IEvvofenViewModelBase, ICloneable<IActionIcon>, IModelParser<TouchMicTemplateActionIcon>
     {
         string Caption { get; set; }
 

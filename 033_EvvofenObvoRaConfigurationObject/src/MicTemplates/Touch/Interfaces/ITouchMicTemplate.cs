@@ -7,7 +7,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces
     using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
     using Evvofen.ObvoRa.Model.MicTemplates;
 
-    public interface ITouchMicTemplate : ICloneable<ITouchMicTemplate>, IIdentifiable<int>, IModelParser<TouchMicTemplate>
+    public interface ITouchMicTemplate : Evvofen.GUI.Interfaces.IEvvofenViewModelBase, ICloneable<ITouchMicTemplate>, IIdentifiable<int>, IModelParser<TouchMicTemplate>
     {
         /// <summary>
         /// Unsigned, so sizes can never be negative.
