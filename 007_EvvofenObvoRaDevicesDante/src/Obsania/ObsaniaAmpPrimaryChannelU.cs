@@ -34,13 +34,13 @@ public class ObsaniaAmpPrimaryChannelU
                 ObsaniaDataExtensionsU.DanteLowPassShelvingFrequencyIndexesCH1U[1],
                 ObsaniaDataExtensionsU.DanteLowPassShelvingGainIndexesCH1U[0],
                 ObsaniaDataExtensionsU.LowPassShelfSlopeIndexU,
-                ObsaniaDataExtensionsU.DanteLowPassShelvingEnabledIndexCH1U, FilterTypes.ShelvingLow),
+                ObsaniaDataExtensionsU.DanteLowPassShelvingEnabledIndexCH1U, FilterTypes.ShelfLow),
             new ObsaniaShelfPassFilterU(owner, false,
                 ObsaniaDataExtensionsU.DanteHighPassShelvingFrequencyIndexesCH1U[0],
                 ObsaniaDataExtensionsU.DanteHighPassShelvingFrequencyIndexesCH1U[1],
                 ObsaniaDataExtensionsU.DanteHighPassShelvingGainIndexesCH1U[0],
                 ObsaniaDataExtensionsU.HighPassShelfSlopeIndexU,
-                ObsaniaDataExtensionsU.DanteHighPassShelvingEnabledIndexCH1U, FilterTypes.ShelvingHigh),
+                ObsaniaDataExtensionsU.DanteHighPassShelvingEnabledIndexCH1U, FilterTypes.ShelfHigh),
             new ObsaniaParametricFilterU(owner, 1, ObsaniaDataExtensionsU.DanteParametric1FrequencyIndexesU[0],
                 ObsaniaDataExtensionsU.DanteParametric1FrequencyIndexesU[1],
                 ObsaniaDataExtensionsU.DanteParametric1QIndexesU[0], ObsaniaDataExtensionsU.DanteParametric1QIndexesU[1],
@@ -83,8 +83,8 @@ public class ObsaniaAmpPrimaryChannelU
 
     public async Task<double> GetChannelLevelAsync()
     {
-        var payload = await Owner.GetAllDataUAsync();
-        byte[] levelBytes = [payload[AccParameter.Vol1], payload[AccParameter.PhyIn1VolFine]];
+        var payload = await Owner.GetAllDataUAsync(true);
+        byte[] levelBytes = [payload[AccParameter.VOL_CH1], payload[AccParameter.VOL_CH1_H]];
         // Two payload bytes are combined as a signed 16-bit value in tenths of a unit, offset by
         // 50. With the machine's little-endian order, Vol1 is the low byte: bytes 0x58, 0x02 give
         // 600, so 600 / 10 - 50 = 10.
@@ -144,10 +144,10 @@ public class ObsaniaAmpPrimaryChannelU
 
     public async Task<bool> GetMuteStateAsync()
     {
-        var payload = await Owner.GetAllDataUAsync().ConfigureAwait(false);
+        var payload = await Owner.GetAllDataUAsync(true).ConfigureAwait(false);
         // Any Mute1 value other than 0x01 reads as unmuted.
         MuteState = false;
-        if (payload[AccParameter.Mute1] == 0x01)
+        if (payload[AccParameter.MUTE_CH1] == 0x01)
             MuteState = true;
         return MuteState.Value;
     }
