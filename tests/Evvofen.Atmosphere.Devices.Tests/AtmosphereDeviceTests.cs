@@ -1,0 +1,27 @@
+using System.Net;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Evvofen.Atmosphere.Devices.Tests
+{
+    public class AtmosphereDeviceTests
+    {
+        [Fact]
+        public async Task MixerNameIsReadAndSetOverJsonRpc()
+        {
+            using (var mixer = new AtmosphereStandIn("Lobby"))
+            {
+                var device = new Azm4 { IP = IPAddress.Loopback };
+
+                Assert.Equal("Lobby", await device.GetNameAsync());
+                // The connection was let in only after answering the device's challenge.
+                Assert.NotEmpty(Assert.Single(mixer.AuthReplies));
+
+                await device.SetNameAsync("Bar");
+                Assert.Equal("Bar", await device.GetNameAsync());
+                Assert.Equal("Bar", mixer.ProjectName);
+                device.Dispose();
+            }
+        }
+    }
+}
