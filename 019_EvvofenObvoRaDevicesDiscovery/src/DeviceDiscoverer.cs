@@ -257,7 +257,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                     {
                         return;
                     }
-                    Logger.Error(e, "Error discovering device {ip}", iP);
+                    Logger.Error(e, "Error discovering device {ip}", Logger.LogParams(iP));
                 }
             }).Forget();
 
@@ -1052,7 +1052,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                                         {
                                             Logger.Warning(
                                                 "Cobranet device of type 22/1 discovered at {iP} with mac {mac}. Did not respond to the 100/1 request.",
-                                                iP, mac);
+                                                Logger.LogParams(iP, mac));
                                         }
 
                                         return;
@@ -1089,7 +1089,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                             break;
                         default:
                             Logger.Debug("Unknown mfgid/prodid discovered: {mfgid} / {mfgproductid} at IP {iP}",
-                                manufacturerId, productId, iP);
+                                Logger.LogParams(manufacturerId, productId, iP));
                             discDev = new GenericCobranetDevice(8, 4);
                             break;
                     }
@@ -1328,13 +1328,13 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                 // again.
                 if (!string.IsNullOrWhiteSpace(discDev.Mac) && ErroredMacs.Add(discDev.Mac.ToUpper()))
                 {
-                    Logger.Error(e, "Error discovering {device}", discDev.Mac);
+                    Logger.Error(e, "Error discovering {device}", Logger.LogParams(discDev.Mac));
                 }
                 try
                 {
                     if (DiscoveredDevices.Contains(discDev))
                     {
-                        Logger.Warning("Removing {DeviceType} ({Mac}) {DeviceIp}", discDev.GetType(), discDev.Mac, discDev.IP);
+                        Logger.Warning("Removing {DeviceType} ({Mac}) {DeviceIp}", Logger.LogParams(discDev.GetType(), discDev.Mac, discDev.IP));
                         DiscoveredDevices.Remove(discDev);
                     }
                     (discDev as IDisposable)?.Dispose();
@@ -1406,7 +1406,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
             {
                 if (ErroredMacs.Add(e.MacAddress.ToUpper()))
                 {
-                    Logger.Error(ex, "Cannot reach device at {ip} with mac {mac}", e.IpAddress, e.MacAddress);
+                    Logger.Error(ex, "Cannot reach device at {ip} with mac {mac}", Logger.LogParams(e.IpAddress, e.MacAddress));
                 }
             }
         }
@@ -1439,7 +1439,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
             {
                 if (ErroredMacs.Add(e.MacAddress.ToString().ToUpper()))
                 {
-                    Logger.Error(ex, "Cannot reach device at {ip} with mac {mac}", e.IpAddress, e.MacAddress);
+                    Logger.Error(ex, "Cannot reach device at {ip} with mac {mac}", Logger.LogParams(e.IpAddress, e.MacAddress));
                 }
             }
         }
@@ -1490,7 +1490,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                             }
                             catch (Exception e)
                             {
-                                Logger.Error(e, "Error parsing i24 response {response}", message);
+                                Logger.Error(e, "Error parsing i24 response {response}", Logger.LogParams(message));
                             }
                         }
                     }
@@ -1569,7 +1569,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
             {
                 if (device.SubUnits[i] is not IDevice { } subUnit || DiscoveredDevices.Contains(subUnit) == true)  //If not a device, or if the device is already being monitored
                 {
-                    Logger.Debug("Skipping subunit {SubunitNumber} ", i);
+                    Logger.Debug("Skipping subunit {SubunitNumber} ", Logger.LogParams(i));
                     continue;
                 }
 

@@ -33,7 +33,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
         /// </summary>
         public async Task TryToSetIPAsync(IPAddress newIP)
         {
-            foreach (ICaptureDevice device in CaptureDeviceList.Instance)
+            foreach (ILiveDevice device in CaptureDeviceList.Instance)
             {
                 try
                 {

@@ -3,7 +3,7 @@ using Evvofen.ObvoRa.Devices.Generic;
 
 namespace Evvofen.ObvoRa.Devices.Dante.Beacon;
 
-public interface IBeaconDevice : IHasAudioOutputs<IBeaconChannel>
+public interface IBeaconDevice : IHasAudioOutputs<IBeaconChannel>, IDevice
 {
     /// <summary>
     /// LookHear passes the client result through unchanged, so this can be null.
