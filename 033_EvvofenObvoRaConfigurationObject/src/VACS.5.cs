@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Windows;
 using System.Windows.Resources;
-using Evvofen.ObvoRa.ConfigurationObjects.Containers;
 using Evvofen.ObvoRa.ConfigurationObjects.Controllers;
 using Evvofen.ObvoRa.ConfigurationObjects.Controllers.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices;
@@ -16,7 +15,6 @@ using Evvofen.ObvoRa.ConfigurationObjects.Properties;
 using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Templates.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks;
 using Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Zones;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Model.Devices;
 using Evvofen.ObvoRa.Model.MicTemplates;
@@ -155,7 +153,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         List<Model.DayNightEntry> targetEntries = new List<Model.DayNightEntry>();
         // Entries are written in DayOfWeek order, not list order, so the stored schedule comes out
         // in the same order no matter how the user arranged it.
-        foreach (DayNightEntry targetEntry in DayNightSchedule.OrderBy(e => e.DayOfWeek).ToList())
+        foreach (DayNightEntry targetEntry in DayNightSchedule.OrderBy(e => e.WeekDay).ToList())
         {
           Model.DayNightEntry entry = new Model.DayNightEntry();
           targetEntry.ApplyToModel(entry);

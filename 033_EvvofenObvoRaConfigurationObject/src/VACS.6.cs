@@ -10,23 +10,17 @@ using Evvofen.ObvoRa.ConfigurationObjects.Controllers;
 using Evvofen.ObvoRa.ConfigurationObjects.Controllers.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Drawings.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Languages;
-using Evvofen.ObvoRa.ConfigurationObjects.Languages.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.MS528;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.MS528.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Satel.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Templates;
 using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Templates.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks;
 using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks.Sip;
 using Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules.Interfaces;
 using Evvofen.ObvoRa.Model;
-using Evvofen.ObvoRa.Model.Collections;
 using Evvofen.ObvoRa.Model.Serialization;
 using Evvofen.ObvoRa.Types;
 using Evvofen.GUI.Tools;
@@ -125,7 +119,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 var newDNSchedule = new List<DayNightEntry>();
                 // Entries are sorted by DayOfWeek before being wrapped, so the schedule view
                 // always lists days in weekday order whatever order the file holds them in.
-                foreach (var dne in model.DayNightSchedule.OrderBy(x => x.DayOfWeek).ToList())
+                foreach (var dne in model.DayNightSchedule.OrderBy(x => x.WeekDay).ToList())
                 {
                     DayNightEntry newEntry = new DayNightEntry();
                     newEntry.ParseModel(dne);
@@ -360,7 +354,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 // default device of that type.
                 if (act.InputType != null)
                 {
-                    var a = DefaultDeviceList.FirstOrDefault(d => d.DeviceType.GetValueOrDefault() == act.InputType) as IActionOwner;
+                    var a = DefaultDeviceList.FirstOrDefault(d => d.Type.GetValueOrDefault() == act.InputType) as IActionOwner;
                     if (a != null) act.SetParent(a);
                 }
             }
@@ -393,7 +387,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 }
             }
             // Output zones are invalidated before the action slots are rebuilt.
-            foreach (IDevice dev in DeviceList.Where(x => x.IsOutputDevice))
+            foreach (IDevice dev in DeviceList.Where(x => x.IsOutputDevice == true))
             {
                 dev.InvalidateZones();
             }

@@ -3,7 +3,6 @@ using System.Linq;
 using GalaSoft.MvvmLight.Command;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
-using Evvofen.ObvoRa.ConfigurationObjects.WarningsErrors;
 using Evvofen.ObvoRa.Model.Devices;
 using Evvofen.ObvoRa.Types;
 using System.ComponentModel.DataAnnotations;
@@ -306,7 +305,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                                 if (count > 1)
                                     i = (from d in OwnerDevice.DeviceList
                                          where d.Type == DeviceTypes.Pci
-                                         orderby d.DeviceID
+                                         orderby d.ID
                                          select d).ToList().IndexOf(this) + 1;
                             }
                             else if (OwnerDeviceID == -1)
@@ -316,7 +315,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                                 if (count > 1)
                                     i = (from d in ParentSystem.LocalSystem.DeviceList
                                          where d.Type == DeviceTypes.Pci
-                                         orderby d.DeviceID
+                                         orderby d.ID
                                          select d).ToList().IndexOf(this) + 1;
                             }
                             // When there are more than two cards, a third or later card matches
@@ -351,7 +350,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                                 if (count > 1)
                                     i = (from d in OwnerDevice.DeviceList
                                          where d.Type == DeviceTypes.Usb
-                                         orderby d.DeviceID
+                                         orderby d.ID
                                          select d).ToList().IndexOf(this) + 1;
                             }
                             else if (OwnerDeviceID == -1)
@@ -361,7 +360,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                                 if (count > 1)
                                     i = (from d in ParentSystem.LocalSystem.DeviceList
                                          where d.Type == DeviceTypes.Usb
-                                         orderby d.DeviceID
+                                         orderby d.ID
                                          select d).ToList().IndexOf(this) + 1;
                             }
                             else if (OwnerDeviceID == -2 && ParentSystem.LocalSystem.LifelineSystem != null)
@@ -371,7 +370,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                                 if (count > 1)
                                     i = (from d in ParentSystem.LocalSystem.LifelineSystem.DeviceList
                                          where d.Type == DeviceTypes.Usb
-                                         orderby d.DeviceID
+                                         orderby d.ID
                                          select d).ToList().IndexOf(this) + 1;
                             }
                             if (count > 1)

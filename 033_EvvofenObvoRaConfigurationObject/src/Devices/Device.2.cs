@@ -5,7 +5,6 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 	using System.ComponentModel.DataAnnotations;
 	using System.Globalization;
 	using System.Linq;
-	using Evvofen.ObvoRa.ConfigurationObjects.Behaviors;
 	using Types;
 	using Validators.Devices;
 	using System.Windows.Media.Imaging;
@@ -54,7 +53,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
                 // ParentSystem must be set here, because the category also depends on the system's
                 // soundcard type.
-                var category = this.GetDeviceCategory(this.Type.Value, ParentSystem.SoundcardType);
+                var category = GetDeviceCategory(this.Type.Value, ParentSystem.SoundcardType);
 
                 return category;
             }

@@ -25,6 +25,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Interfaces
     {
         IVacs ParentSystem { get; }
         IVacsFeatures Features { get; }
+
+        /// <summary>Asks the user (or only tells, when no confirmation is wanted); the screens may replace it.</summary>
+        UserPromptHandler UserPromptCallback { get; set; }
         IEnumerable<IIPv4Device> IPv4Devices { get; }
         IList<ITelephoneTemplate> TelephoneTemplates { get; set; }
         IList<IVacsTake> TelephonePrompts { get; set; }
@@ -96,7 +99,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Interfaces
         IList<IDaySchedule> ToneScheduleDays { get; set; }
         IList<IToneTemplate> ToneScheduleTemplates { get; set; }
         IToneTemplate CurrentlySelectedToneScheduleTemplate { get; set; }
-        IList<DayNightEntry> DayNightSchedule { get; set; }
+        IList<global::Evvofen.ObvoRa.ConfigurationObjects.DayNightEntry> DayNightSchedule { get; set; }
         IScheduledAction CurrentlySelectedScheduledAction { get; set; }
         SoundcardTypes SoundcardType { get; set; }
         bool RequireSystemNumberUniqueness { get; set; }

@@ -144,17 +144,17 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
 
 		#region IModelParser<DayTemplate> Members
 
-		public void ApplyToModel (Model.DayTemplate model)
+		public void ApplyToModel (Model.ToneSchedules.DayTemplate model)
 		{
 			model.TemplateID = this.TemplateID;
 			model.ToneChanges = ToneChanges?.Select(c =>
 			{
-				var model2 = new Model.ToneChange();
+				var model2 = new Model.ToneSchedules.ToneChange();
 				c.ApplyToModel(model2);
 				return model2;
 			}).ToList();
 		}
-		public  void ParseModel (Model.DayTemplate model)
+		public  void ParseModel (Model.ToneSchedules.DayTemplate model)
 		{
 			TemplateID = model.TemplateID;
 		    if (model.ToneChanges != null)
