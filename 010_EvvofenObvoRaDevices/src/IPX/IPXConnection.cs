@@ -300,8 +300,7 @@ namespace Evvofen.ObvoRa.Devices.IPX
 
         /// <summary>
         /// Sends one request and waits for its reply. Returns true only for a success status within
-        /// timeoutMs. timeoutMs must be set: a null value throws InvalidOperationException, which
-        /// is reported through Errored and rethrown.
+        /// timeoutMs; a null timeoutMs falls back to Configuration.Defaults.ConnectionBasedTimeout.
         /// </summary>
         public async Task<bool> SendMessageAsync(
             IPXRequestMessage message,
@@ -309,14 +308,17 @@ namespace Evvofen.ObvoRa.Devices.IPX
             int? timeoutMs = null,
             Action<StringBuilder> addHeaders = null)
         {
+            timeoutMs ??= (int)Configuration.Defaults.ConnectionBasedTimeout.TotalMilliseconds;
             try
             {
                 LastAccessTime = DateTime.Now;
                 using (await _sendLocker.LockAsync(timeoutMs.Value).ConfigureAwait(false))
                 {
                     // An unauthenticated connection throws here, and the catch below reports it
-                    // through Errored.
-                    message.Authenticate(authentication);
+                    // through Errored. A login request is what authenticates, so it goes without
+                    // the token.
+                    if (!(message is LoginMessage || message is Sb327LoginMessage))
+                        message.Authenticate(authentication);
                     var buffer = new ArraySegment<byte>(
                         Encoding.UTF8.GetBytes(await message.SerializeAsync(addHeaders).ConfigureAwait(false))
                     );

@@ -1,0 +1,48 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Evvofen.ObvoRa.Devices.Tests
+{
+    /// <summary>
+    /// An IPX speaker's jobs against a stand-in of its WebSocket API on 127.0.0.1.
+    /// </summary>
+    public class IpxTests : IDisposable
+    {
+        private readonly IpxStandIn _speaker = new IpxStandIn();
+
+        public void Dispose() => _speaker.Dispose();
+
+        [Fact]
+        public async Task IPX_logs_in_reads_its_properties_and_logs_and_sends_a_config_file()
+        {
+            var token = Guid.NewGuid();
+            _speaker.Api = request =>
+                request == "POST /authentication" ? "{\"token\":\"" + token + "\"}" :
+                request == "GET /config/deviceinfo" ? "{\"Description\":\"Hall speaker\",\"ProductSerial\":\"S-77\"}" :
+                request == "GET /log/messages" ? "{\"Name\":\"messages\",\"Log\":[\"boot\",\"ready\"]}" :
+                request.StartsWith("POST /file/") || request == "POST /system/importconfig" ? "{}" :
+                null;
+            var ipx = new IPX.IPX(IPAddress.Loopback, "00:11:22:AA:BB:CC");
+
+            Assert.Equal("Hall speaker", await ipx.GetNameAsync());
+            var log = await ipx.GetLogAsync("messages");
+            await ipx.UpdateConfigFileAsync("<config volume=\"7\"/>");
+
+            var requests = _speaker.Requests.ToList();
+            var login = requests.First();
+            Assert.Equal("POST /authentication", login.RequestLine);
+            // The default login is "admin" with the last six digits of the MAC.
+            Assert.Contains("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("admin:aabbcc")), login.Text);
+            Assert.Contains(requests, r => r.RequestLine == "GET /config/deviceinfo" && r.Text.Contains("Bearer " + token));
+            Assert.Equal(new[] { "boot", "ready" }, log.Entries);
+            var upload = requests.Single(r => r.RequestLine.StartsWith("POST /file/"));
+            Assert.True(upload.RequestLine.EndsWith("?import"), upload.Text);
+            Assert.Contains(Convert.ToBase64String(Encoding.UTF8.GetBytes("<config volume=\"7\"/>")), upload.Text);
+            Assert.Equal("POST /system/importconfig", requests.Last().RequestLine);
+        }
+    }
+}
