@@ -104,7 +104,7 @@ namespace Evvofen.ObvoRa.Devices
         {
             // A null response is treated as a timeout. A non-zero status code means the request
             // was refused.
-            var response = IednetMessageFactory.CreateNew<SubscribeToReports>(req => req.ReportsToSubscribeTo = Reports.ButtonActivity).Send(IP.ToString(), this) ?? throw new TimeoutException();
+            var response = new SubscribeToReports { ReportsToSubscribeTo = Reports.ButtonActivity }.Send(IP.ToString(), this) ?? throw new TimeoutException();
 
             if (response.StatusCode != 0)
             {
@@ -114,7 +114,7 @@ namespace Evvofen.ObvoRa.Devices
 
         public void UnsubscribeToButtonActivityReports()
         {
-            var response = IednetMessageFactory.CreateNew<UnsubscribeToReports>(req => req.ReportsToUnsubscribeFrom = Reports.ButtonActivity).Send(IP.ToString(), this) ?? throw new TimeoutException();
+            var response = new UnsubscribeToReports { ReportsToUnsubscribeFrom = Reports.ButtonActivity }.Send(IP.ToString(), this) ?? throw new TimeoutException();
 
             if (response.StatusCode != 0)
             {
@@ -125,7 +125,7 @@ namespace Evvofen.ObvoRa.Devices
 
         public virtual bool[] GetButtonStates()
         {
-            var response = IednetMessageFactory.CreateNew<DigitalDeviceInputStatusRequest>().Send(IP.ToString(), this);
+            var response = new DigitalDeviceInputStatusRequest().Send(IP.ToString(), this);
 
             var data = new bool[8];
             for (var i = 0; i < 8; i++)
@@ -194,7 +194,7 @@ namespace Evvofen.ObvoRa.Devices
         {
             // ReportReceived ignores the sender's ip, so this instance raises reports that arrive
             // from any unit.
-            _logicInputStateChanged?.Invoke(this, new LogicInputStateChangedEventArgs(msg.Report.ButtonID, (msg.Report.Action == ButtonAction.Pushed)));
+            _logicInputStateChanged?.Invoke(this, new LogicInputStateChangedEventArgs(msg.Report.ButtonID, (msg.Report.Action == ButtonAction.Press)));
         }
 
         public virtual bool[] GetRelayStates()
@@ -204,7 +204,7 @@ namespace Evvofen.ObvoRa.Devices
             {
                 // One request is sent per relay, numbered 1 to 8. A missing response or an
                 // ActionID of 0 reads as off.
-                var response = IednetMessageFactory.CreateNew<RelayStatusRequest>(req => req.RelayNumber = (byte)(i + 1)).Send(IP.ToString(), this);
+                var response = new RelayStatusRequest { RelayNumber = (byte)(i + 1) }.Send(IP.ToString(), this);
                 data[i] = (response?.ActionID ?? 0) > 0;
             }
 

@@ -411,7 +411,7 @@ namespace Evvofen.ObvoRa.Devices
                     simpleResponse = ServiceClient.UpdateConfig(_configdata);
                 }
 
-                if (simpleResponse.Code == StatusCodes.Faulted)
+                if (simpleResponse.Code == StatusCodes.Error)
                 {
                     throw new Exception(simpleResponse.HelpfulMessage);
                 }
@@ -452,7 +452,7 @@ namespace Evvofen.ObvoRa.Devices
                     IntercomStatus dialingStatus = ServiceClient.StartIntercom(phoneNumbers, zoneID, callerID, announcementClass, chime, tone, toneIntervalSeconds);
                     statusUpdateHandler?.Invoke(dialingStatus);
 
-                    if (dialingStatus.Status.Code != StatusCodes.Faulted && dialingStatus.RequestId >= 0)
+                    if (dialingStatus.Status.Code != StatusCodes.Error && dialingStatus.RequestId >= 0)
                     {
                         return await PollIntercomStatusAsync(statusUpdateHandler, dialingStatus.RequestId).ConfigureAwait(false);
                     }
@@ -475,7 +475,7 @@ namespace Evvofen.ObvoRa.Devices
                 statusUpdateHandler?.Invoke(dialingStatus);
                 requestID = dialingStatus.RequestId;
 
-                if (dialingStatus.Status.Code != StatusCodes.Faulted && dialingStatus.RequestId >= 0)
+                if (dialingStatus.Status.Code != StatusCodes.Error && dialingStatus.RequestId >= 0)
                 {
                     return PollIntercomStatusAsync(statusUpdateHandler, dialingStatus.RequestId);
                 }
@@ -497,7 +497,7 @@ namespace Evvofen.ObvoRa.Devices
                 // Seed value with ID -1, so the first real status counts as a change and is always
                 // reported, unless the first real status also has Success code and announcement
                 // -1.
-                IntercomStatus dialingStatus = new IntercomStatus(-1, new SimpleResponse(StatusCodes.Success, "Not retrieved yet"));
+                IntercomStatus dialingStatus = new IntercomStatus(-1, new SimpleResponse(StatusCodes.NoError, "Not retrieved yet"));
 
                 do
                 {
@@ -513,7 +513,7 @@ namespace Evvofen.ObvoRa.Devices
                         statusUpdateHandler(dialingStatus);
                     }
                 }
-                while (dialingStatus.Status.Code != StatusCodes.Complete && dialingStatus.Status.Code != StatusCodes.Faulted);
+                while (dialingStatus.Status.Code != StatusCodes.Completed && dialingStatus.Status.Code != StatusCodes.Error);
 
                 return dialingStatus;
             });
@@ -531,7 +531,7 @@ namespace Evvofen.ObvoRa.Devices
                 statusUpdateHandler?.Invoke(dialingStatus);
                 requestID = dialingStatus.RequestId;
 
-                if (dialingStatus.Status.Code != StatusCodes.Faulted && dialingStatus.RequestId >= 0)
+                if (dialingStatus.Status.Code != StatusCodes.Error && dialingStatus.RequestId >= 0)
                 {
                     return PollIntercomStatusAsync(statusUpdateHandler, dialingStatus.RequestId);
                 }
@@ -555,7 +555,7 @@ namespace Evvofen.ObvoRa.Devices
             using (new OperationContextScope(ServiceClient.InnerChannel))
             {
                 // Any status except Faulted counts as stopped.
-                return ServiceClient.StopIntercom(requestID).Code != StatusCodes.Faulted;
+                return ServiceClient.StopIntercom(requestID).Code != StatusCodes.Error;
             }
         }
 
