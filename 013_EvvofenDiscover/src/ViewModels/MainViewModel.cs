@@ -872,8 +872,8 @@ namespace Evvofen.Discover.ViewModels
         {
             switch (e.Action)
             {
-                case DiscoveryAction.Discovered:
-                case DiscoveryAction.Rediscovered:
+                case DiscoveryAction.Add:
+                case DiscoveryAction.Update:
 
                     if (e.Device == null) return;
 
@@ -903,11 +903,11 @@ namespace Evvofen.Discover.ViewModels
                     model.LastResponse = DateTime.Now;
 
                     // A new device, or an offline one that answers again, is marked Connecting.
-                    if (e.Action == DiscoveryAction.Discovered || (e.Action == DiscoveryAction.Rediscovered &&
+                    if (e.Action == DiscoveryAction.Add || (e.Action == DiscoveryAction.Update &&
                                                             model.Status == DeviceConnectionState.Offline))
                         model.Status = DeviceConnectionState.Connecting;
                     break;
-                case DiscoveryAction.WentOffline:
+                case DiscoveryAction.Remove:
                     // A removed device is kept in the list and shown as Offline. SingleOrDefault
                     // throws if two view models wrap the same device.
                     var foundDevice =
