@@ -28,5 +28,21 @@ namespace Evvofen.ObvoRa.Devices.Dante.Tests
                 Assert.Contains(service.Requests, r => r.ToLowerInvariant().StartsWith("post /dante/devices/hall-amp/network?reboot=true"));
             }
         }
+    
+        [Fact]
+        public async Task SwitchingToDhcpRepostsTheCurrentAddressAsNotStatic()
+        {
+            using (var service = new DanteServiceStandIn(17502))
+            {
+                service.Devices["AMP-2"] = DanteServiceStandIn.Device("AMP-2", "NA1581D", "127.0.0.31", "00:1d:c1:00:00:31");
+                var module = new GenericDanteDevice(service.Path, "AMP-2") { IP = IPAddress.Parse("127.0.0.31") };
+                Assert.False(await module.GetDhcpEnabledAsync());
+
+                await module.SetDhcpEnabledAsync(true);
+                var sent = service.Devices["AMP-2"].NetworkInterfaces[0].NetworkSettings;
+                Assert.Equal(("127.0.0.31", "255.0.0.0", false), (sent.IpAddress, sent.Netmask, sent.IsStatic));
+                Assert.True(await module.GetDhcpEnabledAsync());
+            }
+        }
     }
 }
