@@ -195,7 +195,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                             discDev = new TitanT9064Lvio() { IP = iP };
                             break;
                         case SystemTypes.AtlasIPSpeaker or SystemTypes.I8Sck or SystemTypes.I8Smck or SystemTypes.I8Scck or SystemTypes.IpsZC:
-                            discDev = new Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker(sysType) { IP = iP, Name = name };
+                            discDev = new Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker((Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker.Option)sysType) { IP = iP, Name = name };
                             break;
                         case SystemTypes.LI1516:
                             discDev = new LI1516() { IP = iP, Name = name };
@@ -762,7 +762,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                                 (uint)new aesTRANSPORT_ADDR(new byte[]
                                 {
                                     255, 0, 0, 0
-                                }).CastedValue, (uint)new aesTRANSPORT_ADDR(new byte[4]).CastedValue, 1).ConfigureAwait(false);
+                                }).CastedValue, (uint)new aesTRANSPORT_ADDR(new byte[4]).CastedValue, 1, false).ConfigureAwait(false);
                         }
                     }
 
@@ -1031,7 +1031,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                                 {
                                     // Ids 22/1 are resolved with a blocking status request; a unit
                                     // that does not answer is logged once per MAC and skipped.
-                                    var requestI24DeviceResponse = requestI24Device.Send(iP.ToString());
+                                    var requestI24DeviceResponse = requestI24Device.Send(iP.ToString(), null);
                                     if (requestI24DeviceResponse != null)
                                     {
                                         discDev = requestI24DeviceResponse.SystemType switch
