@@ -28,9 +28,12 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.Messages
         public int Level { get; }
         public bool MuteState { get; }
 
+        // Tenths of a decibel offset by 500, as in the twin.
+        protected virtual ushort LevelToDeviceLevel(int level) => (ushort)((level * 10) + 500);
+
         protected override byte[] BuildPayload()
         {
-            var bytes = BitConverter.GetBytes((ushort)((Level * 10) + 500));
+            var bytes = BitConverter.GetBytes(LevelToDeviceLevel(Level));
             if (MuteState)
                 bytes[1] |= 0x80;
             return new byte[] { 0x01, (byte)LevelType, bytes[0], 0xFF, bytes[1], 0xFF, 0x00 };
@@ -41,6 +44,13 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.Messages
     internal class AL003MSetDanteLevelMessage(int level, bool muteState) : AL003MSetLevelMessage(level, muteState)
     {
         protected override int LevelType => 2;
+    }
+
+    /// <summary>Twin of <see cref="AL006SetMaskingLevelMessageCH1"/>: whole decibels offset by 50.</summary>
+    internal class AL003MSetMaskingLevelMessage(int level, bool muteState) : AL003MSetLevelMessage(level, muteState)
+    {
+        protected override int LevelType => 0x03;
+        protected override ushort LevelToDeviceLevel(int level) => (ushort)(level + 50);
     }
 
     /// <summary>Twin of <see cref="AL006SetParametricEQMessage"/>.</summary>
