@@ -262,8 +262,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
 					// Transmitter count feeds the owner's BGM-source state and audio feeds, so
 					// those are re-raised after any resize.
-					Owner.RaisePropertyChanged(nameof(Owner.IsBGMSource));
-					Owner.RaisePropertyChanged(nameof(Owner.AudioFeeds));
+					Owner.RaisePropertyChanged(nameof(Device.IsBGMSource));
+					Owner.RaisePropertyChanged(nameof(Device.AudioFeeds));
 				}
 			}
 		}

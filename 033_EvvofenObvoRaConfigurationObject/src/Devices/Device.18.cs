@@ -72,7 +72,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                         {
                             // A zone/point pair is added only when no sub-entry already has it.
                             // Sub-entries for zones that no longer exist are kept.
-                            if (run.SubEntries.FirstOrDefault(subEntry => subEntry.Zone == zone.IZone && subEntry.Point == point) == null)
+                            if (run.SubEntries.FirstOrDefault(subEntry => subEntry.Zone == zone && subEntry.PointName == point) == null)
                             {
                                 var subEntry = new MonitorTestSubEntry(run, ((IZone)zone).ID, point);
                                 run.SubEntries.Add(subEntry);
@@ -121,7 +121,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                         {
                             foreach (var point in points)
                             {
-                                if (run.SubEntries.FirstOrDefault(subEntry => subEntry.Zone == zone.IZone && subEntry.Point == point) == null)
+                                if (run.SubEntries.FirstOrDefault(subEntry => subEntry.Zone == zone && subEntry.PointName == point) == null)
                                 {
                                     var subEntry = new MonitorTestSubEntry(run, zone.ID, point);
                                     run.SubEntries.Add(subEntry);
@@ -171,7 +171,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                             // With no external points only AmpOut is checked. The switch below
                             // still overrides this for the listed types, whatever the external
                             // configuration.
-                            if(this.ExternalPointsConfiguration == ExternalPointsConfiguration.None)
+                            if(this.ExternalPointsConfiguration == Types.ExternalPointsConfiguration.None)
                                 points = new[] {"AmpOut"};
                             switch (Type)
                             {
@@ -192,7 +192,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                                 {
                                     // Runs without a SubEntries collection are skipped, not given
                                     // one.
-                                    if (run.SubEntries != null && run.SubEntries.FirstOrDefault(subEntry => subEntry.Zone == zone.IZone && subEntry.Point == point) == null)
+                                    if (run.SubEntries != null && run.SubEntries.FirstOrDefault(subEntry => subEntry.Zone == zone && subEntry.PointName == point) == null)
                                     {
                                         var subEntry = new MonitorTestSubEntry(run, zone.ID, point);
                                         run.SubEntries.Add(subEntry);

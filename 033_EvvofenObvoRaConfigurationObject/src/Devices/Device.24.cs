@@ -105,7 +105,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             // The next RTP port is two above the highest in use, with 40004 as a floor, then
             // rounded down to even. For example, the highest at 40007 gives 40009, which becomes
             // 40008; with no extensions the result is 40006.
-            uint port = this.sipExtensions.Select(x => x.LocalRTPPort).Concat(new uint[] { 40004 }).Max() + 2;
+            uint port = this.sipExtensions.Select(x => x.LocalRTPPort.GetValueOrDefault()).Concat(new uint[] { 40004 }).Max() + 2;
             return port % 2 == 0 ? port : port - 1;
         }
 
@@ -134,14 +134,14 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 case DeviceTypes.VACS_Remote_Subscriber:
                 case DeviceTypes.VIP_9500E_XR_Keypad_with_screen:
                 case DeviceTypes.VACS_Remote_Subscriber_2:
-                    if (this.Actions.Count(action => action.ButtonNumber == 0) == 0)
+                    if (this.Actions.Count(action => action.ButtonNumber == "0") == 0)
                     {
                         VACSAction talkAction = new VACSAction(this, 0) { Description = "Push To Talk", Type = ActionTypes.Button };
                         this.AddAction(talkAction);
                     }
                     for (int i = 1; i <= 4; ++i)
                     {
-                        if (this.Actions.Count(action => action.ButtonNumber == i) > 0)
+                        if (this.Actions.Count(action => action.ButtonNumber == i.ToString(System.Globalization.CultureInfo.InvariantCulture)) > 0)
                             continue;
                         VACSAction newAction = new VACSAction(this, i) { Type = ActionTypes.Button };
                         newAction.Description = "Button " + newAction.ButtonNumber;
@@ -155,7 +155,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     break;
 
                 case DeviceTypes.VIP_9100_Remote_Keypad:
-                    if (this.Actions.Count(action => action.ButtonNumber == 0) == 0)
+                    if (this.Actions.Count(action => action.ButtonNumber == "0") == 0)
                     {
                         VACSAction talkAction = new VACSAction(this, 0) { Description = "Push To Talk", Type = ActionTypes.Button };
                         this.AddAction(talkAction);
@@ -164,7 +164,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 
                 case DeviceTypes.VIP_9400E_XRC_Remote_Keypad_and_Screen:
                 case DeviceTypes.VIP_9400_XR_Keypad_and_Station_Interface:
-                    if (this.Actions.Count(action => action.ButtonNumber == 0) == 0)
+                    if (this.Actions.Count(action => action.ButtonNumber == "0") == 0)
                     {
                         VACSAction talkAction = new VACSAction(this, 0) { Description = "Push To Talk", Type = ActionTypes.Button };
                         this.AddAction(talkAction);
@@ -176,7 +176,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     // below compare against the actions that existed on entry. Each sidekick adds
                     // only entry codes not already present as a MonitorTestLogic.
                     List<VACSAction> sidekicks = this.Actions.ToList();
-                    if (sidekicks.Count(action => action.ButtonNumber == 0) == 0)
+                    if (sidekicks.Count(action => action.ButtonNumber == "0") == 0)
                     {
                         VACSAction talkAction = new VACSAction(this, 0) { Description = "Push To Talk", Type = ActionTypes.Button };
                         this.AddAction(talkAction);

@@ -15,6 +15,7 @@ using System.Windows;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Validators.Devices;
 using Evvofen.ObvoRa.Devices;
+using IDevice = Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces.IDevice;
 using Evvofen.ObvoRa.Types;
 using System.Collections.Generic;
 using Evvofen.GUI.Converters;
