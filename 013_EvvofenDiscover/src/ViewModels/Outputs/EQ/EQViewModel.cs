@@ -5,7 +5,6 @@ using Evvofen.ObvoRa.Devices.Dante.Dna2404D;
 using Evvofen.ObvoRa.Devices.Dante.Zop1544;
 using Evvofen.ObvoRa.Devices.Generic;
 using Evvofen.ObvoRa.Devices.Zop1544C;
-using Evvofen.Globals.UI.Icons;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
 using System;
