@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Evvofen.Discover.Repositories;
@@ -12,16 +13,17 @@ namespace Evvofen.Discover.Tests
         [Fact]
         public void The_event_log_exports_time_device_and_message()
         {
+            var time = new DateTime(2024, 5, 6, 7, 8, 9);
             var events = new[]
             {
-                new StatusEventViewModel { TimeOccurred = new DateTime(2024, 5, 6, 7, 8, 9), DeviceDescription = "Hall, left", Message = "Found IPX", IsError = true },
+                new StatusEventViewModel { TimeOccurred = time, DeviceDescription = "Hall, left", Message = "Found IPX", IsError = true },
             };
 
             var text = Write(events.Select(StatusEventExportModel.FromStatusEvent));
 
             var lines = text.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal("TimeOccurred,DeviceDescription,Message", lines[0]);
-            Assert.StartsWith("05/06/2024 07:08:09,\"Hall, left\",Found IPX", lines[1]);
+            Assert.Equal(time.ToString(CultureInfo.CurrentCulture) + ",\"Hall, left\",Found IPX", lines[1]);
             Assert.Equal(2, lines.Length);
         }
 

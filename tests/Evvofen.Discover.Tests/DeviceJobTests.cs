@@ -65,8 +65,8 @@ namespace Evvofen.Discover.Tests
 
             // An edit that differs from the device runs the command by itself.
             vm.Password = "new";
-            await vm.SetUsernameAndPasswordCommand.IsExecuting.Where(x => !x).FirstAsync();
-            await Task.Delay(200);
+            for (var i = 0; i < 50 && _device.SessionPassword != "new"; i++)
+                await Task.Delay(100);
 
             Assert.Equal("new", _device.Password);
             Assert.Equal("new", _device.SessionPassword);
