@@ -85,20 +85,20 @@ namespace Evvofen.ObvoRa.Devices.Discovery
       {
         case ModelNameAL003M:
           genericDanteDevice = device.Manufacturer?.FirmwareVersion == "1.1.10"
-            ? new AL003M(danteServicePath, device.Name, device.Manufacturer.Manufacturer)
-            : new AL003M(danteServicePath, device.Name, device.Manufacturer.Manufacturer);
+            ? new GenericDanteDevice(danteServicePath, device.Name) // AL003M (007 Obsania) stays out of the build: generic device
+            : new GenericDanteDevice(danteServicePath, device.Name); // AL003M (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameDA22SYS:
-          genericDanteDevice = new Da22Sys(danteServicePath, device.Name, device.Manufacturer.Manufacturer);
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // Da22Sys (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameDA63:
-          genericDanteDevice = new Da63(danteServicePath, device.Name, device.Manufacturer.Manufacturer);
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // Da63 (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameDAPM8GD:
-          genericDanteDevice = new DaPm8Gd(danteServicePath, device.Name, device.Manufacturer.Manufacturer);
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // DaPm8Gd (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameDAAPX:
-          genericDanteDevice = new DaApx(danteServicePath, device.Name, device.Manufacturer.Manufacturer);
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // DaApx (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameNA1542:
           genericDanteDevice = new NA1542D(danteServicePath, device.Name);
@@ -140,37 +140,37 @@ namespace Evvofen.ObvoRa.Devices.Discovery
         case ModelNameFC8D:
           // The FC, FS and FP models also take the parsed address in their constructors, so they
           // parse it here in addition to the assignment after the switch.
-          genericDanteDevice = new FC8D(danteServicePath, device.Name, device.Manufacturer.Manufacturer, System.Net.IPAddress.Parse(device.NetworkInterfaces[0].NetworkSettings.IpAddress));
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // FC8D (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameFC6D:
-          genericDanteDevice = new FC6D(danteServicePath, device.Name, device.Manufacturer.Manufacturer, System.Net.IPAddress.Parse(device.NetworkInterfaces[0].NetworkSettings.IpAddress));
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // FC6D (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameFC4D:
-          genericDanteDevice = new FC4D(danteServicePath, device.Name, device.Manufacturer.Manufacturer, System.Net.IPAddress.Parse(device.NetworkInterfaces[0].NetworkSettings.IpAddress));
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // FC4D (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameFS4DB:
-          genericDanteDevice = new FS4DB(danteServicePath, device.Name, device.Manufacturer.Manufacturer, System.Net.IPAddress.Parse(device.NetworkInterfaces[0].NetworkSettings.IpAddress));
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // FS4DB (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameFS4DW:
-          genericDanteDevice = new FS4DW(danteServicePath, device.Name, device.Manufacturer.Manufacturer, System.Net.IPAddress.Parse(device.NetworkInterfaces[0].NetworkSettings.IpAddress));
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // FS4DW (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameFS6DB:
-          genericDanteDevice = new FS6DB(danteServicePath, device.Name, device.Manufacturer.Manufacturer, System.Net.IPAddress.Parse(device.NetworkInterfaces[0].NetworkSettings.IpAddress));
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // FS6DB (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameFS6DW:
-          genericDanteDevice = new FS6DW(danteServicePath, device.Name, device.Manufacturer.Manufacturer, System.Net.IPAddress.Parse(device.NetworkInterfaces[0].NetworkSettings.IpAddress));
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // FS6DW (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameFP6DB:
-          genericDanteDevice = new FP6DB(danteServicePath, device.Name, device.Manufacturer.Manufacturer, System.Net.IPAddress.Parse(device.NetworkInterfaces[0].NetworkSettings.IpAddress));
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // FP6DB (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameFP6DW:
-          genericDanteDevice = new FP6DW(danteServicePath, device.Name, device.Manufacturer.Manufacturer, System.Net.IPAddress.Parse(device.NetworkInterfaces[0].NetworkSettings.IpAddress));
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // FP6DW (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameFP8DB:
-          genericDanteDevice = new FP8DB(danteServicePath, device.Name, device.Manufacturer.Manufacturer, System.Net.IPAddress.Parse(device.NetworkInterfaces[0].NetworkSettings.IpAddress));
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // FP8DB (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameFP8DW:
-          genericDanteDevice = new FP8DW(danteServicePath, device.Name, device.Manufacturer.Manufacturer, System.Net.IPAddress.Parse(device.NetworkInterfaces[0].NetworkSettings.IpAddress));
+          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // FP8DW (007 Obsania) stays out of the build: generic device
           break;
         // Unknown models still yield a device, so discovery never drops a device because of its
         // model name.

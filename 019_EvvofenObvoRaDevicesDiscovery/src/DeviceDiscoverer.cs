@@ -140,10 +140,10 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                             discDev = Evvofen.ObvoRa.Devices.CS550.CS550.Parse(name);
                             break;
                         case SystemTypes.T112Amplifier:
-                            discDev = Evvofen.ObvoRa.Devices.Dante.T112.T112.Parse(DanteServicePath, name);
+                            discDev = null; // T112 (007) cannot build here yet (needs 010's TitanOne): skipped
                             break;
                         case SystemTypes.T112CAmplifier:
-                            discDev = Evvofen.ObvoRa.Devices.TitanOne.T112C.Parse(name);
+                            discDev = null; // T112C (010 TitanOne) cannot build here yet: skipped
                             break;
                         case SystemTypes.DNA2404D:
                             discDev = Evvofen.ObvoRa.Devices.Dante.Dna2404D.Dna2404D.Parse(DanteServicePath, name);
@@ -153,7 +153,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                             discDev = new Zop1544(DanteServicePath) { IP = iP };
                             break;
                         case SystemTypes.ZOP1544C:
-                            discDev = new Devices.Zop1544C.Zop1544C() { IP = iP };
+                            discDev = null; // Zop1544C (010) cannot build here yet: skipped
                             break;
                         case SystemTypes.CS5416:
                             discDev = new Evvofen.ObvoRa.Devices.Dante.IPCSD.CS5416(DanteServicePath) { IP = iP };
@@ -198,7 +198,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                             discDev = new Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker((Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker.Option)sysType) { IP = iP, Name = name };
                             break;
                         case SystemTypes.LI1516:
-                            discDev = new LI1516() { IP = iP, Name = name };
+                            discDev = null; // LI1516 (010) cannot build here yet: skipped
                             break;
                         case SystemTypes.Bas1544:
                             discDev = new Bas1544() { IP = iP, Name = name };
@@ -1014,10 +1014,10 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                                 // Description texts tell apart three device types that share ids
                                 // 3/7; anything else becomes InboxR8.
                                 if (comment.Contains("LanCom LC"))
-                                    discDev = new Srm();
+                                    discDev = null; // Srm (010) cannot build here yet: skipped
                                 else if (comment.Contains("LanCom 331IC") || comment.Contains("LC331IC"))
                                 {
-                                    discDev = new Icm();
+                                    discDev = null; // Icm (010) cannot build here yet: skipped
                                 }
                                 else
                                     discDev = new InboxR8();
@@ -1085,7 +1085,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                             discDev = new NA1581();
                             break;
                         case 22 when productId == 18:
-                            discDev = new Aiolr1522();
+                            discDev = null; // Aiolr1522 (010, native driver) cannot build here: skipped
                             break;
                         default:
                             Logger.Debug("Unknown mfgid/prodid discovered: {mfgid} / {mfgproductid} at IP {iP}",
