@@ -87,7 +87,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
         }
 
         private async Task<List<T>> GetCachedListAsync<T>(
-            System.Collections.Concurrent.ConcurrentDictionary<string, T> cache,
+            global::System.Collections.Concurrent.ConcurrentDictionary<string, T> cache,
             string path,
             Func<T, string> keySelector)
         {
@@ -118,7 +118,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
         }
 
         private async Task<T> GetCachedObjectAsync<T>(
-            System.Collections.Concurrent.ConcurrentDictionary<string, T> cache,
+            global::System.Collections.Concurrent.ConcurrentDictionary<string, T> cache,
             string path,
             string key)
             where T : class
@@ -136,7 +136,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
             return t;
         }
 
-        private static void ClearMemoryCache<T>(System.Collections.Concurrent.ConcurrentDictionary<string, T> cache)
+        private static void ClearMemoryCache<T>(global::System.Collections.Concurrent.ConcurrentDictionary<string, T> cache)
         {
             cache.Clear();
         }

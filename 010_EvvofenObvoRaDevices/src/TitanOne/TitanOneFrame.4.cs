@@ -1,6 +1,7 @@
 namespace Evvofen.ObvoRa.Devices.TitanOne
 {
     using Evvofen.ObvoRa.Devices.Configuration;
+    using Evvofen.ObvoRa.Devices.Configuration.Channels;
     using Evvofen.ObvoRa.Devices.Configuration.Channels.Inputs;
     using Evvofen.ObvoRa.Devices.Configuration.Channels.Outputs;
     using Evvofen.ObvoRa.Devices.Generic;

@@ -12,7 +12,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne.Messages
         /// login returned.
         /// </summary>
         public LogoutMessage(Guid authorizationToken)
-            : base(HttpMethod.Delete, $"/authentication/{authorizationToken.Serialize()}")
+            : base(HttpMethod.Delete, $"/authentication/{ModelHelpers.Serialize(authorizationToken)}")
         { }
     }
 }

@@ -1,6 +1,6 @@
 namespace Evvofen.ObvoRa.Devices.TitanOne.Model
 {
-    using System.Runtime.Serialization;
+    using global::System.Runtime.Serialization;
 
     /// <summary>
     /// EnumMember values make serialisers that honour them write the numeric code as a string, such

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Evvofen.ObvoRa.Devices.TitanOne.Model.Extensions;
 using Evvofen.ObvoRa.Devices.TitanOne.Messages;
 
 // ReSharper disable once CheckNamespace - extension of primary namespace

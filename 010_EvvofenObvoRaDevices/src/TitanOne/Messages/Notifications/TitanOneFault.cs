@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Evvofen.ObvoRa.Devices.TitanOne.Model.Extensions;
 
 // ReSharper disable once CheckNamespace - extension of primary namespace
 namespace Evvofen.ObvoRa.Devices.TitanOne.Messages.Notifications

@@ -16,6 +16,9 @@ namespace Evvofen.ObvoRa.Devices.TitanOne.Model.Extensions
         public static IDictionary<string, object> DeserializeObject(this HttpContent content, JoinableTaskFactory tf) =>
             IpxExtensions.HttpContentExtensions.DeserializeObject(content, tf);
 
+        public static IList<IDictionary<string, object>> DeserializeArrayOfObject(this HttpContent content, JoinableTaskFactory tf) =>
+            IpxExtensions.HttpContentExtensions.DeserializeArrayOfObject(content, tf);
+
         public static Guid XRequestIDGuid(this HttpResponseMessage message) =>
             IpxExtensions.HttpResponseMessageExtensions.XRequestIDGuid(message);
 

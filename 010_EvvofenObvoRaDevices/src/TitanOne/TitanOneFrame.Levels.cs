@@ -1,0 +1,83 @@
+namespace Evvofen.ObvoRa.Devices.TitanOne
+{
+    using System;
+    using System.Threading.Tasks;
+
+    using Evvofen.ObvoRa.Devices.TitanOne.Model;
+    using Evvofen.ObvoRa.Devices.TitanOne.Model.Dsp;
+
+    using MonitorPoint = Evvofen.ObvoRa.Devices.Configuration.MonitorPoint;
+
+    /// <summary>
+    /// Level readings, monitor level and soundmasking load/save of a TitanOne channel, which the
+    /// channel's interfaces ask for and TitanOneFrame.cs-.5 do not hold. Meter names are those the
+    /// ambient polling (TitanOneFrame.5) and the monitor meter of the frame use.
+    /// </summary>
+    public abstract partial class TitanOneFrame
+    {
+        public partial class TitanOneChannel
+        {
+            private async Task<double> GetMeterValueAsync(string name)
+            {
+                Meter m = (await Owner.GetCachedMetersAsync().ConfigureAwait(false)).Find(mi => mi.Name == name);
+                if (m == null)
+                    throw new InvalidOperationException($"Could not find meter {name}");
+
+                Meter value = await (await Owner.GetConnectionAsync().ConfigureAwait(false))
+                    .GetAsync<Meter>($"/dsp/meters/{m.Id}").ConfigureAwait(false);
+                if (value?.Value == null)
+                    throw new InvalidOperationException($"Could not get meter {name}");
+
+                return value.Value.Value;
+            }
+
+            private async Task<AmbientChannel> GetAmbientChannelAsync()
+            {
+                AmbientChannel channel = await (await Owner.GetConnectionAsync().ConfigureAwait(false))
+                    .GetAsync<AmbientChannel>(PathAmbientChannel).ConfigureAwait(false);
+                return channel ?? throw new InvalidOperationException("Could not get ambient channel");
+            }
+
+            public Task<double> GetProgramLevelAsync()
+                => GetMeterValueAsync($"Block Main.Chan Proc {ChannelNumber}.Program Level Sensor");
+
+            public Task<double> GetOverallLevelAsync()
+                => GetMeterValueAsync($"Block Main.Chan Proc {ChannelNumber}.Output Level Sensor");
+
+            public async Task<double> GetCombinedRemoteLevelAsync()
+                => (await GetAmbientChannelAsync().ConfigureAwait(false)).CombinedRemoteReading
+                   ?? throw new InvalidOperationException("Could not get combined remote level");
+
+            public async Task<double> GetCurrentGainAsync()
+                => (await GetAmbientChannelAsync().ConfigureAwait(false)).CalculatedGain
+                   ?? throw new InvalidOperationException("Could not get current gain");
+
+            /// <summary>
+            /// Points the frame's monitor at this channel's point, then reads the monitor meter.
+            /// </summary>
+            public async Task<double> GetMonitorLevelAsync(MonitorPoint point)
+            {
+                await SetMonitorPointAsync(point).ConfigureAwait(false);
+                return await GetMeterValueAsync("Block Main.Test Processing.Monitor Meter").ConfigureAwait(false);
+            }
+
+            public async Task LoadSoundmaskingAsync()
+            {
+                await GetSoundmaskingEnabledAsync().ConfigureAwait(false);
+                await GetSoundmaskingNoiseLevelAsync().ConfigureAwait(false);
+                await GetSoundmaskingNoiseTypeAsync().ConfigureAwait(false);
+                foreach (var band in SoundmaskBands)
+                    await band.LoadAsync().ConfigureAwait(false);
+            }
+
+            public async Task SaveSoundmaskingAsync()
+            {
+                await SetSoundmaskingEnabledAsync(SoundmaskingEnabled).ConfigureAwait(false);
+                await SetSoundmaskingNoiseLevelAsync(NoiseLevel).ConfigureAwait(false);
+                await SetSoundmaskingNoiseTypeAsync(SoundmaskingNoiseType).ConfigureAwait(false);
+                foreach (var band in SoundmaskBands)
+                    await band.SaveAsync().ConfigureAwait(false);
+            }
+        }
+    }
+}
