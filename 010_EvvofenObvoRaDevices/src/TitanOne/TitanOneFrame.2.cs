@@ -14,6 +14,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
     using Evvofen.ObvoRa.Devices.TitanOne.Model.Dsp;
     using Evvofen.ObvoRa.Devices.TitanOne.Model.Events;
     using Evvofen.ObvoRa.Devices.TitanOne.Model.MonitorTest;
+    using MonitorPoint = Evvofen.ObvoRa.Devices.TitanOne.Model.MonitorTest.MonitorPoint;
     using Evvofen.ObvoRa.Logging;
 
     using Microsoft.VisualStudio.Threading;

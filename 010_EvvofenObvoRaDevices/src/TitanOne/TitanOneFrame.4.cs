@@ -86,12 +86,12 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                     throw new Exception("Could not find W-P selector");
                 }
 
-                // Noise types other than Babble and White leave the selector unchanged. The
+                // Noise types other than Pink and White leave the selector unchanged. The
                 // unchanged selection is still posted, and SoundmaskingNoiseType is recorded as
                 // the requested type.
                 switch (noiseTypeValue)
                 {
-                    case NoiseTypes.Babble:
+                    case NoiseTypes.Pink:
                         selector.Selection = 0;
                         break;
                     case NoiseTypes.White:
@@ -122,7 +122,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                 switch (selector.Selection)
                 {
                     case 0:
-                        SoundmaskingNoiseType = NoiseTypes.Babble;
+                        SoundmaskingNoiseType = NoiseTypes.Pink;
                         break;
                     case 1:
                         SoundmaskingNoiseType = NoiseTypes.White;
@@ -177,13 +177,13 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                 // The masking band list is ordered as filter 99, then filters 1 to 18, then filter
                 // 98, giving 20 bands. Code that indexes SoundmaskBands by position depends on
                 // this order.
-                soundmaskBands.Add(await T112EqFilter.CreateAsync(channel: channel, filterIndex: 99, soundmaskBand: true).ConfigureAwait(false));
+                soundmaskBands.Add(await T112EqFilter.CreateAsync(owner: channel, bandNumber: 99, isSoundmask: true).ConfigureAwait(false));
                 for (int i = 1; i <= 18; i++)
                 {
-                    soundmaskBands.Add(await T112EqFilter.CreateAsync(channel: channel, filterIndex: i, soundmaskBand: true).ConfigureAwait(false));
+                    soundmaskBands.Add(await T112EqFilter.CreateAsync(owner: channel, bandNumber: i, isSoundmask: true).ConfigureAwait(false));
 
                 }
-                soundmaskBands.Add(await T112EqFilter.CreateAsync(channel: channel, filterIndex: 98, soundmaskBand: true).ConfigureAwait(false));
+                soundmaskBands.Add(await T112EqFilter.CreateAsync(owner: channel, bandNumber: 98, isSoundmask: true).ConfigureAwait(false));
 
                 channel.SoundmaskBands = soundmaskBands;
 
@@ -192,7 +192,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                 // masking bands with the same indexes, because soundmaskBand is false here.
                 for (int i = 1; i <= 9; i++)
                 {
-                    eqBands.Add(await T112EqFilter.CreateAsync(channel: channel, filterIndex: i, soundmaskBand: false).ConfigureAwait(false));
+                    eqBands.Add(await T112EqFilter.CreateAsync(owner: channel, bandNumber: i, isSoundmask: false).ConfigureAwait(false));
                 }
                 channel.EQBands = eqBands;
                 return channel;
