@@ -22,7 +22,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
     /// ConnectAsync also logs in with the frame's username and password; every later request carries
     /// the session token.
     /// </summary>
-    public class TitanOneConnection : ITitanOneConnection, IDisposable
+    public class TitanOneConnection : IDisposable
     {
         private bool _disposedValue;
         private readonly Dictionary<string, EventHandler<ReceivedMessageEventArgs>> _eventRegistrations = new Dictionary<string, EventHandler<ReceivedMessageEventArgs>>();
@@ -55,12 +55,6 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
         public event EventHandler<ErrorEventArgs> Errored;
         public event EventHandler Connected;
         public event EventHandler Disconnected;
-
-        event EventHandler ITitanOneConnection.Errored
-        {
-            add => Errored += (s, e) => value(s, e);
-            remove { }
-        }
 
         public void Dispose()
         {
@@ -213,11 +207,6 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                 ReceivedMessage -= handler;
                 _eventRegistrations.Remove(eventName);
             }
-        }
-
-        public bool SendMessage(HttpRequestMessage message)
-        {
-            return message is TitanOneRequestMessage request && SendMessageAsync(request).Result;
         }
 
         public Task<bool> SendMessageAsync(TitanOneRequestMessage message)
