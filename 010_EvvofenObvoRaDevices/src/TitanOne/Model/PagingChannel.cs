@@ -24,6 +24,12 @@ namespace Evvofen.ObvoRa.Devices.TitanOne.Model
 
         [DataMember(EmitDefaultValue = false)]
         public int? PageOnOff { get; set; }
+
+        [DataMember(EmitDefaultValue = false)]
+        public int? PriorityOnOff { get; set; }
+
+        [DataMember(EmitDefaultValue = false)]
+        public int? DuckMode { get; set; }
     }
 
     /// <summary>
