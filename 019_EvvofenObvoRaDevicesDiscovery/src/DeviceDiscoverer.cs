@@ -784,8 +784,8 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                             offlineDevs.ForEach(a =>
                             {
                                 DiscoveredDevices.Remove(a);
-                                System.Diagnostics.Debug.WriteLine("Removing {Device}", a);
-                                System.Diagnostics.Debug.WriteLine("Removing device {ip}",
+                                System.Diagnostics.Debug.WriteLine("Removing {0}", a);
+                                System.Diagnostics.Debug.WriteLine("Removing device {0}",
                                     a.IP);
 
                                 // Offline events are raised on pool threads so subscribers run
