@@ -14,6 +14,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
     using Evvofen.ObvoRa.Devices.TitanOne.Model.Dsp;
     using Evvofen.ObvoRa.Devices.TitanOne.Model.Events;
     using Evvofen.ObvoRa.Devices.TitanOne.Model.MonitorTest;
+    using MonitorPoint = Evvofen.ObvoRa.Devices.TitanOne.Model.MonitorTest.MonitorPoint;
     using Evvofen.ObvoRa.Logging;
 
     using Microsoft.VisualStudio.Threading;
@@ -87,7 +88,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
         }
 
         private async Task<List<T>> GetCachedListAsync<T>(
-            System.Collections.Concurrent.ConcurrentDictionary<string, T> cache,
+            global::System.Collections.Concurrent.ConcurrentDictionary<string, T> cache,
             string path,
             Func<T, string> keySelector)
         {
@@ -118,7 +119,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
         }
 
         private async Task<T> GetCachedObjectAsync<T>(
-            System.Collections.Concurrent.ConcurrentDictionary<string, T> cache,
+            global::System.Collections.Concurrent.ConcurrentDictionary<string, T> cache,
             string path,
             string key)
             where T : class
@@ -136,7 +137,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
             return t;
         }
 
-        private static void ClearMemoryCache<T>(System.Collections.Concurrent.ConcurrentDictionary<string, T> cache)
+        private static void ClearMemoryCache<T>(global::System.Collections.Concurrent.ConcurrentDictionary<string, T> cache)
         {
             cache.Clear();
         }
