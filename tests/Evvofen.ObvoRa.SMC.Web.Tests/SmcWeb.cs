@@ -8,8 +8,6 @@ using Evvofen.ObvoRa.SMC.Web;
 using OpenRiaServices.DomainServices.Server;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Evvofen.ObvoRa.SMC.Web.Tests
 {
     internal static class SmcWeb
