@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Linq;
 using System.Windows.Media;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
@@ -87,6 +88,61 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
         public List<string> AvailableClasses { get; }
         public List<int> AvailableSlopes { get; }
         /// <summary>
+        /// Band number index (one-based) of the parent's EQ, shown and edited from the device's
+        /// band: the typed values are derived from the raw ones and the type, and only the types,
+        /// classes and slopes the band can take are offered (the first commit lacks this
+        /// constructor).
+        /// </summary>
+        public EQBandViewModel(EQViewModel parent, int index, IEQCurveBand band)
+        {
+            Parent = parent;
+            Index = index;
+            DisplayString = $"Band {index}";
+            // Parametric bands take gain and bandwidth, pass bands a slope; either can be disabled.
+            var passTypes = new[] { FilterTypes.HighPass, FilterTypes.LowPass, FilterTypes.AllPass };
+            AvailableTypes = Enum.GetValues(typeof(FilterTypes)).Cast<FilterTypes>()
+                .Where(t => t == FilterTypes.Disabled || band switch
+                {
+                    IParametricEQFilter => !passTypes.Contains(t),
+                    IEQPassFilter => passTypes.Contains(t),
+                    _ => true
+                })
+                .Select(FormatFilterType).ToList();
+            AvailableClasses = Enum.GetValues(typeof(EQFilterClasses)).Cast<EQFilterClasses>().Select(FormatFilterClass).ToList();
+            // The renderer draws filter orders 1 to 8, 6 dB per octave each.
+            AvailableSlopes = Enumerable.Range(1, 8).Select(order => order * 6).ToList();
+
+            _filterTypesHelper = this.WhenAnyValue(v => v.FilterTypesString)
+                .Select(ParseFilterType)
+                .ToProperty(this, v => v.Type);
+            _filterClassHelper = this.WhenAnyValue(v => v.FilterClassString, v => v.Type)
+                .Select(ParseFilterClass)
+                .ToProperty(this, v => v.FilterClass);
+            _slopeHelper = this.WhenAnyValue(v => v.RawSlope, v => v.Type)
+                .Select(SelectSlope)
+                .ToProperty(this, v => v.Slope);
+            _centerFrequencyHelper = this.WhenAnyValue(v => v.RawCenterFrequency, v => v.Type)
+                .Select(SelectCenterFrequency)
+                .ToProperty(this, v => v.CenterFrequency);
+            _gainHelper = this.WhenAnyValue(v => v.RawGain, v => v.Type)
+                .Select(ClampGain)
+                .ToProperty(this, v => v.Gain);
+            _bandwidthHelper = this.WhenAnyValue(v => v.RawBandwidth, v => v.Type)
+                .Select(CoerceBandwidth)
+                .ToProperty(this, v => v.Bandwidth);
+
+            LoadFrom(band);
+
+            this.WhenAnyValue(v => v.Type).Subscribe(ApplyTypeDefaults);
+            this.WhenAnyValue(v => v.FilterTypesString).Subscribe(ValidateFilterType);
+            this.WhenAnyValue(v => v.FilterClassString).Subscribe(ValidateFilterClass);
+            this.WhenAnyValue(v => v.RawSlope).Subscribe(ValidateSlope);
+            this.WhenAnyValue(v => v.Bypass).Subscribe(DeselectWhenBypassed);
+            this.WhenAnyValue(v => v.IsSelected).Subscribe(DeselectOthers);
+            Changed.Subscribe(OnBandChanged);
+        }
+
+        /// <summary>
         /// Writes only the values that are set; a null field leaves the device band's own value
         /// unchanged. Gain and bandwidth go only to parametric filters and slope only to pass
         /// filters.
@@ -156,7 +212,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
         {
             // Bandwidth only has meaning for Parametric and Notch; every other type reports null
             // whatever the raw value holds.
-            if (tuple.Item2 != FilterTypes.Parametric && tuple.Item2 != FilterTypes.Notch)
+            if (tuple.Item2 != FilterTypes.Peaking && tuple.Item2 != FilterTypes.Notch)
                 return null;
             // A negative bandwidth is mirrored, not rejected, so -2 becomes 2.
             if (tuple.Item1 < 0)
@@ -190,7 +246,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
         {
             switch (type)
             {
-                case FilterTypes.BandPass:
+                case FilterTypes.AllPass:
                     if (!this.CenterFrequency.HasValue)
                         this.CenterFrequency = 1000;
                     if (!this.RawSlope.HasValue)
@@ -220,7 +276,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
                     this.RawGain = null;
                     this.RawBandwidth = null;
                     break;
-                case FilterTypes.Parametric:
+                case FilterTypes.Peaking:
                 case FilterTypes.Notch:
                     if (!this.CenterFrequency.HasValue)
                         this.CenterFrequency = 8000;
@@ -283,9 +339,9 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
 
         private static FilterTypes ParseFilterType(string value)
         {
-            // Null or unparsable text maps to FilterTypes.None, which SelectCenterFrequency turns
+            // Null or unparsable text maps to FilterTypes.Disabled, which SelectCenterFrequency turns
             // into a null frequency.
-            return value != null && Enum.TryParse(value, out FilterTypes type) ? type : FilterTypes.None;
+            return value != null && Enum.TryParse(value, out FilterTypes type) ? type : FilterTypes.Disabled;
         }
 
         /// <summary>
@@ -294,7 +350,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
         /// </summary>
         private static EQFilterClasses? ParseFilterClass((string, FilterTypes) tuple)
         {
-            if (tuple.Item2 == FilterTypes.HighPass || tuple.Item2 == FilterTypes.LowPass || tuple.Item2 == FilterTypes.BandPass)
+            if (tuple.Item2 == FilterTypes.HighPass || tuple.Item2 == FilterTypes.LowPass || tuple.Item2 == FilterTypes.AllPass)
             {
                 if (tuple.Item1 == null || !Enum.TryParse(tuple.Item1, out EQFilterClasses filterClass))
                     return null;
@@ -307,7 +363,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
         {
             switch (tuple.Item2)
             {
-                case FilterTypes.BandPass:
+                case FilterTypes.AllPass:
                 case FilterTypes.HighPass:
                 case FilterTypes.LowPass:
                     return tuple.Item1;
@@ -320,7 +376,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
         {
             switch (tuple.Item2)
             {
-                case FilterTypes.Parametric:
+                case FilterTypes.Peaking:
                     // Parametric gain is clamped to -12..12 and a null gain reads as 0, so 15
                     // becomes 12 and -20 becomes -12.
                     return Math.Max(Math.Min(tuple.Item1.GetValueOrDefault(), 12d), -12d);
@@ -335,7 +391,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
 
         private static int? SelectCenterFrequency((int?, FilterTypes) tuple)
         {
-            return tuple.Item2 != FilterTypes.None ? tuple.Item1 : null;
+            return tuple.Item2 != FilterTypes.Disabled ? tuple.Item1 : null;
         }
 
         private static string FormatFilterClass(EQFilterClasses filterClass) => filterClass.ToString();

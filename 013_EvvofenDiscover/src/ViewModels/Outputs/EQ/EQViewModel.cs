@@ -4,7 +4,6 @@ using Evvofen.ObvoRa.Devices.Dna7800;
 using Evvofen.ObvoRa.Devices.Dante.Dna2404D;
 using Evvofen.ObvoRa.Devices.Dante.Zop1544;
 using Evvofen.ObvoRa.Devices.Generic;
-using Evvofen.ObvoRa.Devices.Zop1544C;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
 using System;
@@ -87,8 +86,8 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
                     // so they leave the curve flat; other types keep their frequency.
                     band.CenterFrequency = band.Type switch
                     {
-                        FilterTypes.LowShelving => 0,
-                        FilterTypes.HighShelving => 20_000,
+                        FilterTypes.ShelfLow => 0,
+                        FilterTypes.ShelfHigh => 20_000,
                         _ => band.CenterFrequency
                     };
                 }
@@ -99,8 +98,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
             {
                 typeof(ObvoRa.Devices.Dna7800.Dna7800),
                 typeof(ObvoRa.Devices.Dante.Dna2404D.Dna2404D),
-                typeof(ObvoRa.Devices.Dante.Zop1544.Zop1544),
-                typeof(ObvoRa.Devices.Zop1544C.Zop1544C)
+                typeof(ObvoRa.Devices.Dante.Zop1544.Zop1544)
             };
             HasGain = !disabledEQ.Contains(Device.GetType());
             // Bypass follows the same model list as gain.

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using Evvofen.Discover.ViewModels.Outputs.EQ;
-using Evvofen.GuiWPF;
-using Evvofen.ViewModels;
 using ReactiveUI;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,10 +11,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Evvofen.GUI;
-using Evvofen.ViewModels.Outputs;
 using MahApps.Metro.Controls;
 using System.Reactive.Linq;
 using System.Windows.Threading;
+using Microsoft.VisualStudio.Threading;
 using Evvofen.ObvoRa.Devices.Configuration;
 using Brush = System.Windows.Media.Brush;
 using Brushes = Evvofen.GUI.Brushes;
@@ -58,8 +56,10 @@ namespace Evvofen.Discover.Views.Outputs.EQ
 
         private double _phaseHeight;
 
-        public Renderer()
+        public Renderer(Canvas canvas, EQViewModel eq)
         {
+            Canvas = canvas;
+            EQ = eq;
             _brushTextselector = Brushes.PrimaryBlueBrush;
 
             _brushBackground = Application.Current.FindResource(@"RTB.Background") as Brush;
@@ -74,7 +74,7 @@ namespace Evvofen.Discover.Views.Outputs.EQ
             RegisterEvents();
             // Changes are drawn at most once every 300 ms.
             DrawDelay = TimeSpan.FromMilliseconds(300);
-            RunDrawTimer().FireAndForget();
+            RunDrawTimer().Forget();
         }
 
         public int[] DbScale { get; }
@@ -388,7 +388,7 @@ namespace Evvofen.Discover.Views.Outputs.EQ
                         double x0 = 0, y0 = 0;
                         switch (b.Type)
                         {
-                            case FilterTypes.Peak:
+                            case FilterTypes.Peaking:
                             case FilterTypes.Notch:
                                 // A null centre frequency falls back to 1000 Hz here and in every
                                 // other place it is read.
@@ -558,7 +558,7 @@ namespace Evvofen.Discover.Views.Outputs.EQ
             var zeroDb = EQ.Gain;
 
             filterMagFigs = new Dictionary<int, PathFigure>();
-            foreach (var b in EQ.Bands.Where(b => !b.Bypass && b.Type != FilterTypes.MasterGain))
+            foreach (var b in EQ.Bands.Where(b => !b.Bypass))
             {
                 var pfFilter = new PathFigure();
                 pfFilter.Segments = new PathSegmentCollection
@@ -572,7 +572,7 @@ namespace Evvofen.Discover.Views.Outputs.EQ
                 double eqmDbSum = 0;
                 double phase = 0;
 
-                foreach (var b in EQ.Bands.Where(b => b.Type != FilterTypes.MasterGain && !b.Bypass))
+                foreach (var b in EQ.Bands.Where(b => !b.Bypass))
                 {
                     var filter = Filters.FcNone;
                     bool butterLike = false;
@@ -604,7 +604,7 @@ namespace Evvofen.Discover.Views.Outputs.EQ
                     {
                         switch (b.Type)
                         {
-                            case FilterTypes.Peak:
+                            case FilterTypes.Peaking:
                                 sect.Constants.Class = FilterSectionConstants.FilterClass.Peak;
                                 break;
                             case FilterTypes.AllPass:
@@ -775,10 +775,8 @@ namespace Evvofen.Discover.Views.Outputs.EQ
                 var p2 = _bandPoints[bandId];
                 var l = Math.Sqrt(Math.Pow(p.X - p2.X, 2) + Math.Pow(p.Y - p2.Y, 2));
 
-                // A press within 10 px of a marker picks that band. The master gain band can never
-                // be dragged.
+                // A press within 10 px of a marker picks that band.
                 if (l >= 10) continue;
-                if (fltr.Type == FilterTypes.MasterGain) continue;
 
                 SelBand = fltr;
                 // The starting centre and gain are kept so that small mouse moves during a drag
