@@ -123,7 +123,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration
 		AllPass,
 		ShelfHigh,
 		ShelfLow,
-		Disabled
+		Disabled,
+		BandPass
 	}
 
 	/// <summary>

@@ -99,7 +99,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
             Index = index;
             DisplayString = $"Band {index}";
             // Parametric bands take gain and bandwidth, pass bands a slope; either can be disabled.
-            var passTypes = new[] { FilterTypes.HighPass, FilterTypes.LowPass, FilterTypes.AllPass };
+            var passTypes = new[] { FilterTypes.HighPass, FilterTypes.LowPass, FilterTypes.BandPass };
             AvailableTypes = Enum.GetValues(typeof(FilterTypes)).Cast<FilterTypes>()
                 .Where(t => t == FilterTypes.Disabled || band switch
                 {
@@ -246,7 +246,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
         {
             switch (type)
             {
-                case FilterTypes.AllPass:
+                case FilterTypes.BandPass:
                     if (!this.CenterFrequency.HasValue)
                         this.CenterFrequency = 1000;
                     if (!this.RawSlope.HasValue)
@@ -350,7 +350,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
         /// </summary>
         private static EQFilterClasses? ParseFilterClass((string, FilterTypes) tuple)
         {
-            if (tuple.Item2 == FilterTypes.HighPass || tuple.Item2 == FilterTypes.LowPass || tuple.Item2 == FilterTypes.AllPass)
+            if (tuple.Item2 == FilterTypes.HighPass || tuple.Item2 == FilterTypes.LowPass || tuple.Item2 == FilterTypes.BandPass)
             {
                 if (tuple.Item1 == null || !Enum.TryParse(tuple.Item1, out EQFilterClasses filterClass))
                     return null;
@@ -363,7 +363,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
         {
             switch (tuple.Item2)
             {
-                case FilterTypes.AllPass:
+                case FilterTypes.BandPass:
                 case FilterTypes.HighPass:
                 case FilterTypes.LowPass:
                     return tuple.Item1;
