@@ -118,7 +118,7 @@ namespace Evvofen.ObvoRa.Devices
 
 				// The GPIO block is looked up by its ASCII name; the name bytes must match what
 				// the device reports exactly.
-				if (!Hpi.IsErrored("getting gpio block handle", Hpi_Pinvoke.HPI_Object_BlockHandle(mixer.Handle, (uint)HpiObjectTypes.HPI_OBJ_GPIO, 0, 0, 0, Encoding.ASCII.GetBytes("GPIO"), out gpioHandle)))
+				if (!Hpi.IsErrored("getting gpio block handle", Hpi_Pinvoke.HPI_Object_BlockHandle(mixer.Handle, (ushort)HpiObjectTypes.HPI_OBJ_GPIO, 0, 0, 0, Encoding.ASCII.GetBytes("GPIO"), out gpioHandle)))
 				{
 					uint valueHandle;
 
@@ -159,7 +159,7 @@ namespace Evvofen.ObvoRa.Devices
 			{
                 uint gpioHandle;
 
-                if (!Hpi.IsErrored("getting gpio block handle", Hpi_Pinvoke.HPI_Object_BlockHandle(mixer.Handle, (uint)HpiObjectTypes.HPI_OBJ_GPIO, 0, 0, 0, Encoding.ASCII.GetBytes("GPIO"), out gpioHandle)))
+                if (!Hpi.IsErrored("getting gpio block handle", Hpi_Pinvoke.HPI_Object_BlockHandle(mixer.Handle, (ushort)HpiObjectTypes.HPI_OBJ_GPIO, 0, 0, 0, Encoding.ASCII.GetBytes("GPIO"), out gpioHandle)))
                 {
                     uint valueHandle;
 
@@ -217,7 +217,7 @@ namespace Evvofen.ObvoRa.Devices
 			{
 				uint gpioHandle;
 
-				if (!Hpi.IsErrored("getting gpio block handle", Hpi_Pinvoke.HPI_Object_BlockHandle(mixer.Handle, (uint)HpiObjectTypes.HPI_OBJ_GPIO, 0, 0, 0, Encoding.ASCII.GetBytes("GPIO"), out gpioHandle)))
+				if (!Hpi.IsErrored("getting gpio block handle", Hpi_Pinvoke.HPI_Object_BlockHandle(mixer.Handle, (ushort)HpiObjectTypes.HPI_OBJ_GPIO, 0, 0, 0, Encoding.ASCII.GetBytes("GPIO"), out gpioHandle)))
 				{
 					uint valueHandle;
 
@@ -276,7 +276,7 @@ namespace Evvofen.ObvoRa.Devices
 			{
 				uint gpioHandle;
 
-				if (!Hpi.IsErrored("getting gpio block handle", Hpi_Pinvoke.HPI_Object_BlockHandle(mixer.Handle, (uint)HpiObjectTypes.HPI_OBJ_GPIO, 0, 0, 0, Encoding.ASCII.GetBytes("GPIO"), out gpioHandle)))
+				if (!Hpi.IsErrored("getting gpio block handle", Hpi_Pinvoke.HPI_Object_BlockHandle(mixer.Handle, (ushort)HpiObjectTypes.HPI_OBJ_GPIO, 0, 0, 0, Encoding.ASCII.GetBytes("GPIO"), out gpioHandle)))
 				{
 					uint valueHandle;
 
@@ -343,7 +343,7 @@ namespace Evvofen.ObvoRa.Devices
 			{
 				uint gpioHandle;
 
-				if (!Hpi.IsErrored("getting gpio block handle", Hpi_Pinvoke.HPI_Object_BlockHandle(mixer.Handle, (uint)HpiObjectTypes.HPI_OBJ_GPIO, 0, 0, 0, Encoding.ASCII.GetBytes("GPIO"), out gpioHandle)))
+				if (!Hpi.IsErrored("getting gpio block handle", Hpi_Pinvoke.HPI_Object_BlockHandle(mixer.Handle, (ushort)HpiObjectTypes.HPI_OBJ_GPIO, 0, 0, 0, Encoding.ASCII.GetBytes("GPIO"), out gpioHandle)))
 				{
 					uint valueHandle;
 

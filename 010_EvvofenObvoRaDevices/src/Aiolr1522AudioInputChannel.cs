@@ -65,13 +65,13 @@ namespace Evvofen.ObvoRa.Devices
 					else
 					{
 						Warning("Error setting level on {device} channel {channelNumber}. Error = {error}",
-							Owner, InputNumber, Hpi.HPI_GetErrorText(mixerControl.ErrorCode));
+							LogParams(Owner, InputNumber, Hpi.HPI_GetErrorText(mixerControl.ErrorCode)));
 					}
 				}
 				else
 				{
 					Warning("Error getting mixer control. Error = {error}",
-						Hpi.HPI_GetErrorText(mixerControl.ErrorCode));
+						LogParams(Hpi.HPI_GetErrorText(mixerControl.ErrorCode)));
 				}
 			}
 		}
@@ -100,13 +100,13 @@ namespace Evvofen.ObvoRa.Devices
 					else
 					{
 						Warning("Error setting level on {device} channel {channelNumber}. Error = {error}",
-							Owner, InputNumber, Hpi.HPI_GetErrorText(mixerControl.ErrorCode));
+							LogParams(Owner, InputNumber, Hpi.HPI_GetErrorText(mixerControl.ErrorCode)));
 					}
 				}
 				else
 				{
 					Warning("Error getting mixer control. Error = {error}",
-						Hpi.HPI_GetErrorText(mixerControl.ErrorCode));
+						LogParams(Hpi.HPI_GetErrorText(mixerControl.ErrorCode)));
 				}
 
 				// On any failure this returns the last cached value instead of throwing.
@@ -143,13 +143,13 @@ namespace Evvofen.ObvoRa.Devices
 					else
 					{
 						Warning("Error setting phantom power enabled on {device} input {inputNumber}. Error = {error}",
-							Owner, InputNumber, Hpi.HPI_GetErrorText(mixerControl.ErrorCode));
+							LogParams(Owner, InputNumber, Hpi.HPI_GetErrorText(mixerControl.ErrorCode)));
 					}
 				}
 				else
 				{
 					Warning("Error getting mixer control. Error = {error}",
-						Hpi.HPI_GetErrorText(mixerControl.ErrorCode));
+						LogParams(Hpi.HPI_GetErrorText(mixerControl.ErrorCode)));
 				}
 			}
 		}
@@ -176,13 +176,13 @@ namespace Evvofen.ObvoRa.Devices
 					else
 					{
 						Warning("Error setting phantom power enabled on {device} input {inputNumber}. Error = {error}",
-							Owner, InputNumber, Hpi.HPI_GetErrorText(mixerControl.ErrorCode));
+							LogParams(Owner, InputNumber, Hpi.HPI_GetErrorText(mixerControl.ErrorCode)));
 					}
 				}
 				else
 				{
 					Warning("Error getting mixer control. Error = {error}",
-						Hpi.HPI_GetErrorText(mixerControl.ErrorCode));
+						LogParams(Hpi.HPI_GetErrorText(mixerControl.ErrorCode)));
 				}
 
 				return PhantomPowerEnabled;

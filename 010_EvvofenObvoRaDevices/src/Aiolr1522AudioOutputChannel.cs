@@ -121,7 +121,7 @@ namespace Evvofen.ObvoRa.Devices
             await SnmpMib.SetAsync(this.Owner.IP,
                                     properties,
                                     this.Owner,
-                                    writeCommunity: "private").ConfigureAwait(continueOnCapturedContext: false);
+                                    community: "private").ConfigureAwait(continueOnCapturedContext: false);
 
             this.BgmSource = source;
         }
@@ -157,7 +157,7 @@ namespace Evvofen.ObvoRa.Devices
             {
                 if ((Int32)this.Owner.Mib.RxSubChannelTable[1 + ChannelNumber, subMap].RxSubMap.Value != 0)
                 {
-                    this.BgmSource.Channel = subMap + 1;
+                    this.BgmSource = new CobranetAudioSource { Bundle = this.BgmSource.Bundle, Channel = subMap + 1 };
                     break;
                 }
             }

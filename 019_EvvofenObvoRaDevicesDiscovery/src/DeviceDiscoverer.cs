@@ -1085,7 +1085,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                             discDev = new NA1581();
                             break;
                         case 22 when productId == 18:
-                            discDev = null; // Aiolr1522 (010, native driver) cannot build here: skipped
+                            discDev = new Aiolr1522();
                             break;
                         default:
                             Logger.Debug("Unknown mfgid/prodid discovered: {mfgid} / {mfgproductid} at IP {iP}",

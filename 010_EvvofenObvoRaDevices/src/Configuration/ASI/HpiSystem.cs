@@ -103,7 +103,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.ASI
                     {
                         if (!Hpi.IsErrored("getting ip from adapters",
                             Hpi_Pinvoke.HPI_AdapterGetProperty(Handle, (ushort) adapterIndex, 
-                                (ushort) HPI_ADAPTER_PROPERTY_INDEX.HPI_ADAPTER_PROPERTY_INDEX_IPADDRESS_32BIT, 
+                                (ushort) HPI_ADAPTER_PROPERTIES.HPI_ADAPTER_PROPERTY_IP_ADDRESS, 
                                 out var ipAddress, out var subnetMask)))
                         {
                             var ipbytes = BitConverter.GetBytes(ipAddress);

@@ -2,6 +2,8 @@ using Evvofen.ObvoRa.Devices.IPX.Messages;
 using Evvofen.ObvoRa.Devices.IPX.Model;
 using Evvofen.ObvoRa.Devices.IPX.Model.Extensions;
 using Evvofen.ObvoRa.Logging;
+using LogicTrigger = Evvofen.ObvoRa.Devices.TitanOne.Components.LogicTrigger;
+using IPXNotificationEventArgs = Evvofen.ObvoRa.Devices.TitanOne.Components.NotificationEventArgs;
 using System;
 using System.Collections.Generic;
 using System.Linq;

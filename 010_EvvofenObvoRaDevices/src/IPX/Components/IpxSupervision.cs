@@ -1,5 +1,6 @@
 using Evvofen.ObvoRa.Devices.IPX.Messages;
-using Evvofen.ObvoRa.Devices.IPX.Messages.Notifications;
+using IPXFault = Evvofen.ObvoRa.Devices.TitanOne.Messages.Notifications.TitanOneFault;
+using IPXNotificationEventArgs = Evvofen.ObvoRa.Devices.TitanOne.Components.NotificationEventArgs;
 using Evvofen.ObvoRa.Devices.IPX.Model;
 using Evvofen.ObvoRa.Devices.IPX.Model.Extensions;
 using Evvofen.ObvoRa.Logging;

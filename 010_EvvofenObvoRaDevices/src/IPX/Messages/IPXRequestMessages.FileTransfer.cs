@@ -2,6 +2,7 @@ using Evvofen.ObvoRa.Devices.IPX.Components;
 using Evvofen.ObvoRa.Devices.IPX.Model.Extensions;
 using Microsoft.VisualStudio.Threading;
 using Newtonsoft.Json;
+using IPXResponseMessage = Evvofen.ObvoRa.Devices.TitanOne.Messages.TitanOneResponseMessage;
 using System.Net;
 using System.Net.Http;
 
