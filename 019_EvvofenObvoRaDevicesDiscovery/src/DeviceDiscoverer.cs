@@ -140,10 +140,10 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                             discDev = Evvofen.ObvoRa.Devices.CS550.CS550.Parse(name);
                             break;
                         case SystemTypes.T112Amplifier:
-                            discDev = null; // T112 (007) cannot build here yet (needs 010's TitanOne): skipped
+                            discDev = Evvofen.ObvoRa.Devices.Dante.T112.T112.Parse(DanteServicePath, name);
                             break;
                         case SystemTypes.T112CAmplifier:
-                            discDev = null; // T112C (010 TitanOne) cannot build here yet: skipped
+                            discDev = Evvofen.ObvoRa.Devices.TitanOne.T112C.Parse(name);
                             break;
                         case SystemTypes.DNA2404D:
                             discDev = Evvofen.ObvoRa.Devices.Dante.Dna2404D.Dna2404D.Parse(DanteServicePath, name);

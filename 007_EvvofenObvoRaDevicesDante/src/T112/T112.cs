@@ -34,7 +34,7 @@ public class T112 : TitanOneFrame, IContainsSubunits<IDanteModule>, IContainsSub
     /// module this means that module's Mac is set.
     /// </summary>
     public override bool IsInitialized => DanteModules.All(a => a.Mac is not null);
-    public override SystemTypes SystemTypeID => SystemTypes.Titan1;
+    public override SystemTypes SystemTypeID => SystemTypes.T112Amplifier;
     private string DanteServicePath { get; }
     IList<ISubunit> IContainsSubunits.SubUnits => _danteModules;
     IEnumerable<IDanteModule> IContainsSubunits<IDanteModule>.SubUnits => DanteModules;

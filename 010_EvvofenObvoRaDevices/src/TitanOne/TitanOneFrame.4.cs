@@ -421,12 +421,12 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
 
                 if (sensorList.Count > 0)
                 {
-                    channel.Sensor1Config = SerializeSensor(sensorList[0]);
+                    channel.Sensor1Config = Udp(sensorList[0]);
                 }
 
                 if (sensorList.Count > 1)
                 {
-                    channel.Sensor2Config = SerializeSensor(sensorList[1]);
+                    channel.Sensor2Config = Udp(sensorList[1]);
                 }
 
                 TitanOneConnection titanOneConnection = await Owner.GetConnectionAsync().ConfigureAwait(false);

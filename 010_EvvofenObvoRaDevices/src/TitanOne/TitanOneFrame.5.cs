@@ -221,9 +221,9 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
 
             public async Task<double> GetChannelLevelAsync()
             {
-                // The paging channel is fetched by path only, with no channel-number key.
+                // The paging channel comes from the frame's paging cache, keyed by channel number.
                 var channel = await Owner
-                    .GetCachedObjectAsync<PagingChannel>(path: this.PathPagingChannel)
+                    .GetCachedObjectAsync<PagingChannel>(Owner._pagingChannelCache, path: this.PathPagingChannel, key: this.ChannelNumber.ToString())
                     .ConfigureAwait(false);
                 var result = channel.OverallLevel ;
                 // The cast throws if the device omits the level.
@@ -250,7 +250,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
             public async Task<double> GetPagingLevelAsync()
             {
                 var channel = await Owner
-                    .GetCachedObjectAsync<PagingChannel>(path: this.PathPagingChannel)
+                    .GetCachedObjectAsync<PagingChannel>(Owner._pagingChannelCache, path: this.PathPagingChannel, key: this.ChannelNumber.ToString())
                     .ConfigureAwait(false);
                 var result = channel.PageLevel;
                 return (double)result;
@@ -278,11 +278,9 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                     TitanOneConnection connection = await this.Owner.GetConnectionAsync().ConfigureAwait(false);
                     // Ambient channels are read once before the loop, so later changes to the
                     // remote sensor list are not seen during this polling session.
-                    var ambientChannels = await connection.GetAsync<List<AmbientChannel>>("/common/ambient-channels").ConfigureAwait(false);
-                    // No cancellation source is passed, so this monitoring cannot be stopped by
-                    // the semaphore.
-                    StartMonitoringLocalAndPublishEvents(this.ChannelNumber, this.Owner._titanOneWebServer,
-                        cancellationTokenSource: null);
+                    var ambientChannels = await connection.GetAsync<List<AmbientChannel>>("/ambientSupervisor/channels/").ConfigureAwait(false);
+                    // (Another version also started local monitoring through a TitanOne web server
+                    // here; that server is in no file, and the loop below reads the meters itself.)
                     
                     // The stop signal is checked once per pass, so after a release the loop can
                     // still run one more poll and callback before it exits.
@@ -305,7 +303,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                         // sensors in one result come from the same snapshot.
                         var meters = await connection1.GetAsync<List<Meter>>("/dsp/meters").ConfigureAwait(false);
 
-                        foreach (var name in ambientChannel.RemoteNames)
+                        foreach (var name in new[] { ambientChannel.Sensor1Config, ambientChannel.Sensor2Config })
                         {
                             var r = ZopRegex.Match(name);
                             if (r.Success)
@@ -336,7 +334,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                                     // Converts the linear power meter to decibels. A value of 0.01
                                     // gives -40. A value of 0 gives negative infinity, which then
                                     // carries into the sum.
-                                    double item = 20.0 * Math.Log10(meter.Value);
+                                    double item = 20.0 * Math.Log10(meter.Value.Value);
                                     sumLevel += item;
                                 }
                             }
@@ -349,11 +347,11 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
 
                         // meter2 or meter3 is null if its named sensor is absent, and reading
                         // Value then throws.
-                        callback(new AmbientResult()
+                        callback(new AmbientResult(Owner.IP?.ToString(), ChannelNumber)
                         {
-                            CombinedInputLevel = sumLevel,
-                            ProgramLevel = meter2.Value,
-                            MaskedLevel = meter3.Value
+                            SensorLevel = (int)sumLevel,
+                            ProgramLevel = (int)meter2.Value,
+                            ChannelLevel = (int)meter3.Value
                         });
 
                         // A one-second pause plus request time sets the polling period. Over five

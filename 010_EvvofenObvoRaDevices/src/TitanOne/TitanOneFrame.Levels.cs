@@ -1,7 +1,14 @@
 namespace Evvofen.ObvoRa.Devices.TitanOne
 {
     using System;
+    using System.Collections.Generic;
+    using System.Globalization;
+    using System.Net;
     using System.Threading.Tasks;
+
+    using Evvofen.ObvoRa.Devices.Configuration;
+    using Lextm.SharpSnmpLib;
+    using Lextm.SharpSnmpLib.Messaging;
 
     using Evvofen.ObvoRa.Devices.TitanOne.Model;
     using Evvofen.ObvoRa.Devices.TitanOne.Model.Dsp;
@@ -11,12 +18,38 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
     /// <summary>
     /// Level readings, monitor level and soundmasking load/save of a TitanOne channel, which the
     /// channel's interfaces ask for and TitanOneFrame.cs-.5 do not hold. Meter names are those the
-    /// ambient polling (TitanOneFrame.5) and the monitor meter of the frame use.
+    /// ambient polling (TitanOneFrame.5) and the monitor meter of the frame use. Also the T112
+    /// analysis modes and the remote ZOP sensor read that TitanOneFrame.4/.5 use.
     /// </summary>
     public abstract partial class TitanOneFrame
     {
         public partial class TitanOneChannel
         {
+            /// <summary>
+            /// AnalysisMode values of an ambient channel. The enum stands in TitanOneFrame.9, a file
+            /// of another version that stays out of the build; TitanOneFrame.4 uses it.
+            /// </summary>
+            enum T112AmbientProcessingMode
+            {
+                Off = 0,
+                Fixed = 1,
+                Automatic = 2,
+                Calibrate = 3,
+            }
+
+            /// <summary>
+            /// Reads one level of a remote ZOP sensor (an SNMPv1 get of <paramref name="oid"/> on the
+            /// ZOP at <paramref name="ip"/>, port 161, read community "public").
+            /// </summary>
+            private static async Task<double> GetLevelAsync(string oid, string ip)
+            {
+                var variables = new List<Variable> { new Variable(new ObjectIdentifier(oid)) };
+                var endpoint = new IPEndPoint(IPAddress.Parse(ip), 161);
+                IList<Variable> result = await Task.Run(() => Messenger.Get(VersionCode.V1, endpoint,
+                    new OctetString("public"), variables, (int)Defaults.Timeout.TotalMilliseconds)).ConfigureAwait(false);
+                return double.Parse(result[0].Data.ToString(), CultureInfo.InvariantCulture);
+            }
+
             private async Task<double> GetMeterValueAsync(string name)
             {
                 Meter m = (await Owner.GetCachedMetersAsync().ConfigureAwait(false)).Find(mi => mi.Name == name);

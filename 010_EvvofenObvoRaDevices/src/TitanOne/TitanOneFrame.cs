@@ -33,6 +33,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
         private readonly ConcurrentDictionary<string, Filter> _filterCache = new ConcurrentDictionary<string, Filter>();
         private readonly ConcurrentDictionary<string, GainModule> _gainCache = new ConcurrentDictionary<string, GainModule>();
         private readonly ConcurrentDictionary<string, Meter> _meterCache = new ConcurrentDictionary<string, Meter>();
+        private readonly ConcurrentDictionary<string, PagingChannel> _pagingChannelCache = new ConcurrentDictionary<string, PagingChannel>();
         private readonly ConcurrentDictionary<string, Selector> _selectorCache = new ConcurrentDictionary<string, Selector>();
         private readonly ConcurrentDictionary<string, TestPoint> _testPointCache = new ConcurrentDictionary<string, TestPoint>();
         private readonly SemaphoreSlim _logicRegistrationLocker = new SemaphoreSlim(1);
@@ -195,7 +196,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
         /// </summary>
         public IEnumerable<IInputChannel> Inputs => inputs;
 
-        ILogicInputChannel IInputDevice<ILogicInputChannel>.this[int inputNumber]
+        public ILogicInputChannel this[int inputNumber]
         {
             get
             {
