@@ -107,7 +107,7 @@ namespace Evvofen.ObvoRa.Devices
                         {
                             new SubscribeToReports()
                             {
-                                ReportsToSubscribeTo = Reports.IOPointChange
+                                ReportsToSubscribeTo = Reports.ButtonActivity
                             }.SendAsync(IP.ToString());
                         }
                     }
@@ -137,7 +137,7 @@ namespace Evvofen.ObvoRa.Devices
 
                             new UnsubscribeToReports()
                             {
-                                ReportsToUnsubscribeFrom = Reports.IOPointChange
+                                ReportsToUnsubscribeFrom = Reports.ButtonActivity
                             }.SendAsync(IP.ToString());
                         }
                     }
@@ -169,11 +169,12 @@ namespace Evvofen.ObvoRa.Devices
             // other devices on the shared feed are ignored.
             if (ip == IP.ToString() && message.ObjectID == 0x4200 &&
                 message.MessageID == 1 &&
-                message.Fields[0] == 8)
+                message.Fields[1] == 8)
             {
-                // Field 1 holds the on/off state and field 2 the input number.
-                var newState = message.Fields[1] == 0x50;
-                var inputNumber = message.Fields[2];
+                // Field 0 holds the report length and field 1 the report kind; field 2 holds the
+                // on/off state and field 3 the input number.
+                var newState = message.Fields[2] == 0x50;
+                var inputNumber = message.Fields[3];
 
                 // The event fires only on a real change, and the cached channel state is updated
                 // first so handlers see the new value.

@@ -153,7 +153,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                             discDev = new Zop1544(DanteServicePath) { IP = iP };
                             break;
                         case SystemTypes.ZOP1544C:
-                            discDev = null; // Zop1544C (010) cannot build here yet: skipped
+                            discDev = new Devices.Zop1544C.Zop1544C() { IP = iP };
                             break;
                         case SystemTypes.CS5416:
                             discDev = new Evvofen.ObvoRa.Devices.Dante.IPCSD.CS5416(DanteServicePath) { IP = iP };
@@ -198,7 +198,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                             discDev = new Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker((Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker.Option)sysType) { IP = iP, Name = name };
                             break;
                         case SystemTypes.LI1516:
-                            discDev = null; // LI1516 (010) cannot build here yet: skipped
+                            discDev = new LI1516() { IP = iP, Name = name };
                             break;
                         case SystemTypes.Bas1544:
                             discDev = new Bas1544() { IP = iP, Name = name };

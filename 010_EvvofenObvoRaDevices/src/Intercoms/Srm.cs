@@ -108,7 +108,7 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
             // SrmMib.
             for (var n = 0; n < 4; n++)
             {
-                receivers.Add(new ClassroomCobranetReceiver<SrmMib>(this, n + 1));
+                ((List<ClassroomCobranetReceiver<SrmMib>>)receivers).Add(new ClassroomCobranetReceiver<SrmMib>(this, n + 1));
             }
             // Transmitter 1 starts with a preset connection ID and input number, while transmitter
             // 2 keeps its defaults.

@@ -5,7 +5,9 @@ using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
+using Evvofen.Garrinor.Messages.Objects;
 using Evvofen.Garrinor.Messages.Objects.NodeMonitor;
+using Evvofen.Garrinor.Messages.Objects.ReportReceiver.Reports;
 using Evvofen.Garrinor.Messages.Objects.Reporter;
 using Evvofen.ObvoRa.Devices;
 using Evvofen.ObvoRa.Devices.Abstract;
@@ -1421,7 +1423,7 @@ namespace Evvofen.ObvoRa.Devices.Zop1544C
                 // Register this device with the zop for logic input state changed events
                 new SubscribeToReports
                 {
-                    ReportsToSubscribeTo = Reports.LogicInput
+                    ReportsToSubscribeTo = Reports.ButtonActivity
                 }.SendAsync(IP.ToString());
             }
             remove
@@ -1436,12 +1438,12 @@ namespace Evvofen.ObvoRa.Devices.Zop1544C
         {
             // Only reporter messages from this unit's current address are handled; reports from
             // any other address are ignored.
-            if (ip != IP.ToString() || message.ObjectID != (ushort)ObjectId.Reporter || message.MessageID != (byte)ReporterMessageId.Report)
+            if (ip != IP.ToString() || message.ObjectID != (ushort)GarrinorObjectIDs.ReportReceiver || message.MessageID != (ushort)Evvofen.Garrinor.Messages.Objects.ReportReceiver.MessageID.Report)
                 return;
 
             // Field 0 holds the report length, and field 1 the report kind.
             var length = message.Fields[0];
-            if (message.Fields[1] != (byte)ReporterMessageId.LogicInputActuated)
+            if (message.Fields[1] != (byte)ReportType.ButtonActivity)
                 return;
             if (length < 4)
             {

@@ -53,7 +53,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet
                     // no-map type. Channels are numbered from 1.
                     DigitalAudioConnectionRequest msg = new()
                     {
-                        ConnectionType = bundle > 0 ? DigitalAudioConnectionTypes.CobranetInputWithSubMap : DigitalAudioConnectionTypes.CobranetNoMap,
+                        ConnectionType = bundle > 0 ? DigitalAudioConnectionTypes.CnctDestToRx : DigitalAudioConnectionTypes.DiscnctDestFromRx,
                         ConnectionID = ConnectionID,
                         ChannelNumber = (byte)ReceiverNumber,
                         BundleOrPortNumber = (ushort)bundle,

@@ -44,8 +44,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet
                     {
                         ResponseBehavior = ResponseBehaviors.ImmediateResponse,
                         ConnectionType = bundle > 0
-                            ? DigitalAudioConnectionTypes.InputChannelToCobranetTxBundle
-                            : DigitalAudioConnectionTypes.DisableInput,
+                            ? DigitalAudioConnectionTypes.CnctSrcToTx
+                            : DigitalAudioConnectionTypes.DiscnctSrcFromTx,
                         ConnectionID = ConnectionID,
                         ChannelNumber = (byte)TransmitterNumber,
                         BundleOrPortNumber = (ushort)bundle,
