@@ -55,7 +55,14 @@ namespace Evvofen.ObvoRa.Devices
 		PoE             = 2,
 		PoEPlus         = 3,
 		PoEPlusPlusType3 = 4,
-		PoEPlusPlusType4 = 5
+		PoEPlusPlusType4 = 5,
+		// Members the Obsania amplifiers (007) use, added after the existing numbers.
+		ATPlus = 6,
+		UPoE = 7,
+		PoEPlusA = 8,
+		PoEPlusB = 9,
+		PoEStandard = 10,
+		PoEHighPower = 11
 	}
 
     public interface IPoEEnabled

@@ -85,8 +85,8 @@ namespace Evvofen.ObvoRa.Devices.Discovery
       {
         case ModelNameAL003M:
           genericDanteDevice = device.Manufacturer?.FirmwareVersion == "1.1.10"
-            ? new GenericDanteDevice(danteServicePath, device.Name) // AL003M (007 Obsania) stays out of the build: generic device
-            : new GenericDanteDevice(danteServicePath, device.Name); // AL003M (007 Obsania) stays out of the build: generic device
+            ? new AL003M(danteServicePath, device.Name, device.Manufacturer.Manufacturer)
+            : new AL003M(danteServicePath, device.Name, device.Manufacturer.Manufacturer);
           break;
         case ModelNameDA22SYS:
           genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // Da22Sys (007 Obsania) stays out of the build: generic device
@@ -95,7 +95,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
           genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // Da63 (007 Obsania) stays out of the build: generic device
           break;
         case ModelNameDAPM8GD:
-          genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // DaPm8Gd (007 Obsania) stays out of the build: generic device
+          genericDanteDevice = new DaPm8Gd(danteServicePath, device.Name, device.Manufacturer.Manufacturer);
           break;
         case ModelNameDAAPX:
           genericDanteDevice = new GenericDanteDevice(danteServicePath, device.Name); // DaApx (007 Obsania) stays out of the build: generic device

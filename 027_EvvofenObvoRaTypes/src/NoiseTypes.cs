@@ -16,5 +16,7 @@ namespace Evvofen.ObvoRa.Types
         // Members the configuration objects (033) use, added after the existing numbers.
         PinkNoise = 2,
         WhiteNoise = 3,
+        // The noise type of the Obsania masking channel (007), which makes no noise of its own.
+        Off = 4,
     }
 }

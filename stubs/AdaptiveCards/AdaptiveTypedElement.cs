@@ -59,6 +59,11 @@ namespace AdaptiveCards
     public abstract class AdaptiveInput : AdaptiveElement
     {
         public string Label { get; set; }
+
+        /// <summary>
+        /// The card may not be submitted while this input is empty.
+        /// </summary>
+        public bool IsRequired { get; set; }
     }
 
     public enum AdaptiveChoiceInputStyle

@@ -295,8 +295,8 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
                 Value = powerMode switch
                 {
                     PoEType.Auto => "Auto",
-                    PoEType.Poe => "PoE",
-                    PoEType.PoePlus => "PoE+",
+                    PoEType.PoE => "PoE",
+                    PoEType.PoEPlus => "PoE+",
                     _ => throw new ArgumentOutOfRangeException(),
                 },
             };
@@ -420,8 +420,8 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
             var type = poeType switch
             {
                 "Auto" => PoEType.Auto,
-                "PoE" => PoEType.Poe,
-                _ => PoEType.PoePlus,
+                "PoE" => PoEType.PoE,
+                _ => PoEType.PoEPlus,
             };
             
             await SetPoETypeAsync(type).ConfigureAwait(false);

@@ -23,7 +23,7 @@ public abstract class ObsaniaAmp : Generic.GenericDanteDevice, IRequiresInitiali
     internal readonly AsyncSemaphore CommunicationLocker = new(1);
     private DateTime _allDataTimeStamp;
     protected CancellationTokenSource _locateTimeoutCanceller;
-    protected readonly HashSet<PoEType> availablePoETypes = new() { PoEType.AF, PoEType.AT, PoEType.ATPlus };
+    protected readonly HashSet<PoEType> availablePoETypes = new() { PoEType.PoE, PoEType.PoEPlus, PoEType.ATPlus };
     public bool SoftReset { get; set; } = true;
 
     public event EventHandler CacheRetrieved;
@@ -628,9 +628,9 @@ public abstract class ObsaniaAmp : Generic.GenericDanteDevice, IRequiresInitiali
 
         var type = poeSetting switch
         {
-            0 => PoEType.AF,
-            1 => PoEType.AF,
-            128 => PoEType.AT,
+            0 => PoEType.PoE,
+            1 => PoEType.PoE,
+            128 => PoEType.PoEPlus,
             129 => PoEType.ATPlus,
             _ => PoEType
         };

@@ -29,7 +29,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
         {
             var allData = await this.Owner.GetAllDataAsync(true).ConfigureAwait(false);
 
-            this.MuteState = allData[AccParameter.DanteInputMute] == 0x01;
+            this.MuteState = allData[AccParameter.MUTE_DANTE] == 0x01;
 
             return this.MuteState.Value;
         }
@@ -59,8 +59,8 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
 
             var levelBytes = new byte[]
             {
-                allData[AccParameter.DanteInputLevel],
-                allData[AccParameter.DanteInputLevelLoByte],
+                allData[AccParameter.VOL_DANTE],
+                allData[AccParameter.VOL_DANTE_H],
             };
             // Bytes are read little-endian as a signed tenths value offset by 50, so raw 250 gives
             // 25.0 - 50 = -25.0 and raw 500 gives 0.0.

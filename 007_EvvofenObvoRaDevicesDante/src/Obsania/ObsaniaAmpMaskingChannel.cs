@@ -110,7 +110,7 @@ public class ObsaniaAmpMaskingChannel : ObsaniaAmpPrimaryChannel, ISoundmaskingC
     {
         Dictionary<AccParameter, byte> payload = await Owner.GetAllDataAsync(true).ConfigureAwait(false);
 
-        byte level = payload[AccParameter.OUTPUT_LEVEL_CH1];
+        byte level = payload[AccParameter.VOL_MASKING_OUT];
         
         // The device byte is offset by 50. A byte of 30 gives -20, and a byte of 0 gives -50.
         return NoiseLevel = (level - 50);

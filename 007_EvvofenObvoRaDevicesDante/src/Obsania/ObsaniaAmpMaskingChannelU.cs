@@ -114,7 +114,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
         public async Task<double> GetSoundmaskingNoiseLevelAsync()
         {
             var payload = await Owner.GetAllDataUAsync(true).ConfigureAwait(false);
-            var level = payload[AccParameter.SoundmukingLevel];
+            var level = payload[AccParameter.VOL_MASKING_OUT];
             // The raw byte is offset by 50, so a raw 20 gives -30.
             return NoiseLevel = level - 50;
         }

@@ -70,7 +70,7 @@ public class ObsaniaAmpPrimaryChannel : IAudioOutputChannel, IEQChannel, IMutabl
     public async Task<double> GetChannelLevelAsync()
     {
         Dictionary<AccParameter, byte> payload = await Owner.GetAllDataAsync(true);
-        byte[] levelBytes = [payload[AccParameter.LEVEL_LOW__CH1], payload[AccParameter.LEVEL_HIGH__CH1]];
+        byte[] levelBytes = [payload[AccParameter.VOL_CH1], payload[AccParameter.VOL_CH1_H]];
         // The level is a little-endian 16-bit value in tenths, offset by 50. For example, a raw
         // value of 300 gives 300 / 10.0 - 50 = -20.
         ChannelLevel = (BitConverter.ToInt16(levelBytes, 0) / 10.0) - 50;

@@ -32,7 +32,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
             }
             var allData = await this.Owner.GetAllDataAsync(true).ConfigureAwait(false);
             // Any nonzero SlaveAuto byte counts as disabled.
-            this.IsDisabled = allData[AccParameter.SlaveAuto] != 0;
+            this.IsDisabled = allData[AccParameter.CH2_APPLY_CH1] != 0;
             return this.IsDisabled;
         }
 
@@ -47,10 +47,10 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
                 SlaveEnabled = !isDisabled
             };
             await messageBuilder.SendConmonMessageAsync(
-                servicePath: this.Owner.DanteServicePath,
+                danteServicePath: this.Owner.DanteServicePath,
                 this.Owner.DanteName,
-                stream: this.Owner.Vendor,
-                lockObject: this.Owner.CommunicationLocker);
+                vendorName: this.Owner.Vendor,
+                conmonLocker: this.Owner.CommunicationLocker);
             this.IsDisabled = isDisabled;
             // Clears the owner's snapshot so later reads fetch the new enable state.
             this.Owner.ClearCache();
@@ -68,8 +68,8 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
             var allData = await this.Owner.GetAllDataAsync(true).ConfigureAwait(false);
             var levelBytes = new byte[]
             {
-                allData[AccParameter.SlaveLevel],
-                allData[AccParameter.SlaveLevelLoByte],
+                allData[AccParameter.VOL_CH2],
+                allData[AccParameter.VOL_CH2_H],
             };
             // Unlike the input level, this value is read as unsigned before the same
             // tenths-minus-50 scaling, so raw 300 gives 30.0 - 50 = -20.0.
@@ -119,14 +119,14 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
             }
             var propsToSet = new Dictionary<AccParameter, byte>
             {
-                { AccParameter.SlaveInverse, (byte)(invert ? 0x01 : 0x00) },
+                { AccParameter.INVERT_CH2, (byte)(invert ? 0x01 : 0x00) },
             };
             var message = new AL003MSetUserParameterMessage(propsToSet);
             await message.SendConmonMessageAsync(
-                servicePath: this.Owner.DanteServicePath,
+                danteServicePath: this.Owner.DanteServicePath,
                 this.Owner.DanteName,
-                stream: this.Owner.Vendor,
-                lockObject: this.Owner.CommunicationLocker);
+                vendorName: this.Owner.Vendor,
+                conmonLocker: this.Owner.CommunicationLocker);
             // The owner's cache is not cleared here, so a following GetIsInvertedAsync may return
             // a snapshot from before this write.
             this.IsInverted = invert;
@@ -139,7 +139,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
             }
             var allData = await this.Owner.GetAllDataAsync(true).ConfigureAwait(false);
             // Any nonzero SlaveInverse byte reads as inverted.
-            return this.IsInverted = allData[AccParameter.SlaveInverse] != 0x00;
+            return this.IsInverted = allData[AccParameter.INVERT_CH2] != 0x00;
         }
 
         public bool? MuteState { get; set; }
@@ -152,7 +152,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
             }
             var allData = await this.Owner.GetAllDataAsync(true).ConfigureAwait(false);
 
-            this.MuteState = allData[AccParameter.SlaveMute] != 0x00;
+            this.MuteState = allData[AccParameter.MUTE_CH2] != 0x00;
 
             return this.MuteState.Value;
         }

@@ -20,13 +20,13 @@ internal class AL006SetPoeTypeMessage : ObsaniaUDPMessage
 
         // Any mode other than Fixed, Standard or HighPower keeps type zero.
         byte applyType = 0x00;
-        if (PoE == PoEType.Fixed)
+        if (PoE == PoEType.PoEPlusB)
             applyType = 0x01;
 
-        if (PoE == PoEType.Standard)
+        if (PoE == PoEType.PoEStandard)
             applyType = 0x02;
 
-        if (PoE == PoEType.HighPower)
+        if (PoE == PoEType.PoEHighPower)
             applyType = 0x03;
 
         return new byte[]
