@@ -31,7 +31,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
                 throw new InvalidOperationException("Must set dante name");
             }
             var allData = await this.Owner.GetAllDataAsync(true).ConfigureAwait(false);
-            // Any nonzero SlaveAuto byte counts as disabled.
+            // Any nonzero CH2_APPLY_CH1 byte (channel 2 following channel 1) counts as disabled.
             this.IsDisabled = allData[AccParameter.CH2_APPLY_CH1] != 0;
             return this.IsDisabled;
         }
@@ -138,7 +138,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
                 throw new InvalidOperationException("Must set dante name");
             }
             var allData = await this.Owner.GetAllDataAsync(true).ConfigureAwait(false);
-            // Any nonzero SlaveInverse byte reads as inverted.
+            // Any nonzero INVERT_CH2 byte reads as inverted.
             return this.IsInverted = allData[AccParameter.INVERT_CH2] != 0x00;
         }
 
