@@ -18,7 +18,7 @@ internal class AL006SetPoeTypeMessage : ObsaniaUDPMessage
         if (PoE != PoEType.Auto)
             enablePoe = 0x01;
 
-        // Any mode other than Fixed, Standard or HighPower keeps type zero.
+        // Any mode other than PoEPlusB, PoEStandard or PoEHighPower keeps type zero.
         byte applyType = 0x00;
         if (PoE == PoEType.PoEPlusB)
             applyType = 0x01;
