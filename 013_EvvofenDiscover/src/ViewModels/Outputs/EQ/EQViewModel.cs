@@ -4,6 +4,7 @@ using Evvofen.ObvoRa.Devices.Dna7800;
 using Evvofen.ObvoRa.Devices.Dante.Dna2404D;
 using Evvofen.ObvoRa.Devices.Dante.Zop1544;
 using Evvofen.ObvoRa.Devices.Generic;
+using Evvofen.ObvoRa.Devices.Zop1544C;
 using ReactiveUI;
 using ReactiveUI.Fody.Helpers;
 using System;
@@ -98,7 +99,8 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
             {
                 typeof(ObvoRa.Devices.Dna7800.Dna7800),
                 typeof(ObvoRa.Devices.Dante.Dna2404D.Dna2404D),
-                typeof(ObvoRa.Devices.Dante.Zop1544.Zop1544)
+                typeof(ObvoRa.Devices.Dante.Zop1544.Zop1544),
+                typeof(ObvoRa.Devices.Zop1544C.Zop1544C)
             };
             HasGain = !disabledEQ.Contains(Device.GetType());
             // Bypass follows the same model list as gain.
