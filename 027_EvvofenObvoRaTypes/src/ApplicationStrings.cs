@@ -4,8 +4,8 @@ namespace Evvofen.ObvoRa.Types {
     
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
-    ///   The half of ApplicationStrings that the first commit lacked (ResourceManager, Culture);
-    ///   the strings are in ApplicationStrings.resx.
+    ///   The half of ApplicationStrings that the first commit lacked (ResourceManager, Culture,
+    ///   and the controller-type keys 033 reads); the strings are in ApplicationStrings.resx.
     /// </summary>
     public partial class ApplicationStrings {
         private static global::System.Resources.ResourceManager resourceMan;
@@ -39,6 +39,42 @@ namespace Evvofen.ObvoRa.Types {
             }
             set {
                 resourceCulture = value;
+            }
+        }
+        
+        public static string vACS {
+            get {
+                return ResourceManager.GetString("vACS", resourceCulture);
+            }
+        }
+        
+        public static string vACSLifeline {
+            get {
+                return ResourceManager.GetString("vACSLifeline", resourceCulture);
+            }
+        }
+        
+        public static string ACS {
+            get {
+                return ResourceManager.GetString("ACS", resourceCulture);
+            }
+        }
+        
+        public static string ACSLifeline {
+            get {
+                return ResourceManager.GetString("ACSLifeline", resourceCulture);
+            }
+        }
+        
+        public static string Remote800 {
+            get {
+                return ResourceManager.GetString("Remote800", resourceCulture);
+            }
+        }
+        
+        public static string EN5400Series {
+            get {
+                return ResourceManager.GetString("EN5400Series", resourceCulture);
             }
         }
     }

@@ -279,9 +279,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                     // is returned at once, empty, and is filled when the download completes.
                     if (imageSource == null && !string.IsNullOrWhiteSpace(FileName) && IsLoading == false)
                     {
+                        // WPF's BitmapImage has no ImageOpened/ImageFailed: the download callback
+                        // calls the two handlers after SetSource.
                         imageSource = new BitmapImage();
-                        (imageSource as BitmapImage).ImageFailed += new EventHandler<ExceptionRoutedEventArgs>(imageSource_ImageFailed);
-                        (imageSource as BitmapImage).ImageOpened += new EventHandler<RoutedEventArgs>(imageSource_ImageOpened);
                         // A null or invalid ClientUri throws here, so the getter returns null, and
                         // later reads retry the request.
                         var request = System.Net.WebRequest.CreateHttp(ClientUri);
@@ -319,7 +319,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                                     var image = imageSource as BitmapImage;
                                     // The source is read at dispatch time, so a FileName change
                                     // during the download leaves it null and the data is dropped.
-                                    image?.SetSource(ms);
+                                    try { image?.SetSource(ms); imageSource_ImageOpened(image, null); }
+                                    catch (Exception) { imageSource_ImageFailed(image, null); }
                                     IsLoading = false;
                                 }
                             );

@@ -381,8 +381,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 			{
 				// Microphones are left out of the individual outputs. Their zones are gathered
 				// into one synthetic "Mic Outputs" device instead.
-				List<IZoneOwner> list = Enumerable.ToList<IZoneOwner>(Enumerable.Where<IZoneOwner>(Enumerable.OfType<IZoneOwner>(this.DeviceList), (IZoneOwner zoneOwner) => !(zoneOwner is IMicrophone)));
-				List<IDevice> list2 = Enumerable.ToList<IDevice>(Enumerable.Where<IDevice>(this.DeviceList, (IDevice device) => device is IMicrophone));
+				List<IZoneOwner> list = Enumerable.ToList<IZoneOwner>(Enumerable.Where<IZoneOwner>(Enumerable.OfType<IZoneOwner>(this.DeviceList), (IZoneOwner zoneOwner) => !zoneOwner.IsDigitalMicStation));
+				List<IDevice> list2 = Enumerable.ToList<IDevice>(Enumerable.Where<IDevice>(this.DeviceList, (IDevice device) => device.IsDigitalMicStation));
 				// The synthetic device is only added when at least one microphone exists. It is
 				// created on every read, so two reads never return the same instance.
 				if (Enumerable.Any<IDevice>(list2))
@@ -402,7 +402,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 		{
 			get
 			{
-				return this._defaultDeviceList;
+				return this._defaultDeviceList ?? (this._defaultDeviceList = BuildDefaultDeviceList());
 			}
 		}
 
@@ -413,7 +413,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 				// Syncs the cached frame collection with DeviceList instead of rebuilding it.
 				// Frames already in the cache keep their instance and position, and new frames are
 				// added at the end.
-				foreach (IDevice item in Enumerable.Where<IDevice>(Enumerable.Where<IDevice>(this.DeviceList, (IDevice device) => device is ITitanFrame), (IDevice device) => !this._titanFrames.Contains(device)))
+				foreach (IDevice item in Enumerable.Where<IDevice>(Enumerable.Where<IDevice>(this.DeviceList, (IDevice device) => device.IsTitanPowerAmpUnit), (IDevice device) => !this._titanFrames.Contains(device)))
 				{
 					this._titanFrames.Add(item);
 				}

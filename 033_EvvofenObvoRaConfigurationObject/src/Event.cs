@@ -455,9 +455,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                     // response arrives.
                     if (imageSource == null && !string.IsNullOrWhiteSpace(FileName) && !IsLoading)
                     {
+                        // WPF's BitmapImage has no ImageOpened/ImageFailed: the download callback
+                        // calls the two handlers after SetSource.
                         imageSource = new BitmapImage();
-                        ((BitmapImage) imageSource).ImageFailed += imageSource_ImageFailed;
-                        ((BitmapImage) imageSource).ImageOpened += imageSource_ImageOpened;
                         // Downloads over the https ClientUri, not ImageUri.
                         var request = WebRequest.CreateHttp(ClientUri);
                         request.BeginGetResponse(request_GetResponseStreamCallback, request);
@@ -494,7 +494,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                             stream.CopyTo(ms);
                             Deployment.Current.Dispatcher.BeginInvoke(() =>
                             {
-                                (imageSource as BitmapImage)?.SetSource(ms);
+                                try { (imageSource as BitmapImage)?.SetSource(ms); imageSource_ImageOpened(imageSource, null); }
+                                catch (Exception) { imageSource_ImageFailed(imageSource, null); }
                                 IsLoading = false;
                             });
                         }

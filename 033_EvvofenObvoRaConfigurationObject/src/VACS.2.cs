@@ -17,14 +17,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects {
         public IEnumerable<Devices.Interfaces.IDevice> LocalSoundcards
         {
             get {
-            // CobraNet is tested before Dante, so when both flags are set only CobraNet and
-            // OmniMixer devices are returned, ordered by type; Dante soundcards are ordered by
-            // slot. With neither flag the result is null.
+            // CobraNet is tested before Dante, so when both flags are set only the internal
+            // CobraNet soundcards are returned, ordered by type; USB Dante soundcards are ordered
+            // by ID. With neither flag the result is null.
             return (!IsCobranet) ?
                 (!IsDante) ? 
-                    null : ((IDeviceOwner)LocalSystem)?.DeviceList?.Where(d => d.Category == VacsDevice.DeviceCategory.SOUNDCARD).OrderBy(d => d.Slot)
-                : ((IDeviceOwner)LocalSystem)?.DeviceList?.Where(d => d.Category == VacsDevice.DeviceCategory.COBRANET 
-                    || d.Category == VacsDevice.DeviceCategory.OMNI_MIXER).OrderBy(d => d.Type);
+                    null : ((IDeviceOwner)LocalSystem)?.DeviceList?.Where(d => d.Type == DeviceTypes.USB_1).OrderBy(d => d.ID)
+                : ((IDeviceOwner)LocalSystem)?.DeviceList?.Where(d => d.Type == DeviceTypes.PCI_1).OrderBy(d => d.Type);
             }
         }
 
@@ -50,7 +49,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects {
                     }
                     var audioSource = device as IAudioSourceDevice;
                     if (audioSource?.AudioFeeds != null) {
-                        foreach (var feed in audioSource.AudioFeeds.Where(af => af.MicNumber.HasValue && af.IsActive && !af.IsTieLine)) {
+                        foreach (var feed in audioSource.AudioFeeds.Where(af => af.MicNumber.HasValue && af.IsEnabled)) {
                             // Special handling for BGM sources
                             // Microphone audio feeds of BGM sources are handled separately, and should be ignored here.
                             if (device.Type == Types.DeviceTypes.BGM_SOURCE && audioSource.IsBGMSource.GetValueOrDefault(false) && feed.DeviceIndex == 1) continue;   

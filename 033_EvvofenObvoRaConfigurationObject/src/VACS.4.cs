@@ -41,7 +41,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             var maxID = Takes.Select(x => x.ID).Concat(new[] { 0 }).Max();
             maxID = Chimes.Select(x => x.ID).Concat(new[] { maxID }).Max();
             maxID = TelephonePrompts
-                .Where(p => p.Is_CE_Page)
+                .Where(p => p.ID < 900)
                 .Select(x => x.ID)
                 .Concat(new[] { maxID }).Max();
             return maxID + 1;
@@ -95,7 +95,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         /// </summary>
         public bool BundleExists(int bundle, int sysNum)
         {
-            foreach (ICobranetTransmitterOwner owner in DeviceList.OfType<ICobranetTransmitterOwner>().Where(x => !x.Type.IsEither(DeviceTypes.VacsTelPc, DeviceTypes.SpabDeviceS)).Where(x => x.SystemNumber == sysNum))
+            foreach (ICobranetTransmitterOwner owner in DeviceList.OfType<ICobranetTransmitterOwner>().Where(x => x.Type != DeviceTypes.VacsTelPc && x.Type != DeviceTypes.SpabDeviceS).Where(x => x.SystemNumber == sysNum))
                 foreach (ICobranetTransmitter rawTx in owner.RawTransmitters)
                     if (rawTx.Bundle == bundle)
                         return true;
@@ -357,7 +357,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         public int? NextVirtualMicNumber()
         {
             for (int testMicNum = 255; testMicNum <= 2096; testMicNum++)
-                if (!this.DeviceList.Select(dev => dev.MicList).Any(list => list.Contains(testMicNum)))
+                if (!this.DeviceList.Any(dev => dev.MicList.Contains(testMicNum)))
                     return testMicNum;
             return null;
         }
@@ -375,7 +375,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 maxMic = 240;
 
             for (int testMicNum = 1; testMicNum <= maxMic; testMicNum++)
-                if (!this.DeviceList.Select(dev => dev.MicList).Any(list => list.Contains(testMicNum)))
+                if (!this.DeviceList.Any(dev => dev.MicList.Contains(testMicNum)))
                     return testMicNum;
             return null;
         }
@@ -387,7 +387,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         /// </summary>
         public void RemoveDevice(IDevice remDev)
         {
-            foreach (VACSAction curAction in ActionList.Where(a => a.Destination == remDev || a.Source == remDev || a.ActionDevice == remDev).ToList())
+            foreach (VACSAction curAction in ActionList.Where(a => a.Parent == remDev || a.AlternateSource == remDev || a.StopMic == remDev).ToList())
             {
                 ActionList.Remove(curAction);
             }

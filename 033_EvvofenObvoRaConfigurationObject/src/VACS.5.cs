@@ -44,7 +44,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
           // The extension can belong to any device that owns SIP extensions, not necessarily the
           // device that has the intercom button. Devices that do not implement ISipExtensionOwner
           // do not count.
-          if (!DeviceList.OfType<ISipExtensionOwner>().SelectMany(d => d.SipExtensions).Any(e => e.UsedOutgoingCalls))
+          if (!DeviceList.OfType<ISipExtensionOwner>().SelectMany(d => d.SIPExtensions).Any(e => e.AllowOutgoingCalls))
           {
             Messages.SendError(Localize.Error_AtLeastOneSipExtensionWithOutgoingCallsMustBeDefined);
             return false;
@@ -65,7 +65,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
       // This has to run before any copying starts, so that references are cleaned up before the
       // collections are read.
       CleanupReferences();
-      model.Uid = Uid;
+      model.UId = Uid;
 
       if (ActionList != null)
       {
@@ -336,10 +336,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
       if (TelephoneTemplates != null)
       {
         List<Model.TelephoneTemplate> targetTemplateList = new List<Model.TelephoneTemplate>();
-        // Templates are stored sorted by OrderIndex, not by their position in the collection.
-        // OrderBy is a stable sort, so templates with equal OrderIndex values keep their relative
-        // order.
-        foreach (ITelephoneTemplate sourceTemplate in TelephoneTemplates.OrderBy(t => t.OrderIndex).ToList())
+        // Templates are stored sorted by ID, not by their position in the collection.
+        foreach (ITelephoneTemplate sourceTemplate in TelephoneTemplates.OrderBy(t => t.ID).ToList())
         {
           Model.TelephoneTemplate targetTemplate = new Model.TelephoneTemplate();
           sourceTemplate.ApplyToModel(targetTemplate);

@@ -51,7 +51,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             // its slots once, so rebuilds do not repeat for each action or device parsed in
             // between.
             Device.RefreshActionList = false;
-            if (model.Uid.HasValue) Uid = model.Uid.Value;
+            if (model.UId.HasValue) Uid = model.UId.Value;
             // Each section is replaced only when the model carries it. A null section leaves the
             // current list untouched, while an empty section replaces it with an empty list.
             if (model.Actions != null)
@@ -111,7 +111,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             }
             if (model.Controllers != null)
             {
-                var cons = model.Controllers.Select(c => (IController)c).ToList();
+                var cons = model.Controllers.Select(CreateController).ToList();
                 Controllers = cons;
             }
             if (model.DayNightSchedule != null)

@@ -29,16 +29,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
     {
         #region Controllers
 
-        private async void AddSystem_Execute()
+        private void AddSystem_Execute()
         {
-            // A null result means the new-system window was cancelled, so nothing is added.
-            var sys = await VacsSystemWindow.ShowNewAsync(new VacsSystem(this));
-
-            if (sys != null)
-            {
-                Controllers.Add(sys);
-                CurrentlySelectedSystem = sys;
-            }
+            // The controller type is picked from a list; AddSystemEntry adds and selects it, and
+            // a cancelled pick adds nothing.
+            AddSystemEntry();
         }
 
         /// <summary>
@@ -191,9 +186,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                                                new Tuple<int,string>(9404, "Error Occurred")
                                            };
 
-            // Only built-in prompts that pass TelephonePromptExists are added. Each one becomes a
-            // new PROMPT take with the fixed ID and description from the table.
-            foreach (var prompt in baseTelephonePrompts.Where(TelephonePromptExists).Select(p => new VACSTake(this, TakeTypes.PROMPT) {ID = p.Item1, Description = p.Item2}))
+            // Only built-in prompts that no prompt holds yet are added. Each one becomes a
+            // new Telephone take with the fixed ID and description from the table.
+            foreach (var prompt in baseTelephonePrompts.Where(IsTelephonePromptMissing).Select(CreateTelephonePrompt))
             {
                 _telephonePrompts.Add(prompt);
             }
@@ -214,10 +209,10 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             // Add a Node
             var node = new TelephoneTemplateNode(this, template) {Description = "Undefined Template Node"};
 
-            // When a default VACS input-options device exists, the first node gets a new action
+            // When a default telephone device exists, the first node gets a new action
             // built from it, and that action is added to ActionList. Otherwise the node's ActionID
             // is left unset.
-            var defaultInputOptionsAction = DefaultDeviceList.OfType<Device>().FirstOrDefault(d => d.DeviceSubType == (int) DeviceSubTypes.VACS_INPUT_OPTIONS);
+            var defaultInputOptionsAction = DefaultDeviceList.OfType<Device>().FirstOrDefault(d => d.Type == DeviceTypes.Telephone);
             if (defaultInputOptionsAction != null)
             {
                 var newAction = new VACSAction(defaultInputOptionsAction);
@@ -295,29 +290,6 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             return ActionList.Where(a => a.InputType == devType);
         }
 
-        public IEnumerable<IFaultDescription> GetZoneTriggers(string faultType, string faultNumber)
-        {
-            // Transform the zones into SectionFaultDescription entries
-
-            return from zo in DeviceList.OfType<IZoneOwner>()
-                   from z in zo.Zones
-                   select new {zo, z}
-                   into info
-                   where info.z.Inputs.Select(inp => inp.ZoneTriggerId).Contains(faultType + faultNumber)
-                   select new SectionFaultDescription
-                              {
-                                  // ECS zone owners report their parent controller's number rather
-                                  // than their own port number. First throws if no device in
-                                  // DeviceList has the owner's ParentID, and the cast throws if
-                                  // that device is not a Controller.
-                                  Description = info.zo.Description,
-                                  FaultNumber =
-                                      info.zo.PortType == (int) DeviceTypes.ECS
-                                          ? ((Controller) DeviceList.First(d => info.zo.ParentID == d.ID)).ControllerNumber
-                                          : info.zo.PortNumber
-                              };
-        }
-
         /// <summary>
         /// Aysnchronoulsly checks <paramref name="newXml"/> from child windows against <paramref name="nodeTypes"/> Xml elements that require revaluation
         /// </summary>
@@ -389,8 +361,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         /// <param name="IP"></param>
         public bool IpExists(string IP)
         {
-            return DeviceList.SelectMany(dev => dev.IpAddresses).Any(ip => ip == IP) ||
-                   Controllers.SelectMany(c => c.IpAddresses).Any(ip => ip == IP);
+            return DeviceList.SelectMany(dev => dev.IPAddresses).Any(ip => ip == IP) ||
+                   Controllers.Any(c => c.IP == IP);
         }
 
         private string IncrementIp(string ip)

@@ -23,19 +23,19 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         /// </summary>
         public void CleanupReferences()
         {
-            if (DefaultDeviceList != null)
+            // The defaults with IDs 17000, 17004 and 17006 hold the template-bound actions.
+            if (DefaultDeviceList != null && DefaultDeviceList.Any(dev => dev.ID == 17004) && DefaultDeviceList.Any(dev => dev.ID == 17006))
             {
-                // Any object with ID 0 in the type 1 templates keeps every action of this owner,
-                // because the Any test is then true for all actions.
+                // An action stays while some template button is bound to it.
                 List<IDevice> defaultDevice = DefaultDeviceList.Where(dev => dev.ID == 17000).ToList();
 
-                var touchMicTemplateObjects = TouchMicTemplates.Where(temp => temp.TouchMicTemplateType == 1)
-                    .SelectMany(temp => temp.Pages).SelectMany(page => page.Objects).ToList();
+                var touchMicTemplateObjects = TouchMicTemplates
+                    .SelectMany(temp => temp.Pages).SelectMany(page => page.Objects).OfType<IActionButton>().ToList();
 
                 foreach (IActionOwner owner in defaultDevice.OfType<IActionOwner>())
                 {
                     List<VACSAction> actions =
-                        owner.Actions.ToList().Where(act => !touchMicTemplateObjects.Any(obj => obj.ID == 0 || obj.ID == act.MicObjectID)).
+                        owner.Actions.ToList().Where(act => !touchMicTemplateObjects.Any(obj => obj.ButtonAction == act)).
                             ToList();
                     foreach (VACSAction action in actions)
                         owner.RemoveAction(action);
@@ -52,62 +52,26 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
                 IActionOwner presetActionOwner = (IActionOwner)DefaultDeviceList.Single(dev => dev.ID == 17006);
 
+                // Preset actions may be bound to a button of any template.
                 var actionPresetObjects =
-                    TouchMicTemplates.Where(temp => temp.TouchMicTemplateType == 1).SelectMany(temp => temp.Pages)
-                        .SelectMany(page => page.Objects).ToList();
-
-                // Preset actions may point at objects in type 1 or type 2 templates, so both sets
-                // are joined before the check.
-                actionPresetObjects.AddRange(TouchMicTemplates.Where(temp => temp.TouchMicTemplateType == 2)
-                    .SelectMany(temp => temp.Pages).SelectMany(page => page.Objects).ToList());
+                    TouchMicTemplates.SelectMany(temp => temp.Pages)
+                        .SelectMany(page => page.Objects).OfType<IActionButton>().ToList();
 
 
                 List<VACSAction> presetActions =
                     presetActionOwner.Actions.ToList().Where(
-                        act => !actionPresetObjects.Any(obj => obj.ID == 0 || obj.ID == act.MicObjectID)).ToList();
+                        act => !actionPresetObjects.Any(obj => obj.ButtonAction == act)).ToList();
 
                 foreach (VACSAction action in presetActions)
                     presetActionOwner.RemoveAction(action);
             }
 
             // An action with take IDs is removed only when none of them match an existing take. An
-            // action with no take IDs is kept. Take.Value is read without a null check.
-            List<VACSAction> actionsToRemove = ActionList.Where(act => act.TakeIDs.Any() && !Takes.Any(take => act.TakeIDs.Contains(take.Take.Value))).ToList();
+            // action with no take IDs is kept.
+            List<VACSAction> actionsToRemove = ActionList.Where(act => act.TakeIDs.Any() && !Takes.Any(take => act.TakeIDs.Contains(take.ID))).ToList();
 
-            // Tone Sources, Chime Sources and Paging sources (not allowed to have None).
-            foreach (IVacsToneGenerator gen in
-                      DeviceList.Where(
-                         dev => dev.DeviceType == DeviceTypes.RadioTransmitter || dev.DeviceType == DeviceTypes.Phone || dev.DeviceType == DeviceTypes.ConsolePaging))
-            {
-                // Tone Source (Not allowed to have None)
-                if (gen.ToneSourceID == null || 
-                    (gen.ToneSourceID != 0 && ActionList.All(act => act.ID != gen.ToneSourceID)))
-                {
-                    // A generator with no tone source, or one that points to a missing action,
-                    // removes every action of its type. This applies to all such actions, not only
-                    // those of this device. A source of 0 counts as valid.
-                    if (gen.DeviceType == DeviceTypes.RadioTransmitter)
-                        actionsToRemove.AddRange(ActionList.Where(act => act.ActionType == 8));
-                    else if (gen.DeviceType == DeviceTypes.Phone)
-                        actionsToRemove.AddRange(ActionList.Where(act => act.ActionType == 21));
-                    else
-                        actionsToRemove.AddRange(ActionList.Where(act => act.ActionType == 42 && act.AutoPlayTone)); // Console paging
-                }
-
-                if (gen.DeviceType == DeviceTypes.RadioTransmitter)
-                {
-                    // Chime Source (Not allowed to have None)
-                    if (gen.ChimeSourceID == null || (gen.ChimeSourceID != 0 && ActionList.All(act => act.ID != gen.ChimeSourceID)))
-                        actionsToRemove.AddRange(ActionList.Where(act => act.ActionType == 9));
-                }
-                else if (gen.DeviceType == DeviceTypes.ConsolePaging)
-                {
-                    // Paging Source (Not allowed to have None).
-                    if (gen.PagingSourceID == null || 
-                        (gen.PagingSourceID != 0 && ActionList.All(act => act.ID != gen.PagingSourceID)))
-                        actionsToRemove.AddRange(ActionList.Where(act => act.ActionType == 42 && !act.AutoPlayTone));
-                }
-            }
+            // Tone, chime and paging source devices (radio transmitter, phone, console paging
+            // with their source IDs) belong to another version; this model has none to check.
 
             // Chime slots whose chime is gone cause the whole action to be removed here. The later
             // step that sets ItemID to 0 only sees actions that survive this one.
@@ -122,7 +86,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
             // zoneIds is null when DeviceList is null, and the Contains calls below would then
             // throw.
-            List<int> zoneIds = DeviceList == null ? null : DeviceList.OfType<IZoneOwner>().SelectMany(zoneOwner => zoneOwner.Zones).Select(zone => zone.Number).Distinct().ToList();
+            List<int> zoneIds = DeviceList == null ? null : DeviceList.OfType<IZoneOwner>().SelectMany(zoneOwner => zoneOwner.Zones).Select(zone => zone.ZoneNumber).Distinct().ToList();
 
             List<ushort> zoneGroupIds = ZoneGroups == null ? null : ZoneGroups.Select(zg => zg.ID).ToList();
 
@@ -165,25 +129,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 }
             }
 
-            if (ActionList != null && DeviceList != null)
-            {
-                // The action list is copied first so that removal inside the loop is allowed.
-                // SingleOrDefault throws if two devices share the action's DeviceID. Actions on
-                // non-paging devices are kept.
-                foreach (VACSAction action in ActionList.ToList().Select(act => new { act = act, Dev = DeviceList.SingleOrDefault(dev => dev.ID == act.DeviceID) }).Where(
-                    anony => anony.Dev is IPagingDevice && ((IPagingDevice)anony.Dev).ZonePresets.Select(preset => preset.ID).All(id => id != anony.act.ZonePreset))
-                    .Select(anony => anony.act))
-                {
-                    ActionList.Remove(action);
-                }
-            }
+            // Paging devices with zone presets belong to another version; no action here names a
+            // preset.
 
             if (Takes != null && Chimes != null)
             {
-                List<int> takeIds = Takes.Select(take => take.Take.Value).Distinct().ToList();
-                // Chime IDs are taken from each chime's Take value, not its ID, and that value is
-                // what the chime references are checked against.
-                List<int> chimeIds = Chimes.Select(take => take.Take.Value).Distinct().ToList();
+                List<int> takeIds = Takes.Select(take => take.ID).Distinct().ToList();
+                List<int> chimeIds = Chimes.Select(take => take.ID).Distinct().ToList();
 
                 // Remove any TakeIDs that are not in list
                 if (ActionList != null)

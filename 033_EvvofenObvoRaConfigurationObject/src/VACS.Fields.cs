@@ -187,6 +187,34 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 		}
 
 		/// <summary>
+		/// The element of the XML the system was last built from that <paramref name="newXml"/>
+		/// edits: the first element of one of <paramref name="nodeTypes"/> with its name and ID.
+		/// A copy is returned, so the caller may change it; null when there is none.
+		/// </summary>
+		private XElement GetChangedXml(IEnumerable<string> nodeTypes, XElement newXml)
+		{
+			var old = XMLLastBuiltFrom?.DescendantsAndSelf().FirstOrDefault(e =>
+				nodeTypes.Contains(e.Name.LocalName) && e.Name == newXml.Name &&
+				(string)e.Attribute("ID") == (string)newXml.Attribute("ID"));
+			return old == null ? null : new XElement(old);
+		}
+
+		/// <summary>
+		/// One default device for each device type that has default actions: the actions
+		/// without a device are parented to them.
+		/// </summary>
+		private List<IDevice> BuildDefaultDeviceList()
+		{
+			var list = new List<IDevice>();
+			foreach (DeviceTypes type in Enum.GetValues(typeof(DeviceTypes)).Cast<DeviceTypes>().Distinct())
+			{
+				var device = CreateDefaultDevice(type);
+				if (device.HasDefaultActions) list.Add(device);
+			}
+			return list;
+		}
+
+		/// <summary>
 		/// The system's own action slots are those of its global actions.
 		/// </summary>
 		public void BuildActionSlots()

@@ -33,7 +33,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 				// are flattened into one sequence.
 				return
 					DeviceList.OfType<IZoneOwner>().Where(dvc => dvc.Type == DeviceTypes.IpAudioUnit)
-						.SelectMany(ipau => ipau.ZoneList);
+						.SelectMany(ipau => ipau.Zones);
 			}
 		}
 
@@ -234,9 +234,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
 		public IEnumerable<IAudioSource> AllAudioSources
 		{
-			// Devices whose AudioSourceList is null are skipped, so SelectMany does not fail on
+			// Devices whose AudioFeeds is null are skipped, so SelectMany does not fail on
 			// them.
-			get { return DeviceList.OfType<IAudioSourceDevice>().Where(d => d.AudioSourceList != null).SelectMany(d => d.AudioSourceList, (d, source) => source); }
+			get { return DeviceList.OfType<IAudioSourceDevice>().Where(d => d.AudioFeeds != null).SelectMany(d => d.AudioFeeds, (d, source) => source); }
 		}
 
 		public IEnumerable<IIPv4Device> IPv4Devices
@@ -362,19 +362,19 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
 		public VACSAction DialOutIntercomAction
 		{
-			// The Id is matched against the enum value cast to short. The result is null if no
-			// action has that Id.
-			get { return ActionList.FirstOrDefault(a => a.ID == (short)ActionList528Enum.DialOutIntercom); }
+			// The dial-out actions are the telephone's intercom, live and delayed actions. The
+			// result is null if there is none.
+			get { return ActionList.FirstOrDefault(a => a.InputType == DeviceTypes.Telephone && a.Type == ActionTypes.Intercom); }
 		}
 
 		public VACSAction DialOutLiveAction
 		{
-			get { return ActionList.FirstOrDefault(a => a.ID == (short)ActionList528Enum.DialOutLive); }
+			get { return ActionList.FirstOrDefault(a => a.InputType == DeviceTypes.Telephone && a.Type == ActionTypes.Live); }
 		}
 
 		public VACSAction DialOutDelayedAction
 		{
-			get { return ActionList.FirstOrDefault(a => a.ID == (short)ActionList528Enum.DialOutDelayed); }
+			get { return ActionList.FirstOrDefault(a => a.InputType == DeviceTypes.Telephone && a.Type == ActionTypes.Delayed); }
 		}
 
 		public IDevice LocalTelephoneInterface

@@ -165,13 +165,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             get
             {
                 // Pairs are added from every TTS voice that has both a gender and a language, then
-                // any that VACSLanguage.UsesDefaultTTS matches are removed below.
+                // any that HasNoMatchingTtsVoice matches are removed below.
                 foreach (var tts in from t in LocalSystem.TtsVoices where t.Gender != null && t.Language != null select t)
                     _genderLanguagePairs.Add(new Tuple<Genders, string, string>((Genders) tts.Gender, tts.LanguageCode, tts.Language?.LangDescription + " " + tts.Gender.ToString()));
                 
                 // Check for defaults that don't have a tts voice extra -- typically gender = ANY
                 // Remove them from the collection if they are there
-                var removeCollection = new List<Tuple<Genders, string, string>>(from g in _genderLanguagePairs where VACSLanguage.UsesDefaultTTS(g) select g);
+                var removeCollection = new List<Tuple<Genders, string, string>>(from g in _genderLanguagePairs where HasNoMatchingTtsVoice(g) select g);
                 foreach (var p in removeCollection)
                     _genderLanguagePairs.Remove(p);
                 return _genderLanguagePairs; 

@@ -159,7 +159,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                         {
                             if (transmitters.Count < i)
                                 transmitters.Add(new CobranetTransmitter(this) {ID = i, Type = CobranetTransmitterTypes.Disabled});
-                            var inputFeed = AudioFeeds?.FirstOrDefault(x => x.InputNumber == i);
+                            var inputFeed = AudioFeeds?.FirstOrDefault(x => x.DeviceIndex == i);
                             // Input 1 of a BGM source asks for a fresh bundle number on every
                             // fill, rather than keeping a bundle it already has.
                             if (IsBGMSource == true && i == 1)
@@ -193,7 +193,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                         var pa1 =
                             ParentSystem?.DeviceList
                                 .OfType<ICobranetTransmitterOwner>()
-                                .FirstOrDefault(x => x.Type == DeviceTypes.AMP_100_SERIES && x.ObvoRaObjectID == AmpSlot.FirstOrDefault()?.AmpID);
+                                .FirstOrDefault(x => x.Type == DeviceTypes.AMP_100_SERIES && x.ID == AmpSlots.FirstOrDefault()?.SlotNumber);
                         if (pa1 != null)
                             return pa1.Transmitters;
                         return transmitters;
@@ -201,7 +201,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                         var pa2 =
                             ParentSystem?.DeviceList
                                 .OfType<ICobranetTransmitterOwner>()
-                                .FirstOrDefault(x => x.Type == DeviceTypes.AMP_100_SERIES && x.ObvoRaObjectID == AmpSlot.FirstOrDefault()?.AmpID);
+                                .FirstOrDefault(x => x.Type == DeviceTypes.AMP_100_SERIES && x.ID == AmpSlots.FirstOrDefault()?.SlotNumber);
                         if (pa2 != null)
                             return pa2.Transmitters;
                         return transmitters;

@@ -338,17 +338,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 		public DeviceTypes? Type
 		{
 			get {
-				// Undefined is changed to a concrete type only when a stereo-enabled Outbox has a
-				// matching input, and NXAMicEasy is checked before Stereo. Otherwise Undefined is
-				// returned unchanged. ParentSystem must be set here.
-				if (type == DeviceTypes.Undefined)
-				{
-					var outboxesWithStereo = ParentSystem.DeviceList.Where(vx => vx is Outbox && ((Outbox)vx).EnableStereo).ToList();
-					if (outboxesWithStereo.Any(vx => vx.RawAudioInputs.Any(vs => vs.Type == AudioInputTypes.NXAMicEasy)))
-						type = DeviceTypes.PRIORITY_STATION;
-					else if (outboxesWithStereo.Any(vx => vx.RawAudioInputs.Any(vs => vs.Type == AudioInputTypes.Stereo)))
-						type = DeviceTypes.STATION_STEREO;
-				}
+				// Undefined is returned unchanged: this model's devices carry no stereo Outbox
+				// inputs (an older version turned it into PRIORITY_STATION or STATION_STEREO).
 				return type;
 			}
 			set {

@@ -62,7 +62,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     // When the feed for this index (or the feed with no ZoneForMics, for index 1)
                     // is a microphone zone, only index 1 gets a number; otherwise control falls
                     // through to the index switch below.
-                    if (AudioFeeds?.ToList().FirstOrDefault(a => a.ZoneForMics == index || (a.ZoneForMics == null && index == 1))?.FeedType.HasFlag(AudioFeedType.MicrophoneZone) == true
+                    if (AudioFeeds?.ToList().FirstOrDefault(a => a.DeviceIndex == index)?.FeedType.HasFlag(AudioFeedType.MicrophoneZone) == true
                         && index > 1)
                         return null;
                     break;
@@ -72,7 +72,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     // Dante outputs get one virtual mic number per transmitter across all Dante
                     // modules. For example, 2 modules with 3 transmitters each give indexes 1 to
                     // 6.
-                    if (index > DanteModules.SelectMany(a => a.Transmitters).Count())
+                    if (index > DanteModules.SelectMany(a => a.DanteTransmitters).Count())
                         return null;
                     if (index <= 0)
                         return null;
@@ -261,7 +261,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     }
                     // Only the feed bound to this index is told its MicNumber changed. Slots
                     // cleared as duplicates raise no notification of their own.
-                    AudioFeeds?.ToList().FirstOrDefault(a => a.ZoneForMics == index)?.RaisePropertyChanged("MicNumber");
+                    AudioFeeds?.ToList().FirstOrDefault(a => a.DeviceIndex == index)?.RaisePropertyChanged("MicNumber");
                 }
                 RaisePropertyChanged(() => DisplayString);
                 RaisePropertyChanged(() => MicNumber);

@@ -253,7 +253,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                                     var maxIndex = 1;
                                     if (visScreens.Any())
                                     {
-                                        maxIndex = visScreens.Max(v => v.ModelTextIndex);
+                                        maxIndex = visScreens.Max(v => v.ZoneID ?? 0);
                                     }
                                     if (maxIndex < 1)
                                         maxIndex = 1;

@@ -71,7 +71,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 				{
 					// check if this audiofeed has already been parsed into the device, if so update it, if not create it
 
-					IAudioSource audioSource = AudioFeeds.FirstOrDefault(i => i.ID == feed.ID) ?? new AudioSource(this);
+					IAudioSource audioSource = AudioFeeds.FirstOrDefault(i => i.DeviceIndex == feed.DeviceIndex) ?? new AudioSource(this);
 					((IModelParser<Model.AudioFeed>)audioSource).ParseModel(feed);
 
 					audioFeeds.Add(audioSource);
@@ -136,7 +136,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 				// SubUnits is non-null.
 				if(Type == DeviceTypes.PtM_Interact)
 				{
-					var primary = m.SubUnits?.Where(su => su.Firmware != null && su.EthernetPort != EthernetPort.None)?.ToList();
+					var primary = m.SubUnits?.Where(su => su.SubUnitType == "dante")?.ToList();
 
 					if(primary?.Any() == true)
 					{
@@ -145,7 +145,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 						mods.Add(danteMod);
 					}
 
-					var secondary = m.BackupSubUnits?.Where(su => su.Firmware != null && su.EthernetPort != EthernetPort.None)?.ToList();
+					var secondary = m.BackupSubUnits?.Where(su => su.SubUnitType == "dante")?.ToList();
 
 					if(secondary?.Any() == true)
 					{
@@ -157,7 +157,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 				else
 				{
 					// PAM.
-					foreach(var subUnit in m.SubUnits.Where(su => su.Firmware != null && su.EthernetPort != EthernetPort.None))
+					foreach(var subUnit in m.SubUnits.Where(su => su.SubUnitType == "dante"))
 					{
 						var danteMod = new DanteModule(ParentSystem, this);
 						danteMod.ParseModel(subUnit);

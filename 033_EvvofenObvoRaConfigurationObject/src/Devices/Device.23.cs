@@ -21,9 +21,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 		{
             m.Model					= Model;
 			// A null view-model collection leaves the model's existing list untouched, and a
-			// non-null one replaces it. Here only feeds marked Configured are copied, sorted by
-			// SourceNode, so unconfigured feeds are dropped from the stored record.
-			if (AudioFeeds != null)	{ m.AudioFeeds					= new List<Model.AudioFeed>();						foreach (var o in AudioFeeds.Where(f => f.Configured).OrderBy(f => f.SourceNode))	{ var m1 = new Model.AudioFeed();		o.ApplyToModel(m1); m.AudioFeeds.Add(m1);					} }
+			// non-null one replaces it. Every feed is copied, sorted by its device index.
+			if (AudioFeeds != null)	{ m.AudioFeeds					= new List<Model.AudioFeed>();						foreach (var o in AudioFeeds.OrderBy(f => f.DeviceIndex))	{ var m1 = new Model.AudioFeed();		o.ApplyToModel(m1); m.AudioFeeds.Add(m1);					} }
 			m.AccessCode					= AccessCode;
 			if (AmpSlots != null)	{ m.AmpSlots						= new List<Model.AmpSlot>();						foreach (var o in AmpSlots)	{ var m1 = new Model.AmpSlot();		o.ApplyToModel(m1); m.AmpSlots.Add(m1);					} }
 			m.BackupAmpInstalled			= BackupAmpInstalled;
@@ -46,7 +45,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 {
                     bgmDevice = ParentSystem.LocalSystem?.DeviceList.FirstOrDefault(d => d.Type == DeviceTypes.BGMContainer) as Device;
                 }
-                m.BGMBundle                 = bgmDevice?.Transmitters?.FirstOrDefault(t => t.TransmitterNumber == 0)?.Bundle;
+                m.BGMBundle                 = bgmDevice?.Transmitters?.FirstOrDefault(t => t.ID == 0)?.Bundle;
             }
 
 			m.BitDepth						= BitDepth;
@@ -185,7 +184,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 			// Transmitters are written in TransmitterNumber order. ToList takes one snapshot so
 			// the count check and the copy see the same items. An empty or null list leaves the
 			// model's transmitters unchanged.
-			if (tx?.Any() ?? false)	{ m.Transmitters					= new List<Model.Transmitter>();					foreach (var o in tx.OrderBy(t => t.TransmitterNumber))			{ var m1 = new Model.Transmitter();	o.ApplyToModel(m1); m.Transmitters.Add(m1);				} }
+			if (tx?.Any() ?? false)	{ m.Transmitters					= new List<Model.Transmitter>();					foreach (var o in tx.OrderBy(t => t.ID))			{ var m1 = new Model.Transmitter();	o.ApplyToModel(m1); m.Transmitters.Add(m1);				} }
             // For Vihara, the four CobraNet addresses become sub-units in a fixed order: local,
             // global, backup local, backup global. The device-level Network is then removed.
             if (Type == DeviceTypes.Vihara)

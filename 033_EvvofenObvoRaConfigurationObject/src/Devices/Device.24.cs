@@ -174,7 +174,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 case DeviceTypes.IIR_10100:
                     // The snapshot is taken before Push To Talk is added, so the sidekick filters
                     // below compare against the actions that existed on entry. Each sidekick adds
-                    // only entry codes not already present as a MonitorTestLogic.
+                    // only entry codes not already present as an action's EntryCode.
                     List<VACSAction> sidekicks = this.Actions.ToList();
                     if (sidekicks.Count(action => action.ButtonNumber == "0") == 0)
                     {
@@ -182,13 +182,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                         this.AddAction(talkAction);
                     }
                     if (this.SidekickType1 == SidekickType.Six_Button)
-                        foreach (VACSAction action in SideKick1EntryCodes.Where(x => !sidekicks.Any(y => y.MonitorTestLogic == x)).Select(x => new VACSAction(this, x) { Description = MonitorTestLogics.Lookup(x) }))
+                        foreach (VACSAction action in SideKick1EntryCodes.Where(x => !sidekicks.Any(y => y.EntryCode == x)).Select(x => new VACSAction(this, x) { Description = "Sidekick 1 Button " + (SideKick1EntryCodes.IndexOf(x) + 1) }))
                             this.AddAction(action);
                     if (this.SidekickType2 == SidekickType.Six_Button)
-                        foreach (VACSAction action in SideKick2EntryCodes.Where(x => !sidekicks.Any(y => y.MonitorTestLogic == x)).Select(x => new VACSAction(this, x) { Description = MonitorTestLogics.Lookup(x) }))
+                        foreach (VACSAction action in SideKick2EntryCodes.Where(x => !sidekicks.Any(y => y.EntryCode == x)).Select(x => new VACSAction(this, x) { Description = "Sidekick 2 Button " + (SideKick2EntryCodes.IndexOf(x) + 1) }))
                             this.AddAction(action);
                     if (this.SidekickType3 == SidekickType.Six_Button)
-                        foreach (VACSAction action in SideKick3EntryCodes.Where(x => !sidekicks.Any(y => y.MonitorTestLogic == x)).Select(x => new VACSAction(this, x) { Description = MonitorTestLogics.Lookup(x) }))
+                        foreach (VACSAction action in SideKick3EntryCodes.Where(x => !sidekicks.Any(y => y.EntryCode == x)).Select(x => new VACSAction(this, x) { Description = "Sidekick 3 Button " + (SideKick3EntryCodes.IndexOf(x) + 1) }))
                             this.AddAction(action);
                     break;
             }
@@ -395,15 +395,15 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
         private async void removeExt8000Zone_Execute()
         {
-            // The zone with ExternalId "0" is the fixed 'NONE' zone and cannot be removed.
-            if (this.CurrentlySelectedExt8000Zone.ExternalId == "0")
+            // The zone with ID 0 is the fixed 'NONE' zone and cannot be removed.
+            if (this.CurrentlySelectedExt8000Zone.ID == 0)
             {
                 await this.ParentSystem.UserPromptCallback("You cannot remove the 'NONE' zone", generateMessage: false, confirmOption: false, canCancel: false);
                 return;
             }
-            // A zone still referenced by any action's ExtZoneSwitch is refused, so no action is
+            // A zone still referenced by any action's zone numbers is refused, so no action is
             // left pointing at a missing zone.
-            var actions = this.ParentSystem.ActionList.Where(a => a.ExtZoneSwitch == this.CurrentlySelectedExt8000Zone.ID);
+            var actions = this.ParentSystem.ActionList.Where(a => a.ZoneNumbers?.Contains(this.CurrentlySelectedExt8000Zone.Number) == true);
             if (actions.Any())
             {
                 await this.ParentSystem.UserPromptCallback("Cannot remove this zone while it is assigned to actions.", generateMessage: false, confirmOption: false, canCancel: false);

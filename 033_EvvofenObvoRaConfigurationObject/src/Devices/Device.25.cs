@@ -173,7 +173,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 		{
 			// Adding 0 to the set means an empty list gives 0 + 1 = 1. With IDs {1, 2, 5} the
 			// result is 6, so gaps are never reused.
-			return Ext8000Zones.Select(x => x.ZoneID).Concat(new[] { 0 }).Max() + 1;
+			return Ext8000Zones.Select(x => x.ID).Concat(new[] { 0 }).Max() + 1;
 		}
 
 		public void BuildActionList()

@@ -364,7 +364,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 		public void BuildEffectiveActions()
 		{
 			// first add my actions, excluding default device action
-			foreach (var act in Actions.Where(i => !i.IsDefaultDeviceAction).ToList())
+			foreach (var act in Actions.Where(i => !i.IsDefaultAction).ToList())
 				myActions.Add(act);
 
 			// initialize default device action

@@ -396,14 +396,14 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         public IEnumerable<INoiseSensor> NoiseSensorsDescriptionCollection => NoiseSensorGroups.SelectMany(o => o.NoiseSensors).ToList();
 
         /// <summary>
-        /// This is the first zone of BGM type, or null if there are no zones or none of that type.
+        /// This is the first zone with BGM enabled, or null if there are no zones or none of that type.
         /// </summary>
-        public IZone RepresentativeZone => Zones?.FirstOrDefault(o => o.Type == EvvofenByteTypes.BGM);
+        public IZone RepresentativeZone => Zones?.OfType<IAudioZone>().FirstOrDefault(o => o.BGMEnable == true);
 
         /// <summary>
-        /// This is the first audio zone at level Type1, or null if there is none.
+        /// This is the first audio zone, or null if there is none (zones hold no level type here).
         /// </summary>
-        public IAudioZone RepresentativeAudioZone => Zones?.OfType<IAudioZone>().FirstOrDefault(o => o.Level == LevelType.Type1);
+        public IAudioZone RepresentativeAudioZone => Zones?.OfType<IAudioZone>().FirstOrDefault();
         public bool CanBeBgmSource
         {
             get

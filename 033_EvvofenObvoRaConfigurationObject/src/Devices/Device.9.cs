@@ -140,14 +140,14 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices {
                         // are changes to the parent. OwnerDevice is read without a null check. If
                         // no parent matches, the device's own list is returned unchanged.
                         var findParent = this.ParentSystem?.DeviceList.OfType<ICobranetReceiverOwner>();
-                        var parentDevice = findParent?.FirstOrDefault(owner => owner.GUID == OwnerDevice.GUID);
+                        var parentDevice = findParent?.FirstOrDefault(owner => owner.ID == OwnerDevice.ID);
                         if (parentDevice != null) return parentDevice.Receivers;
                     }
                     break;
 
                     case DeviceTypes.Titan1800: {
                         var findParent = this.ParentSystem?.DeviceList.OfType<ICobranetReceiverOwner>();
-                        var parentDevice = findParent?.FirstOrDefault(owner => owner.GUID == OwnerDevice.GUID);
+                        var parentDevice = findParent?.FirstOrDefault(owner => owner.ID == OwnerDevice.ID);
                         if (parentDevice != null) return parentDevice.Receivers;
                     }
                     break;
@@ -167,7 +167,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices {
                                     // A Mac4500 is looked up again in the local system's device
                                     // list by GUID. If it is not found there, the original
                                     // reference is kept.
-                                    var parentSystemMac = this.ParentSystem?.LocalSystem?.DeviceList?.FirstOrDefault(device => device.GUID == macDevice.GUID);
+                                    var parentSystemMac = this.ParentSystem?.LocalSystem?.DeviceList?.FirstOrDefault(device => device.ID == macDevice.ID);
                                     macDevice = parentSystemMac as Device ?? macDevice;
                                 }
 
@@ -215,7 +215,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices {
                                 // Unlike the DeaDSP case, a Mac4500 that is not found in the local
                                 // system makes macDevice null. The last receiver still becomes
                                 // Unicast.
-                                if (macDevice.Type == DeviceTypes.Mac4500) { macDevice = (this.ParentSystem?.LocalSystem?.DeviceList?.OfType<ICobranetTransmitterOwner>()?.FirstOrDefault(device => device.GUID == macDevice.GUID)); }
+                                if (macDevice.Type == DeviceTypes.Mac4500) { macDevice = (this.ParentSystem?.LocalSystem?.DeviceList?.OfType<ICobranetTransmitterOwner>()?.FirstOrDefault(device => device.ID == macDevice.ID)); }
                                 this.receivers.Last().Type = CobranetReceiverTypes.Unicast;
                             }
 
@@ -283,7 +283,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices {
                                     this.receivers[i].Type = (i < (intendedReceiverCount / 2)) ? CobranetReceiverTypes.Multicast : CobranetReceiverTypes.Unicast;
                                 }
                                 if (this.BGMDevice is ICobranetTransmitterOwner macDevice) {
-                                    if (macDevice.Type == DeviceTypes.Mac4500) { macDevice = this.ParentSystem?.LocalSystem?.DeviceList?.OfType<ICobranetTransmitterOwner>().FirstOrDefault(device => device.GUID == macDevice.GUID); }
+                                    if (macDevice.Type == DeviceTypes.Mac4500) { macDevice = this.ParentSystem?.LocalSystem?.DeviceList?.OfType<ICobranetTransmitterOwner>().FirstOrDefault(device => device.ID == macDevice.ID); }
                                     var ct = macDevice?.Transmitters.FirstOrDefault(t => t.ID == 1);
                                     var byDefaultRxCount = intendedReceiverCount / 2;
                                     // Unicast receiver n takes the bundle of transmitter 1 only

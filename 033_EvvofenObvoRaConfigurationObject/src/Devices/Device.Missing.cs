@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
@@ -25,6 +27,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         {
             return index > 0 && (NumberOfAnalogIns == null || index <= NumberOfAnalogIns.Value);
         }
+
+        /// <summary>The mic numbers this device holds, without handing out new ones.</summary>
+        public IEnumerable<int> MicList => micNumbers.Where(n => n.HasValue).Select(n => n.Value);
 
         /// <summary>A zone no device is assigned to any more leaves this device.</summary>
         private void RemoveUnassignedZone(IZone zone)

@@ -390,7 +390,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     int? overrideCount = null;
                     if (actions != null)
                     {
-                        overrideCount = actions.Count(x => x.CanSetTitanNumber);
+                        overrideCount = actions.Count(x => x.OverridesDefaultAction);
                     }
 
                     if (overrideCount > 0)
@@ -433,12 +433,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     info.Add("Zone IDs ("
                            + string.Join(
                                "-",
-                               VisScreens.Select(z => z.ZoneNumber).Select(x => x.ToString())
+                               VisScreens.Select(z => z.ZoneID).Select(x => x.ToString())
                                )
                            + ") DisplayIds ("
                            + string.Join(
                                "-",
-                               VisScreens.Select(z => z.DisplayNumber)
+                               VisScreens.Select(z => z.DisplayID)
                                          .Select(x => x.ToString())
                                )
                            + ")");
@@ -471,9 +471,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             {
                 if (HasActions)
                 {
-                    // Only actions that can take a Titan number are counted. If HasActions is true
+                    // Only actions that are set are counted. If HasActions is true
                     // but none qualify, the text is "---", the same as a device with no actions.
-                    int actionCount = EffectiveActions.Count(x => x.CanSetTitanNumber);
+                    int actionCount = EffectiveActions.Count(x => x.Type != ActionTypes.NotSet);
                     if (actionCount > 0)
                     {
                         // Invariant culture keeps the number free of locale grouping.
@@ -504,25 +504,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 // here.
                 faults = ParentSystem.FaultList.Where(
                     x =>
-                    x.FaultableObject == this
-                    || x.FaultableObjectParent == this
+                    x.FaultDevice == this
+                    || x.FaultDevice?.OwnerDevice == this
                     ).ToList();
 
-                // Digital mic stations also collect faults from mic inputs that report themselves
-                // as children of this device.
-                if (IsDigitalMicStation)
-                {
-                    faults.AddRange(
-                        ParentSystem.FaultList.Where(
-                            x =>
-                            x.FaultableObject is IMicInput && ((IMicInput)x.FaultableObject).ChildFor(this)));
-                }
-                // Dante source faults are added for every device type, not only mic stations. A
-                // fault matched by both filters above is listed twice.
-                faults.AddRange(
-                    ParentSystem.FaultList.Where(
-                        x =>
-                        x.FaultableObject is IDanteSource && ((IDanteSource)x.FaultableObject).ChildFor(this)));
+                // Mic-input and Dante-source faults name their device (FaultDevice finds a mic
+                // fault by its mic number), so the filter above already holds them.
                 SetCachedValue(() => FaultList, faults);
                 return faults;
             }
@@ -557,7 +544,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             {
                 string faults =
                     FaultList.Aggregate(string.Empty,
-                                        (current, df) => current + (string.Join(" ", df.FaultString) + "\r\n")).Trim();
+                                        (current, df) => current + (string.Join(" ", df.Description) + "\r\n")).Trim();
 
                 // With no faults, a readable placeholder is returned instead of an empty string.
                 if (faults == string.Empty)

@@ -172,5 +172,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
         /// Makes the zones of this device out of date so they are rebuilt on next use.
         /// </summary>
         void InvalidateZones();
+
+        IEnumerable<int> MicList { get; }
     }
 }
