@@ -40,7 +40,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 			}
 		}
 
-		private static readonly EnumToFriendlyNameConverter NameConverter = new EnumToFriendlyNameConverter();
+		// Made on first use and held as object, so that the class loads where WPF is absent (tests under Mono).
+		private static object nameConverter;
+		private static EnumToFriendlyNameConverter NameConverter => (EnumToFriendlyNameConverter)(nameConverter ?? (nameConverter = new EnumToFriendlyNameConverter()));
 
 		private static string ConvertEnum(object e)
 		{

@@ -59,7 +59,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             }
         }
 
-        private static BitmapImage _errorImage;
+        // Typed object so that the class loads where WPF is absent (tests under Mono).
+        private static object _errorImage;
 
         /// <summary>
         /// Gets the error image.
@@ -72,16 +73,18 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 // error icons refer to one instance.
                 if (_errorImage == null)
                 {
-                    _errorImage = new BitmapImage();
+                    var image = new BitmapImage();
                     MemoryStream stream = new MemoryStream(Resources.ApplicationImages.linkStatusUndiscovered);
-                    _errorImage.SetSource(stream);
+                    image.SetSource(stream);
+                    _errorImage = image;
                 }
 
-                return _errorImage;
+                return (BitmapImage)_errorImage;
             }
         }
 
-        private static BitmapImage _disabledImage;
+        // Typed object so that the class loads where WPF is absent (tests under Mono).
+        private static object _disabledImage;
 
         /// <summary>
         /// Gets the disabled image.
@@ -93,12 +96,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 // Decoded once, on first use, and then shared by every device.
                 if (_disabledImage == null)
                 {
-                    _disabledImage = new BitmapImage();
+                    var image = new BitmapImage();
                     MemoryStream stream = new MemoryStream(Resources.ApplicationImages.disabled);
-                    _disabledImage.SetSource(stream);
+                    image.SetSource(stream);
+                    _disabledImage = image;
                 }
 
-                return _disabledImage;
+                return (BitmapImage)_disabledImage;
             }
         }
 

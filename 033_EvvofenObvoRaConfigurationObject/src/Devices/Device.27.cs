@@ -90,7 +90,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         /// <summary>
         /// Name things nicer.
         /// </summary>
-        static readonly EnumToFriendlyNameConverter FriendlyNameConverter = new EnumToFriendlyNameConverter();
+        // Made on first use and held as object, so that the class loads where WPF is absent (tests under Mono).
+        static object friendlyNameConverter;
+        static EnumToFriendlyNameConverter FriendlyNameConverter => (EnumToFriendlyNameConverter)(friendlyNameConverter ?? (friendlyNameConverter = new EnumToFriendlyNameConverter()));
 
         /// <summary>
         /// Gets the devices listed under each device as a dante module.

@@ -93,9 +93,10 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
         private static List<MicModelImage> micModelImages528;
 
-        private static BitmapImage errorImage;
+        // Typed object so that the class loads where WPF is absent (tests under Mono).
+        private static object errorImage;
 
-        private static BitmapImage disabledImage;
+        private static object disabledImage;
 
         public static IEnumerable<MicModelImage> MicModelImages528
         {

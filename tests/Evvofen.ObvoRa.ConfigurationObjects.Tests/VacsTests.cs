@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.Linq;
+using Evvofen.GUI.Tools;
+using Evvofen.ObvoRa.ConfigurationObjects.Devices;
+using Evvofen.ObvoRa.ConfigurationObjects.Devices.Importers;
+using Evvofen.ObvoRa.Types;
+using GalaSoft.MvvmLight.Messaging;
+using Xunit;
+
+namespace Evvofen.ObvoRa.ConfigurationObjects.Tests
+{
+    // Mono cannot run VACS.ParseModel or ApplyToModel (they create AlertImage, Event,
+    // AnnouncementClass, ToneTemplate and TouchMicTemplate, whose fields are WPF types), so the
+    // model round trip is left to Windows; these tests run the checks and the importer.
+    public class VacsTests
+    {
+        private static List<Messages.StatusMessage> Listen(object recipient)
+        {
+            var sent = new List<Messages.StatusMessage>();
+            Messenger.Default.Register<Messages.StatusMessage>(recipient, sent.Add);
+            return sent;
+        }
+
+        [Fact]
+        public void ValidateOutgoingWantsAnExtensionForOutgoingCallsWhenIntercomButtonsExist()
+        {
+            var vacs = new VACS();
+            var master = new Device(vacs, DeviceTypes.INTERCOM_MASTER);
+            vacs.AddDevice(master);
+            var extension = new SIPExtension(master) { AllowOutgoingCalls = true };
+            master.SIPExtensions = new List<Devices.Interfaces.ISIPExtension>();
+            var sent = Listen(this);
+            try
+            {
+                // Four button actions, no extension: the configuration error is reported.
+                Assert.Equal(4, master.ButtonActions.Count);
+                Assert.False(vacs.ValidateOutgoing());
+                Assert.True(Assert.Single(sent).IsError);
+
+                master.SIPExtensions.Add(extension);
+                Assert.True(vacs.ValidateOutgoing());
+                Assert.Single(sent);
+            }
+            finally
+            {
+                Messenger.Default.Unregister(this);
+            }
+        }
+
+        [Fact]
+        public void CsvRowsBecomeDevicesAndBadRowsAreSkipped()
+        {
+            var vacs = new VACS();
+            var columns = new[] { "Type", "IpAddress", "Description", "Location", "GroupName" };
+            // IP cells stay blank: Device.IP's setter names DeviceStatusIcon, a WPF image, which
+            // Mono cannot load.
+            var rows = new List<IList<string>>
+            {
+                new[] { "MS528", "", "Desk mic", "Lobby", "" },
+                new[] { "NotAType", "", "Broken", "", "" },
+                new[] { "", "", "No type", "", "" },
+                new[] { "camera", "", "Cam 1", "", "Hall" },
+                new[] { "Camera", "", "Cam 2", "", "Hall" },
+            };
+            var sent = Listen(this);
+            try
+            {
+                new CsvImporter(vacs, columns, rows).Import();
+            }
+            finally
+            {
+                Messenger.Default.Unregister(this);
+            }
+
+            var mic = vacs.DeviceList.Single(d => d.Description == "Desk mic");
+            Assert.Equal(DeviceTypes.MS528, mic.Type);
+            Assert.Equal("Lobby", mic.Location);
+            // Both cameras hang under one ceiling mic named after their group.
+            var hall = vacs.DeviceList.Single(d => d.Type == DeviceTypes.CeilingMic);
+            Assert.Equal("Hall", hall.Description);
+            Assert.All(vacs.DeviceList.Where(d => d.Type == DeviceTypes.Camera), c => Assert.Same(hall, c.OwnerDevice));
+            Assert.Equal(4, vacs.DeviceList.Count);
+            Assert.Equal(new[] { "Error importing device: Invalid device type: NotAType", "Must provide type" },
+                sent.Where(m => m.IsError).Select(m => m.Text));
+            Assert.Equal(3, sent.Count(m => !m.IsError));
+        }
+
+        [Fact]
+        public void ACsvWithoutTheRequiredColumnsIsRefused()
+        {
+            var vacs = new VACS();
+            var sent = Listen(this);
+            try
+            {
+                var importer = new CsvImporter(vacs, new[] { "Type", "Description" }, new List<IList<string>> { new[] { "MS528", "Mic" } });
+                Assert.Null(importer.Rows);
+            }
+            finally
+            {
+                Messenger.Default.Unregister(this);
+            }
+            Assert.StartsWith("Invalid CSV definition.", Assert.Single(sent).Text);
+            Assert.Empty(vacs.DeviceList);
+        }
+    }
+}
