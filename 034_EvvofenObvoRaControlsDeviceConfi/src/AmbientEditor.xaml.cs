@@ -284,6 +284,8 @@ namespace Evvofen.ObvoRa.Controls.DeviceConfiguration
         }
     }
 
+    public delegate void CalibrateStartEventHandler(object sender, CalibrateStartEventArgs e);
+
     /// <summary>
     /// This carries what a calibrate or test request needs: the calibration take and the zone
     /// number.

@@ -25,8 +25,8 @@ namespace Evvofen.ObvoRa.Controls.DeviceConfiguration
 		/// <param name="e">The SizeChangedEventArgs, unused.</param>
 		private void GenericMessageBox_SizeChanged(object sender, SizeChangedEventArgs e)
 		{
-			this.MaxHeight = Application.Current.Host.Content.ActualHeight;
-            this.MaxWidth = Application.Current.Host.Content.ActualWidth;
+			this.MaxHeight = Application.Current.MainWindow.ActualHeight;
+            this.MaxWidth = Application.Current.MainWindow.ActualWidth;
 		}
 
         /// <summary>

@@ -250,6 +250,10 @@ namespace Evvofen.ObvoRa.Controls.DeviceConfiguration
         }
     }
 
+    public delegate void MonitorPointChangedHandler(object sender, MonitorPointChangedEventArgs e);
+
+    public delegate void MonitorMicChangedHandler(object sender, MonitorMicChangedEventArgs e);
+
     /// <summary>
     /// Carries the zone and the space-free point name chosen in ZoneControl.
     /// </summary>

@@ -60,6 +60,8 @@ namespace Evvofen.ObvoRa.Controls.DeviceConfiguration.MonitorTest
 
     }
 
+    public delegate void MonitorTestSetTestInitiated(object sender, MonitorTestSetTestInitiatedEventArgs e);
+
     /// <summary>
     /// Names the monitor test run that a Set or Test button acted on.
     /// </summary>
