@@ -1,9 +1,7 @@
 using Evvofen.ObvoRa.ConfigurationObjects.Devices;
-using Evvofen.ObvoRa.ConfigurationObjects.Devices.Elements;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.Types;
-using Evvofen.ObvoRa.Types.Events;
 using System;
 using System.Linq;
 using System.Windows;
