@@ -67,11 +67,43 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             }
 
             // An action with take IDs is removed only when none of them match an existing take. An
-            // action with no take IDs is kept.
-            List<VACSAction> actionsToRemove = ActionList.Where(act => act.TakeIDs.Any() && !Takes.Any(take => act.TakeIDs.Contains(take.ID))).ToList();
+            // action with no take IDs is kept. Take.Value is read without a null check.
+            List<VACSAction> actionsToRemove = ActionList.Where(act => act.TakeIDs.Any() && !Takes.Any(take => act.TakeIDs.Contains(take.Take.Value))).ToList();
 
-            // Tone, chime and paging source devices (radio transmitter, phone, console paging
-            // with their source IDs) belong to another version; this model has none to check.
+            // Tone Sources, Chime Sources and Paging sources (not allowed to have None).
+            foreach (IVacsToneGenerator gen in
+                      DeviceList.Where(
+                         dev => dev.Type == DeviceTypes.RadioTransmitter || dev.Type == DeviceTypes.Phone || dev.Type == DeviceTypes.ConsolePaging))
+            {
+                // Tone Source (Not allowed to have None)
+                if (gen.ToneSourceID == null || 
+                    (gen.ToneSourceID != 0 && ActionList.All(act => act.ID != gen.ToneSourceID)))
+                {
+                    // A generator with no tone source, or one that points to a missing action,
+                    // removes every action of its type. This applies to all such actions, not only
+                    // those of this device. A source of 0 counts as valid.
+                    if (gen.Type == DeviceTypes.RadioTransmitter)
+                        actionsToRemove.AddRange(ActionList.Where(act => act.ActionType == 8));
+                    else if (gen.Type == DeviceTypes.Phone)
+                        actionsToRemove.AddRange(ActionList.Where(act => act.ActionType == 21));
+                    else
+                        actionsToRemove.AddRange(ActionList.Where(act => act.ActionType == 42 && act.AutoPlayTone)); // Console paging
+                }
+
+                if (gen.Type == DeviceTypes.RadioTransmitter)
+                {
+                    // Chime Source (Not allowed to have None)
+                    if (gen.ChimeSourceID == null || (gen.ChimeSourceID != 0 && ActionList.All(act => act.ID != gen.ChimeSourceID)))
+                        actionsToRemove.AddRange(ActionList.Where(act => act.ActionType == 9));
+                }
+                else if (gen.Type == DeviceTypes.ConsolePaging)
+                {
+                    // Paging Source (Not allowed to have None).
+                    if (gen.PagingSourceID == null || 
+                        (gen.PagingSourceID != 0 && ActionList.All(act => act.ID != gen.PagingSourceID)))
+                        actionsToRemove.AddRange(ActionList.Where(act => act.ActionType == 42 && !act.AutoPlayTone));
+                }
+            }
 
             // Chime slots whose chime is gone cause the whole action to be removed here. The later
             // step that sets ItemID to 0 only sees actions that survive this one.
@@ -129,13 +161,25 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 }
             }
 
-            // Paging devices with zone presets belong to another version; no action here names a
-            // preset.
+            if (ActionList != null && DeviceList != null)
+            {
+                // The action list is copied first so that removal inside the loop is allowed.
+                // SingleOrDefault throws if two devices share the action's DeviceID. Actions on
+                // non-paging devices are kept.
+                foreach (VACSAction action in ActionList.ToList().Select(act => new { act = act, Dev = DeviceList.SingleOrDefault(dev => dev.ID == act.DeviceID) }).Where(
+                    anony => anony.Dev is IPagingDevice && ((IPagingDevice)anony.Dev).ZonePresets.Select(preset => preset.ID).All(id => id != anony.act.ZonePreset))
+                    .Select(anony => anony.act))
+                {
+                    ActionList.Remove(action);
+                }
+            }
 
             if (Takes != null && Chimes != null)
             {
-                List<int> takeIds = Takes.Select(take => take.ID).Distinct().ToList();
-                List<int> chimeIds = Chimes.Select(take => take.ID).Distinct().ToList();
+                List<int> takeIds = Takes.Select(take => take.Take.Value).Distinct().ToList();
+                // Chime IDs are taken from each chime's Take value, not its ID, and that value is
+                // what the chime references are checked against.
+                List<int> chimeIds = Chimes.Select(take => take.Take.Value).Distinct().ToList();
 
                 // Remove any TakeIDs that are not in list
                 if (ActionList != null)

@@ -89,6 +89,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 		public bool IsDefaultAction => Parent is Device dev ? dev.IsDefault : false;
 		public DeviceTypes? InputType { get; set; }
 		public int? DeviceID { get; set; }
+		/// <summary>The number of the action's type, as CleanupReferences compares it.</summary>
+		public int ActionType => (int)Type;
+		/// <summary>A console-paging action that plays its tone by itself; the model holds no such flag, so it stays false.</summary>
+		public bool AutoPlayTone { get; set; }
+		/// <summary>The zone preset of a paging device this action selects; the model holds none.</summary>
+		public int? ZonePreset { get; set; }
 
 		private Interfaces.IActionOwner _parent;
 		public Interfaces.IActionOwner Parent {

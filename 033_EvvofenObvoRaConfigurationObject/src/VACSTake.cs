@@ -36,6 +36,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             get;
             set;
         }
+        /// <summary>The take number, which is the take's ID.</summary>
+        public int? Take => ID;
         private double volumeAdjustment;
         public double VolumeAdjustment
         {

@@ -14,6 +14,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Interfaces
         /// </summary>
         TakeTypes TakeType { get; }
 
+        /// <summary>
+        /// The take number; the same as the ID.
+        /// </summary>
+        int? Take { get; }
+
         double VolumeAdjustment { get; set; }
 
         IVacs ParentSystem { get; }
