@@ -29,11 +29,16 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
     {
         #region Controllers
 
-        private void AddSystem_Execute()
+        private async void AddSystem_Execute()
         {
-            // The controller type is picked from a list; AddSystemEntry adds and selects it, and
-            // a cancelled pick adds nothing.
-            AddSystemEntry();
+            // A null result means the new-system window was cancelled, so nothing is added.
+            var sys = await VacsSystemWindow.ShowNewAsync(new RemoteVacsController(this));
+
+            if (sys != null)
+            {
+                Controllers.Add(sys);
+                CurrentlySelectedSystem = sys;
+            }
         }
 
         /// <summary>
@@ -186,9 +191,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                                                new Tuple<int,string>(9404, "Error Occurred")
                                            };
 
-            // Only built-in prompts that no prompt holds yet are added. Each one becomes a
-            // new Telephone take with the fixed ID and description from the table.
-            foreach (var prompt in baseTelephonePrompts.Where(IsTelephonePromptMissing).Select(CreateTelephonePrompt))
+            // Only built-in prompts that pass IsTelephonePromptMissing are added. Each one becomes a
+            // new PROMPT take with the fixed ID and description from the table.
+            foreach (var prompt in baseTelephonePrompts.Where(IsTelephonePromptMissing).Select(p => new VACSTake(this, TakeTypes.PROMPT) {ID = p.Item1, Description = p.Item2}))
             {
                 _telephonePrompts.Add(prompt);
             }
@@ -209,10 +214,10 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             // Add a Node
             var node = new TelephoneTemplateNode(this, template) {Description = "Undefined Template Node"};
 
-            // When a default telephone device exists, the first node gets a new action
+            // When a default VACS input-options device exists, the first node gets a new action
             // built from it, and that action is added to ActionList. Otherwise the node's ActionID
             // is left unset.
-            var defaultInputOptionsAction = DefaultDeviceList.OfType<Device>().FirstOrDefault(d => d.Type == DeviceTypes.Telephone);
+            var defaultInputOptionsAction = DefaultDeviceList.OfType<Device>().FirstOrDefault(d => d.DeviceSubType == (int) DeviceSubTypes.VACS_INPUT_OPTIONS);
             if (defaultInputOptionsAction != null)
             {
                 var newAction = new VACSAction(defaultInputOptionsAction);
@@ -362,7 +367,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         public bool IpExists(string IP)
         {
             return DeviceList.SelectMany(dev => dev.IPAddresses).Any(ip => ip == IP) ||
-                   Controllers.Any(c => c.IP == IP);
+                   Controllers.SelectMany(c => c.AllIpAddresses).Any(ip => ip == IP);
         }
 
         private string IncrementIp(string ip)

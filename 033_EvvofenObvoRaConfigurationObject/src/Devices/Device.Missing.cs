@@ -31,6 +31,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         /// <summary>The mic numbers this device holds, without handing out new ones.</summary>
         public IEnumerable<int> MicList => micNumbers.Where(n => n.HasValue).Select(n => n.Value);
 
+        /// <summary>
+        /// The device's sub-type (a <see cref="DeviceSubTypes"/> number); the model holds none, so
+        /// it stays null unless set.
+        /// </summary>
+        public int? DeviceSubType { get; set; }
+
         /// <summary>A zone no device is assigned to any more leaves this device.</summary>
         private void RemoveUnassignedZone(IZone zone)
         {
