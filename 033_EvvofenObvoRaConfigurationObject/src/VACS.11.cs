@@ -341,16 +341,16 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
                         if (remove)
                         {
-                            // The position is computed among the TelephoneTemplate entries only,
+                            // The position is computed among the TouchtoneTemplate entries only,
                             // before the removal.
-                            var keyPadTemplates = TelephoneTemplates.Where(template => template is Telephone.Templates.TelephoneTemplate).ToList();
+                            var keyPadTemplates = TelephoneTemplates.Where(template => template is TouchtoneTemplate).ToList();
                             var indexOfCurrentlySelectedTelephoneTemplate = keyPadTemplates.ToList().IndexOf(CurrentlySelectedTelephoneTemplate);
                             _telephoneTemplates.Remove(CurrentlySelectedTelephoneTemplate);
 
                             // The replacement selection is drawn from the remaining
-                            // TelephoneTemplate entries. The earlier position is clamped to their
+                            // TalkOffTemplate entries. The earlier position is clamped to their
                             // count, and the selection becomes null if there are none.
-                            var talkOffTemplates = _telephoneTemplates.Where(template => template is Telephone.Templates.TelephoneTemplate).ToList();
+                            var talkOffTemplates = _telephoneTemplates.Where(template => template is TalkOffTemplate).ToList();
                             
                             CurrentlySelectedTelephoneTemplate = talkOffTemplates.Any() ?
                                             talkOffTemplates[Math.Min(indexOfCurrentlySelectedTelephoneTemplate, talkOffTemplates.Count - 1)] :
