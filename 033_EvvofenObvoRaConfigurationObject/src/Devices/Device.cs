@@ -509,8 +509,21 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     || x.FaultDevice?.OwnerDevice == this
                     ).ToList();
 
-                // Mic-input and Dante-source faults name their device (FaultDevice finds a mic
-                // fault by its mic number), so the filter above already holds them.
+                // Digital mic stations also collect faults from mic inputs that report themselves
+                // as children of this device.
+                if (IsDigitalMicStation)
+                {
+                    faults.AddRange(
+                        ParentSystem.FaultList.Where(
+                            x =>
+                            x.FaultDevice is IMicInput && ((IMicInput)x.FaultDevice).ChildFor(this)));
+                }
+                // Dante source faults are added for every device type, not only mic stations. A
+                // fault matched by both filters above is listed twice.
+                faults.AddRange(
+                    ParentSystem.FaultList.Where(
+                        x =>
+                        x.FaultDevice is IDanteSource && ((IDanteSource)x.FaultDevice).ChildFor(this)));
                 SetCachedValue(() => FaultList, faults);
                 return faults;
             }
