@@ -79,6 +79,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             }
         }
 
+        /// <summary>
+        /// A transmitter is active unless its type is Unused, None or Disabled.
+        /// </summary>
+        public bool IsActive => Type != CobranetTransmitterTypes.Unused && Type != CobranetTransmitterTypes.None && Type != CobranetTransmitterTypes.Disabled;
+
         public CobranetTransmitterTypes Type
         {
             get

@@ -43,7 +43,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     // Ordering by bundle and taking the last active one picks the highest active
                     // bundle number. For example, with active transmitters on bundles 12 and 7,
                     // the result is 12.
-                    ICobranetTransmitter activetransmitter = Transmitters.OrderBy(it => it.Bundle).LastOrDefault(it => it.Type != CobranetTransmitterTypes.Disabled);
+                    ICobranetTransmitter activetransmitter = Transmitters.OrderBy(it => it.Bundle).LastOrDefault(it => it.IsActive);
                     if (activetransmitter != null)
                         return activetransmitter.Bundle;
                 }
@@ -54,7 +54,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                         // checks above found nothing.
                         case DeviceTypes.DTC_OutboxDirectionalSpeaker:
                     {
-                          ICobranetTransmitter trans = Transmitters.FirstOrDefault(it => it.Type != CobranetTransmitterTypes.Disabled);
+                          ICobranetTransmitter trans = Transmitters.FirstOrDefault(it => it.IsActive);
                           if (trans != null)
                               return trans.Bundle;
                         break;

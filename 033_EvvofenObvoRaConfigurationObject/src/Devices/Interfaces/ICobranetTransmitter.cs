@@ -26,6 +26,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces
 
         CobranetTransmitterTypes Type { get; set; }
 
+        /// <summary>
+        /// True unless the transmitter's type is Unused, None or Disabled.
+        /// </summary>
+        bool IsActive { get; }
+
         int NumberOfChannels { get; set; }
     }
 }
