@@ -14,6 +14,15 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         private CoController beo;
         private string ipAddress;
 
+        public CoController()
+        {
+        }
+
+        public CoController(string ipAddress)
+        {
+            IpAddress = ipAddress;
+        }
+
         protected override IEnumerable<IEvvofenViewModelBase> OwnedObjects
         {
             get

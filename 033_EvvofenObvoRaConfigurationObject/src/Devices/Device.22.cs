@@ -121,7 +121,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 			MicTemplateID = m.ButtonTemplateID;
 
 			if(m.CoControllerIPs != null)
-				CoControllers = m.CoControllerIPs.Select(s => new CoController { IpAddress = s }).ToList();
+				CoControllers = m.CoControllerIPs.Select(s => new CoController(s)).ToList();
 
 			Codec = m.Codec;
 			CommandPort = m.CommandPort;
