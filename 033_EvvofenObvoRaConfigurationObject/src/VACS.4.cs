@@ -357,7 +357,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         public int? NextVirtualMicNumber()
         {
             for (int testMicNum = 255; testMicNum <= 2096; testMicNum++)
-                if (!this.DeviceList.Any(dev => dev.MicList.Contains(testMicNum)))
+                if (!this.DeviceList.Select(dev => dev.MicList).Any(list => list.Contains(testMicNum)))
                     return testMicNum;
             return null;
         }
@@ -375,7 +375,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 maxMic = 240;
 
             for (int testMicNum = 1; testMicNum <= maxMic; testMicNum++)
-                if (!this.DeviceList.Any(dev => dev.MicList.Contains(testMicNum)))
+                if (!this.DeviceList.Select(dev => dev.MicList).Any(list => list.Contains(testMicNum)))
                     return testMicNum;
             return null;
         }
