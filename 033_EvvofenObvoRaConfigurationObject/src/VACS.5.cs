@@ -336,8 +336,10 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
       if (TelephoneTemplates != null)
       {
         List<Model.TelephoneTemplate> targetTemplateList = new List<Model.TelephoneTemplate>();
-        // Templates are stored sorted by ID, not by their position in the collection.
-        foreach (ITelephoneTemplate sourceTemplate in TelephoneTemplates.OrderBy(t => t.ID).ToList())
+        // Templates are stored sorted by OrderIndex, not by their position in the collection.
+        // OrderBy is a stable sort, so templates with equal OrderIndex values keep their relative
+        // order.
+        foreach (ITelephoneTemplate sourceTemplate in TelephoneTemplates.OrderBy(t => t.OrderIndex).ToList())
         {
           Model.TelephoneTemplate targetTemplate = new Model.TelephoneTemplate();
           sourceTemplate.ApplyToModel(targetTemplate);

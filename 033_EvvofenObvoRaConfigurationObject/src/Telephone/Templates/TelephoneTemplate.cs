@@ -872,6 +872,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Templates
 		#endregion
 
 		[Hidden]
+		public int OrderIndex { get; set; }
+
+		[Hidden]
 		public int ID
 		{
 			get

@@ -10,6 +10,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Templates.Interfaces
     {
         int ID { get; set; }
 
+        /// <summary>
+        /// The place of the template when the templates are stored; the model holds no order,
+        /// so it is 0 unless set and the templates keep their order.
+        /// </summary>
+        int OrderIndex { get; set; }
+
         string Description { get; set; }
 
         /// <summary>
