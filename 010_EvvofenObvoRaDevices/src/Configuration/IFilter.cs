@@ -108,7 +108,10 @@ namespace Evvofen.ObvoRa.Devices.Configuration
 	{
 		Butterworth,
 		Bessel,
-		LinkwitzRiley
+		LinkwitzRiley,
+		// Classes Discover's sound-mask editor offers for T112 models, added after the others.
+		Critical,
+		Tschebyscheff
 	}
 
 	/// <summary>

@@ -108,7 +108,9 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
                     _ => true
                 })
                 .Select(FormatFilterType).ToList();
-            AvailableClasses = Enum.GetValues(typeof(EQFilterClasses)).Cast<EQFilterClasses>().Select(FormatFilterClass).ToList();
+            // Critical and Tschebyscheff are sound-mask choices that the renderer and the EQ bands do not take.
+            AvailableClasses = Enum.GetValues(typeof(EQFilterClasses)).Cast<EQFilterClasses>()
+                .Where(c => c <= EQFilterClasses.LinkwitzRiley).Select(FormatFilterClass).ToList();
             // The renderer draws filter orders 1 to 8, 6 dB per octave each.
             AvailableSlopes = Enumerable.Range(1, 8).Select(order => order * 6).ToList();
 

@@ -87,7 +87,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
                     // type.
                     b.FilterTypesString = "Disabled";
                     b.RawGain = 0;
-                    b.FilterTypesString = FilterTypes.PEQ.ToString();
+                    b.FilterTypesString = FilterTypes.Peaking.ToString();
                 }
                 // High-pass goes to 0 and low-pass to 20000, leaving both pass filters at the
                 // edges of the range so they do not cut the signal.

@@ -113,7 +113,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
                     types = new[] { FilterTypes.Notch, FilterTypes.LowPass };
                     break;
                 case ObvoRa.Devices.Dante.Obsania.ObsaniaAmp when Index == 20:
-                    types = new[] { FilterTypes.HighShelf };
+                    types = new[] { FilterTypes.ShelfHigh };
                     break;
                 case ObvoRa.Devices.Dante.Obsania.ObsaniaAmp:
                     types = new[] { FilterTypes.LowPass };

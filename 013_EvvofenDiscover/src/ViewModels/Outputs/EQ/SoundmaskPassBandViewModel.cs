@@ -76,26 +76,26 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
             ObvoRa.Devices.Configuration.IEQPassFilter band)
         {
             Index = index;
-            // An unparseable or null type string becomes FilterTypes.None, so the type never stays
+            // An unparseable or null type string becomes FilterTypes.Disabled, so the type never stays
             // unset.
             this._filterTypesHelper = this.WhenAnyValue(f => f.FilterTypesString)
-                .Select(s => Enum.TryParse(s, out FilterTypes value) ? value : FilterTypes.None)
+                .Select(s => Enum.TryParse(s, out FilterTypes value) ? value : FilterTypes.Disabled)
                 .ToProperty(this, v => v.Type);
-            // The class counts only for cut and high-peaking types; for any other type it reads
+            // The class counts only for the pass (cut) types; for any other type it reads
             // null even if the string holds a valid class.
             this._filterClassHelper = this.WhenAnyValue(f => f.FilterClassString, f => f.Type)
-                .Select(tuple => tuple.Item2 switch { FilterTypes.LowCut or FilterTypes.HighCut or FilterTypes.HighPeaking =>
+                .Select(tuple => tuple.Item2 switch { FilterTypes.HighPass or FilterTypes.LowPass =>
                     Enum.TryParse(tuple.Item1, out EQFilterClasses c) ? c : (EQFilterClasses?)null,
                     _ => null })
                 .ToProperty(this, v => v.FilterClass);
             this._slopeHelper = this.WhenAnyValue(v => v.RawSlope, v => v.Type)
-                .Select(tuple => tuple.Item2 switch { FilterTypes.LowCut or FilterTypes.HighCut or FilterTypes.HighPeaking => tuple.Item1,
+                .Select(tuple => tuple.Item2 switch { FilterTypes.HighPass or FilterTypes.LowPass => tuple.Item1,
                     _ => (int?)null })
                 .ToProperty(this, v => v.Slope);
-            // Type None hides the center frequency, and ApplyTo then leaves the band's frequency
+            // Type Disabled hides the center frequency, and ApplyTo then leaves the band's frequency
             // unchanged.
             this._centerFrequencyHelper = this.WhenAnyValue(v => v.RawCenterFrequency, v => v.Type)
-                .Select(tuple => tuple.Item2 switch { FilterTypes.None => (int?)null, _ => tuple.Item1 })
+                .Select(tuple => tuple.Item2 switch { FilterTypes.Disabled => (int?)null, _ => tuple.Item1 })
                 .ToProperty(this, v => v.CenterFrequency);
             // The raw values are set after the helpers are built so the derived properties reflect
             // the loaded band right away.
@@ -117,22 +117,22 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
             this.AvailableClasses = (parent.Device switch
             {
                 ObvoRa.Devices.Dna7800.Dna7800 or ObvoRa.Devices.Dante.Dna2404D.Dna2404D or
-                    ObvoRa.Devices.Dante.Obsania.ObsaniaAmp => new[] { EQFilterClasses.Flat },
+                    ObvoRa.Devices.Dante.Obsania.ObsaniaAmp => new[] { EQFilterClasses.Butterworth },
                 ObvoRa.Devices.Dante.T112.T112 or ObvoRa.Devices.TitanOne.T112C => new[]
                 {
-                    EQFilterClasses.Flat, EQFilterClasses.Critical, EQFilterClasses.Tschebyscheff,
+                    EQFilterClasses.Butterworth, EQFilterClasses.Critical, EQFilterClasses.Tschebyscheff,
                 },
                 _ => Array.Empty<EQFilterClasses>(),
             }).Select(c => c.ToString()).ToList();
 
             // Only some device and index pairs offer any type; elsewhere the list is empty, and
-            // the check below then resets the type string to null, which parses as None.
+            // the check below then resets the type string to null, which parses as Disabled.
             this.AvailableTypes = ((parent.Device, index) switch
                 {
-                    (ObvoRa.Devices.Dna7800.Dna7800, 8) => new[] { FilterTypes.None, FilterTypes.LowCut },
-                    (ObvoRa.Devices.Dna7800.Dna7800, 9) => new[] { FilterTypes.None, FilterTypes.HighPeaking },
-                    (ObvoRa.Devices.Dante.Obsania.ObsaniaAmp, 1) => new[] { FilterTypes.LowCut, },
-                    (ObvoRa.Devices.Dante.Obsania.ObsaniaAmp, 20) => new[] { FilterTypes.HighPeaking, },
+                    (ObvoRa.Devices.Dna7800.Dna7800, 8) => new[] { FilterTypes.Disabled, FilterTypes.HighPass },
+                    (ObvoRa.Devices.Dna7800.Dna7800, 9) => new[] { FilterTypes.Disabled, FilterTypes.LowPass },
+                    (ObvoRa.Devices.Dante.Obsania.ObsaniaAmp, 1) => new[] { FilterTypes.HighPass, },
+                    (ObvoRa.Devices.Dante.Obsania.ObsaniaAmp, 20) => new[] { FilterTypes.LowPass, },
                     (ObvoRa.Devices.Dante.Obsania.ObsaniaAmp, _) => new[] { default(FilterTypes), },
                     _ => Array.Empty<FilterTypes>()
                 })
@@ -144,12 +144,13 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
             {
                 switch (t)
                 {
-                    case FilterTypes.LowCut or FilterTypes.HighCut:
-                        CenterFrequency ??= t == FilterTypes.HighCut ? 1000 : 20;
+                    // Low cut is 010's high pass; high cut and high peaking are its low pass.
+                    case FilterTypes.HighPass:
+                        CenterFrequency ??= 20;
                         RawSlope ??= this.AvailableSlopes.FirstOrDefault();
                         FilterClassString ??= this.AvailableClasses.FirstOrDefault();
                         break;
-                    case FilterTypes.HighPeaking:
+                    case FilterTypes.LowPass:
                         CenterFrequency ??= 14000;
                         RawSlope ??= this.AvailableSlopes.FirstOrDefault();
                         FilterClassString ??= this.AvailableClasses.FirstOrDefault();
