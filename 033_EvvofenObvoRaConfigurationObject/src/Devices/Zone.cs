@@ -9,7 +9,6 @@ using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Resources;
 using Evvofen.ObvoRa.Model;
 using Evvofen.ObvoRa.Types;
-using Evvofen.GUI;
 using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;
 using Evvofen.GUI.Tools.DataAnnotations;
