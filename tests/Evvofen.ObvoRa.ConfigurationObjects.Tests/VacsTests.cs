@@ -9,9 +9,10 @@ using Xunit;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Tests
 {
-    // Mono cannot run VACS.ParseModel or ApplyToModel (they create AlertImage, Event,
-    // AnnouncementClass, ToneTemplate and TouchMicTemplate, whose fields are WPF types), so the
-    // model round trip is left to Windows; these tests run the checks and the importer.
+    // Mono cannot run the configuration round trip: VACS.ParseModel and ApplyToModel create
+    // AlertImage, Event, AnnouncementClass, ToneTemplate and TouchMicTemplate, whose fields are
+    // WPF types, and Device.ParseModel and Device.IP's setter name WPF images. These tests run
+    // the configuration check and the importer.
     public class VacsTests
     {
         private static List<Messages.StatusMessage> Listen(object recipient)
@@ -28,7 +29,6 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Tests
             var master = new Device(vacs, DeviceTypes.INTERCOM_MASTER);
             vacs.AddDevice(master);
             var extension = new SIPExtension(master) { AllowOutgoingCalls = true };
-            master.SIPExtensions = new List<Devices.Interfaces.ISIPExtension>();
             var sent = Listen(this);
             try
             {
