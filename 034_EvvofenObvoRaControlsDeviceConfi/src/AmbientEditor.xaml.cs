@@ -1,9 +1,7 @@
 using Evvofen.ObvoRa.ConfigurationObjects.Devices;
-using Evvofen.ObvoRa.ConfigurationObjects.Devices.Elements;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
 using Evvofen.ObvoRa.Types;
-using Evvofen.ObvoRa.Types.Events;
 using System;
 using System.Linq;
 using System.Windows;
@@ -283,6 +281,8 @@ namespace Evvofen.ObvoRa.Controls.DeviceConfiguration
             TestStart?.Invoke(this, new CalibrateStartEventArgs((uint)CalibrationTake, (uint)EditZone.ZoneNumber));
         }
     }
+
+    public delegate void CalibrateStartEventHandler(object sender, CalibrateStartEventArgs e);
 
     /// <summary>
     /// This carries what a calibrate or test request needs: the calibration take and the zone
