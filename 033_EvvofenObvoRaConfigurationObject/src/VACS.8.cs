@@ -70,9 +70,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             // action with no take IDs is kept. Take.Value is read without a null check.
             List<VACSAction> actionsToRemove = ActionList.Where(act => act.TakeIDs.Any() && !Takes.Any(take => act.TakeIDs.Contains(take.Take.Value))).ToList();
 
-            // Tone Sources, Chime Sources and Paging sources (not allowed to have None).
+            // Tone Sources, Chime Sources and Paging sources (not allowed to have None). Only
+            // devices that are tone generators are taken, so a device of these types without
+            // source settings is not cast.
             foreach (IVacsToneGenerator gen in
-                      DeviceList.Where(
+                      DeviceList.OfType<IVacsToneGenerator>().Where(
                          dev => dev.Type == DeviceTypes.RadioTransmitter || dev.Type == DeviceTypes.Phone || dev.Type == DeviceTypes.ConsolePaging))
             {
                 // Tone Source (Not allowed to have None)
