@@ -149,15 +149,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.Messages
         public async Task<Dictionary<AccParameter, byte>> GetPropertiesAsync(string danteServicePath, string danteNameTarget, string vendorName, AsyncSemaphore conmonLocker)
         {
             var payload = await SendConmonMessageAsync(danteServicePath, danteNameTarget, vendorName, conmonLocker).ConfigureAwait(false);
-            var ret = new Dictionary<AccParameter, byte>();
-            if (payload != null)
-            {
-                for (var i = 0; i < payload.Length / 3; i++)
-                {
-                    ret[(AccParameter)((payload[i * 3] << 8) + payload[i * 3 + 1])] = payload[i * 3 + 2];
-                }
-            }
-            return ret;
+            return AL006ReadUserParameterMessage.ReadRecords(payload);
         }
     }
 
@@ -170,19 +162,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.Messages
         public async Task<Dictionary<AccParameter, byte>> GetPropertiesAsync(string danteServicePath, string danteNameTarget, string vendorName, AsyncSemaphore conmonLocker)
         {
             var payload = await SendConmonMessageAsync(danteServicePath, danteNameTarget, vendorName, conmonLocker, TimeSpan.FromMilliseconds(3000)).ConfigureAwait(false);
-            if (payload != null && payload.Length > 11 && payload[10] == 0xED)
-            {
-                payload = payload.Skip(13).ToArray();
-                var first = (payload[0] << 8) + payload[1];
-                var length = (payload[2] << 8) + payload[3];
-                var ret = new Dictionary<AccParameter, byte>();
-                for (var i = 0; i < length; i++)
-                {
-                    ret[(AccParameter)(ushort)(first + i)] = payload[4 + i];
-                }
-                return ret;
-            }
-            throw new Exception("invalid length for specify parameters response packet");
+            return AL006ReadSpecificParameterMessage.ReadRun(payload);
         }
     }
 }

@@ -41,6 +41,14 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.Messages
         public async Task<Dictionary<AccParameter, byte>> GetPropertiesAsync(ushort sendport, ushort receiveport, AsyncSemaphore CommunicationLocker, bool addResponse)
         {
             var payload = await SendUDPMessageAsync(IP, sendport, receiveport, CommunicationLocker, TimeSpan.FromMilliseconds(3000)).ConfigureAwait(false);
+            return ReadRun(payload);
+        }
+
+        /// <summary>
+        /// Reads a reply to this request (the AL003M twin gets the same reply over conmon).
+        /// </summary>
+        internal static Dictionary<AccParameter, byte> ReadRun(byte[] payload)
+        {
             // Only replies longer than 11 bytes with 0xED at offset 10 are accepted. Anything
             // else, including a null reply, throws.
             if (payload != null && payload.Length > 11 && payload[10] == 0xED)

@@ -38,6 +38,14 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.Messages
         public async Task<Dictionary<AccParameter, byte>> GetPropertiesAsync(ObsaniaAmpU Owner)
         {
             var payload = await SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5)).ConfigureAwait(false);
+            return ReadRecords(payload);
+        }
+
+        /// <summary>
+        /// Reads a reply to this request (the AL003M twin gets the same reply over conmon).
+        /// </summary>
+        internal static Dictionary<AccParameter, byte> ReadRecords(byte[] payload)
+        {
             var ret = new Dictionary<AccParameter, byte>();
             if (payload != null)
             {
