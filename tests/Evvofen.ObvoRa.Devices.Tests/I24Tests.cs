@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Evvofen.Garrinor;
 using Evvofen.Garrinor.I24;
 using Evvofen.Garrinor.I24.Types;
+using Evvofen.Garrinor.Tests;
 using Evvofen.ObvoRa.Devices.Configuration;
 using Evvofen.ObvoRa.Devices.Configuration.I24;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
