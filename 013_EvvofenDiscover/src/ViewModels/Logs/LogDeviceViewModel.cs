@@ -93,7 +93,7 @@ namespace Evvofen.Discover.ViewModels.Logs
 
         public ReactiveCommand<Unit, Unit> GroupEntriesCommand { get; }
 
-        public List<LogEntryViewModel> LogEntries { get; set; } = new List<LogEntryViewModel>();
+        [Reactive] public List<LogEntryViewModel> LogEntries { get; set; } = new List<LogEntryViewModel>();
         public ObservableCollection<LogEntryViewModel> FilteredEntries { get; } = new ObservableCollection<LogEntryViewModel>();
 
         public bool CanEditTime => _canEditTime.Value;
