@@ -139,6 +139,7 @@ namespace evvofen.tools.secureshell
 
                     var asy = sshCommand.BeginExecute();
 
+                    asy.AsyncWaitHandle.WaitOne();
                     sshCommand.OutputStream.CopyTo(memStream);
 
                     sshCommand.EndExecute(asy);
@@ -360,7 +361,7 @@ namespace evvofen.tools.secureshell
                             OnUploadStatus(CalcPercentage(e.Uploaded, e.Size));
                         };
 
-                        string remoteFileAndPath = remoteFilePath + localFileName;
+                        string remoteFileAndPath = remoteFilePath + remoteFile;
                         sshClient.Upload(fileInfo, remoteFileAndPath);
                         sshClient.Disconnect();
                         bReturn = true;

@@ -289,7 +289,7 @@ namespace ObvoraUpdateManager
 			{
 				groups[i] = m.Groups[i].Value;
 			}
-			var versionParts = groups.Skip(1);
+			var versionParts = groups.Skip(2).Where(g => g.Length > 0);
 			return string.Join(".", versionParts);
 		}
 

@@ -20,6 +20,7 @@ namespace Evvofen.Licensing.SAFE
         }
 
         public SafeLicensor(string passwordOfTheDay)
+            : this()
         {
             if (passwordOfTheDay == PasswordOfTheDay)
                 TempLicense = true;

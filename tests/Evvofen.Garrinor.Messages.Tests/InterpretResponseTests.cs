@@ -58,6 +58,15 @@ namespace Evvofen.Garrinor.Messages.Tests
         }
 
         [Fact]
+        public void AudioLevelsReply_ShorterThanItsCount_IsLeftUnread()
+        {
+            // status 0, count 2, but only one and a half pairs follow
+            var message = new ResponseMessage(0x1100, 0x8116, 1, new byte[] { 0, 2, 1, 0x11, 2 }).InterpretResponse();
+
+            Assert.Empty(Assert.IsType<GetDeviceAudioLevlesResponse>(message).AudioLevels);
+        }
+
+        [Fact]
         public void DoNotRespond_SendsNoReply()
         {
             var request = new RequestNetworkStatus { ResponseBehavior = ResponseBehaviors.DoNotRespond };

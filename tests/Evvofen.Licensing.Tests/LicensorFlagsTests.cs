@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Evvofen.Licensing.Msg;
+using Evvofen.Licensing.SAFE;
 using Evvofen.Licensing.Vacs;
 using Microsoft.Win32;
 using Xunit;
@@ -34,6 +35,11 @@ namespace Evvofen.Licensing.Tests
             var vacs = new VacsLicensor(folder);
             Assert.Equal(VacsLicenseFlags.Unactivated, vacs.GetLicenseFlags());
             Assert.Equal(MsgLicenseFlags.Unactivated, new MsgLicensor(folder).GetLicenseFlags());
+
+            // A wrong password of the day grants no temporary licence and leaves the licence checked.
+            var safe = new SafeLicensor("wrong");
+            Assert.Equal(SafeLicenseFlags.Invalid, safe.GetLicenseFlags());
+            Assert.NotEqual("No Error", safe.LastError);
 
             // A trial needs its licence written, which nothing but the licence tool may do.
             var ex = Assert.Throws<Exception>(() => vacs.StartTrial());

@@ -79,6 +79,8 @@ namespace Evvofen.ObvoRa.Devices.Tests
             string id = lines.Select(l => l.Split(new[] { ':' }, 2)).Where(p => p.Length == 2 && p[0].Trim() == "X-Request-ID").Select(p => p[1].Trim()).FirstOrDefault();
             Requests.Enqueue((requestLine, request));
             string body = Api(requestLine);
+            // A speaker answers a save only once it has written its settings, a moment later.
+            if (requestLine == "POST /system/save") System.Threading.Thread.Sleep(200);
             string status = body == null ? "404 Not Found" : "200 OK";
             return "HTTP/1.1 " + status + "\nX-Request-ID: " + id + "\n\n" + (body ?? "");
         }

@@ -17,7 +17,7 @@ namespace Evvofen.ObvoRa.Devices.Tests
         public void Dispose() => _speaker.Dispose();
 
         [Fact]
-        public async Task IPX_logs_in_reads_its_properties_and_logs_and_sends_a_config_file()
+        public async Task IPX_logs_in_reads_its_properties_and_logs_saves_a_setting_and_sends_a_config_file()
         {
             var token = Guid.NewGuid();
             _speaker.Api = request =>
@@ -25,11 +25,14 @@ namespace Evvofen.ObvoRa.Devices.Tests
                 request == "GET /config/deviceinfo" ? "{\"Description\":\"Hall speaker\",\"ProductSerial\":\"S-77\"}" :
                 request == "GET /log/messages" ? "{\"Name\":\"messages\",\"Log\":[\"boot\",\"ready\"]}" :
                 request.StartsWith("POST /file/") || request == "POST /system/importconfig" ? "{}" :
+                request == "POST /config/deviceinfo" || request == "POST /system/save" ? "{}" :
                 null;
             var ipx = new IPX.IPX(IPAddress.Loopback, "00:11:22:AA:BB:CC");
 
             Assert.Equal("Hall speaker", await ipx.GetNameAsync());
             var log = await ipx.GetLogAsync("messages");
+            // The stand-in answers the save a moment later; the save waits for that answer.
+            await ipx.SetBacklightLevelAsync(5);
             await ipx.UpdateConfigFileAsync("<config volume=\"7\"/>");
 
             var requests = _speaker.Requests.ToList();

@@ -97,6 +97,10 @@ namespace ObvoRaUpdater.Tests
             {
                 File.Move(package, Evvofen("update/package.gcz"));
                 Assert.True(WaitFor(() => File.Exists(Evvofen("changeLog.txt"))), "no changeLog.txt entry");
+                // A manifest without a version takes it from its file name.
+                File.WriteAllText(Path.Combine(root, "manifest"), "<updates name=\"Bare\" />");
+                File.Move(Path.Combine(root, "manifest"), Evvofen("update/bare_v1_2_3.evvofen"));
+                Assert.True(WaitFor(() => File.ReadAllText(Evvofen("changeLog.txt")).Contains("(Bare v")), "no changeLog.txt entry of the manifest");
             }
             finally
             {
@@ -117,6 +121,7 @@ namespace ObvoRaUpdater.Tests
             Assert.Equal("local", Setting(config, "LocalOnly"));
 
             Assert.Contains("Installed Package (TestApp v2.1.0)", File.ReadAllText(Evvofen("changeLog.txt")));
+            Assert.Contains("Installed Package (Bare v1.2.3)", File.ReadAllText(Evvofen("changeLog.txt")));
             Assert.Contains("Fixes the test", File.ReadAllText(Evvofen("changeLog.txt")));
             Assert.Empty(Directory.GetFileSystemEntries(Evvofen("update")));
         }

@@ -23,6 +23,12 @@ namespace evvofen.tools.secureshell.Tests
 
             Assert.Equal("", error);
             Assert.Equal("hello " + SshServer.User + "\n", output);
+
+            // Output written after a pause comes back too.
+            output = NewSsh().ConnectRunCommand("127.0.0.1", SshServer.User, _server.Password, "seq 1 5; sleep 0.2; echo done", out error);
+
+            Assert.Equal("", error);
+            Assert.Equal("1\n2\n3\n4\n5\ndone\n", output);
         }
 
         [Fact]
@@ -36,6 +42,10 @@ namespace evvofen.tools.secureshell.Tests
             Assert.True(NewSsh().DownloadFile("127.0.0.1", SshServer.User, _server.Password, remote + "/a.txt", back, out var downError), downError);
 
             Assert.Equal("file content", File.ReadAllText(back));
+
+            // The remote file gets the name asked for, not the local one.
+            Assert.True(NewSsh().UploadFile("127.0.0.1", SshServer.User, _server.Password, _local + "/", "a.txt", "renamed.txt", remote + "/", out upError), upError);
+            Assert.Equal("file content", File.ReadAllText(Path.Combine(remote, "renamed.txt")));
         }
 
         [Fact]

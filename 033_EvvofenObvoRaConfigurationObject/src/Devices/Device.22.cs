@@ -101,9 +101,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 			BGMDeviceID = m.BGMDeviceID;
 			BackupDnaDeviceID = m.BackupDnaDeviceID;
 			BasDeviceID = m.BasDeviceID;
-			BitDepth = BitDepth;
-			Bus = Bus;
-			BusManagerIP = BusManagerIP;
+			BitDepth = m.BitDepth;
+			Bus = m.Bus;
+			BusManagerIP = m.BusManagerIP;
 
 			if(m.ButtonActions != null)
 			{

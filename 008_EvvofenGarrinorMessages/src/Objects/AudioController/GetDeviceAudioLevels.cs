@@ -63,7 +63,7 @@ namespace Evvofen.Garrinor.Messages.Objects.AudioController
             {
                 var totalLevelsToSet = fields[1];
                 int index = 2;
-                if (fields.Length >= ((totalLevelsToSet*2) + 1))
+                if (fields.Length >= ((totalLevelsToSet*2) + 2))
                 {
                     while (index < fields.Length)
                     {
