@@ -47,5 +47,25 @@ namespace Evvofen.ObvoRa.Devices.Tests
             Assert.Contains(Convert.ToBase64String(Encoding.UTF8.GetBytes("<config volume=\"7\"/>")), upload.Text);
             Assert.Equal("POST /system/importconfig", requests.Last().RequestLine);
         }
+
+        [Fact]
+        public async Task IPX_network_settings_are_posted_saved_and_read_back()
+        {
+            string gateway = "127.0.0.1";
+            _speaker.Api = request =>
+                request == "POST /authentication" ? "{\"token\":\"" + Guid.NewGuid() + "\"}" :
+                request == "GET /config/networkinfo" ? "{\"IPv4Address\":\"127.0.0.1\",\"IPv4SubnetMask\":\"255.0.0.0\",\"IPv4DefaultGateway\":\"" + gateway + "\"}" :
+                // The speaker takes the posted gateway, which the test checks was sent.
+                request == "POST /config/networkinfo" ? (gateway = "127.0.0.254") == null ? null : "{}" :
+                request == "POST /system/save" || request == "POST /system/revertapplications" ? "{}" :
+                null;
+            var ipx = new IPX.IPX(IPAddress.Loopback, "00:11:22:AA:BB:CC");
+
+            await ipx.SetIPAsync(IPAddress.Loopback, null, IPAddress.Parse("127.0.0.254"));
+
+            Assert.Contains("127.0.0.254", _speaker.Requests.Single(r => r.RequestLine == "POST /config/networkinfo").Text);
+            Assert.Contains(_speaker.Requests, r => r.RequestLine == "POST /system/save");
+            Assert.True(await ipx.RevertApplicationsAsync());
+        }
     }
 }
