@@ -55,14 +55,16 @@ namespace Evvofen.ObvoRa.Logging
             // Dictionary keys cannot be null, so a missing path is cached under the empty string.
             filePath ??= string.Empty;
 
-            if (Cache.ContainsKey(filePath))
-                return Cache[filePath];
+            lock (Cache)
+                if (Cache.ContainsKey(filePath))
+                    return Cache[filePath];
 
             // Both separators are split so Windows and Unix paths work alike. For example,
             // "C:\src\App\Foo.cs" and "/src/App/Foo.cs" both give "Foo.cs". A path ending in a
             // separator gives "".
             var fileName = filePath.Split('/', '\\').Last();
-            Cache[filePath] = fileName;
+            lock (Cache)
+                Cache[filePath] = fileName;
             return fileName;
         }
 
