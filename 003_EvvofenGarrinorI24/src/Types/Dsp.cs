@@ -129,7 +129,7 @@ namespace Evvofen.Garrinor.I24.Types {
                 v = Math.Log10(v);
                 v *= 80;
                 v += 144;
-                ((UBYTE)this).Value = (byte)v;
+                ((UBYTE)this).Value = (byte)Math.Round(v);
             }
         }
         
@@ -167,7 +167,7 @@ namespace Evvofen.Garrinor.I24.Types {
                 v = Math.Log10(v);
                 v *= 10000;
                 v += 40000;
-                ((UWORD)this).Value = (UInt16)v;
+                ((UWORD)this).Value = (UInt16)Math.Round(v);
             }
         }
         
