@@ -484,7 +484,7 @@ namespace Evvofen.Garrinor.I24.Types
             if (dataType == typeof(evvofenBANDWIDTH2))
                 return new evvofenBANDWIDTH2(double.Parse(stringValue));
             if (dataType == typeof(evvofenRATIO1))
-                return new evvofenRATIO2(double.Parse(stringValue));
+                return new evvofenRATIO1(double.Parse(stringValue));
             if (dataType == typeof(evvofenRATIO2))
                 return new evvofenRATIO2(double.Parse(stringValue));
             if (dataType == typeof(evvofenRATIO3))
