@@ -54,6 +54,7 @@ namespace Evvofen.Garrinor.I24
                 int last = 0;
                 int lengthController = -1;
                 int index = 23;
+                int reps = 0;
                 while (i < (replyTypeList.Count))
                 {
                     if (replyTypeList[i].i24Type == 0 && replyTypeList[i].typeController == -1)
@@ -211,7 +212,27 @@ namespace Evvofen.Garrinor.I24
                         }
                         else
                         {
-                            i = replyTypeList[i].repeatController + offset;
+                            reps++;
+                            Types.I24DataType ctrl = ret[replyTypeList[i].repeatController];
+                            int repetitions = 0;
+                            if (ctrl.Data.Length == 1)
+                            {
+                                repetitions = ctrl.Data[0];
+                            }
+                            else if (ctrl.Data.Length == 2)
+                            {
+                                repetitions = BitConverter.ToUInt16(ctrl.Data, 0);
+                            }
+
+                            if (reps < repetitions)
+                            {
+                                i = replyTypeList[i].repeatController + offset;
+                            }
+                            else
+                            {
+                                reps = 0;
+                                i++;
+                            }
                         }
                     }
                     else
@@ -271,7 +292,8 @@ namespace Evvofen.Garrinor.I24
                                             {
                                                 name = name.Value,
                                                 i24Type = byte.Parse(type.Value),
-                                                optional = false
+                                                optional = false,
+                                                typeController = -1
                                             };
 
                                             XAttribute optional = parameter.Attribute("optional");
@@ -311,7 +333,7 @@ namespace Evvofen.Garrinor.I24
                                             methodInterpreter.SendTypeList.Add(param);
                                         }
                                     }
-                                    parameter = (XElement)parameter.NextNode;
+                                    parameter = parameter.ElementsAfterSelf().FirstOrDefault();
                                 }
                             }
 
@@ -331,7 +353,8 @@ namespace Evvofen.Garrinor.I24
                                             {
                                                 name = name.Value,
                                                 i24Type = byte.Parse(type.Value),
-                                                optional = false
+                                                optional = false,
+                                                typeController = -1
                                             };
 
                                             XAttribute optional = parameter.Attribute("optional");
@@ -371,13 +394,13 @@ namespace Evvofen.Garrinor.I24
                                             methodInterpreter.ReplyTypeList.Add(param);
                                         }
                                     }
-                                    parameter = (XElement)parameter.NextNode;
+                                    parameter = parameter.ElementsAfterSelf().FirstOrDefault();
                                 }
                             }
                             methods.Add(methodInterpreter);
                         }
                     }
-                    method = (XElement)method.NextNode;
+                    method = method.ElementsAfterSelf().FirstOrDefault();
                 }
             }
         }
