@@ -43,6 +43,7 @@ namespace Evvofen.Garrinor.I24
                 int last = 0;
                 int lengthController = -1;
                 int index = 23;
+                int reps = 0;
                 while (i < (sendTypeList.Count))
                 {
                     if (sendTypeList[i].i24Type == 0 && sendTypeList[i].typeController == -1)
@@ -199,7 +200,27 @@ namespace Evvofen.Garrinor.I24
                         }
                         else
                         {
-                            i = sendTypeList[i].repeatController + 1;
+                            reps++;
+                            I24DataType ctrl = ret[sendTypeList[i].repeatController];
+                            int repetitions = 0;
+                            if (ctrl.Data.Length == 1)
+                            {
+                                repetitions = ctrl.Data[0];
+                            }
+                            else if (ctrl.Data.Length == 2)
+                            {
+                                repetitions = BitConverter.ToUInt16(ctrl.Data, 0);
+                            }
+
+                            if (reps < repetitions)
+                            {
+                                i = sendTypeList[i].repeatController + 1;
+                            }
+                            else
+                            {
+                                reps = 0;
+                                i++;
+                            }
                         }
                     }
                     else
@@ -223,7 +244,7 @@ namespace Evvofen.Garrinor.I24
         {
             List<byte> ret = new List<byte>();
             byte[] full = msg.Message;
-            for (int i = 0; i < 18; i++)
+            for (int i = 0; i < 23; i++)
             {
                 ret.Add(full[i]);
             }
@@ -293,7 +314,17 @@ namespace Evvofen.Garrinor.I24
                         }
                         mv++;
 
-                        index = j;
+                        if (mv >= repetitions)
+                        {
+                            index = j - 1;
+                        }
+                        else
+                        {
+                            while ((index != 0) && (sendTypeList[index - 1].repeatController == sendTypeList[index].repeatController))
+                            {
+                                index--;
+                            }
+                        }
                     }
 
                     if (mv >= repetitions)
