@@ -45,21 +45,22 @@ namespace Evvofen.En54.Common
             _coolDownNotifyCanceller?.Cancel();
 
             var coolDownTime = _currentNetworkUp ? CoolDownOnConnect : CoolDownOnDisconnect;
-            _coolDownNotifyCanceller = new CancellationTokenSource();
+            var canceller = new CancellationTokenSource();
+            _coolDownNotifyCanceller = canceller;
             Task.Run(() =>
             {
                 // WaitOne returns false on timeout, which means the cool-down passed without being
                 // cancelled.
-                if (!_coolDownNotifyCanceller.Token.WaitHandle.WaitOne(coolDownTime))
+                if (!canceller.Token.WaitHandle.WaitOne(coolDownTime))
                 {
-                    _coolDownNotifyCanceller?.Cancel();
-                    _coolDownNotifyCanceller = null;
+                    canceller.Cancel();
+                    Interlocked.CompareExchange(ref _coolDownNotifyCanceller, null, canceller);
 
                     NetworkStatusChanged?.Invoke(this, new NetworkStatusChangedEventArgs(_currentNetworkUp));
                 }
 
-                _coolDownNotifyCanceller?.Cancel();
-                _coolDownNotifyCanceller = null;
+                canceller.Cancel();
+                Interlocked.CompareExchange(ref _coolDownNotifyCanceller, null, canceller);
             });
         }
 
