@@ -19,8 +19,8 @@ namespace Evvofen.En54.Common
 
         public bool HasTimedOut
         {
-            // The subtraction is done in long, so after a wrap the difference can be large.
-            get { return TimeSpan.FromMilliseconds(Math.Abs(Environment.TickCount - startTickCount)) > duration; }
+            // The subtraction is done in 32 bit unsigned arithmetic, so it stays correct across a wrap.
+            get { return TimeSpan.FromMilliseconds(unchecked((uint)Environment.TickCount - (uint)startTickCount)) > duration; }
         }
 
         public TimeSpan Duration
