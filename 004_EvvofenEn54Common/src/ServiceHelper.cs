@@ -238,7 +238,7 @@ namespace Evvofen.En54.Common
             var process = Process.Start(new ProcessStartInfo
             {
                 FileName = "sc.exe",
-                Arguments = string.Format("create \"{0}\" binpath= \"{1}\" start= auto displayname= \"{2}\"",
+                Arguments = string.Format("create \"{0}\" binpath= \"\\\"{1}\\\"\" start= auto displayname= \"{2}\"",
                 EscapeArgument(serviceName), EscapeArgument(servicePath), EscapeArgument(displayName)),
                 CreateNoWindow = true,
                 WindowStyle = ProcessWindowStyle.Hidden
