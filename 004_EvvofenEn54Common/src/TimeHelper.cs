@@ -278,10 +278,12 @@ namespace Evvofen.En54.Common
             // The privilege must be on before the call and is turned off again after it, so it is
             // held only for the change.
             EnableDisableSetTimeZonePrivilege(true);
-            SetDynamicTimeZoneInformation(ref info);
+            bool succeeded = SetDynamicTimeZoneInformation(ref info);
             Win32Exception exception = new Win32Exception(Marshal.GetLastWin32Error());
             string error = exception.Message;
             EnableDisableSetTimeZonePrivilege(false);
+            if (!succeeded)
+                throw exception;
         }
 
         public struct TimeZone
