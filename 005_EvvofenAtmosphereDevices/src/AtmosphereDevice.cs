@@ -526,13 +526,14 @@ namespace Evvofen.Atmosphere.Devices
 			}
 			using (await _initializeSemaphore.EnterAsync().ConfigureAwait(false))
 			{
-				if (!IsInitialized)
+				if (!IsInitialized || _client?.State != WebSocketState.Open)
 				{
 					await WebSocketManager.SynchronizeCreationAsync(async () =>
 					{
 						try
 						{
 							// Open a web socket connection using the IP address
+							Authorized = false;
 							_client = await ConnectAsync().ConfigureAwait(false);
 
 							// Open up the JSON RPC connection
