@@ -35,15 +35,15 @@ public class DumbMultiPartFormUpload
             StringBuilder stringBuilder = new StringBuilder();
             stringBuilder.Append("--");
             stringBuilder.Append(boundary);
-            stringBuilder.AppendLine();
+            stringBuilder.Append("\r\n");
             foreach (string key in Headers.AllKeys)
             {
                 stringBuilder.Append(key);
                 stringBuilder.Append(": ");
-                stringBuilder.AppendLine(Headers[key]);
+                stringBuilder.Append(Headers[key]).Append("\r\n");
             }
 
-            stringBuilder.AppendLine();
+            stringBuilder.Append("\r\n");
             Header = Encoding.UTF8.GetBytes(stringBuilder.ToString());
             // Needs DataStream set first, because its Length is read here.
             return Header.Length + DataStream.Length + "\r\n".Length;
