@@ -65,9 +65,8 @@ namespace Evvofen.Server.BootP
 
         public bool Add(IPAddress ip, PhysicalAddress mac)
         {
-            // Only the IP is checked; if the MAC is already mapped, IPs.Add throws after MACs was
-            // already updated, leaving the two halves out of step.
-            if (MACs.ContainsKey(ip))
+            // Both the IP and the MAC are checked so the two halves stay in step.
+            if (MACs.ContainsKey(ip) || IPs.ContainsKey(mac))
                 return false;
             else
             {
@@ -80,9 +79,8 @@ namespace Evvofen.Server.BootP
 
         public bool Add(PhysicalAddress mac, IPAddress ip)
         {
-            // Only the MAC is checked; an IP that is already taken makes MACs.Add throw after IPs
-            // was updated.
-            if (IPs.ContainsKey(mac))
+            // Both the MAC and the IP are checked so the two halves stay in step.
+            if (IPs.ContainsKey(mac) || MACs.ContainsKey(ip))
                 return false;
             else
             {
