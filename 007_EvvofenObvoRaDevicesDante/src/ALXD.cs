@@ -78,6 +78,8 @@ namespace Evvofen.ObvoRa.Devices.Dante
 
         readonly SemaphoreSlim deviceCommLocker = new SemaphoreSlim(1, 1);
 
+        private IPAddress _exchangeIP;
+
         public async Task<List<string>> SendAndReceiveMessageAsync(string sendMessage, IPAddress IP)
         {
             byte[] datagram = Encoding.ASCII.GetBytes(sendMessage);
@@ -90,6 +92,7 @@ namespace Evvofen.ObvoRa.Devices.Dante
             await this.deviceCommLocker.WaitAsync().ConfigureAwait(false);
             try
             {
+                this._exchangeIP = IP;
                 // Up to 10 send-and-listen rounds; if every round stays silent, an empty list is
                 // returned rather than an exception.
                 while (retries < 10)
@@ -167,9 +170,9 @@ namespace Evvofen.ObvoRa.Devices.Dante
                     {
                         byte[] receivedData = await Task.Run(() => receiver.Receive(ref remoteIPEndPoint)).ConfigureAwait(false);
                         string message = Encoding.UTF8.GetString(receivedData);
-                        // Packets are kept only when their sender matches this instance's IP
-                        // property, whatever address the request went to.
-                        if (remoteIPEndPoint.Address.ToString() == IP.ToString())
+                        // Packets are kept only when their sender matches the address the
+                        // current request went to.
+                        if (remoteIPEndPoint.Address.ToString() == (this._exchangeIP ?? IP).ToString())
                             receivedPackets.Add(message);
                     }
                     catch
@@ -494,7 +497,7 @@ namespace Evvofen.ObvoRa.Devices.Dante
                     {
                         await SendMessageAsync("#SET_STORE", ip).ConfigureAwait(false);
 
-                        string afterStores = await ProcessGetMessageAsync("#GET_STORE", "#STORE=", this.IP).ConfigureAwait(false);
+                        string afterStores = await ProcessGetMessageAsync("#GET_STORE", "#STORE=", ip).ConfigureAwait(false);
 
                         // Both counters must be integers. A parse failure counts as a failed
                         // attempt.
