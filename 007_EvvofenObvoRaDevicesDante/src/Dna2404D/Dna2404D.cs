@@ -595,10 +595,8 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                     (Integer32) await Owner.Mib.DspSection.MonitorSection.MonitorSelector.GetAsync()
                         .ConfigureAwait(false);
                 // The selector encodes the point as the channel number plus 0, 4 or 8, so the
-                // check compares the selector modulo 4 against ChannelNumber. For channel 4 the
-                // remainder is 0 and never equals 4, so this method always returns 0 for that
-                // channel.
-                if (pointId % 4 != ChannelNumber)
+                // check compares (selector - 1) modulo 4, plus 1, against ChannelNumber.
+                if ((pointId - 1) % 4 + 1 != ChannelNumber)
                 {
                     return 0;
                 }
@@ -1006,6 +1004,8 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
             Dna2404TestOperation testOperation, SemaphoreSlim cts)
         {
             var test = new List<Dna2404TestResultReceivedArgs>();
+            var intervalChanged = false;
+            Integer32 oldInterval = default(Integer32);
             // The lock is taken before the device state is checked, so two calls on the same
             // instance cannot both get past the TestMode check. The finally block releases it.
             await _testLocker.WaitAsync().ConfigureAwait(false);
@@ -1021,10 +1021,11 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                 }
 
                 // The automatic test interval is saved and set to 0 for the run, so a scheduled
-                // test cannot start partway through. It is only restored on the success path. If
-                // an exception is thrown, the interval stays at 0.
-                var oldInterval = (Integer32) await Mib.ControlSection.GeneralSection.AutoTestInterval.GetAsync()
+                // test cannot start partway through. It is restored on the success path and,
+                // if an exception is thrown, in the catch block.
+                oldInterval = (Integer32) await Mib.ControlSection.GeneralSection.AutoTestInterval.GetAsync()
                     .ConfigureAwait(false);
+                intervalChanged = true;
                 await Mib.ControlSection.GeneralSection.AutoTestInterval.SetAsync((Integer32) 0).ConfigureAwait(false);
 
 
@@ -1188,6 +1189,18 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                 // returned.
                 e.Data.Add("Channels", channelsToTest);
                 TestResultReceived?.Invoke(this, new Dna2404TestResultReceivedArgs(testOperation, e));
+                if (intervalChanged)
+                {
+                    try
+                    {
+                        await Mib.ControlSection.GeneralSection.AutoTestInterval.SetAsync(oldInterval)
+                            .ConfigureAwait(false);
+                    }
+                    catch (Exception restoreException)
+                    {
+                        Logger.Exception(restoreException);
+                    }
+                }
             }
             finally
             {
