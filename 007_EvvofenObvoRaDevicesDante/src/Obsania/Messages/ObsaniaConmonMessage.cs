@@ -71,7 +71,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.Messages
                 const ushort maxPayloadSize = 393; // Leave room for checksum
                 // Offsets step by 393, so a 900-byte payload goes out as chunks at 0, 393 and 786,
                 // each tagged with the same id and the full frame length.
-                for (ushort i = 0; i < PayloadSize; i += maxPayloadSize)
+                for (ushort i = 0; i < payload.Length; i += maxPayloadSize)
                 {
                     var chunk = payload.Skip(i).Take(maxPayloadSize).ToArray();
                     var cargoMessage = new AL003MCargoMessage(id, (ushort)payload.Length, i, chunk);
