@@ -39,7 +39,8 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
         public async Task SetMuteStateAsync(bool muteState)
         {
             // Level and mute go out in one message, so the current level is sent again, cut to an
-            // int.
+            // int. A level of 0 counts as not yet read and is read first.
+            if (NetworkInputLevel == 0) await GetNetworkInputLevelAsync().ConfigureAwait(false);
             await SetInputPropertiesAsync((int)NetworkInputLevel, muteState);
             MuteState = muteState;
         }
