@@ -95,8 +95,8 @@ public class ObsaniaAmpPrimaryChannelU
     public async Task SetChannelLevelAsync(double level)
     {
         // The level is truncated to an int before sending, so 12.7 goes out as 12, yet
-        // ChannelLevel keeps 12.7. An unknown mute state is sent as unmuted.
-        await SetChannelPropertiesAsync((int)level, MuteState ?? false);
+        // ChannelLevel keeps 12.7. An unknown mute state is read from the device first.
+        await SetChannelPropertiesAsync((int)level, MuteState ?? await GetMuteStateAsync().ConfigureAwait(false));
         // The cached level changes only after the send completes, so a failed send leaves the
         // previous value.
         ChannelLevel = level;
@@ -155,7 +155,8 @@ public class ObsaniaAmpPrimaryChannelU
     public async Task SetMuteStateAsync(bool muteState)
     {
         // Level and mute go out in one message, so changing mute resends the cached ChannelLevel,
-        // truncated to an int. If the level was never read or set, that is 0.
+        // truncated to an int. A level of 0 counts as not yet read and is read first.
+        if (ChannelLevel == 0) await GetChannelLevelAsync().ConfigureAwait(false);
         await SetChannelPropertiesAsync((int)ChannelLevel, muteState);
         MuteState = muteState;
     }
