@@ -55,7 +55,18 @@ public class ObsaniaAmpSecondaryChannelU(ObsaniaAmpPrimaryChannelU primary, int 
 
     public int ChannelNumber { get; set; } = channelNumber;
 
-    public double ChannelLevel { get; set; }
+    private double _channelLevel;
+    private bool _channelLevelKnown;
+
+    public double ChannelLevel
+    {
+        get => _channelLevel;
+        set
+        {
+            _channelLevel = value;
+            _channelLevelKnown = true;
+        }
+    }
 
     public async Task<double> GetChannelLevelAsync()
     {
@@ -71,9 +82,9 @@ public class ObsaniaAmpSecondaryChannelU(ObsaniaAmpPrimaryChannelU primary, int 
 
     public async Task SetChannelLevelAsync(double level)
     {
-        // This throws if MuteState has never been read or set, because the null-forgiving operator
-        // does not guard Value.
-        await SetSecondaryPropertiesAsync((int)level, MuteState!.Value);
+        // If MuteState has never been read or set, it is read from the device first.
+        var muteState = MuteState ?? await GetMuteStateAsync().ConfigureAwait(false);
+        await SetSecondaryPropertiesAsync((int)level, muteState);
         ChannelLevel = level;
     }
 
@@ -120,7 +131,9 @@ public class ObsaniaAmpSecondaryChannelU(ObsaniaAmpPrimaryChannelU primary, int 
         }
 
         // Mute and level share one message, so this resends the cached level truncated to an int.
-        await SetSecondaryPropertiesAsync((int)ChannelLevel, muteState);
+        // If the level has never been read or set, it is read from the device first.
+        var level = _channelLevelKnown ? ChannelLevel : await GetChannelLevelAsync().ConfigureAwait(false);
+        await SetSecondaryPropertiesAsync((int)level, muteState);
         MuteState = muteState;
     }
 
