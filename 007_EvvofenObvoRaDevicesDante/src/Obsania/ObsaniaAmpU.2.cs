@@ -151,6 +151,7 @@ public abstract class ObsaniaAmpU<TInputChannel, TOutputChannel>(string danteSer
         };
         choiceSet.Choices.Add(new() { Title = "Auto", Value = "Auto" });
         choiceSet.Choices.Add(new() { Title = "PoE", Value = "PoE" });
+        choiceSet.Choices.Add(new() { Title = "PoE+", Value = "PoE+" });
         choiceSet.Choices.Add(new() { Title = "PoE++ Type 3", Value = "PoE++ Type 3" });
         choiceSet.Choices.Add(new() { Title = "PoE++ Type 4", Value = "PoE++ Type 4" });
 
