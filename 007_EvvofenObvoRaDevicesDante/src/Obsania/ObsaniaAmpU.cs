@@ -132,7 +132,7 @@ public abstract class ObsaniaAmpU : ObsaniaAmp, ILEDBrightness, ITempTrackable, 
         var setPoePowerMatchGainMessage = new AL006SetPoePowerMatchGainMessage
         {
             PoePowerMatchGainEnabled = enabled,
-            PoePower = PoePowerPercentage,
+            PoePower = poePower,
         };
         await setPoePowerMatchGainMessage.SendUDPMessageWithoutReturnIPAsync(this, null);
         ClearCache();
@@ -192,10 +192,11 @@ public abstract class ObsaniaAmpU : ObsaniaAmp, ILEDBrightness, ITempTrackable, 
 
         if (timeout != TimeSpan.Zero && enabled)
         {
+            _pinkNoiseTimeoutCanceller?.Cancel();
             _pinkNoiseTimeoutCanceller = new CancellationTokenSource();
             Task.Delay(timeout, _pinkNoiseTimeoutCanceller.Token).ContinueWith(async t =>
             {
-                if (t.IsCompleted)
+                if (!t.IsCanceled)
                 {
                     await SetPinkNoiseEnabledAsync(false, TimeSpan.Zero).ConfigureAwait(false);
                 }
@@ -340,11 +341,11 @@ public abstract class ObsaniaAmpU : ObsaniaAmp, ILEDBrightness, ITempTrackable, 
 
                 if (resp?.Length != 17) throw new InvalidOperationException("Response to SendFirmwareBlobAsync was invalid");
 
-                index += 480;
-                sequenceNumber++;
                 int actualChecksum = (resp[13] * 256) + resp[14];
 
                 if (actualChecksum != expectedChecksum) throw new FormatException("Checksum received does not match expected checksum. Retransmit packet.");
+                index += 480;
+                sequenceNumber++;
                 consecutiveErrors = 0;
                 await Task.Delay(50);
             }
@@ -500,10 +501,11 @@ public abstract class ObsaniaAmpU : ObsaniaAmp, ILEDBrightness, ITempTrackable, 
 
         if (timeout != null && enabled)
         {
+            _locateTimeoutCanceller?.Cancel();
             _locateTimeoutCanceller = new CancellationTokenSource();
             Task.Delay(timeout.Value, _locateTimeoutCanceller.Token).ContinueWith(async t =>
             {
-                if (t.IsCompleted)
+                if (!t.IsCanceled)
                 {
                     await SetLocateEnabledAsync(false).ConfigureAwait(false);
                 }
@@ -699,6 +701,11 @@ public abstract class ObsaniaAmpU : ObsaniaAmp, ILEDBrightness, ITempTrackable, 
                 catch (Exception ex)
                 {
                     attempts++;
+                    if (ex is FirmwareOutdatedException || attempts > retries)
+                    {
+                        Logger.Error("Error retrieving all data: {ErrorMessage}", ex.Message);
+                        throw;
+                    }
                     await Task.Delay(5000).ConfigureAwait(false);
                 }
             }
@@ -738,6 +745,7 @@ public abstract class ObsaniaAmpU : ObsaniaAmp, ILEDBrightness, ITempTrackable, 
         }
         catch
         {
+            throw new InvalidOperationException("Response to ReapplyPreviousConfig caused an exception");
         }
         ClearCache();
     }
