@@ -387,9 +387,9 @@ internal static class ObsaniaDataExtensions
     
     internal static Dictionary<AccParameter, byte> ToDanteParametricGainProperty(this double gain, int index)
     {
-        // For example, gain 3 gives byte 26. The result is cast straight to byte, so values
+        // For example, gain 3 gives byte 46. The result is cast straight to byte, so values
         // outside 0..255 wrap.
-        var bitOffset = (byte) (20+gain*2);
+        var bitOffset = (byte) ((20+gain)*2);
         return new Dictionary<AccParameter, byte>()
         {
             {ObsaniaDataExtensions.DanteParametricGainIndexes[index], bitOffset}
@@ -439,12 +439,11 @@ internal static class ObsaniaDataExtensions
         if (numProperties <= 0) throw new ArgumentOutOfRangeException(nameof(endParameter));
 
     
-        // The loop stops once curIndex reaches endParameter. If start equals end, no request is
-        // sent and the result is empty.
-        while ((UInt16) curIndex < (UInt16) endParameter)
+        // The loop stops once curIndex passes endParameter.
+        while ((UInt16) curIndex <= (UInt16) endParameter)
         {
             // Each request asks for at most 200 parameters, starting at curIndex.
-            var total = Math.Min(200, numProperties - ((UInt16) curIndex));
+            var total = Math.Min(200, (UInt16) endParameter - ((UInt16) curIndex) + 1);
             if (total == 0)
                 return responseBlob;
             var currentProperties = await new AL003MReadSpecifiyParameterMessage(curIndex, total).GetPropertiesAsync(
@@ -455,13 +454,17 @@ internal static class ObsaniaDataExtensions
             ).ConfigureAwait(false);
         
             // Received values are merged into one dictionary, and a later reply overwrites an
-            // earlier one for the same key. curIndex moves to the last key in the reply, so the
-            // next request starts from there.
+            // earlier one for the same key. curIndex moves just past the last key in the reply,
+            // so the next request starts there; a reply that does not move past the start ends
+            // the loop.
+            var requestStart = curIndex;
             foreach (var entry in currentProperties)
             {
                 responseBlob[entry.Key] = entry.Value;
-                curIndex = entry.Key;
+                curIndex = (AccParameter) ((UInt16) entry.Key + 1);
             }
+            if ((UInt16) curIndex <= (UInt16) requestStart)
+                return responseBlob;
         }
             
         return responseBlob;
