@@ -43,11 +43,11 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
 		}
 		internal static int GetDanteHighPassShelvingGainCH1U(this Dictionary<AccParameter, byte> data)
 		{
-			return (data[DanteHighPassShelvingGainIndexesCH1U[0]] << 8) + data[DanteHighPassShelvingGainIndexesCH1U[1]];
+			return data[DanteHighPassShelvingGainIndexesCH1U[0]];
 		}
 		internal static int GetDanteLowPassShelvingGainCH1U(this Dictionary<AccParameter, byte> data)
 		{
-			return (data[DanteLowPassShelvingGainIndexesCH1U[0]] << 8) + data[DanteLowPassShelvingGainIndexesCH1U[1]];
+			return data[DanteLowPassShelvingGainIndexesCH1U[0]];
 		}
 		internal static int GetMaskingHighPassCenterFrequencyU(this Dictionary<AccParameter, byte> data)
 		{
@@ -154,15 +154,15 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
 		}
 		internal static double GetDanteHighPassShelvingGainCH1U(this Dictionary<AccParameter, byte> data, int index)
 		{
-			// The byte is halved with integer division before the offset of 20 is taken off, so
-			// the result is always a whole number. For example, 51 gives 5, and 0 gives -20.
-			return data[DanteHighPassShelvingGainIndexesCH1U[index]] / 2 - 20;
+			// Tenths of a decibel offset by 120, as the shelf filter reads it, which inverts the
+			// encode below. For example, 150 gives 3, and 0 gives -12.
+			return (data[DanteHighPassShelvingGainIndexesCH1U[index]] - 120) / 10.0;
 		}
 		internal static Dictionary<AccParameter, byte> ToDanteHighPassShelvingGainPropertyCH1U(this double gain, int index)
 		{
-			// The gain is doubled and offset by 20, then narrowed to a byte without range
+			// The gain is offset by 12 and sent in tenths, then narrowed to a byte without range
 			// checking.
-			byte value = (byte)(20 + gain * 2);
+			byte value = (byte)((gain + 12) * 10);
 			return new Dictionary<AccParameter, byte>()
 			{
 				[DanteHighPassShelvingGainIndexesCH1U[index]] = value,
@@ -175,11 +175,11 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
 		}
 		internal static double GetDanteLowPassShelvingGainCH1U(this Dictionary<AccParameter, byte> data, int index)
 		{
-			return data[DanteLowPassShelvingGainIndexesCH1U[index]] / 2 - 20;
+			return (data[DanteLowPassShelvingGainIndexesCH1U[index]] - 120) / 10.0;
 		}
 		internal static Dictionary<AccParameter, byte> ToDanteLowPassShelvingGainPropertyCH1U(this double gain, int index)
 		{
-			byte value = (byte)(20 + gain * 2);
+			byte value = (byte)((gain + 12) * 10);
 			return new Dictionary<AccParameter, byte>()
 			{
 				[DanteLowPassShelvingGainIndexesCH1U[index]] = value,
@@ -439,11 +439,11 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
 		}
 		internal static double GetDanteParametricGainU(this Dictionary<AccParameter, byte> data, int index)
 		{
-			return data[DanteParametricGainIndexesU[index]] / 2 - 20;
+			return data[DanteParametricGainIndexesU[index]] / 2.0 - 20;
 		}
 		internal static Dictionary<AccParameter, byte> ToDanteParametricGainPropertyU(this double gain, int index)
 		{
-			byte value = (byte)(20 + gain * 2);
+			byte value = (byte)((20 + gain) * 2);
 			return new Dictionary<AccParameter, byte>()
 			{
 				[DanteParametricGainIndexesU[index]] = value,
@@ -505,7 +505,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
 			}
 			// Each pass requests at most 200 parameters starting at curIndex. For example, a range
 			// of 0 to 449 is first asked for as 0 to 199.
-			while ((ushort)curIndex < (ushort)endParameter)
+			while ((ushort)curIndex <= (ushort)endParameter)
 			{
 				var total = Math.Min(maxPropertiesPerMessage, (ushort)endParameter - (ushort)curIndex + 1);
 				if (total == 0)
@@ -514,14 +514,19 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
 				}
 				// The read goes through the amplifier's shared CommunicationLocker, so it is
 				// serialised with other traffic on the same ports.
+				var requestStart = curIndex;
 				var response = await new AL006ReadSpecificParameterMessage(amp.IP, curIndex, total).GetPropertiesAsync(amp.obsaniaSendPort, amp.obsaniaResponsePort, amp.CommunicationLocker, true).ConfigureAwait(false);
 				foreach (var entry in response)
 				{
 					responseBlob[entry.Key] = entry.Value;
-					// The next request starts at the last key returned, so that key is read again
-					// on the following pass. The loop ends once a returned key reaches
-					// endParameter.
-					curIndex = entry.Key;
+					// The next request starts just after the last key returned. The loop ends once
+					// endParameter has been read, or when a response does not move past the start
+					// of its request.
+					curIndex = (AccParameter)((ushort)entry.Key + 1);
+				}
+				if ((ushort)curIndex <= (ushort)requestStart)
+				{
+					break;
 				}
 			}
 			return responseBlob;
