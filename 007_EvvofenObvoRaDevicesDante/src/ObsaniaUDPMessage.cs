@@ -227,15 +227,15 @@ public abstract class ObsaniaUDPMessage
                     continue;
                 }
 
-                // Unlike the method above, the 0x20 case applies only when the reply is too short
-                // to carry a length field.
+                // As in the method above, a reply with 0x20 in the header slot ignores the length
+                // field and returns everything after the header.
                 if (response.Data.Length > 6)
                 {
 
                     int length = (response.Data[5] << 8) + response.Data[6];
                     data = response.Data.Skip(7).Take(length).ToArray();
                 }
-                else if (response.Data.Length > 1 && response.Data[1] == 0x20)
+                if (response.Data.Length > 1 && response.Data[1] == 0x20)
                 {
                     data = response.Data.Skip(7).ToArray();
                 }
