@@ -453,8 +453,8 @@ public static class UDPCommunicator
     /// </summary>
     public static async Task DiscoverAL006DevicesAsync(AsyncSemaphore CommunicationLocker)
     {
-        // Joining the group is what lets multicast replies reach this unbound client.
-        using var udpClient = new UdpClient();
+        // The client is bound to port 9001 and joins the group so multicast replies reach it.
+        using var udpClient = new UdpClient(9001);
         var multicastEndPoint = new IPEndPoint(IPAddress.Parse("239.254.50.224"), 9001);
 
         // Join the multicast group
@@ -474,13 +474,15 @@ public static class UDPCommunicator
         }
 
         // Wait for responses for a specific duration (e.g., 6 seconds)
-        if (await Task.WhenAny(receiveTask, Task.Delay(6000)) == receiveTask)
+        var responseWindow = Task.Delay(6000);
+        while (await Task.WhenAny(receiveTask, responseWindow) == receiveTask)
         {
             var result = await receiveTask;
             if (result.Buffer.Length > 0)
             {
                 HandleReceivedDeviceInfo(result.Buffer, result.RemoteEndPoint);
             }
+            receiveTask = udpClient.ReceiveAsync();
         }
     }
 
