@@ -28,9 +28,9 @@ namespace Evvofen.Garrinor.Messages.Objects.AnnouncementManager
         public static ResponseMessage Send(string iP, ushort anncID, object synchContext,
             TimeSpan? timeout = null, int? retries = null)
         {
-            // This sends message ID 0x0002, which the interpreter maps to EndAnnouncement, not to
-            // this class's 0x0003.
-            return GarriNorServiceTalker.Instance.SendMessageWithRetries(iP, (ushort)0x1000, (ushort)0x0002, BitConverter.GetBytes(anncID), synchContext, timeout, retries);
+            // This sends message ID 0x0003, matching this class's MessageID rather than
+            // EndAnnouncement's 0x0002.
+            return GarriNorServiceTalker.Instance.SendMessageWithRetries(iP, (ushort)0x1000, (ushort)0x0003, BitConverter.GetBytes(anncID), synchContext, timeout, retries);
         }
 
         public override ushort ObjectID => 0x1000;
