@@ -153,7 +153,7 @@ namespace Evvofen.Garrinor.Messages.Objects.AnnouncementManager
                     for (var j = 0; j < 8; j++)
                     {
                         if ((buffer & (0x1 << j)) > 0)
-                        { deviceIds.Add((ushort)(((fields[4] * (ushort)256) + (8 * i) + j) + 1)); }
+                        { deviceIds.Add((ushort)((fields[4] * (ushort)256) + (8 * i) + j)); }
                     }
                 }
             }
@@ -170,8 +170,11 @@ namespace Evvofen.Garrinor.Messages.Objects.AnnouncementManager
             IONumber = fields[41];
             TimeLimit = TimeSpan.FromSeconds(BitConverter.ToUInt16(fields, 42));
             MuteFlags = (MuteFlags) fields[44];
+            // With an alternate address and no text, the 4 address bytes and 2 port bytes follow
+            // the mute byte directly.
+            var noTextAltIP = BundleOrPortNumber == 0xFFFF && fields.Length == 45 + 6;
             ushort ancLength = 0;
-            if (fields.Length > 46)
+            if (fields.Length > 46 && !noTextAltIP)
             {
                 ancLength = BitConverter.ToUInt16(fields, 45);
                 // The text is read only when all ancLength bytes are present; otherwise ancLength
@@ -182,9 +185,8 @@ namespace Evvofen.Garrinor.Messages.Objects.AnnouncementManager
                 }
             }
 
-            // Without any text, ancLength stays 0 and the address is looked for at offset 47,
-            // while GetFields writes it at 45.
-            var idx = 47 + ancLength;
+            // Without any text, the address is looked for at offset 45, where GetFields writes it.
+            var idx = noTextAltIP ? 45 : 47 + ancLength;
             if (fields.Length >= idx + 6)
             {
                 IPAddress parsedIP;
