@@ -92,15 +92,15 @@ namespace Evvofen.Garrinor.Messages.Objects.AnnouncementManager
                     for (var j = 0; j < 8; j++)
                     {
                         if ((buffer & (0x1 << j)) > 0)
-                        { deviceIds.Add((ushort) ((fields[4]*(ushort) 256) + (8*i) + j + 1)); }
+                        { deviceIds.Add((ushort) ((fields[4]*(ushort) 256) + (8*i) + j)); }
                     }
                 }
                 DeviceIDs = deviceIds;
 
                 RelayNumber = fields[37];
-                // Integer division by 100 drops the remainder before conversion, so 2500 decodes
-                // as 25 seconds, not the 250 ms that was sent.
-                PulseDuration = TimeSpan.FromSeconds(BitConverter.ToUInt16(fields, 38)/100);
+                // The duration is read as tenths of a millisecond, as GetFields sends it, so 2500
+                // decodes as 250 ms.
+                PulseDuration = TimeSpan.FromMilliseconds(BitConverter.ToUInt16(fields, 38)/10.0);
             }
         }
     }
