@@ -33,14 +33,14 @@ namespace Evvofen.Garrinor.Messages.Objects.AudioController
         }
 
         /// <summary>
-        /// The data starts at byte 2, while GetFields puts it after a 3-byte header.
+        /// The data starts at byte 3, after the 3-byte header written by GetFields.
         /// </summary>
         public override void SetFields(byte[] fields)
         {
             if (fields.Length >= 2)
             {
                 ResponseType = (ResponseBehavior) fields[0];
-                Data = fields.Skip(2).ToArray();
+                Data = fields.Skip(3).ToArray();
             }
         }
 
@@ -84,7 +84,7 @@ namespace Evvofen.Garrinor.Messages.Objects.AudioController
             base.SetFields(fields);
             if (fields.Length >= 2)
             {
-                Data = fields.Skip(2).ToArray();
+                Data = fields.Skip(3).ToArray();
             }
         }
 
