@@ -30,7 +30,7 @@ namespace Evvofen.Garrinor.Messages.Objects.AudioController
                 int index = 1;
                 if (fields.Length >= ((totalLevelsToSet * 2) + 1))
                 {
-                    while (index < fields.Length)
+                    while (index < (totalLevelsToSet * 2) + 1)
                     {
                         AudioLevels[fields[index++]] = fields[index++];
                     }
