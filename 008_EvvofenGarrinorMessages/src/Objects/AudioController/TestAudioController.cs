@@ -33,14 +33,14 @@ namespace Evvofen.Garrinor.Messages.Objects.AudioController
         }
 
         /// <summary>
-        /// Decodes two bytes while GetFields writes one, so a single-byte buffer is ignored. The
+        /// Decodes the single byte that GetFields writes. The
         /// flag is read from bit 0x80 of the value.
         /// </summary>
         public override void SetFields(byte[] fields)
         {
-            if (fields != null && fields.Length >= 2)
+            if (fields != null && fields.Length >= 1)
             {
-                SubsystemToTest = BitConverter.ToUInt16(fields, 0);
+                SubsystemToTest = fields[0];
                 RunSystemSet = (SubsystemToTest & 0x80) != 0;
             }
         }
