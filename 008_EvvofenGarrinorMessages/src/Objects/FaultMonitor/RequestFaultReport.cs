@@ -42,12 +42,12 @@ namespace Evvofen.Garrinor.Messages.Objects.FaultMonitor
 
         public override ushort ObjectID
         {
-            get { return 0x1100; } // 4352
+            get { return 0x3000; } // 12288
         }
 
         public override ushort MessageID
         {
-            get { return 33042; }
+            get { return 0x8002; } // 32770
         }
 
         /// <summary>
