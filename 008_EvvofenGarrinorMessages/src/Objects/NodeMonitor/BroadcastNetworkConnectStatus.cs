@@ -28,8 +28,8 @@ namespace Evvofen.Garrinor.Messages.Objects.NodeMonitor
             {
                 version |= SoftwareVersion.Major << 12;
                 version |= SoftwareVersion.Minor << 8;
-                version |= SoftwareVersion.Build << 4;
-                version |= SoftwareVersion.Revision;
+                version |= Math.Max(SoftwareVersion.Build, 0) << 4;
+                version |= Math.Max(SoftwareVersion.Revision, 0);
             }
 
             fields.AddRange(BitConverter.GetBytes((ushort)version));
