@@ -69,8 +69,8 @@ namespace Evvofen.Garrinor.Messages.Objects.NodeMonitor
             {
                 version |= SoftwareVersion.Major << 12;
                 version |= SoftwareVersion.Minor << 8;
-                version |= SoftwareVersion.Build << 4;
-                version |= SoftwareVersion.Revision;
+                version |= Math.Max(0, SoftwareVersion.Build) << 4;
+                version |= Math.Max(0, SoftwareVersion.Revision);
             }
 
             bytes.AddRange(BitConverter.GetBytes((ushort)version));
