@@ -26,9 +26,9 @@ namespace Evvofen.Garrinor.Messages.Objects.ReportReceiver.Reports.AnnouncementA
 
         protected override IEnumerable<byte> GetReportData()
         {
-            // Bit 0 holds IsEmergency and the class is shifted up by two, but SetReportData reads
-            // those upper bits back as AnnouncementID.
-            byte severityLevel = (byte)((IsEmergency ? 0x1 : 0x0) + (AnnouncementClass << 2));
+            // Bit 0 holds IsEmergency and the announcement ID is shifted up by two, matching
+            // how SetReportData reads those upper bits back as AnnouncementID.
+            byte severityLevel = (byte)((IsEmergency ? 0x1 : 0x0) + (AnnouncementID << 2));
             var data = new List<byte>
             {
                 (byte) AnnouncementType,
@@ -83,10 +83,10 @@ namespace Evvofen.Garrinor.Messages.Objects.ReportReceiver.Reports.AnnouncementA
             AudioBusUsed = fields[idx++];
             Zones = new List<byte>();
 
-            // Bit 7 of the zone byte marks a bitmap; the bitmap is read from idx+1, one byte past
-            // the count, while a plain list starts at idx.
+            // Bit 7 of the zone byte marks a bitmap; the bitmap, like a plain list, starts at idx,
+            // right after the count.
             var bitmapZones = (fields[idx++] & 0x80) > 0;
-            Zones = bitmapZones ? ZoneBitMapListToZones(fields.Skip(idx + 1).ToArray()): fields.Skip(idx);
+            Zones = bitmapZones ? ZoneBitMapListToZones(fields.Skip(idx).ToArray()): fields.Skip(idx);
         }
     }
 }
