@@ -33,9 +33,8 @@ namespace Evvofen.Communication.CobraNet.Discovery
 
         public CobraNetDiscoveryServer(Guid adapterGuid, CancellationTokenSource cancelPolling)
         {
-            // A null device from StartCapturing is passed on and would fail when the restart
-            // reopens it.
-            RestartCobranetDiscovery(new[] { StartCapturing(adapterGuid) }, cancelPolling);
+            // Only a device that StartCapturing found is passed on to the restart.
+            RestartCobranetDiscovery(new[] { StartCapturing(adapterGuid) }.Where(d => d != null), cancelPolling);
 
         }
 
@@ -184,10 +183,8 @@ namespace Evvofen.Communication.CobraNet.Discovery
                     {
                         return;
                     }
-                    // The source address is recorded before the payload is checked, so a sender
-                    // whose first frame fails the checks is never reported later; Clear empties
-                    // the list so devices can be reported again.
-                    _cnMacs.Add(macBytes);
+                    // The source address is recorded only once a valid announcement is reported;
+                    // Clear empties the list so devices can be reported again.
 
                     // Packets sent by the capturing adapter itself are ignored.
                     if (
@@ -202,12 +199,15 @@ namespace Evvofen.Communication.CobraNet.Discovery
                         {
                             // Get IP Address.
                             var ipAddress = new IPAddress(p.PayloadData.Skip(10).Take(4).ToArray());
-                            // BeginInvoke runs the handlers on a pool thread so the capture thread
-                            // and the lock are not held by subscribers; it throws if more than one
-                            // handler is attached.
-                            CobraNetDeviceDiscovered?.BeginInvoke(this,
-                                new CobraNetDeviceDiscoveredEventArgs(ipAddress, p.SourceHardwareAddress),
-                                null, null);
+                            _cnMacs.Add(macBytes);
+                            // The handlers run on a pool thread so the capture thread
+                            // and the lock are not held by subscribers.
+                            var handler = CobraNetDeviceDiscovered;
+                            var args = new CobraNetDeviceDiscoveredEventArgs(ipAddress, p.SourceHardwareAddress);
+                            if (handler != null)
+                            {
+                                Task.Run(() => handler(this, args)).Forget();
+                            }
                         }
                     }
                 }
