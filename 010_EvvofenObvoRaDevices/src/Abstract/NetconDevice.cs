@@ -106,7 +106,7 @@ namespace Evvofen.ObvoRa.Devices.Abstract
 						{
 							// Each setting is a separate HTTP GET to port 80; the response is not
 							// read, so success means only that the write did not throw.
-							byte[] query = Encoding.UTF8.GetBytes(string.Format("GET /cmd?SetRouter={0} HTTP/1.1 Host: {1}", gateway, IP));
+							byte[] query = Encoding.UTF8.GetBytes(string.Format("GET /cmd?SetRouter={0} HTTP/1.1\r\nHost: {1}\r\n\r\n", gateway, IP));
 							stream.Write(query, 0, query.Length);
 							Gateway = gateway;
 						}
@@ -123,7 +123,7 @@ namespace Evvofen.ObvoRa.Devices.Abstract
 						tcpClient.Connect(IP.ToString(), 80);
 						using (var stream = tcpClient.GetStream())
 						{
-							byte[] query = Encoding.UTF8.GetBytes(string.Format("GET /cmd?SetMask={0} HTTP/1.1 Host: {1}", subnetMask, IP));
+							byte[] query = Encoding.UTF8.GetBytes(string.Format("GET /cmd?SetMask={0} HTTP/1.1\r\nHost: {1}\r\n\r\n", subnetMask, IP));
 							stream.Write(query, 0, query.Length);
 							SubnetMask = subnetMask;
 						}
@@ -140,7 +140,7 @@ namespace Evvofen.ObvoRa.Devices.Abstract
 						tcpClient.Connect(IP.ToString(), 80);
 						using (var stream = tcpClient.GetStream())
 						{
-							byte[] query = Encoding.UTF8.GetBytes(string.Format("GET /cmd?SetIp={0} HTTP/1.1 Host: {1}", ip, IP));
+							byte[] query = Encoding.UTF8.GetBytes(string.Format("GET /cmd?SetIp={0} HTTP/1.1\r\nHost: {1}\r\n\r\n", ip, IP));
 							stream.Write(query, 0, query.Length);
 							_cachedIPUntilReset = IP;
 							_ip = ip;
@@ -244,7 +244,7 @@ namespace Evvofen.ObvoRa.Devices.Abstract
 				}
 			}
 
-			if (properties.ContainsKey("IP Address"))
+			if (properties.ContainsKey("IP Address") && _cachedIPUntilReset == null)
 			{
 				// IPAddress.Parse throws on a malformed value, so one bad field aborts the
 				// remaining fields.
@@ -293,7 +293,7 @@ namespace Evvofen.ObvoRa.Devices.Abstract
 				await client.ConnectAsync(IP.ToString(), 80).ConfigureAwait(false);
 				using (NetworkStream ns = client.GetStream())
 				{
-					byte[] query = Encoding.UTF8.GetBytes(string.Format("GET /cmd?GetSetup HTTP/1.1 Host: {0} Cache-Control: no-cache", IP));
+					byte[] query = Encoding.UTF8.GetBytes(string.Format("GET /cmd?GetSetup HTTP/1.1\r\nHost: {0}\r\nCache-Control: no-cache\r\n\r\n", IP));
 					await ns.WriteAsync(query, 0, query.Length).ConfigureAwait(false);
 
 					// Reads the NetworkStream to the end into a string.
