@@ -38,11 +38,11 @@ namespace Evvofen.ObvoRa.Devices
                     using (var sendStream = deviceCmmandReciveStream.GetStream())
                     {
                         var sendStreamMessageBuilder = new StringBuilder();
-                        // The request line and headers are joined with spaces, not CRLF, and no
+                        // The request line and headers are joined with CRLF, and no
                         // response is read.
-                        sendStreamMessageBuilder.Append($"GET /cmd?Relay{relayNumber}={(relayEnabled ? "On" : "Off")} HTTP/1.1 " +
-                                                        $"Host: {this.IP} " +
-                                                        "Cache-Control: no-cache");
+                        sendStreamMessageBuilder.Append($"GET /cmd?Relay{relayNumber}={(relayEnabled ? "On" : "Off")} HTTP/1.1\r\n" +
+                                                        $"Host: {this.IP}\r\n" +
+                                                        "Cache-Control: no-cache\r\n\r\n");
                         var sendStreamMessageBytes = Encoding.UTF8.GetBytes(sendStreamMessageBuilder.ToString());
                         sendStream.Write(sendStreamMessageBytes, 0, sendStreamMessageBytes.Length);
                         // The local state is recorded once the write returns, without any
@@ -72,9 +72,9 @@ namespace Evvofen.ObvoRa.Devices
                     using (var sendStream = deviceCmmandReciveStream.GetStream())
                     {
                         var sendStreamMessageBuilder = new StringBuilder();
-                        sendStreamMessageBuilder.Append($"GET /cmd?UseClosure={(closureEnabled ? "On" : "Off")} HTTP/1.1 " +
-                                                        $"Host: {this.IP} " +
-                                                        "Cache-Control: no-cache");
+                        sendStreamMessageBuilder.Append($"GET /cmd?UseClosure={(closureEnabled ? "On" : "Off")} HTTP/1.1\r\n" +
+                                                        $"Host: {this.IP}\r\n" +
+                                                        "Cache-Control: no-cache\r\n\r\n");
                         var sendStreamMessageBytes = Encoding.UTF8.GetBytes(sendStreamMessageBuilder.ToString());
                         sendStream.Write(sendStreamMessageBytes, 0, sendStreamMessageBytes.Length);
                         // The reboot notice is raised only when the setting actually changes.
