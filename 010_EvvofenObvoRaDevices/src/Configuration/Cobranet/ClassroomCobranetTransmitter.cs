@@ -70,12 +70,12 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet
         }
 
         /// <summary>
-        /// Reads the sub-map cell at the input's row, not the bundle number, and casts that value
+        /// Reads the bundle from the channel column of the transmitter's row, and casts that value
         /// to int. A null Owner gives a null task, and awaiting it throws.
         /// </summary>
         public async Task<int> GetBundleAsync()
         {
-            return (int)await (Owner?.Mib.TxSubChannelTable[TransmitterNumber - 1, InputNumber - 1].TxSubMap.GetAsync()).ConfigureAwait(false);
+            return (int)await (Owner?.Mib.TxTable[TransmitterNumber - 1].TXTableChannel.GetAsync()).ConfigureAwait(false);
         }
         /// <summary>
         /// Eight slots; SetAllSubMapsAsync and the indexer fail with an index error for more than
