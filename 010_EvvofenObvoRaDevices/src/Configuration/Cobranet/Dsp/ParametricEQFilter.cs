@@ -124,8 +124,14 @@ public class ParametricEQFilter : IParametricEQFilter, IEQCurveBand, IBypassable
 
     public async Task SetGainAsync(double gain)
     {
-        await G.SetAsync(gain).ConfigureAwait(false);
         Gain = gain;
+        if (_centerFrequency.HasValue && _bandwidth.HasValue)
+        {
+            await SnmpMib.SetAsync(((ICobranetDspObject) this).Mib.Owner.IP, new ISnmpProperty[] {A, G}, ((ICobranetDspObject) this).Mib.Owner).ConfigureAwait(false);
+            return;
+        }
+
+        await G.SetAsync(gain).ConfigureAwait(false);
     }
 
     public async Task<double> GetGainAsync()
