@@ -40,6 +40,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet
             for (var i = 0; i < subMaps.Length; i++)
             {
                 await Owner.Mib.RxSubChannelTable[ReceiverNumber - 1, i].RxSubMap.SetAsync((int)subMaps[i]).ConfigureAwait(false);
+                this[i + 1] = subMaps[i];
             }
         }
 
