@@ -32,9 +32,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Events
 				new UBYTE( (byte)responseParameters.Data.Length ),
 				responseParameters
 			};
-			// The value added here is the count of the four entries above, always 4, not the
-			// number of properties.
-			data.Add( (UWORD)data.Count );
+			// The value added here is the number of properties.
+			data.Add( (UWORD)properties.Count );
 			// An empty collection registers a header with no property entries.
 			foreach ( var property in properties )
 			{
