@@ -65,7 +65,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
                             ev.Init(cp);
                             // Handlers run asynchronously through BeginInvoke, so this does not
                             // wait for them to finish.
-                            received.BeginInvoke(this, ev, null, null);
+                            foreach (EventHandler<TEventArgs> handler in received.GetInvocationList())
+                                handler.BeginInvoke(this, ev, null, null);
                         }
                     }
                 }
