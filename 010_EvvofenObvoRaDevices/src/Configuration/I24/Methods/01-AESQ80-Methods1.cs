@@ -32,7 +32,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         {
             return base.ExecuteAsync(
                 (UWORD)elementID,                       // Element ID
-                (UWORD)(ushort)data.Length              // Number of Bytes
+                (UWORD)(ushort)data.Length,             // Number of Bytes
+                new evvofenBitSet(data)                 // Data
             );
         }
 
