@@ -35,9 +35,9 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
             p.Add((UBYTE)(byte)action);
 
             addSendParameter("NumberofConnections", UWORD.TypeID);
-            // This sends the number of keys (inputs), not the number of input/output pairs. An
-            // input with two outputs counts once here but adds two pairs below.
-            p.Add((UWORD)(ushort)connections.Count);
+            // This sends the number of input/output pairs, not the number of keys (inputs). An
+            // input with two outputs counts twice here, matching the two pairs added below.
+            p.Add((UWORD)(ushort)connections.Sum(g => g.Count()));
 
             int i = 0;
             addReplyParameter("Numberofconnections", UWORD.TypeID);
