@@ -21,8 +21,8 @@ public class GetObjectList : I24Method<List<GetObjectListRecord>>
 
     public Task<List<GetObjectListRecord>> ExecuteAsync(ushort objectOffset)
     {
-        // The offset is sent as an object handle, matching the declared send type 69.
-        return ExecuteAsync([(aesOBJ_HANDLE)objectOffset]);
+        // The offset is sent as an unsigned word, matching the declared send type 2.
+        return ExecuteAsync([(UWORD)objectOffset]);
     }
 
     protected override List<GetObjectListRecord> InterpretResponse(i24Message response)
