@@ -103,10 +103,9 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 
             addSendParameter("NumberofDestinations");
 
-            // ILookup.Count counts distinct transmitter keys, not key and sub-channel pairs, while
-            // the loop below writes one pair per sub-channel. A transmitter with two sub-channels
-            // gives a count of 1 and two pairs.
-            ret.Add((UBYTE)transmitterNumberAndSubChannels.Count);
+            // The count is the total of sub-channels across all transmitters, matching the loop
+            // below, which writes one pair per sub-channel.
+            ret.Add((UBYTE)transmitterNumberAndSubChannels.Sum(g => g.Count()));
 
             int cntr = 0;
             foreach (var d in transmitterNumberAndSubChannels)
