@@ -169,6 +169,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.ObjectSets
             Objects.Add(receiver16.Handle, receiver16);
             Objects.Add(transmitter1.Handle, transmitter1);
             Objects.Add(transmitter2.Handle, transmitter2);
+            Objects.Add(transmitter3.Handle, transmitter3);
+            Objects.Add(transmitter4.Handle, transmitter4);
             Objects.Add(channel1PageBusInput.Handle, channel1PageBusInput);
             Objects.Add(channel1MixerOutput.Handle, channel1MixerOutput);
             Objects.Add(channel1LocalRoomInput.Handle, channel1LocalRoomInput);
