@@ -39,10 +39,15 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects
 
 
     /// <summary>
-    /// This class does not override ID, so it reports the AudioElement class ID.
+    /// This class overrides ID, so it reports its own class ID.
     /// </summary>
     public class AudioObjectInput : AudioElement
     {
+        public override ClassIDs ID
+        {
+            get { return ClassIDs.AudioObjectInput; }
+        }
+
         public AudioObjectInput(UInt16 handle) : base(handle) { }
 
         [MemberID(3,1,MemberID.MemberTypes.Property)]
