@@ -242,6 +242,13 @@ namespace Evvofen.ObvoRa.Devices.Configuration.SNMP
 			await SetGainAsync(Gain).ConfigureAwait(false);
 			await Task.Delay(50).ConfigureAwait(false);
 		}
+
+		public override async Task LoadAsync()
+		{
+			await base.LoadAsync().ConfigureAwait(false);
+			await GetGainAsync().ConfigureAwait(false);
+			Bandwidth = await GetBandwidthAsync().ConfigureAwait(false);
+		}
 	}
 #endregion
 #region AV300 SNMP Specific EQ Stuff
