@@ -138,10 +138,10 @@ namespace Evvofen.ObvoRa.Devices.Configuration.SNMP
         public static SemaphoreSlim StartPolling(IPAddress ip, ISnmpProperty property, Action<ISnmpProperty, Exception> callback, object synchContext, int pollFrequencyMs)
         {
             // Adapts the single-property callback to the list form. The result is null when the
-            // poll failed, and FirstOrDefault would throw on that.
+            // poll failed, in which case a null property is passed on.
             Action<IEnumerable<ISnmpProperty>, Exception> callbackWrapper = (IEnumerable<ISnmpProperty> props, Exception exception) =>
             {
-                callback?.Invoke(props.FirstOrDefault(), exception);
+                callback?.Invoke(props?.FirstOrDefault(), exception);
             };
             return StartPolling(ip, new[] { property }, callbackWrapper, synchContext, pollFrequencyMs);
         }
