@@ -14,7 +14,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.SNMP.Types
         {
             // A raw value of zero or above makes the logarithm argument non-positive, giving
             // -Infinity or NaN.
-            get { return 20.0 * Math.Log10(-((16 * ((ISnmpDataType<int>)this).Value) / Math.Pow(2, 31))) + 20.0; }
+            get { return 20.0 * Math.Log10(-((16.0 * ((ISnmpDataType<int>)this).Value) / Math.Pow(2, 31))) + 20.0; }
             // Example: 20 dB gives -(10^0)/16 * 2^31 = -134217728; the cast truncates toward zero.
             set { ((ISnmpDataType<int>)this).Value = (int)(-(Math.Pow(10, (value - 20.0) / 20.0)) / 16.0 * Math.Pow(2, 31)); }
         }
