@@ -209,7 +209,7 @@ namespace Evvofen.ObvoRa.Devices.Helpers
         {
             // Derives Q back from the Q31 coefficient a. The denominator is zero when a = 2^31,
             // which an Int32 cannot hold.
-            Double q = a * Math.Sin(omega) / (Math.Pow(2, 32) - (2 * a)) + (Math.Pow(2, 31) + Math.Sin(omega)) / (Math.Pow(2, 32) - (2 * a));
+            Double q = a * Math.Sin(omega) / (Math.Pow(2, 32) - (2.0 * a)) + (Math.Pow(2, 31) * Math.Sin(omega)) / (Math.Pow(2, 32) - (2.0 * a));
 
             if (gain < 0)
                 q = q * Math.Pow(2, 29) / CrunchGain(gain);
@@ -245,7 +245,7 @@ namespace Evvofen.ObvoRa.Devices.Helpers
 
             // Reconstructs y from Q and omega. It divides by q, so q = 0 yields an infinite or NaN
             // result.
-            return 2 * (Pi + Math.Atan(0.5 * (Math.Sqrt(4 * q * q + 1) * Math.Tan(0.5 * omega) - Math.Tan(0.5 * omega)) / q));
+            return 2 * Math.Atan(0.5 * (Math.Sqrt(4 * q * q + 1) * Math.Tan(0.5 * omega) - Math.Tan(0.5 * omega)) / q);
         }
 
         /// <summary>
@@ -260,9 +260,9 @@ namespace Evvofen.ObvoRa.Devices.Helpers
             Double omega = CrunchOmega(frequency);
             Double x = CrunchX(CrunchYFromQ(CrunchQ(a, omega, gain), omega), omega);
 
-            // The result is log2(2x² + √(4x² + 1) + 1), which turns x back into a bandwidth in
+            // The result is log2((2x² + √(4x² + 1) + 1) / (2x²)), which turns x back into a bandwidth in
             // octaves.
-            return Math.Log(2 * x * x + Math.Sqrt(4 * x * x + 1) + 1) / Math.Log(2);
+            return Math.Log((2 * x * x + Math.Sqrt(4 * x * x + 1) + 1) / (2 * x * x)) / Math.Log(2);
         }
 
         /// <summary>
