@@ -70,7 +70,11 @@ namespace Evvofen.ObvoRa.Devices.IPX.Components
                 }
 
                 this.message = new SubscribeMessage(this.Subscriptions);
-                await this.connection.SendMessageAsync(this.message, authentication).ConfigureAwait(false);
+                if (!await this.connection.SendMessageAsync(this.message, authentication).ConfigureAwait(false))
+                {
+                    this.AwaitingResponse = false;
+                    return false;
+                }
             }
             else
             {
@@ -78,12 +82,20 @@ namespace Evvofen.ObvoRa.Devices.IPX.Components
                 if (this.Subscriptions == null || !this.Subscriptions.Any())
                 {
                     this.message = new UnsubscribeMessage(this.SubscriptionId.Value);
-                    await this.connection.SendMessageAsync(this.message, authentication).ConfigureAwait(false);
+                    if (!await this.connection.SendMessageAsync(this.message, authentication).ConfigureAwait(false))
+                    {
+                        this.AwaitingResponse = false;
+                        return false;
+                    }
                 }
                 else // Otherwise update it.
                 {
                     this.message = new SubscribeMessage(this.SubscriptionId.Value, this.Subscriptions);
-                    await this.connection.SendMessageAsync(this.message, authentication).ConfigureAwait(false);
+                    if (!await this.connection.SendMessageAsync(this.message, authentication).ConfigureAwait(false))
+                    {
+                        this.AwaitingResponse = false;
+                        return false;
+                    }
                 }
             }
             return true;
@@ -136,6 +148,7 @@ namespace Evvofen.ObvoRa.Devices.IPX.Components
                         // Not much we can do at this point.
                         // Hoping this can never really happen
                         Logger.Error("The response to the subscription request did not contain the subscription id!!");
+                        this.AwaitingResponse = false;
                         return;
                     }
                     this.SubscriptionId = response.Id;
