@@ -141,6 +141,7 @@ namespace Evvofen.ObvoRa.Devices.IPX
             Task.Factory.StartNew(() =>
                {
                    var message = new StringBuilder();
+                   var decoder = Encoding.UTF8.GetDecoder();
                    // A message larger than the buffer arrives in several receives; its text is
                    // gathered until EndOfMessage.
                    var buffer = new ArraySegment<byte>(new byte[4092]);
@@ -162,7 +163,8 @@ namespace Evvofen.ObvoRa.Devices.IPX
                                        {
                                            if (buffer.Array != null)
                                            {
-                                               var receivedContent = Encoding.UTF8.GetString(buffer.Array, 0, result.Count);
+                                               var chars = new char[decoder.GetCharCount(buffer.Array, 0, result.Count, result.EndOfMessage)];
+                                               var receivedContent = new string(chars, 0, decoder.GetChars(buffer.Array, 0, result.Count, chars, 0, result.EndOfMessage));
                                                message.Append(receivedContent);
 
                                                if (result.EndOfMessage)
