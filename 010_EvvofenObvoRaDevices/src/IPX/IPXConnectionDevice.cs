@@ -476,8 +476,25 @@ namespace Evvofen.ObvoRa.Devices.IPX
         {
             Warning("Firmware Connection closed for {IP}", LogParams(IP));
             // Teardown runs on the thread pool rather than inside the connection's own event
-            // callback. The task is deliberately not awaited.
-            Task.Run(DisconnectFirmwareConnection).Forget();
+            // callback. The task is deliberately not awaited. Only the connection that raised the
+            // event is torn down; a newer one built meanwhile is kept.
+            Task.Run(() =>
+            {
+                if (!(sender is IPXConnection connection) ||
+                    Interlocked.CompareExchange(ref _firmwareConnection, null, connection) != connection) return;
+                try
+                {
+                    connection.Connected -= FirmwareConnection_Connected;
+                    connection.Disconnected -= FirmwareConnection_Disconnected;
+                    connection.Errored -= FirmwareConnection_Errored;
+                    connection.Disconnect();
+                    connection.Dispose();
+                }
+                catch (Exception ex)
+                {
+                    Exception(ex);
+                }
+            }).Forget();
         }
 
 
