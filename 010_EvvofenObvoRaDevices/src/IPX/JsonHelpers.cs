@@ -38,7 +38,7 @@ namespace Evvofen.ObvoRa.Devices.IPX
             return json.TryGetValue(property, out var value) && value != null
                 && value is List<object> list ? list.Aggregate(new List<int>(), (list, current) =>
                 {
-                    if (int.TryParse(current.ToString(), out var intValue))
+                    if (int.TryParse(current?.ToString(), out var intValue))
                     {
                         list.Add(intValue);
                     }
