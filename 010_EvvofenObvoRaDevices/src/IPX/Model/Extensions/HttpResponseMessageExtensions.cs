@@ -22,7 +22,8 @@ namespace Evvofen.ObvoRa.Devices.IPX.Model.Extensions
         {
             // The match is a suffix test on the trimmed response ID, and a response with no ID
             // never matches.
-            return response.XRequestID()?.Trim().EndsWith(request.XRequestID()) ?? false;
+            var requestId = request.XRequestID();
+            return requestId != null && (response.XRequestID()?.Trim().EndsWith(requestId) ?? false);
         }
     }
 }
