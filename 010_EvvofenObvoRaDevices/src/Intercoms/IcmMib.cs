@@ -72,7 +72,8 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
 
 
         /// <summary>
-        /// The band order is eight parametric filters, then high-pass, then low-pass. Save and load
+        /// The band order is eight parametric filters, then high-pass, then low-pass, then the ninth
+        /// parametric filter. Save and load
         /// walk bands in this order, so inserting or reordering entries changes which band is
         /// written first.
         /// </summary>
@@ -90,6 +91,7 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
                 yield return Parametric8Filter;
                 yield return HighPassFilter;
                 yield return LowPassFilter;
+                yield return Parametric9Filter;
             }
         }
 
