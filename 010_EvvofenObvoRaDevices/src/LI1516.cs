@@ -52,7 +52,7 @@ namespace Evvofen.ObvoRa.Devices
                 using (var stream = tcpClient.GetStream())
                 {
                     var data = Encoding.UTF8.GetBytes(string.Format(
-                        "GET /cmd?UseExpansion={0} HTTP/1.1 Host: {1} Cache-Control: no-cache",
+                        "GET /cmd?UseExpansion={0} HTTP/1.1\r\nHost: {1}\r\nCache-Control: no-cache\r\n\r\n",
                         hasExpansion ? "On" : "Off", IP));
                     stream.Write(data, 0, data.Length);
 
