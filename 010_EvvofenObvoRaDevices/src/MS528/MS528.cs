@@ -43,9 +43,10 @@ namespace Evvofen.ObvoRa.Devices.MS528
             Objects.Add(Receiver2.Handle, Receiver2);
             Objects.Add(Transmitter1.Handle, Transmitter1);
             Objects.Add(Transmitter2.Handle, Transmitter2);
-            // DefaultQueryRangeTable is never registered here, so it cannot be found by handle in
+            // DefaultQueryRangeTable is registered here too, so it can be found by handle in
             // Objects.
             Objects.Add(DefaultQueryCodeTable.Handle, DefaultQueryCodeTable);
+            Objects.Add(DefaultQueryRangeTable.Handle, DefaultQueryRangeTable);
         }
     }
 
