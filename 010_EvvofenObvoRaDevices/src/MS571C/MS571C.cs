@@ -102,17 +102,21 @@ namespace Evvofen.ObvoRa.Devices.MS571C
             get
             {
                 // Gives the zero-based index of the first non-silent submap, or -1 if every submap
-                // is silent. The setter below converts a one-based Channel to an index, so this
-                // round trip is off by one.
+                // is silent. It is reported as a one-based Channel to match the setter below, or
+                // as null when every submap is silent.
                 var sub = CobranetModule.Receivers.First().SubMaps.ToList().FindIndex(a => (int) a != 0);
                 var bun = CobranetModule.Receivers.First().Bundle;
 
-                return new CobranetAudioSource { Bundle = bun, Channel = sub };
+                return new CobranetAudioSource { Bundle = bun, Channel = sub >= 0 ? sub + 1 : (int?)null };
             }
             set
             {
                 // Channel is one-based here, and a null Channel selects the first submap. Other
-                // submaps are not cleared, so an earlier route can stay active.
+                // submaps are silenced first, so only one route stays active.
+                for (int i = 0; i < CobranetModule.Receivers.First().SubMaps.Count(); i++)
+                {
+                    CobranetModule.Receivers.First().SubMaps[i] = CobranetAudioReceivingChannel.Silence;
+                }
                 CobranetModule.Receivers.First().SubMaps[value.Channel.GetValueOrDefault(1) - 1] = CobranetAudioReceivingChannel.SubChannel2;
                 CobranetModule.Receivers.First().Bundle = value.Bundle.GetValueOrDefault();
             }
@@ -120,6 +124,12 @@ namespace Evvofen.ObvoRa.Devices.MS571C
         public async Task SetMonitorSourceAsync(CobranetAudioSource source)
         {
             // A null Channel becomes 0 here, while the property setter above treats null as 1.
+            // Other submaps are silenced, so only one route stays active.
+            for (int i = 1; i <= CobranetModule.Receivers.First().SubMaps.Count(); i++)
+            {
+                if (i != source.Channel.GetValueOrDefault())
+                    await CobranetModule.Receivers.First().SetSubMapAsync(i, CobranetAudioReceivingChannel.Silence).ConfigureAwait(false);
+            }
             await CobranetModule.Receivers.First().SetSubMapAsync(source.Channel.GetValueOrDefault(), CobranetAudioReceivingChannel.SubChannel2).ConfigureAwait(false);
             await CobranetModule.Receivers.First().SetBundleAsync(source.Bundle.GetValueOrDefault()).ConfigureAwait(false);
         }
