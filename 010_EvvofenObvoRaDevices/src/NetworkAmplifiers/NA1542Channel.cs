@@ -185,22 +185,26 @@ namespace Evvofen.ObvoRa.Devices.NetworkAmplifiers
             add
             {
 
-                // Polling starts only for the first subscriber; later subscribers share the same
+                // Polling starts only when no poll is running; later subscribers share the same
                 // poll, and the lock keeps two concurrent first adds from starting two polls.
                 lock (this._lockObject)
                 {
-                    if (this._meterUpdated == null)
+                    if (this._meterCancelSource == null)
                     {
                         this._meterCancelSource = this.Owner.Mib.TransmitterMeters.ElementAt(this.ChannelNumber - 1).StartPolling(this.LevelMeterPoll, 250);
+                        var cancelSource = this._meterCancelSource;
 #pragma warning disable VSTHRD110 // Observe result of async calls
                         // The watcher waits up to five minutes for a release of the polling
-                        // semaphore; if none comes in that time it releases it itself, so metering
-                        // stops after five minutes even while handlers are still subscribed.
+                        // semaphore and then releases it (again), so a release it took still
+                        // reaches the poll, and metering stops after five minutes even while
+                        // handlers are still subscribed.
                         Task.Factory.StartNew(async () => {
-                            if (!await _meterCancelSource.WaitAsync(TimeSpan.FromMinutes(5)).ConfigureAwait(false))
+                            await cancelSource.WaitAsync(TimeSpan.FromMinutes(5)).ConfigureAwait(false);
+                            cancelSource.Release();
+                            lock (this._lockObject)
                             {
-                                this._meterCancelSource.Release();
-                                this._meterCancelSource = null;
+                                if (this._meterCancelSource == cancelSource)
+                                    this._meterCancelSource = null;
                             }
                         });
 #pragma warning restore VSTHRD110 // Observe result of async calls
@@ -264,14 +268,14 @@ namespace Evvofen.ObvoRa.Devices.NetworkAmplifiers
             // channel's audio.
             if (destination.Channel != null || destination.Bundle == 0)
             {
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(1, (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 1 ? ChannelNumber : 0)).ConfigureAwait(false);
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(2, (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 2 ? ChannelNumber : 0)).ConfigureAwait(false);
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(3, (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 3 ? ChannelNumber : 0)).ConfigureAwait(false);
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(4, (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 4 ? ChannelNumber : 0)).ConfigureAwait(false);
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(5, (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 5 ? ChannelNumber : 0)).ConfigureAwait(false);
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(6, (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 6 ? ChannelNumber : 0)).ConfigureAwait(false);
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(7, (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 7 ? ChannelNumber : 0)).ConfigureAwait(false);
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(8, (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 8 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(1, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 1 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(2, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 2 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(3, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 3 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(4, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 4 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(5, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 5 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(6, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 6 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(7, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 7 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(8, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 8 ? ChannelNumber : 0)).ConfigureAwait(false);
             }
         }
 
