@@ -197,21 +197,27 @@ namespace Evvofen.ObvoRa.Devices.NetworkAmplifiers
             {
                 lock (_lockObject)
                 {
-                    if (_meterUpdated == null)
+                    if (_meterCancelSource == null)
                     {
-                        // The first subscriber starts polling this channel's transmitter meter
-                        // every 250 and keeps the semaphore that the code uses to end it. Later
-                        // subscribers only join the delegate.
-                        _meterCancelSource = ((ReadOnlySnmpProperty<MeterLevel>)Owner.Mib.TransmitterMeters.ElementAt(ChannelNumber - 1)).StartPolling(LevelMeterPoll, 250);
+                        // A subscriber starts polling this channel's transmitter meter when none
+                        // is running, every 250 and keeps the semaphore that the code uses to end
+                        // it. Otherwise it only joins the delegate.
+                        var cancelSource = _meterCancelSource = ((ReadOnlySnmpProperty<MeterLevel>)Owner.Mib.TransmitterMeters.ElementAt(ChannelNumber - 1)).StartPolling(LevelMeterPoll, 250);
                         // This background task waits until the last subscriber releases the
                         // semaphore, or for 5 minutes, whichever comes first. It then releases the
                         // semaphore and clears the field, so one subscription period lasts at most
                         // 5 minutes.
                         _ = Task.Factory.StartNew(async () =>
                         {
-                            await _meterCancelSource.WaitAsync(TimeSpan.FromMinutes(5)).ConfigureAwait(false);
-                            _meterCancelSource.Release();
-                            _meterCancelSource = null;
+                            await cancelSource.WaitAsync(TimeSpan.FromMinutes(5)).ConfigureAwait(false);
+                            cancelSource.Release();
+                            lock (_lockObject)
+                            {
+                                if (_meterCancelSource == cancelSource)
+                                {
+                                    _meterCancelSource = null;
+                                }
+                            }
                         });
                     }
 
@@ -271,36 +277,34 @@ namespace Evvofen.ObvoRa.Devices.NetworkAmplifiers
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetBundleAsync(destination.Bundle.Value).ConfigureAwait(false);
             }
 
-            // When Bundle is 0, all eight sub-maps are cleared even if Channel is null. The same
-            // happens when Bundle is null and Channel is set, because a comparison with null is
-            // false.
+            // When Bundle is 0, all eight sub-maps are cleared even if Channel is null.
             if (destination.Channel != null || destination.Bundle == 0)
             {
-                // Sub-map n carries this channel only when the bundle is positive and n equals the
-                // requested channel; every other sub-map is set to 0.
+                // Sub-map n carries this channel only when the bundle is positive or null and n
+                // equals the requested channel; every other sub-map is set to 0.
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(1, 
-                    (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 1 ? 
+                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 1 ? 
                     ChannelNumber : 0)).ConfigureAwait(false);
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(2,
-                    (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 2 ?
+                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 2 ?
                     ChannelNumber : 0)).ConfigureAwait(false);
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(3,
-                    (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 3 ?
+                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 3 ?
                     ChannelNumber : 0)).ConfigureAwait(false);
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(4,
-                    (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 4 ?
+                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 4 ?
                     ChannelNumber : 0)).ConfigureAwait(false);
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(5,
-                    (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 5 ?
+                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 5 ?
                     ChannelNumber : 0)).ConfigureAwait(false);
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(6,
-                    (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 6 ?
+                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 6 ?
                     ChannelNumber : 0)).ConfigureAwait(false);
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(7,
-                    (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 7 ?
+                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 7 ?
                     ChannelNumber : 0)).ConfigureAwait(false);
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(8,
-                    (CobranetAudioTransmittingChannel)(destination.Bundle > 0 && destination.Channel == 8 ?
+                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 8 ?
                     ChannelNumber : 0)).ConfigureAwait(false);
             }
         }
