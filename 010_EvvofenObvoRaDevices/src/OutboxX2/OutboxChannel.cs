@@ -230,9 +230,9 @@ namespace Evvofen.ObvoRa.Devices.OutboxX2
             {
                 lock (_lockObject)
                 {
-                    // Only the first subscriber starts polling of this channel's transmitter
-                    // meter. Later subscribers only join the delegate list.
-                    if (_meterUpdated == null)
+                    // A subscriber starts polling of this channel's transmitter meter when none
+                    // is running. Otherwise it only joins the delegate list.
+                    if (_meterCancelSource == null)
                     {
                         _meterCancelSource = SnmpMib.StartPolling(Owner.IP,
                             Owner.Mib.TransmitterMeters.ElementAt(ChannelNumber - 1), LevelMeterPoll, Owner, 250);
@@ -240,11 +240,17 @@ namespace Evvofen.ObvoRa.Devices.OutboxX2
                         // Runs alongside the polling and waits until the semaphore is released or
                         // five minutes pass. It then releases it and clears the field, so it may
                         // be cleared before the last subscriber leaves.
+                        SemaphoreSlim cancelSource = _meterCancelSource;
                         Task.Factory.StartNew(async () =>
                         {
-                            await _meterCancelSource.WaitAsync(TimeSpan.FromMinutes(5)).ConfigureAwait(false);
-                            _meterCancelSource.Release();
-                            _meterCancelSource = null;
+                            bool signalled = await cancelSource.WaitAsync(TimeSpan.FromMinutes(5)).ConfigureAwait(false);
+                            lock (_lockObject)
+                            {
+                                if (signalled || _meterCancelSource == cancelSource)
+                                    cancelSource.Release();
+                                if (_meterCancelSource == cancelSource)
+                                    _meterCancelSource = null;
+                            }
                         }).Forget();
                     }
 
@@ -303,49 +309,49 @@ namespace Evvofen.ObvoRa.Devices.OutboxX2
             // channel and the rest are muted.
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(1,
-                    destination.Bundle > 0 && destination.Channel == 1
+                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 1
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(2,
-                    destination.Bundle > 0 && destination.Channel == 2
+                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 2
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(3,
-                    destination.Bundle > 0 && destination.Channel == 3
+                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 3
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(4,
-                    destination.Bundle > 0 && destination.Channel == 4
+                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 4
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(5,
-                    destination.Bundle > 0 && destination.Channel == 5
+                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 5
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(6,
-                    destination.Bundle > 0 && destination.Channel == 6
+                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 6
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(7,
-                    destination.Bundle > 0 && destination.Channel == 7
+                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 7
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(8,
-                    destination.Bundle > 0 && destination.Channel == 8
+                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 8
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
         }
