@@ -293,10 +293,10 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                 .GetAsync()
                 .ConfigureAwait(false);
 
-            // A positive unit handle means the four sensor slots refer to channels on that remote
-            // unit. Zero or no handle means they refer to local sensors.
+            // A positive unit handle other than 65535 means the four sensor slots refer to channels
+            // on that remote unit. Zero, 65535 or no handle means they refer to local sensors.
             var handle = deviceHandle.Value;
-            if (handle > 0)
+            if (handle > 0 && handle != 65535)
             {
                 // we're a remote sensor
                 foreach (var sensor in sensors)
