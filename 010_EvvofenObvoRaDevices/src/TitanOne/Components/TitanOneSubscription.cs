@@ -82,9 +82,13 @@ namespace Evvofen.ObvoRa.Devices.TitanOne.Components
 				}
 			}
 
-			// The send result is ignored, so true is returned even if the send fails and the
-			// message stays pending.
-			await this.connection.SendMessageAsync(this.message).ConfigureAwait(false);
+			// A failed send clears the pending message so a later sync can retry.
+			bool sent = await this.connection.SendMessageAsync(this.message).ConfigureAwait(false);
+			if (!sent)
+			{
+				this.AwaitingResponse = false;
+				return false;
+			}
 			return true;
 		}
 
@@ -117,10 +121,10 @@ namespace Evvofen.ObvoRa.Devices.TitanOne.Components
 				{
 					SubscribeMessage.ResponseWithId gotId = SubscribeMessage.ResponseWithId.Create(e.Response, e.TaskFactory);
 
-					// An unusable reply leaves the request pending, so further syncs return false
-					// until another matching reply arrives.
+					// An unusable reply clears the pending request so a later sync can retry.
 					if (!gotId.Valid)
 					{
+						this.AwaitingResponse = false;
 						return;
 					}
 
