@@ -16,10 +16,10 @@ namespace Evvofen.ObvoRa.Devices.TitanOne.Messages
         {
             GetFileResponseMessage response = new GetFileResponseMessage(message);
 
-            // On a non-OK status File stays null, so callers need to check File as well as Valid.
+            // On a non-OK status Valid is false and File stays null.
             if ( message.StatusCode != HttpStatusCode.OK )
             {
-                response.Valid = true;
+                response.Valid = false;
 
                 return response;
             }
