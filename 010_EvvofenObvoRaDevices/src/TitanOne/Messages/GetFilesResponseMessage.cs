@@ -24,7 +24,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne.Messages
             // On a non-OK status Files stays null rather than empty.
             if ( message.StatusCode != HttpStatusCode.OK )
             {
-                response.Valid = true;
+                response.Valid = false;
 
                 return response;
             }
