@@ -23,7 +23,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne.Messages
 
             if ( message.StatusCode != HttpStatusCode.OK )
             {
-                response.Valid = true;
+                response.Valid = false;
 
                 return response;
             }
