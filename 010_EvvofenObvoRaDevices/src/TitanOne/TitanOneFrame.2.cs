@@ -319,8 +319,8 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
         {
             var connection = await this.GetConnectionAsync().ConfigureAwait(false);
 
-            // This reads fresh from the device rather than from _crossMuxCache. On failure the
-            // cache is still cleared, so later cached reads do not return stale routing.
+            // This reads fresh from the device rather than from _crossMuxCache. The cache is
+            // cleared after the post either way, so later cached reads do not return stale routing.
             var cachedCrossMuxes = await connection.GetAsync<CrossMux>("/dsp/crossmuxes/2").ConfigureAwait(false);
             if (cachedCrossMuxes != null)
             {
@@ -340,6 +340,8 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                     ClearMemoryCache(this._crossMuxCache);
                     throw new Exception("Could not set cross muxes.");
                 }
+
+                ClearMemoryCache(this._crossMuxCache);
             }
         }
 
@@ -368,6 +370,8 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                     ClearMemoryCache(this._crossMuxCache);
                     throw new Exception("Could not set cross muxes.");
                 }
+
+                ClearMemoryCache(this._crossMuxCache);
             }
         }
 
