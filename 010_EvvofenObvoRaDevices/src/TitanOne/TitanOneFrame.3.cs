@@ -41,7 +41,9 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
             for (int muxNumber = 1; muxNumber <= 18; muxNumber++)
                 monSel.Muxes.Add(new Mux() { Id = muxNumber.ToString(), Selection = 12 });
 
-            return await (await GetConnectionAsync().ConfigureAwait(false)).PostAsync("/dsp/crossmuxes/", new[] { monSel, netOut }).ConfigureAwait(false);
+            var posted = await (await GetConnectionAsync().ConfigureAwait(false)).PostAsync("/dsp/crossmuxes/", new[] { monSel, netOut }).ConfigureAwait(false);
+            ClearMemoryCache(_crossMuxCache);
+            return posted;
         }
 
         /// <summary>
@@ -283,12 +285,11 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
         /// <summary>
         /// Retrieve the current connection, creating a new one when there is no valid connection
         /// </summary>
-        /// <returns>the connection, or null when it could not be established</returns>
+        /// <returns>the connection; an exception is thrown when it could not be established</returns>
         protected internal virtual async Task<TitanOneConnection> GetConnectionAsync()
         {
             // Every caller is serialized on _connectionLocker. Failing to get the lock within
-            // ConnectionTimeout is the only way this method throws; every other failure is logged
-            // and returns null.
+            // ConnectionTimeout throws; every other failure is logged and rethrown.
             if (!await _connectionLocker.WaitAsync(ConnectionTimeout).ConfigureAwait(false))
                 throw new TimeoutException();
 
@@ -368,10 +369,9 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
             catch (Exception ex)
             {
                 // Failures end up here, including the TimeoutException thrown when creation left
-                // no connection. They are logged and swallowed, so callers see null rather than an
-                // exception.
+                // no connection. They are logged and rethrown, so callers see the real failure.
                 Logger.Exception(ex);
-                return null;
+                throw;
             }
             finally
             {
