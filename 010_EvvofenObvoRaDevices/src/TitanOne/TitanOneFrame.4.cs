@@ -248,8 +248,8 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
             public async Task SetBgmLevelAsync(double level)
             {
                 // A fresh PagingChannel carrying only the Id and BGM level is posted, rather than
-                // the cached object. No cache is cleared on failure, so a cached PagingChannel can
-                // keep an older BgmLevel after a successful set.
+                // the cached object. The paging channel cache is cleared after a successful set,
+                // so the next read fetches the new BgmLevel.
                 PagingChannel channel = new PagingChannel();
                 channel.Id = ChannelNumber.ToString();
                 channel.BgmLevel = level;
@@ -257,6 +257,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                 bool posted = await (await Owner.GetConnectionAsync().ConfigureAwait(false)).PostAsync(PathPagingChannel, channel, null).ConfigureAwait(false);
                 if (posted)
                 {
+                    ClearMemoryCache(Owner._pagingChannelCache);
                     BgmLevel = level;
                 }
                 else
