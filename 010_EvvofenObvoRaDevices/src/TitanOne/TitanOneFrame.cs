@@ -330,19 +330,21 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                 // reports, so writing the same address again raises no RebootRequired event.
                 reboot = config.Ip != ip.ToString();
                 config.Ip = ip.ToString();
-                // The previous address is kept so IP keeps returning it until the device reboots
-                // or the address is set directly; the device keeps answering on the old address
-                // until then.
-                _cachedIpUntilReset = _ip;
+                // The address in use before the first change is kept so IP keeps returning it
+                // until the device reboots or the address is set directly; the device keeps
+                // answering on that address until then.
+                _cachedIpUntilReset = _cachedIpUntilReset ?? _ip;
                 _ip = ip;
             }
             else
             {
                 // With no address given, the known address is written back so the posted
                 // configuration keeps a valid Ip field; this requires _ip to have been set.
-                config.Ip = _ip.ToString();
+                // A device using DHCP keeps its reported address and address type.
+                if (config.Ip != IPAddress.Any.ToString())
+                    config.Ip = _ip.ToString();
             }
-            config.AddressType = Equals(ip, IPAddress.Any) ? "dynamic" : "static";
+            config.AddressType = ip == null ? config.AddressType : (Equals(ip, IPAddress.Any) ? "dynamic" : "static");
             if (subnetMask != null)
             {
                 reboot = reboot || config.Subnet != subnetMask.ToString();
@@ -598,9 +600,10 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
             {
                 var message = SystemMessage.CreateReboot();
                 await connection.SendMessageAsync(message).ConfigureAwait(false);
-                // This clears the protected CachedIpUntilReset and leaves the private
-                // _cachedIpUntilReset unchanged.
+                // This clears both the protected CachedIpUntilReset and the private
+                // _cachedIpUntilReset.
                 CachedIpUntilReset = null;
+                _cachedIpUntilReset = null;
             }
             catch
             {
