@@ -140,7 +140,7 @@ namespace Evvofen.ObvoRa.Devices.TouchScreenMicStations
                 process.Start();
                 // Waits up to 60 seconds for the tool.
                 process.WaitForExit(60000);
-                // On a non-zero exit code the unencrypted zip is left in place and no error is
+                // On a non-zero exit code the unencrypted zip is removed and an error is
                 // raised.
                 if (process.ExitCode == 0)
                 {
@@ -150,6 +150,11 @@ namespace Evvofen.ObvoRa.Devices.TouchScreenMicStations
                     }
 
                     File.Move(tempOutputFile, fileName);
+                }
+                else
+                {
+                    File.Delete(fileName);
+                    throw new Exception("Encryption tool exited with code " + process.ExitCode.ToString(CultureInfo.InvariantCulture));
                 }
             }
             catch (Exception ex)
