@@ -50,13 +50,14 @@ namespace Evvofen.ObvoRa.Devices
         /// </summary>
         public static async Task<T> SynchronizeCreationAsync<T>(Func<Task<T>> creationTask, CancellationToken? canceller = null)
         {
+            var locker = WebSocketCreationLocker;
             if (canceller.HasValue)
             {
                 if (ConnectionTimeout.HasValue)
                 {
                     // WaitAsync returns false on timeout rather than throwing, so the result is
                     // checked here.
-                    var didConnect = await WebSocketCreationLocker.WaitAsync((TimeSpan)ConnectionTimeout, canceller.Value)
+                    var didConnect = await locker.WaitAsync((TimeSpan)ConnectionTimeout, canceller.Value)
                                                                   .ConfigureAwait(false);
                     if (!didConnect)
                     {
@@ -65,13 +66,13 @@ namespace Evvofen.ObvoRa.Devices
                 }
                 else
                 {
-                    await WebSocketCreationLocker.WaitAsync(canceller.Value)
+                    await locker.WaitAsync(canceller.Value)
                                                  .ConfigureAwait(false);
                 }
             }
             else if (ConnectionTimeout.HasValue)
             {
-                var didConnect = await WebSocketCreationLocker.WaitAsync((TimeSpan)ConnectionTimeout)
+                var didConnect = await locker.WaitAsync((TimeSpan)ConnectionTimeout)
                                                               .ConfigureAwait(false);
                 if (!didConnect)
                 {
@@ -80,7 +81,7 @@ namespace Evvofen.ObvoRa.Devices
             }
             else
             {
-                await WebSocketCreationLocker.WaitAsync()
+                await locker.WaitAsync()
                                              .ConfigureAwait(false);
             }
 
@@ -101,7 +102,7 @@ namespace Evvofen.ObvoRa.Devices
             }
             finally
             {
-                WebSocketCreationLocker.Release();
+                locker.Release();
             }
         }
 
@@ -110,11 +111,12 @@ namespace Evvofen.ObvoRa.Devices
         /// </summary>
         public static async Task SynchronizeCreationAsync(Func<Task> creationTask, CancellationToken? canceller = null)
         {
+            var locker = WebSocketCreationLocker;
             if (canceller.HasValue)
             {
                 if (ConnectionTimeout.HasValue)
                 {
-                    var didConnect = await WebSocketCreationLocker.WaitAsync((TimeSpan)ConnectionTimeout, canceller.Value)
+                    var didConnect = await locker.WaitAsync((TimeSpan)ConnectionTimeout, canceller.Value)
                                                                   .ConfigureAwait(false);
                     if (!didConnect)
                     {
@@ -123,13 +125,13 @@ namespace Evvofen.ObvoRa.Devices
                 }
                 else
                 {
-                    await WebSocketCreationLocker.WaitAsync(canceller.Value)
+                    await locker.WaitAsync(canceller.Value)
                                                  .ConfigureAwait(false);
                 }
             }
             else if (ConnectionTimeout.HasValue)
             {
-                var didConnect = await WebSocketCreationLocker.WaitAsync((TimeSpan)ConnectionTimeout)
+                var didConnect = await locker.WaitAsync((TimeSpan)ConnectionTimeout)
                                                               .ConfigureAwait(false);
                 if (!didConnect)
                 {
@@ -138,7 +140,7 @@ namespace Evvofen.ObvoRa.Devices
             }
             else
             {
-                await WebSocketCreationLocker.WaitAsync()
+                await locker.WaitAsync()
                                              .ConfigureAwait(false);
             }
 
@@ -154,7 +156,7 @@ namespace Evvofen.ObvoRa.Devices
             }
             finally
             {
-                WebSocketCreationLocker.Release();
+                locker.Release();
             }
         }
     }
