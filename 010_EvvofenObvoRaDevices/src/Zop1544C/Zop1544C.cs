@@ -36,7 +36,7 @@ namespace Evvofen.ObvoRa.Devices.Zop1544C
     IContainsSubunits<ICobranetDevice>, IContainsSubunits, IRequiresInitialization
     {
         /// <summary>
-        /// Address in use before the last SetIPAsync. It stays set until a reset or a direct IP
+        /// Address in use before the first SetIPAsync since a reset. It stays set until a reset or a direct IP
         /// assignment, so SNMP traffic keeps reaching the unit until it restarts on the new
         /// address.
         /// </summary>
@@ -147,9 +147,9 @@ namespace Evvofen.ObvoRa.Devices.Zop1544C
             public async Task<IInputChannel> GetBgmSourceAsync()
             {
                 int source = await Owner.Mib.DspSection.InputSelectSection.OutputsSection.BgmMixes[ChannelNumber - 1].GetAsync();
-                // Mix values 4 to 7 map to input numbers 1 to 4 (5 gives input 2). Any other value
+                // Mix values 5 to 8 map to input numbers 1 to 4 (5 gives input 1). Any other value
                 // yields null.
-                return source >= 4 && source < 8 ? ((IInputDevice<IInputChannel>)Owner)?[source + 1 - 4] : null;
+                return source >= 5 && source < 9 ? ((IInputDevice<IInputChannel>)Owner)?[source - 4] : null;
             }
 
             public async Task SetBgmSourceAsync(IInputChannel source)
@@ -196,7 +196,7 @@ namespace Evvofen.ObvoRa.Devices.Zop1544C
             async Task<CobranetAudioSource> IBgmListenerChannel<CobranetAudioSource>.GetBgmSourceAsync()
             {
                 if (await Owner.Mib.DspSection.InputSelectSection.OutputsSection.BgmMixes[ChannelNumber - 1].GetAsync() ==
-                    ChannelNumber - 1)
+                    ChannelNumber)
                 {
                     var rx = Owner.Cobranet.Receivers.ToArray()[ChannelNumber - 1];
                     int bundle = await rx.GetBundleAsync();
@@ -664,13 +664,19 @@ namespace Evvofen.ObvoRa.Devices.Zop1544C
                     var chLvl = await GetChannelLevelAsync().ConfigureAwait(false);
                     // It is imperative that we mute the channel during the EQ change to avoid audible artifacts
                     await SetChannelLevelAsync(-100).ConfigureAwait(false);
-                    // Gives the mute time to take effect on the unit before the filters change.
-                    await Task.Delay(500);
-                    // If a band fails to save, the exception skips the restore below and the
-                    // channel stays at -100.
-                    foreach (var band in EQBands)
-                        await band.SaveAsync().ConfigureAwait(false);
-                    await SetChannelLevelAsync(chLvl).ConfigureAwait(false);
+                    try
+                    {
+                        // Gives the mute time to take effect on the unit before the filters change.
+                        await Task.Delay(500);
+                        // If a band fails to save, the level is still restored before the
+                        // exception propagates.
+                        foreach (var band in EQBands)
+                            await band.SaveAsync().ConfigureAwait(false);
+                    }
+                    finally
+                    {
+                        await SetChannelLevelAsync(chLvl).ConfigureAwait(false);
+                    }
                 }
             }
 
@@ -1127,7 +1133,7 @@ namespace Evvofen.ObvoRa.Devices.Zop1544C
 
                 // The new address is only stored here. IP keeps returning the previous one until a
                 // reset clears the cache.
-                _cachedIpUntilReset = _ip;
+                _cachedIpUntilReset = _cachedIpUntilReset ?? _ip;
                 _ip = ip;
             }
 
