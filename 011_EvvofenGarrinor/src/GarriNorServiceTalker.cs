@@ -34,7 +34,7 @@ namespace Evvofen.Garrinor
         private const int DataPipeSize = 32768;
 
         // This pipe is the primary pipe used by GarriNor Services for communication
-        private readonly NamedPipeClientStream _pipe = new NamedPipeClientStream( ".", "GarriNorPlusPipe",
+        private NamedPipeClientStream _pipe = new NamedPipeClientStream( ".", "GarriNorPlusPipe",
             PipeDirection.InOut, PipeOptions.Asynchronous );
 
         // A response message can either result from the first message sent or it could come from a broadcast message
@@ -86,6 +86,7 @@ namespace Evvofen.Garrinor
                     }
                     catch
                     {
+                        GarriNorServiceTalker._instance?.Close();
                         GarriNorServiceTalker._instance = null;
 
                         throw;
@@ -179,6 +180,11 @@ namespace Evvofen.Garrinor
                                 this.pipeOpened.Reset();
                                 try
                                 {
+                                    // A client pipe stream cannot connect again once used or closed,
+                                    // so each attempt uses a new one.
+                                    this._pipe?.Dispose();
+                                    this._pipe = new NamedPipeClientStream( ".", "GarriNorPlusPipe",
+                                        PipeDirection.InOut, PipeOptions.Asynchronous );
                                     this._pipe.Connect( this._connectTimeout );
                                     this.pipeOpened.Set();
                                     // Message read mode can only be set after the pipe has
@@ -205,6 +211,8 @@ namespace Evvofen.Garrinor
                 finally
                 {
                     currentToken?.Cancel();
+                    this._pipe?.Close();
+                    this.pipeOpened.Reset();
                     this._receiveCanceller = null;
                     this._receiveMessage = null;
                 }
