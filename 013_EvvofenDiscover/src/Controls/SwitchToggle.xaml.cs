@@ -121,7 +121,7 @@ namespace Evvofen.Discover.Controls
 
 		private void OnViewModelCheckedChanged(bool c)
 		{
-			SetValue(IsCheckedProperty, c);
+			SetCurrentValue(IsCheckedProperty, c);
 		}
 	}
 }
