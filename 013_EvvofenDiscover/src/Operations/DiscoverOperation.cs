@@ -44,7 +44,7 @@ namespace Evvofen.Discover.Operations {
 			BindingOperations.EnableCollectionSynchronization(Options, _optionLocker);
 			// An empty selection is never valid, so subclasses only judge non-empty lists.
 			_isValidPropertyHelper = this.WhenAnyValue(x => x.OperableDevices)
-				.Select(o => o.Any() && IsValidInternal(o))
+				.Select(o => o != null && o.Any() && IsValidInternal(o))
 				.ToProperty(this, x => x.IsValid);
 
 			IObservable<bool> isValid = this.WhenAnyValue(x => x.IsValid);
