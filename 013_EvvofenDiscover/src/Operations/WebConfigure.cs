@@ -37,9 +37,9 @@ namespace Evvofen.Discover.Operations
         {
             foreach (var configure in operableDevices.Select(d => d.RealDevice).OfType<IWebConfigurable>())
             {
-                // Process.Start on a URI string hands it to the shell, which opens the default
+                // Starting a URI with shell execution hands it to the shell, which opens the default
                 // browser; this call does not wait for it.
-                Process.Start(configure.ConfigurationUri.ToString());
+                Process.Start(new ProcessStartInfo(configure.ConfigurationUri.ToString()) { UseShellExecute = true });
             }
 
             return Task.FromResult(true);
