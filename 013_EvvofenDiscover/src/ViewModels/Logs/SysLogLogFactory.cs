@@ -22,7 +22,7 @@ namespace Evvofen.Discover.ViewModels.Logs
             if (lSev.Contains("warn"))
                 return LogSeverity.Warning;
 
-            if (lSev.Contains("crit"))
+            if (lSev.Contains("crit") || lSev.Contains("emerg") || lSev.Contains("alert"))
                 return LogSeverity.Critical;
 
             if (lSev.Contains("err"))
