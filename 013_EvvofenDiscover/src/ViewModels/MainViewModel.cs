@@ -766,9 +766,8 @@ namespace Evvofen.Discover.ViewModels
 
                                     var mac = DeviceViewModel.ScrubMac(dev.Mac);
                                     // A device whose scrubbed MAC is already in the list is not
-                                    // added again. This return leaves the whole import, so the
-                                    // rows after it are not read.
-                                    if (DeviceList.Any(d => d.Mac.Value == mac)) return;
+                                    // added again; the import goes on with the next row.
+                                    if (DeviceList.Any(d => d.Mac.Value == mac)) continue;
                                     // The view model is created and added on the UI thread.
                                     Scheduler.Schedule(RxApp.MainThreadScheduler, () =>
                                     {
