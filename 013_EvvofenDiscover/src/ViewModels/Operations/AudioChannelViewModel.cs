@@ -212,7 +212,7 @@ namespace Evvofen.Discover.ViewModels.Operations
         
         public async Task<double?> GetOverallLevelAsync()
         {
-            return await DeviceObject.GetChannelLevelAsync();
+            return OverallLevel = await DeviceObject.GetChannelLevelAsync();
         }
 
         /// <summary>
