@@ -38,11 +38,11 @@ namespace Evvofen.Discover.ViewModels.Operations
 
             // Sends the level only when it differs from the device's cached value. This stops the
             // write-back from GetAuxLevelAsync from echoing the level to the device.
-            this.WhenPropertyChanged(a => a.AuxLevel).Where(a => Math.Abs(a.Value - DeviceObject.AuxLevel) > double.Epsilon)
+            this.WhenPropertyChanged(a => a.AuxLevel, false).Where(a => Math.Abs(a.Value - DeviceObject.AuxLevel) > double.Epsilon)
                 .InvokeCommand(SetAuxLevelCommand);
             // If the input cannot be muted, the cast gives null, so any non-null Mute passes the
             // filter. SetMuteAsync then does nothing for such an input.
-            this.WhenPropertyChanged(a => a.Mute).Where(a => a.Value != (DeviceObject as IMutableAuxInputChannel)?.MuteState)
+            this.WhenPropertyChanged(a => a.Mute, false).Where(a => a.Value != (DeviceObject as IMutableAuxInputChannel)?.MuteState)
                 .InvokeCommand(SetMuteStateCommand);
         }
 
