@@ -45,13 +45,16 @@ namespace Evvofen.Discover.ViewModels.Operations
 			OpenReleaseNotesCommand = ReactiveCommand.Create(() =>
 																											 { if (File.Exists(ReleaseNotesFilePath)) Process.Start(ReleaseNotesFilePath); });
 
-			// Runs again for every change of FilePath or DeviceType; Packages is never cleared, so
-			// entries from earlier runs remain.
+			// Runs again for every change of FilePath or DeviceType; Packages is cleared at the
+			// start of each run.
 			this.WhenAnyValue(x => x.FilePath, x => x.DeviceType)
 					.Where(tuple => !string.IsNullOrWhiteSpace(tuple.Item1) && new FileInfo(tuple.Item1).Exists)
 					.ObserveOn(RxApp.TaskpoolScheduler)
 					.Subscribe(tuple =>
 										 {
+											 try
+											 {
+											 RxApp.MainThreadScheduler.Schedule(() => Packages.Clear());
 											 var filePath = tuple.Item1;
 											 var deviceType = tuple.Item2;
 
@@ -238,6 +241,11 @@ namespace Evvofen.Discover.ViewModels.Operations
 													 }
 												 }
 											 }
+											 }
+											 catch
+											 {
+												 // ignored
+											 }
 										 });
 		}
 
@@ -304,11 +312,10 @@ namespace Evvofen.Discover.ViewModels.Operations
 
 						do
 						{
-							// Stops at the first read shorter than 4096 bytes; GZipStream may
-							// return short reads before the end, which would truncate the data.
+							// Reads until GZipStream reports the end of the data.
 							count = gzip.Read(buffer, 0, 4096);
 							memory.Write(buffer, 0, count);
-						} while (count == 4096);
+						} while (count > 0);
 
 						memory.Seek(0, SeekOrigin.Begin);
 						ExtractTar(memory,
@@ -348,8 +355,8 @@ namespace Evvofen.Discover.ViewModels.Operations
 					{
 						if (!Directory.Exists(Path.GetDirectoryName(output)))
 							Directory.CreateDirectory(Path.GetDirectoryName(output));
-						// Directory entries other than "./" still reach File.Open.
-						if (!name.Equals("./", StringComparison.InvariantCulture))
+						// Directory entries, whose names end with "/", are not opened as files.
+						if (!name.EndsWith("/", StringComparison.Ordinal))
 						{
 							// OpenOrCreate does not truncate, so an existing longer file keeps
 							// trailing bytes.
