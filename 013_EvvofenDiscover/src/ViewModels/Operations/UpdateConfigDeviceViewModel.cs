@@ -71,6 +71,7 @@ namespace Evvofen.Discover.ViewModels.Operations
                     }
                     await Task.Delay(TimeSpan.FromSeconds(3));
                 }
+                if (cts.IsCancellationRequested) return;
                 if (rebootTimeout.IsCancellationRequested) throw new Exception("Failed reboot");
                 CurrentProgress = 75;
                 CurrentStatus = "Rebooting";
@@ -88,6 +89,7 @@ namespace Evvofen.Discover.ViewModels.Operations
                     }
                     await Task.Delay(TimeSpan.FromSeconds(3));
                 }
+                if (cts.IsCancellationRequested) return;
 
                 CurrentProgress = 90;
                 CurrentStatus = "Getting version";
@@ -114,6 +116,7 @@ namespace Evvofen.Discover.ViewModels.Operations
 
                     await Task.Delay(TimeSpan.FromSeconds(3));
                 }
+                if (cts.IsCancellationRequested) return;
                 // This is reached even if the version loop timed out, so 100 means the device
                 // finished polling, not that a version was confirmed.
                 CurrentProgress = 100;
