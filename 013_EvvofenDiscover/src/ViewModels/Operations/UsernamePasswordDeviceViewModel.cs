@@ -52,7 +52,14 @@ namespace Evvofen.Discover.ViewModels.Operations
                 {
                     if (DeviceObject.Username != x.Item1 || DeviceObject.Password != x.Item2)
                     {
-                        await SetUsernameAndPasswordCommand.Execute();
+                        try
+                        {
+                            await SetUsernameAndPasswordCommand.Execute();
+                        }
+                        catch (Exception ex)
+                        {
+                            Messages.SendStatus(ex.Message, this);
+                        }
                     }
                 });
         }
