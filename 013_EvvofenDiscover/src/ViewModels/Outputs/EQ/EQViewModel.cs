@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reactive;
 using System.Reactive.Linq;
+using System.Reactive.Subjects;
 using System.Threading.Tasks;
 
 namespace Evvofen.Discover.ViewModels.Outputs.EQ
@@ -26,6 +27,10 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
         /// stays null until the first copy.
         /// </summary>
         static EQViewModel s_copyEq;
+        /// <summary>
+        /// Signals every EQ view that the shared copy has been set.
+        /// </summary>
+        static readonly Subject<bool> s_copied = new Subject<bool>();
         #region Constructors
         /// <summary>
         /// Creates a new EQViewModel
@@ -109,6 +114,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
             {
                 s_copyEq = Clone();
                 HaveCopied = true;
+                s_copied.OnNext(true);
             });
             // Paste copies field by field into the existing band view models instead of replacing
             // them, so bindings and subscriptions on this instance stay attached. Enabled once
@@ -119,7 +125,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
                  // Step through each setting individually and update it
                  // Maintain listeners to the properties, just assigning them is a great way of detroying the UI
                  if (s_copyEq != null) MergeFrom(s_copyEq);
-             }, this.WhenAnyValue(v => v.HaveCopied).Select<bool, bool>(copied => copied || s_copyEq != null));
+             }, this.WhenAnyValue(v => v.HaveCopied).Merge(s_copied).Select<bool, bool>(copied => copied || s_copyEq != null));
             LoadCommand = ReactiveCommand.Create(async () =>
             {
                 IsLoading = true;
