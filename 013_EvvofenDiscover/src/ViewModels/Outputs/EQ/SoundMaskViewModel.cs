@@ -10,6 +10,7 @@ using System.Linq;
 using System.Reactive;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
+using System.Reactive.Subjects;
 using System.Threading.Tasks;
 
 namespace Evvofen.Discover.ViewModels.Outputs.EQ
@@ -22,6 +23,11 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
         /// panel in the same process.
         /// </summary>
         private static SoundMaskViewModel s_copyEq;
+
+        /// <summary>
+        /// Signals every panel whenever the shared copy is set.
+        /// </summary>
+        private static readonly Subject<Unit> s_copyChanged = new Subject<Unit>();
 
         public SoundMaskViewModel(IHasAudioOutputs<ISoundmaskingChannel> device, IEnumerable<ISoundmaskingChannel> channels)
         {
@@ -47,6 +53,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
             HasLowPassBands = LowPassBands.Any();
 
             NoiseLevel = RepresentativeChannel.NoiseLevel;
+            Mute = !RepresentativeChannel.SoundmaskingEnabled;
 
             ApplyCommand = ReactiveCommand.CreateFromTask(async () =>
             {
@@ -101,11 +108,12 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
                 // later edits in this panel do not change what gets pasted.
                 s_copyEq = Clone();
                 HaveCopied = true;
+                s_copyChanged.OnNext(Unit.Default);
             });
 
             // Paste is enabled as soon as any panel has copied, even before this panel's
             // HaveCopied changes, because the shared copy is checked as well.
-            PasteCommand = ReactiveCommand.Create(() => { if (s_copyEq != null) MergeFrom(s_copyEq); }, this.WhenAnyValue(v => v.HaveCopied).Select(copied => copied || s_copyEq != null));
+            PasteCommand = ReactiveCommand.Create(() => { if (s_copyEq != null) MergeFrom(s_copyEq); }, this.WhenAnyValue(v => v.HaveCopied).CombineLatest(s_copyChanged.StartWith(Unit.Default), (copied, _) => copied || s_copyEq != null));
 
             // Create with an async lambda yields a command whose result is the running Task, so
             // IsLoading and errors are handled inside that task rather than by the command.
