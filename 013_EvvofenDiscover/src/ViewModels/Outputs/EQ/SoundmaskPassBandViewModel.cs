@@ -100,6 +100,7 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
             // The raw values are set after the helpers are built so the derived properties reflect
             // the loaded band right away.
             this.RawCenterFrequency = (int)band.CenterFrequency;
+            this.RawSlope = band.Slope;
             this.FilterClassString = band.FilterClass.ToString();
             this.FilterTypesString = band.FilterType.ToString();
             this.Bypass = band.IsBypassed ?? default;
