@@ -89,7 +89,8 @@ namespace Evvofen.Discover.ViewModels
 
                     var count = entries.Count;
                     // Page count rounds up: for example, 45 items at page size 20 gives 3 pages.
-                    if(MaxPage != count) MaxPage = (int) Math.Ceiling((double) count / pageSize.Value);
+                    var maxPage = (int) Math.Ceiling((double) count / pageSize.Value);
+                    if(MaxPage != maxPage) MaxPage = maxPage;
                     // With nothing to show the page resets to 1.
                     if (count == 0)
                     {
@@ -133,6 +134,11 @@ namespace Evvofen.Discover.ViewModels
                             // Inserting at the sorted position keeps the page in the order just
                             // computed.
                             PagedItemsSource.Insert(i, item);
+                        }
+                        else
+                        {
+                            var oldIndex = PagedItemsSource.IndexOf(item);
+                            if (oldIndex != i) PagedItemsSource.Move(oldIndex, i);
                         }
                     }
                 }
