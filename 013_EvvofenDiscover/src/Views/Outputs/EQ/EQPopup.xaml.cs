@@ -67,7 +67,7 @@ namespace Evvofen.Discover.Views.Outputs.EQ
                 // The renderer is created before LoadCommand starts, so the first redraw requests
                 // from loading have a target.
                 RefreshRenderer();
-                ViewModel.LoadCommand.Execute().Subscribe();
+                ViewModel.LoadCommand.Execute().Subscribe(_ => { }, _ => { });
             });
         }
 
@@ -103,7 +103,7 @@ namespace Evvofen.Discover.Views.Outputs.EQ
             // or yields nothing, the window stays open.
             if (ViewModel == null) Close();
             else ViewModel.ApplyCommand.Execute()
-                .Subscribe(a => Dispatcher.BeginInvoke(new Action(Close)));
+                .Subscribe(a => Dispatcher.BeginInvoke(new Action(Close)), _ => { });
         }
 
         private void CloseButton_OnClick(object sender, RoutedEventArgs e)
