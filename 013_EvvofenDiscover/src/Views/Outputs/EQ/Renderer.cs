@@ -625,7 +625,7 @@ namespace Evvofen.Discover.Views.Outputs.EQ
                         // The section constants are mutated per frequency point, so ReCalculate
                         // must run after every field is set and before the coefficients are read.
                         sect.Constants.FrequencyHz = ptrFrequency;
-                        sect.Constants.DBGain = b.Gain ?? 0 + EQ.Gain;
+                        sect.Constants.DBGain = (b.Gain ?? 0) + EQ.Gain;
                         // Bandwidth is in octaves. For example, 1 octave gives Q = 1 / (1.414 −
                         // 0.707) ≈ 1.414.
                         if (butterLike) sect.Constants.Q = 1 / (Math.Pow(2, (b.Bandwidth ?? 0) / 2) -
