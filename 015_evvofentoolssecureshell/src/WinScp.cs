@@ -96,7 +96,43 @@ namespace evvofen.tools.secureshell
                                     string remoteFile,
                                     out string errOut)
         {
-            return UploadFile(hostName, userName, password, sshHostKeyFingerprint, localFile, remoteFile, out errOut);
+            bool bReturn = false;
+            errOut = "";
+            try
+            {
+                SessionOptions sessionOptions = new SessionOptions
+                {
+                    Protocol = Protocol.Scp,
+                    HostName = hostName,
+                    UserName = userName,
+                    Password = password,
+                    SshHostKeyFingerprint = sshHostKeyFingerprint,
+                    SshPrivateKeyPath = sshPrivateKeyPath,
+                    PrivateKeyPassphrase = privateKeyPassphrase
+                };
+
+                TransferOptions transferOptions = new TransferOptions();
+                transferOptions.FilePermissions = null;
+                transferOptions.PreserveTimestamp = false;
+
+                using (Session session = new Session())
+                {
+                    session.Open(sessionOptions);
+
+                    // Upload files
+                    TransferOperationResult transferResult =
+                        session.PutFiles(localFile, remoteFile, false, transferOptions);
+
+                    // Throw on any error
+                    transferResult.Check();
+                    bReturn = true;
+                }
+            }
+            catch (Exception ex)
+            {
+                errOut = ErrorMessage("Upload", ex);
+            }
+            return bReturn;
         }
         public static bool Upload(string hostName,
                                     string userName,
