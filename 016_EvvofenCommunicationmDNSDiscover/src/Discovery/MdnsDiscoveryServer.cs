@@ -93,9 +93,10 @@ namespace Evvofen.Communication.mDNS.Discovery.Discovery
                 // Well-known prefix origins, such as loopback, are skipped.
                 if (ipprop != null) foreach (var unicastAddress in ipprop.UnicastAddresses.Where(a => a.Address?.AddressFamily == AddressFamily.InterNetwork && a.PrefixOrigin != PrefixOrigin.WellKnown))
                 {
+                    UdpClient? socket = null;
                     try
                     {
-                        var socket = new UdpClient {
+                        socket = new UdpClient {
                             ExclusiveAddressUse = false,
                             Ttl = 128,
                             MulticastLoopback = true
@@ -115,9 +116,10 @@ namespace Evvofen.Communication.mDNS.Discovery.Discovery
                     }
                     catch(Exception err) {
                         Logger.Exception(err);
-                        // The first socket failure ends setup. Sockets already opened keep
-                        // working, later interfaces are skipped, and no query is sent.
-                        return;
+                        // A socket failure skips only this address; the others still take part
+                        // in discovery.
+                        socket?.Close();
+                        continue;
                     }
                 }
             }
@@ -128,11 +130,15 @@ namespace Evvofen.Communication.mDNS.Discovery.Discovery
                 _queryTimer = new Timer {
                     Interval = this.MdnsBroadcastInterval.TotalMilliseconds
                 };
-                _queryTimer.Elapsed += (sender, e) => {
-                    this.SendQuery();
-                    if (_canceller.IsCancellationRequested) {
-                        _queryTimer.Stop();
+                var timer = _queryTimer;
+                var canceller = this._canceller;
+                timer.Elapsed += (sender, e) => {
+                    if (canceller.IsCancellationRequested) {
+                        timer.Stop();
+                        timer.Dispose();
+                        return;
                     }
+                    this.SendQuery();
                 };
                 _queryTimer.Start();
             }
