@@ -40,6 +40,7 @@ namespace Evvofen.Communication.mDNS.Discovery.Helpers {
                 lock (parseLocker)
                 {
                     if (this.listenerProcess == null) {
+                        this.cts?.Cancel();
                         this.cts = new CancellationTokenSource();
                         this.listenerProcess = new Process {
                             StartInfo = {
@@ -56,15 +57,20 @@ namespace Evvofen.Communication.mDNS.Discovery.Helpers {
                         Task.Factory.StartNew(() =>
                         {
                             tmpListener.WaitForExit();
-                            this.listenerProcess = null;
+                            lock (parseLocker) {
+                                if (this.listenerProcess == tmpListener) {
+                                    this.listenerProcess = null;
+                                }
+                            }
                         });
                         // Repeat keeps reading one line after another; Publish with Connect makes
                         // every subscriber see the same lines instead of each starting its own
                         // read loop.
                         this.eventLines = Observable.Repeat(
                             Observable.FromAsync(ReadLineAsync)
-                            ).Publish();
-                        this.eventLines.Connect();
+                            ).TakeWhile(line => line != null).Publish();
+                        var connection = this.eventLines.Connect();
+                        this.cts.Token.Register(connection.Dispose);
                         ((IObservable<string>) this.eventLines).Subscribe(line => { });
                     }
                 }
