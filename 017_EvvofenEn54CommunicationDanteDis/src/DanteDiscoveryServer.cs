@@ -74,9 +74,10 @@ namespace Evvofen.En54.Communication.Dante.Discovery.Discovery
                 if (ipProperties != null)
                     foreach (var address in ipProperties.UnicastAddresses.Where(a => a.Address?.AddressFamily == AddressFamily.InterNetwork && a.PrefixOrigin != System.Net.NetworkInformation.PrefixOrigin.WellKnown))
                     {
+                        UdpClient soc = null;
                         try
                         {
-                            var soc = new UdpClient()
+                            soc = new UdpClient()
                             {
                                 ExclusiveAddressUse = false,
                                 Ttl = 128,  // allows the data to go outside of subnets
@@ -93,9 +94,10 @@ namespace Evvofen.En54.Communication.Dante.Discovery.Discovery
                         }
                         catch (Exception)
                         {
-                            // Any socket setup failure ends Start here, so no query is sent and no
-                            // timer is created.
-                            return;
+                            // A socket setup failure skips only this address; the others still
+                            // take part in discovery.
+                            soc?.Close();
+                            continue;
                         }
                     }
             }
@@ -103,13 +105,15 @@ namespace Evvofen.En54.Communication.Dante.Discovery.Discovery
             // An interval of zero or less sends just the one query above.
             if (queryIntervalSeconds > 0)
             {
+                var token = canceller.Token;
                 queryTimer = new Timer() { Interval = MdnsBroadcastInterval.TotalMilliseconds };
+                var timer = queryTimer;
                 queryTimer.Elapsed += (object sender, ElapsedEventArgs e) =>
                 {
                     SendQuery();
                     // The check runs after sending, so one more query can go out after
                     // cancellation before the timer stops.
-                    if (canceller.IsCancellationRequested) queryTimer.Stop();
+                    if (token.IsCancellationRequested) { timer.Stop(); timer.Dispose(); }
                 };
                 queryTimer.Start();
             }
