@@ -268,6 +268,12 @@ namespace Evvofen.ObvoRa.Services.Helpers
                     var serviceEndpoint = serviceInfo.BuildConnection(endpoint, ConnectionTypes.NamedPipe);
                     host.AddServiceEndpoint(serviceEndpoint);
                 }
+
+                if (serviceInfo.IsConnectionSupported(ConnectionTypes.Tcp))
+                {
+                    var serviceEndpoint = serviceInfo.BuildConnection(endpoint, ConnectionTypes.Tcp);
+                    host.AddServiceEndpoint(serviceEndpoint);
+                }
             }
         }
 
