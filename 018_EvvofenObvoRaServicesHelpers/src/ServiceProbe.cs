@@ -57,12 +57,17 @@ namespace Evvofen.ObvoRa.Services.Helpers
         /// <param name="o">Probe parameters.</param>
         public void Probe(object o)
         {
-            // If the implementation throws, Set is never called, and DiscoverAll waits forever on
+            // Set is called even if the implementation throws, so DiscoverAll does not wait forever on
             // WaitAll.
-            FoundIpAddresses = probeImplementation(ServiceType, probeTimeout);
-
-            // FoundIpAddresses is written before Set, so the waiter sees it once it wakes.
-            completionSignal.Set();
+            try
+            {
+                FoundIpAddresses = probeImplementation(ServiceType, probeTimeout);
+            }
+            finally
+            {
+                // FoundIpAddresses is written before Set, so the waiter sees it once it wakes.
+                completionSignal.Set();
+            }
         }
     }
 }
