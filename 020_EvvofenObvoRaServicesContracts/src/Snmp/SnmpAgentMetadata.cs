@@ -78,10 +78,9 @@ namespace Evvofen.ObvoRa.Services.Contracts.Snmp
 		[EnumMember] RepositoryObjectNotFound = 101,
 		[EnumMember] RepositoryTypeMismatch = 102,
 		/// <summary>
-		/// Has no EnumMember, so the data contract serializer cannot send this value; returning it
-		/// from an operation fails serialization.
+		/// Reported when the engine is given a destination IP it cannot use.
 		/// </summary>
-		EngineBadDestinationIp = 200
+		[EnumMember] EngineBadDestinationIp = 200
 	}
 	#endregion
 }
