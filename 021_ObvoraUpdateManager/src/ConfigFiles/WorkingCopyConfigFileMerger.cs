@@ -39,7 +39,7 @@ namespace ObvoraUpdateManager.ConfigFiles
                         var newSetting = new XElement("setting",
                             new XAttribute("name", destinationSetting.Attribute("name")?.Value ?? throw new Exception("Empty XAttribute name")),
                             new XAttribute("serializeAs", destinationSetting.Attribute("serializeAs")?.Value ?? throw new Exception("Empty XAttribute serializeAs")),
-                            new XElement("value", destinationSetting.Element("value")?.Value ?? throw new Exception("Empty setting Value"))
+                            new XElement("value", destinationSetting.Element("value")?.Nodes() ?? throw new Exception("Empty setting Value"))
                         );
                         
                         (xDocSource.Descendants("setting").FirstOrDefault()?.Parent ?? throw new Exception("No settings present")).Add(newSetting);
@@ -59,7 +59,7 @@ namespace ObvoraUpdateManager.ConfigFiles
                                 // Overwrite true; no entry also keeps it.
                                 if (configUpdate?.Overwrite != true)
                                 {
-                                    destinationValue.Value = sourceValue.Value;
+                                    destinationValue.ReplaceNodes(sourceValue.Nodes());
                                 }
                             }
                         }
