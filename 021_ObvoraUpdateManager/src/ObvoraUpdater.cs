@@ -32,7 +32,7 @@ namespace ObvoraUpdateManager
 
 		public ObvoraUpdater(
 			string updatePath = @"c:/evvofen/update/",
-			string installUtilPath = @"c:/windows/Microsoft.Net/v4.0.30319/",
+			string installUtilPath = @"c:/windows/Microsoft.Net/framework/v4.0.30319/",
 			string vacsPath = @"c:\evvofen\services\vacs\",
 			string msgPath = @"c:\evvofen\services\msg\")
 		{
@@ -424,7 +424,7 @@ namespace ObvoraUpdateManager
 
 											var backPath = GetBackupFolder(sPath);
 											var serviceExe = entryEl.Attribute("serviceexe")?.Value;
-											var svcPath = Path.Combine(sPath, serviceExe);
+											var svcPath = Path.Combine(sPath, serviceExe ?? string.Empty);
 											var isDotNet = ((bool?)entryEl.Attribute("isDotNet")).GetValueOrDefault();
 											var dependencies = entryEl.Attribute("dependencies")
 												?.Value
@@ -912,7 +912,10 @@ namespace ObvoraUpdateManager
 				};
 				svcInstall.Start();
 				System.Threading.Thread.Sleep(10000);
-				svcInstall.Kill();
+				if (!svcInstall.HasExited)
+				{
+					svcInstall.Kill();
+				}
 			}
 		}
 
@@ -1128,7 +1131,7 @@ namespace ObvoraUpdateManager
                             continue;
                         }
 
-                        var include = updateEntries.SingleOrDefault(f => file.ToLower().Contains(f.Name.ToLower()));
+                        var include = updateEntries.Where(f => file.ToLower().Contains(f.Name.ToLower())).OrderByDescending(f => f.Name.Length).FirstOrDefault();
 						if (include != null && !include.Include)
                           continue;
                         var name = file.Replace(baseDirectory + directory, string.Empty).Replace(@"\", string.Empty);
