@@ -511,9 +511,9 @@ namespace Evvofen.ObvoRa.LiveFeed
             {
                 try
                 {
-                    // The socket was closed by a remove, so the completion is dropped and no new
-                    // receive starts.
-                    if ( socket == null )
+                    // The socket was closed by a remove, or the completion belongs to an older
+                    // connection, so the completion is dropped and no new receive starts.
+                    if ( socket == null || PassThru != StaticArgs )
                     {
                         return;
                     }
