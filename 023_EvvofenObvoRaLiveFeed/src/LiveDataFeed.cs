@@ -75,8 +75,8 @@ namespace Evvofen.ObvoRa.LiveFeed
         }
 
         /// <summary>
-        /// Releases only the SignalR handler registrations. The hub connections stay open until
-        /// DisposeAsync runs or the last handler of their event is removed.
+        /// Releases the SignalR handler registrations, then closes whichever hub connections are
+        /// open, blocking the calling thread until they are closed.
         /// </summary>
         public void Dispose()
         {
@@ -89,6 +89,7 @@ namespace Evvofen.ObvoRa.LiveFeed
             _monTestSubscription?.Dispose();
             _scheduledToneSubscription?.Dispose();
             _eventActivitySubscription?.Dispose();
+            new JoinableTaskFactory(new JoinableTaskContext()).Run(() => DisposeAsync().AsTask());
         }
 
         #endregion
@@ -260,9 +261,9 @@ namespace Evvofen.ObvoRa.LiveFeed
         {
             add
             {
-                // Only the first handler creates the hub. Later handlers share it and the single
-                // SignalR registration.
-                if (_announcementReceived == null && _announcementHub == null)
+                // Only the first handler creates the hub, or a later one if no hub could be
+                // started. Later handlers share it and the single SignalR registration.
+                if (_announcementHub == null)
                 {
                     InitializeSignalRPaths();
                     _announcementHub = CreateHub(_announcementHubPath, hub =>
@@ -316,7 +317,7 @@ namespace Evvofen.ObvoRa.LiveFeed
         {
             add
             {
-                if (_faultReceived == null && _faultHub == null)
+                if (_faultHub == null)
                 {
                     InitializeSignalRPaths();
                     _faultHub = CreateHub(_faultHubPath, hub =>
@@ -359,7 +360,7 @@ namespace Evvofen.ObvoRa.LiveFeed
         {
             add
             {
-                if (_lifelineReceived == null && _lifelineHub == null)
+                if (_lifelineHub == null)
                 {
                     InitializeSignalRPaths();
                     _lifelineHub = CreateHub(_lifelineHubPath, hub =>
@@ -403,7 +404,7 @@ namespace Evvofen.ObvoRa.LiveFeed
         {
             add
             {
-                if (_deviceReceived == null && _deviceHub == null)
+                if (_deviceHub == null)
                 {
                     InitializeSignalRPaths();
                     _deviceHub = CreateHub(_devicehubPath, hub =>
@@ -446,7 +447,7 @@ namespace Evvofen.ObvoRa.LiveFeed
         {
             add
             {
-                if (_monTestReceived == null && _monTestHub == null)
+                if (_monTestHub == null)
                 {
                     InitializeSignalRPaths();
                     _monTestHub = CreateHub(_monTestHubPath, hub =>
@@ -488,7 +489,7 @@ namespace Evvofen.ObvoRa.LiveFeed
         {
             add
             {
-                if (_meterReceived == null && _meterHub == null)
+                if (_meterHub == null)
                 {
                     InitializeSignalRPaths();
                     _meterHub = CreateHub(_meterHubPath, hub =>
@@ -531,7 +532,7 @@ namespace Evvofen.ObvoRa.LiveFeed
         {
             add
             {
-                if (_ambientReceived == null && _ambientHub == null)
+                if (_ambientHub == null)
                 {
                     InitializeSignalRPaths();
                     _ambientHub = CreateHub(_ambientHubPath, hub =>
@@ -574,7 +575,7 @@ namespace Evvofen.ObvoRa.LiveFeed
         {
             add
             {
-                if (_scheduledToneReceived == null && _scheduledToneHub == null)
+                if (_scheduledToneHub == null)
                 {
                     InitializeSignalRPaths();
                     _scheduledToneHub = CreateHub(_scheduledToneHubPath, hub =>
@@ -617,7 +618,7 @@ namespace Evvofen.ObvoRa.LiveFeed
         {
             add
             {
-                if (_eventActivityReceived == null && _eventActivityHub == null)
+                if (_eventActivityHub == null)
                 {
                     InitializeSignalRPaths();
                     _eventActivityHub = CreateHub(_eventActivityHubPath, hub =>
