@@ -52,8 +52,8 @@ namespace Evvofen.ObvoRa.LiveFeed.Messages
             storage = AttValue('M');
             if (storage == string.Empty)
                 throw new LiveFeedMissingAttributesException();
-            // 'M' is parsed into MessageDesc, but MessageString does not write it back, so a parse
-            // followed by a rebuild loses it.
+            // 'M' is parsed into MessageDesc, and MessageString writes it back, so a parse
+            // followed by a rebuild keeps it.
             MessageDesc = storage;
         }
 
@@ -120,6 +120,7 @@ namespace Evvofen.ObvoRa.LiveFeed.Messages
                 AddAttribute('D', Desc);
                 AddAttribute('E', EventId.ToString());
                 AddAttribute('S', SensorId.ToString());
+                AddAttribute('M', MessageDesc);
                 return base.MessageString;
             }
         }
