@@ -207,7 +207,8 @@ namespace Evvofen.ObvoRa.Model
                    ID == other.ID && string.Equals(AASManagerIP, other.AASManagerIP) &&
                    EmergencyBundle == other.EmergencyBundle &&
                    string.Equals(DhcpLowRange, other.DhcpLowRange) &&
-                   string.Equals(DhcpHighRange, other.DhcpHighRange) && TxBundle == other.TxBundle &&
+                   string.Equals(DhcpHighRange, other.DhcpHighRange) &&
+                   DisableDhcpServer == other.DisableDhcpServer && TxBundle == other.TxBundle &&
                    RemoteTx == other.RemoteTx && BridgeDeviceID == other.BridgeDeviceID &&
                    IsBGMSource == other.IsBGMSource && BGMChannel == other.BGMChannel &&
                    LifelineID == other.LifelineID && KillLifeline == other.KillLifeline &&
@@ -271,6 +272,7 @@ namespace Evvofen.ObvoRa.Model
                 hashCode = (hashCode * 397) ^ EmergencyBundle.GetHashCode();
                 hashCode = (hashCode * 397) ^ (DhcpLowRange != null ? DhcpLowRange.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (DhcpHighRange != null ? DhcpHighRange.GetHashCode() : 0);
+                hashCode = (hashCode * 397) ^ DisableDhcpServer.GetHashCode();
                 hashCode = (hashCode * 397) ^ TxBundle.GetHashCode();
                 hashCode = (hashCode * 397) ^ RemoteTx.GetHashCode();
                 hashCode = (hashCode * 397) ^ BridgeDeviceID.GetHashCode();
