@@ -31,7 +31,7 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
             var xattrScalingConstant = el.Attribute("ScalingConstant");
             // Most numeric settings below are cleared to null when the attribute is missing or
             // unparsable, unlike the string settings and Mode, which keep their current value.
-            Model.ScalingConstant = xattrScalingConstant != null && double.TryParse(xattrScalingConstant.Value, out var dScalingConstant)
+            Model.ScalingConstant = xattrScalingConstant != null && (double.TryParse(xattrScalingConstant.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var dScalingConstant) || double.TryParse(xattrScalingConstant.Value, out dScalingConstant))
                 ? (double?) dScalingConstant
                 : null;
 
@@ -150,7 +150,7 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
             xel.Add(new XAttribute("zoneid", Model.ParentZoneID.ToString(CultureInfo.InvariantCulture)));
             xel.Add(new XAttribute("zonenumber", Model.ParentZoneNumber.ToString(CultureInfo.InvariantCulture)));
             if (Model.ScalingConstant.HasValue)
-                xel.Add(new XAttribute("ScalingConstant", Model.ScalingConstant.ToString()));
+                xel.Add(new XAttribute("ScalingConstant", Model.ScalingConstant.Value.ToString("R", CultureInfo.InvariantCulture)));
             if (Model.CalibrationConstant.HasValue)
                 xel.Add(new XAttribute("CalibrationConstant", Model.CalibrationConstant.ToString()));
             if (Model.AttackSeconds.HasValue)
