@@ -170,8 +170,8 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
             {
                 containsIp = true;
                 // For ceiling mics, SubUnits is padded to exactly four entries, with slots 1 and 3
-                // marked "dante". Instance n goes to SubUnits[n-1], and instance 1 also becomes
-                // the primary address. Instances above 4 are ignored.
+                // marked "dante". Instance 1 is the primary address, and instance n above 1 goes
+                // to SubUnits[n-2]. Instances above 5 are ignored.
                 if (Model.Type == DeviceTypes.Ceiling_Mics)
                 {
                     if (counter == 1)
@@ -198,9 +198,9 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
                         Model.SubUnits[3].SubUnitType = "dante";
                     }
 
-                    if(counter <= 4 && counter >= 1)
+                    if(counter <= 5 && counter >= 2)
                     {
-                        Model.SubUnits[counter - 1].Network.IpAddress = att.Value;
+                        Model.SubUnits[counter - 2].Network.IpAddress = att.Value;
                     }
                 }
                 else if (counter == 1)
@@ -588,7 +588,7 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
                     {
                         return new Level
                         {
-                            CurrentValue = double.TryParse(level?.Value.ToString(), out var cv) ? cv : -20d
+                            CurrentValue = double.TryParse(level?.Value.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out var cv) ? cv : -20d
                         };
                     });
             }
