@@ -20,6 +20,10 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
       {
         el.Add(new XAttribute("Desc", this.Model.Name));
       }
+      else
+      {
+        el.Add(new XAttribute("Desc", string.Empty));
+      }
       el.Add(new XAttribute("sequence", this.Model.Sequence));
       if (this.Model.Frequency.HasValue)
       {
