@@ -26,7 +26,7 @@ namespace Evvofen.ObvoRa.Model.Serialization.MicTemplates
             {
                 // The element name comes from the property name lowered, so renaming Icons changes
                 // the XML format.
-                var iconsEl = new XElement(nameof(TouchMicTemplateIconPanel.Icons).ToLower());
+                var iconsEl = new XElement(nameof(TouchMicTemplateIconPanel.Icons).ToLowerInvariant());
 
                 foreach (var icon in Model.Icons)
                 {
@@ -50,7 +50,7 @@ namespace Evvofen.ObvoRa.Model.Serialization.MicTemplates
             ObjectSerializer.LoadXml(el);
 
             // Icons from every "icons" element are collected, in document order, into one list.
-            var iconBarEls = el.Elements(nameof(TouchMicTemplateIconPanel.Icons).ToLower());
+            var iconBarEls = el.Elements(nameof(TouchMicTemplateIconPanel.Icons).ToLowerInvariant());
 
             var iconEls = iconBarEls.Elements("icon");
 
