@@ -280,10 +280,13 @@ namespace Evvofen.ObvoRa.Model.Serialization.MicTemplates
             mainEl.Add(pttEl);
 
             XElement pickersEl = new XElement("pickers");
+            int pickerPageNum = 1;
             if(this.Model.Pages != null)
             {
                 foreach(TouchMicTemplatePage page in this.Model.Pages)
                 {
+                    page.PageNumber = pickerPageNum;
+                    pickerPageNum++;
                     // The "meta" value is the page number, a comma and the page type name, for
                     // example "2,Zones". It uses the invariant culture so the number is never
                     // written with culture-specific digits or grouping.
@@ -453,12 +456,11 @@ namespace Evvofen.ObvoRa.Model.Serialization.MicTemplates
             XElement buttonsEl = new XElement("buttons");
             if(this.Model.Pages != null)
             {
-                // Page numbers are reassigned 1, 2, 3... in list order only here, and this loop
-                // writes them into the model's pages, so it is a side effect on the model. The
-                // picker and data entry loops above run earlier and use whatever PageNumber each
-                // page held before, while the icon grid and flight-info loops below use the
-                // renumbered values. Moving this renumbering changes the "meta" and "x" values
-                // those sections emit.
+                // Page numbers are reassigned 1, 2, 3... in list order here and in the picker
+                // loop above, and these loops write them into the model's pages, so it is a side
+                // effect on the model. The data entry loop above and the icon grid and
+                // flight-info loops below use the renumbered values. Moving this renumbering
+                // changes the "meta" and "x" values those sections emit.
                 foreach(TouchMicTemplatePage page in this.Model.Pages)
                 {
                     page.PageNumber = pageNum;
@@ -485,7 +487,7 @@ namespace Evvofen.ObvoRa.Model.Serialization.MicTemplates
                     // The page's own background image takes precedence. Without one, the page
                     // falls back to the template-wide background color.
                     backgroundEl.Add(
-                        !string.IsNullOrWhiteSpace(page.BackgroundImageName) ? new XAttribute("image", page.BackgroundImageName) : new XAttribute("color", this.Model.BackgroundColor)
+                        !string.IsNullOrWhiteSpace(page.BackgroundImageName) ? new XAttribute("image", page.BackgroundImageName) : (this.Model.BackgroundColor != null ? new XAttribute("color", this.Model.BackgroundColor) : null)
                         );
                     // Each background element goes directly under the template root rather than
                     // under "buttons". The same applies to the fasScreen elements further down.
@@ -585,7 +587,7 @@ namespace Evvofen.ObvoRa.Model.Serialization.MicTemplates
                                     XElement unusedEl = new XElement("unused");
                                     unusedEl.Add(new XAttribute("text", string.Empty));
                                     unusedEl.Add(new XAttribute("color", string.Empty));
-                                    unusedEl.Add(new XAttribute("iconFile", icon.IconUrl));
+                                    unusedEl.Add(new XAttribute("iconFile", icon.IconUrl ?? string.Empty));
                                     unusedEl.Add(new XAttribute("url", string.Empty));
                                     unusedEl.Add(new XAttribute("refreshMS", "0"));
                                     gridEl.Add(unusedEl);
