@@ -16,9 +16,9 @@ namespace Evvofen.ObvoRa.Model.Serialization
 
         public override XElement BuildXml()
         {
-            // The EQ copy is taken in the constructor, so base EQ fields changed on the model
-            // after construction are not written.
-            var xml = EQSerializer.BuildXml();
+            // A fresh EQ copy is taken here, so base EQ fields changed on the model
+            // after construction are written.
+            var xml = new EQXmlSerializer(GenerateEQ(Model)).BuildXml();
 
             if (Model.Index.HasValue)
                 xml.Add(new XAttribute("id", Model.Index));
