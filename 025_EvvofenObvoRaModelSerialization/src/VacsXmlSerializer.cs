@@ -627,9 +627,9 @@ namespace Evvofen.ObvoRa.Model.Serialization
             {
                 writer.WriteStartElement("actions");
 
-                // On save, a Switch action is written only when its input is an Odyssey or MC
-                // switchboard. Every action of any other type is written.
-                foreach (var a in Model.Actions.Where(a => a.Type != ActionTypes.Switch || a.InputType == DeviceTypes.OdysseySwitchboard || a.InputType == DeviceTypes.MCSwitchboard).OrderBy(a => a.ID).Select(act => new VacsActionXmlSerializer(act)))
+                // On save, a Switch action is written only when its input is one of the four
+                // device types kept on load. Every action of any other type is written.
+                foreach (var a in Model.Actions.Where(a => a.Type != ActionTypes.Switch || a.InputType == DeviceTypes.OdysseySwitchboard || a.InputType == DeviceTypes.MCSwitchboard || a.InputType == DeviceTypes.Cs1000StationCard || a.InputType == DeviceTypes.LastResortIP).OrderBy(a => a.ID).Select(act => new VacsActionXmlSerializer(act)))
                 {
                     writer.WriteRaw(a.BuildXml().ToString());
                 }
