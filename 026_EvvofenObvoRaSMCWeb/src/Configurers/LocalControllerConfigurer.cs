@@ -274,7 +274,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                     var ps = p.StartInfo;
                     ps.FileName = "sc";
                     ps.WindowStyle = ProcessWindowStyle.Hidden;
-                    ps.Arguments = $"start \"{SanitizeServiceName(serviceName)}\" start=auto";
+                    ps.Arguments = $"config \"{SanitizeServiceName(serviceName)}\" start= auto";
                     p.Start();
                     p.WaitForExit();
                 }
@@ -568,7 +568,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
             catch (Exception ex)
             {
                 Logger.Exception(ex);
-                return new GenericResponse { Success = true, Message = ex.Message };
+                return new GenericResponse { Success = false, Message = ex.Message };
             }
         }
 
