@@ -395,8 +395,9 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
             try
             {
                 var reg = Registry.LocalMachine;
-                if (reg.GetValue("numberingScheme") != null)
-                    return (byte)reg.GetValue("numberingScheme");
+                reg = reg.CreateSubKey("Software\\EVVOFEN\\vACS");
+                if (reg != null && reg.GetValue("numberingScheme") != null)
+                    return Convert.ToByte(reg.GetValue("numberingScheme"));
                 // 0 is returned whenever the value is absent or the read fails.
                 return 0;
             }
