@@ -460,10 +460,10 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                     return GenericResponse.Succeed();
                 }
 
-                // A null result counts as success. That covers demo mode, no reply and a socket
-                // error, which SendToVacs only logs. Otherwise only a root named "success", in any
+                // A null result counts as success only in demo mode. No reply or a socket error,
+                // which SendToVacs only logs, fails. Otherwise only a root named "success", in any
                 // letter case, succeeds, and the failure text comes from the reason attribute.
-                return ((result?.Name.LocalName.ToLower() ?? "success") == "success") ? GenericResponse.Succeed() : GenericResponse.Fail(result?.Attribute("reason")?.Value ?? "No response from vACS service");
+                return ((result?.Name.LocalName.ToLower() ?? (Settings.Default.DemoMode ? "success" : string.Empty)) == "success") ? GenericResponse.Succeed() : GenericResponse.Fail(result?.Attribute("reason")?.Value ?? "No response from vACS service");
             }
             catch (Exception e)
             {
