@@ -8,8 +8,8 @@ namespace Evvofen.ObvoRa.SMC.Web.Entities
     [DataContract]
     public class TakeFormatEntry
     {
-        public int BitRate { get; set; }
-        public int Frequency { get; set; }
-        public string[] Subdirectories { get; set; }
+        [DataMember] public int BitRate { get; set; }
+        [DataMember] public int Frequency { get; set; }
+        [DataMember] public string[] Subdirectories { get; set; }
     }
 }
