@@ -114,9 +114,8 @@ namespace Evvofen.ObvoRa.SMC.Web.Repositories
 					entry.File.Save(filename);
 				}
 
-				response = TouchScreenMicDataFilePacker.PackageMicFiles(savePath, verticalTemplateEntries, verticalImages)
-				                   ? GenericResponse.Succeed(null)
-				                   : GenericResponse.Fail("Error packaging mic files", null);
+				if (!TouchScreenMicDataFilePacker.PackageMicFiles(savePath, verticalTemplateEntries, verticalImages))
+					response = GenericResponse.Fail("Error packaging mic files", null);
 				return response;
 			}
 			catch (Exception e)
@@ -221,10 +220,9 @@ namespace Evvofen.ObvoRa.SMC.Web.Repositories
 					if (File.Exists(path))
 					{
 						if (relPath.Contains(".vbk"))
-							RestoreConfig(path);
+							return RestoreConfig(path);
 						else
-							RestoreTakes(path);
-						return new GenericResponse { Success = true };
+							return RestoreTakes(path);
 					}
 
 					return new GenericResponse { Success = false, Message = "File does not exist." };
@@ -237,8 +235,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Repositories
 			}
 
 			var el = XElement.Load(relPath);
-			RestoreConfigBackupXml(el);
-			return new GenericResponse { Success = true };
+			return RestoreConfigBackupXml(el);
 		}
 
 		/// <summary>
@@ -855,7 +852,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Repositories
 		public List<string> GetTakeLocations()
 		{
 			var takeDirectories = Directory.GetDirectories(Default.PATH_MESSAGES);
-			return takeDirectories.Where(takeDirectory => takeDirectory.ToLower().Contains("lang")).Select(takeDirectory => takeDirectory.ToLower().Replace(Default.PATH_MESSAGES, string.Empty)).ToList();
+			return takeDirectories.Where(takeDirectory => takeDirectory.ToLower().Contains("lang")).Select(takeDirectory => takeDirectory.ToLower().Replace(Default.PATH_MESSAGES.ToLower(), string.Empty)).ToList();
 		}
 
 		/// <summary>
