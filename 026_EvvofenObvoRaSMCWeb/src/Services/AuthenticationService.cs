@@ -23,6 +23,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Services
         private static readonly IPasswordHasher PasswordHasher = new PasswordHasher();
         public static readonly TimeSpan OperationsTimeout = TimeSpan.FromSeconds(10);
         private static System.DirectoryServices.AccountManagement.PrincipalContext _domainContext;
+        private static readonly object DomainContextLock = new object();
 
         #region  properties
 
@@ -88,14 +89,17 @@ namespace Evvofen.ObvoRa.SMC.Web.Services
                         // full name.
                         string user = userName.Split('\\', '/').Last();
 
-                        if (DomainContext.ValidateCredentials(user, password))
+                        lock (DomainContextLock)
                         {
-                            // Reads the field directly, which relies on the DomainContext access
-                            // just above having filled it. If the context could not be created,
-                            // that access throws and the catch below logs it.
-                            System.DirectoryServices.AccountManagement.UserPrincipal domainPrincipal = System.DirectoryServices.AccountManagement.UserPrincipal.FindByIdentity(_domainContext, userName);
+                            if (DomainContext.ValidateCredentials(user, password))
+                            {
+                                // Reads the field directly, which relies on the DomainContext access
+                                // just above having filled it. If the context could not be created,
+                                // that access throws and the catch below logs it.
+                                System.DirectoryServices.AccountManagement.UserPrincipal domainPrincipal = System.DirectoryServices.AccountManagement.UserPrincipal.FindByIdentity(_domainContext, userName);
 
-                            return this.GetDomainUser(domainPrincipal, userName);
+                                return this.GetDomainUser(domainPrincipal, userName);
+                            }
                         }
                     }
                     catch (Exception ex)
