@@ -454,9 +454,10 @@ namespace Evvofen.ObvoRa.SMC.Web.Services
                     foreach (var n in xmlUpdate.Descendants("device"))
                     {
                         ret = await UpdateConfig(n);
-                        saveVacsResponse = ret;
+                        if (saveVacsResponse == null || (saveVacsResponse.Success && ret != null && !ret.Success))
+                            saveVacsResponse = ret;
                     }
-                    ret = saveVacsResponse;
+                    ret = saveVacsResponse ?? new GenericResponse { Success = true };
                     break;
 
                 case "device":
