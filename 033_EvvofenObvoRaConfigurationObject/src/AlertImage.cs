@@ -314,6 +314,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                             // buffer is handed to the dispatcher and left at position zero.
                             var ms = new MemoryStream();
                             responseStream.CopyTo(ms);
+                            ms.Position = 0;
                             Deployment.Current.Dispatcher.BeginInvoke(() =>
                                 {
                                     var image = imageSource as BitmapImage;
