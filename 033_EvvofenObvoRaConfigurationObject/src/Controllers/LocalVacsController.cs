@@ -63,7 +63,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 		#region Editing
 		/// <summary>
 		/// Takes a snapshot only on the first BeginEdit. Nested calls keep the original snapshot
-		/// until EndEdit clears it. MemberwiseClone copies the fields shallowly, so each collection
+		/// until EndEdit or CancelEdit clears it. MemberwiseClone copies the fields shallowly, so each collection
 		/// is replaced with clones of its items. Otherwise the snapshot would share the live lists,
 		/// and CancelEdit could not restore them.
 		/// </summary>
@@ -145,6 +145,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 				BusEntries = _beo._busEntries;
 
 				TtsVoices = _beo._ttsVoices;
+
+				_beo = null;
 			}
 
 			base.CancelEdit();
@@ -961,11 +963,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 				// so later IP or mask changes do not recompute it.
 				if (string.IsNullOrWhiteSpace(_dhcpLowRange)
 				    && !string.IsNullOrWhiteSpace(Netmask) && !string.IsNullOrWhiteSpace(IP)
-				    && IP != Device.EmptyIP && Netmask != Device.EmptyIP)
+				    && IP != Device.EmptyIP && Netmask != Device.EmptyIP
+				    && IPAddress.TryParse(IP, out var ipAddress) && IPAddress.TryParse(Netmask, out var maskAddress))
 				{
 					//calculate the low end
-					var ip = IPAddress.Parse(IP).GetAddressBytes();
-					var mask = IPAddress.Parse(Netmask).GetAddressBytes();
+					var ip = ipAddress.GetAddressBytes();
+					var mask = maskAddress.GetAddressBytes();
 
 					for (int i = 0; i < 4; ++i)
 					{
@@ -1024,11 +1027,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 				// The high end is computed and cached under the same conditions as the low end.
 				if (string.IsNullOrWhiteSpace(_dhcpHighRange)
 				    && !string.IsNullOrWhiteSpace(Netmask) && !string.IsNullOrWhiteSpace(IP)
-				    && IP != Device.EmptyIP && Netmask != Device.EmptyIP)
+				    && IP != Device.EmptyIP && Netmask != Device.EmptyIP
+				    && IPAddress.TryParse(IP, out var ipAddress) && IPAddress.TryParse(Netmask, out var maskAddress))
 				{
 					//calculate the high end
-					var ip = IPAddress.Parse(IP).GetAddressBytes();
-					var mask = IPAddress.Parse(Netmask).GetAddressBytes();
+					var ip = ipAddress.GetAddressBytes();
+					var mask = maskAddress.GetAddressBytes();
 					var result = new byte[4];
 					for (int i = 0; i < 4; ++i)
 					{
