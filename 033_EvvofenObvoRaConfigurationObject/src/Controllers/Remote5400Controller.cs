@@ -208,7 +208,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 		[Hidden]
 		public int? BridgeDeviceID
 		{
-			get { return AudioTransport != AudioTransportType.Remote5400 ? null : _bridgeDeviceId; }
+			get { return !CanHaveBridgeDevice ? null : _bridgeDeviceId; }
 			set
 			{
 				if (_bridgeDeviceId != value)
@@ -227,7 +227,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 		[Hidden]
 		public bool CanHaveBridgeDevice
 		{
-			get { return AudioTransport == AudioTransportType.Remote5400 || AudioTransport == AudioTransportType.DanteBridge; }
+			get { return AudioTransport == AudioTransportType.CobranetBridge || AudioTransport == AudioTransportType.DanteBridge; }
 		}
 
 		/// <summary>
@@ -504,9 +504,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 						if(d?.Type == DeviceTypes.Dante)
 							e.Accepted = true;
 					}
-					else if (controllerAudioTransportType == AudioTransportType.Remote5400 &&
-							 AudioTransport == AudioTransportType.DanteBridge ||
-							 AudioTransport == AudioTransportType.Remote5400 &&
+					else if (controllerAudioTransportType == AudioTransportType.CobranetBridge &&
+							 AudioTransport == AudioTransportType.CobranetBridge ||
+							 AudioTransport == AudioTransportType.CobranetBridge &&
 							 controllerAudioTransportType == AudioTransportType.DanteBridge)
 					{
 						if(d?.Type == DeviceTypes.Cobranet)
