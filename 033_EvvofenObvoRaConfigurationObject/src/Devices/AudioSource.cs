@@ -361,7 +361,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         public override void CancelEdit()
         {
             base.CancelEdit();
-            _beo?.MergeInto(this);
+            if (_beo != null) MergeInto(_beo);
             _beo = null;
         }
 
