@@ -715,10 +715,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 			if (_beo==null)
 				return;
 			
+			BGMDeviceID = _beo.BGMDeviceID;
 			// The channel is restored through BGMChannel, which resolves back to an index through
 			// the feeds available at restore time.
 			BGMChannel = _beo.BGMChannel;
 			BGMEnable = _beo.BGMEnable;
+			DelayMS = _beo._delayMs;
 			EmergencyOffset= _beo.EmergencyOffset;
 			NightTimeOffset= _beo.NightTimeOffset;
 			// The snapshot's levels are cloned again, so the snapshot itself is never handed out
