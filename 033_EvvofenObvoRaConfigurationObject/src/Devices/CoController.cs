@@ -84,9 +84,10 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         public override void CancelEdit()
         {
             base.CancelEdit();
-            // Going through the setter re-raises the change notification; beo is not cleared here,
-            // so a later BeginEdit keeps the old snapshot.
+            // Going through the setter re-raises the change notification; beo is cleared here,
+            // so a later BeginEdit takes a fresh snapshot.
             if(beo != null) IpAddress = beo.IpAddress;
+            beo = null;
         }
 
         public override void BeginEdit()
