@@ -581,7 +581,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 if (value == transmitters) return;
                 // The setter stores a copy, so later changes to the caller's list do not reach
                 // this device. Setting the same instance raises no change notification.
-                transmitters = value != null ? new List<ICobranetTransmitter>(value) : null;
+                transmitters = value != null ? new List<ICobranetTransmitter>(value) : new List<ICobranetTransmitter>();
                 RaisePropertyChanged(() => Transmitters);
             }
         }
