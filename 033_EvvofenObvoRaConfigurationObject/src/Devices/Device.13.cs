@@ -271,8 +271,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 // Transmitters is read.
                 txFilledOut = false;
                 RaisePropertyChanged(() => Transmitters);
-                // ParentSystem must be set here, since it is dereferenced without a null check.
-                ParentSystem.InvalidateInputs();
+                // Without a ParentSystem there are no inputs to invalidate.
+                ParentSystem?.InvalidateInputs();
             }
         }
 
