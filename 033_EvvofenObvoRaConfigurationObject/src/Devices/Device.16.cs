@@ -124,9 +124,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                             }
                             return null;
                         case DeviceTypes.VisPanel:
-                            // A panel is numbered only once it has at least one zone. This path
-                            // reads ParentSystem without a null check.
-                            if (Total > 0 && !start.HasValue)
+                            // A panel is numbered only once it has at least one zone and a
+                            // parent system.
+                            if (Total > 0 && !start.HasValue && ParentSystem != null)
                                 Start = ParentSystem.NextZoneNumber(0, MaxZones, this);
                             return start;
                         // A remote never assigns its own start. Its single zone exists only after
