@@ -90,7 +90,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 // On a system that is not Dante, modules are dropped as soon as this is read.
                 // UDC_C1 is the one type that keeps its modules regardless of the system's Dante
                 // setting.
-                if (!(ParentSystem?.IsDante ?? false) && danteModules.Any() && Type != DeviceTypes.UDC_C1)
+                if (!(ParentSystem?.IsDante ?? false) && (danteModules?.Any() ?? false) && Type != DeviceTypes.UDC_C1)
                 {
                     danteModules?.Clear();
                     return danteModules;
