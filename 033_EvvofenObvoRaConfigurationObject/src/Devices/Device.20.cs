@@ -201,7 +201,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 			}
 
 			// now merge my zones
-			if (dev2.Zones.Count > 0)
+			if (dev2.Zones != null && dev2.Zones.Count > 0)
 			{
 				// A zone is matched by ID. A missing zone is added as a clone, then its
 				// description and audio settings are overwritten from the source.
@@ -233,7 +233,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 					found.Description = z.Description;
 				}
 			}
-			if (dev2.IPAddresses.Any(string.IsNullOrEmpty) && dev2.IPAddresses.Any())
+			if (!dev2.IPAddresses.Any(string.IsNullOrEmpty) && dev2.IPAddresses.Any())
 			{
 				var newData = dev2.IPAddresses.ToList();
 				// make sure I have a container..
