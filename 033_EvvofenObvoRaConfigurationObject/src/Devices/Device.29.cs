@@ -71,7 +71,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
             // The index is taken before Remove because it is lost afterwards; it decides which
             // neighbour becomes selected.
-            var removeIndex = CoControllers.IndexOf(CurrentlySelectedCoController);
+            var removeIndex = CoControllers.IndexOf(cc);
             CoControllers.Remove(cc);
 
             // Picks the item that moved into the removed slot, or the new last one when the tail
