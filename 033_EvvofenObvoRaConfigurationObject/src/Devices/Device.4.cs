@@ -265,10 +265,10 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices {
         public IVacsTake IntercomRequestAcknowledgementTone { 
             get {
                 // Read into a local first, so the type-gated getter runs once instead of once per
-                // chime. Unlike the lookups above, this one has no null check on ParentSystem or
-                // its Chimes.
+                // chime. Like the lookups above, it is null when ParentSystem or its Chimes is
+                // missing.
                 var toneId = IntercomRequestAcknowledgementToneID;
-                return ParentSystem.Chimes.FirstOrDefault(chime => chime.ID == toneId);
+                return ParentSystem?.Chimes?.FirstOrDefault(chime => chime.ID == toneId);
             }
             set {
                 // Writes the backing field directly and raises both notifications itself. The ID
@@ -284,10 +284,10 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices {
         
         public IAnnouncementClass IntercomAnnouncementClass {
             get {
-                // Same pattern as the tone above. It throws if ParentSystem or its
+                // Same pattern as the tone above. It is null if ParentSystem or its
                 // AnnouncementClasses is null.
                 var classId = IntercomAnnouncementClassID;
-                return ParentSystem.AnnouncementClasses.FirstOrDefault(a => a.ID == classId);
+                return ParentSystem?.AnnouncementClasses?.FirstOrDefault(a => a.ID == classId);
             }
             set {
                 if (value != null)
