@@ -32,8 +32,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 }
 
                 // The default slots are only built when the collection is empty, so a loaded or
-                // user-edited list is never replaced; building them via a new collection drops the
-                // CollectionChanged hook attached above.
+                // user-edited list is never replaced; the new collection built for them gets the
+                // CollectionChanged hook attached again.
                 if ((this.Type == DeviceTypes.BMAD || this.Type == DeviceTypes.SAMP || this.Type == DeviceTypes.TDIS16)
                     && this.ampSlots != null && !this.ampSlots.Any())
                 {
@@ -58,6 +58,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                                             new AmpSlot(
                                                 this, 8, AmpTypes.InputMono, true)
                                         };
+                    this.ampSlots.CollectionChanged += this.AmpSlotsCollectionChanged;
                 }
                 else if (this.Type == DeviceTypes.STA4 || this.Type == DeviceTypes.TDIS)
                 {
@@ -79,6 +80,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                                                 new AmpSlot(
                                                     this, 6, AmpTypes.StereoVirtual, true), 
                                             };
+                        this.ampSlots.CollectionChanged += this.AmpSlotsCollectionChanged;
                     }
                 }
        
@@ -291,9 +293,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                         }
                     }
 
-                    // ParentSystem is used here without a null check, unlike the zone clean-up
-                    // above.
-                    this.ParentSystem.InvalidateInputs();
+                    // ParentSystem may be null, as in the zone clean-up above.
+                    if (this.ParentSystem != null)
+                    {
+                        this.ParentSystem.InvalidateInputs();
+                    }
+
                     this.RaisePropertyChanged(() => this.HasAlternateSource);
                     this.RaisePropertyChanged(() => this.CanBeBgmSource);
                 }
