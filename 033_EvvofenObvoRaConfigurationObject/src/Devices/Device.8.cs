@@ -73,6 +73,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         {
             get
             {
+                if (levels == null && (Type == DeviceTypes.DTC_Mic8Xbus || IsIpSpeaker))
+                    levels = new Dictionary<string, ILevel>();
+
                 // A Mic8Xbus always exposes two microphone levels and four auxiliary levels.
                 if (Type == DeviceTypes.DTC_Mic8Xbus)
                 {
