@@ -62,7 +62,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
         {
             get
             {
-                var types = Types.ToList().Where(t => t != EQType.None).ToList();
+                var types = (Types ?? Enumerable.Empty<EQType>()).ToList().Where(t => t != EQType.None).ToList();
 
                 if (types.Count == 1)
                 {
@@ -628,6 +628,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
                 CenterFrequency = beo.CenterFrequency;
                 Class = beo.Class;
                 Gain = beo.Gain;
+                Slope = beo.Slope;
 
                 beo = null;
             }
