@@ -25,8 +25,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
         public const int LoPassID = 98;
 
         /// <summary>
-        /// Built once, on the first call, from whatever bandsPerChannel that call passes, and then
-        /// reused for every channel.
+        /// Built from the bandsPerChannel of the call, and rebuilt when a call passes a different
+        /// count; otherwise reused for every channel.
         /// </summary>
         private static int[] obvoraCenterFrequencies;
         
@@ -431,7 +431,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
 
         static int GetObvoRaCenterFrequency(int bandID, int bandsPerChannel)
         {
-            if (obvoraCenterFrequencies == null)
+            if (obvoraCenterFrequencies == null || obvoraCenterFrequencies.Length != bandsPerChannel)
             {
                 // Band 18 (index 17) is pinned at 1000 Hz. Bands above it step up by 2^(1/3) ≈
                 // 1.26 and bands below step down by the same ratio. For example, index 18 gives
@@ -485,6 +485,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
                 // set to its saved value.
                 this.GainRampStart = this.beo.GainRampStart;
                 this.GainRampEnd = this.beo.GainRampEnd;
+                this.beo = null;
             }
             base.CancelEdit();
         }
