@@ -46,7 +46,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Importers
             foreach (var row in rows)
             {
                 var newRow = new Dictionary<string, string>();
-                for (int i = 0; i < row.Count; i++)
+                for (int i = 0; i < row.Count && i < columnNames.Count; i++)
                 {
                     // Keys are stored lower-cased, so every lookup in Import lowers the column
                     // constant to match. The required-column check above still compares header
@@ -68,6 +68,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Importers
 
         public void Import()
         {
+            if (Rows == null)
+                return;
             foreach (var row in Rows)
             {
                 string val;
