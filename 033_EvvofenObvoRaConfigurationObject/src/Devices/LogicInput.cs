@@ -138,7 +138,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             get
             {
                 return this.Owner.Actions.FirstOrDefault(
-                    a => a.EntryCode == this.ID + this.InputOffset() && a.LogicState == LogicStates.Off);
+                    a => a.LogicID == this.ID + this.InputOffset() && a.LogicState == LogicStates.Off);
             }
         }
 
