@@ -51,7 +51,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         }
         public override string DisplayString
         {
-            get { return Run.DisplayString + " - " + Zone.DisplayString; }
+            get { return Run.DisplayString + " - " + ZoneDescription; }
         }
         public bool IsLastSelectedEntry
         {
