@@ -301,8 +301,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 // The collection is refilled item by item so the change handler runs and the
                 // enabled state and summary follow the restored keys. Activation type and polarity
                 // are not restored from the snapshot.
-                this.triggerKeys.Clear();
-                foreach(IFaultTriggerKey k in beo.triggerKeys)
+                this.TriggerKeys.Clear();
+                foreach(IFaultTriggerKey k in beo.triggerKeys ?? Enumerable.Empty<IFaultTriggerKey>())
                 {
                     this.triggerKeys.Add(k);
                 }
