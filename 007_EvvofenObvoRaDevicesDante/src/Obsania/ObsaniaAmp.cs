@@ -259,15 +259,15 @@ public abstract class ObsaniaAmp : Generic.GenericDanteDevice, IRequiresInitiali
                     throw new InvalidOperationException("Response to SendFirmwareBlobAsync was invalid");
                 }
 
-                index += 256;
-                sequenceNumber++;
-
                 var actualChecksum = (resp[0] << 8) + resp[1];
 
                 if (actualChecksum != expectedChecksum)
                 {
                     throw new FormatException("Checksum received does not match excepted checksum. Retransmit packet.");
                 }
+
+                index += 256;
+                sequenceNumber++;
 
                 consecutiveErrors = 0;
             }
@@ -452,10 +452,11 @@ public abstract class ObsaniaAmp : Generic.GenericDanteDevice, IRequiresInitiali
 
         if (timeout.HasValue && enabled)
         {
+            _locateTimeoutCanceller?.Cancel();
             _locateTimeoutCanceller = new CancellationTokenSource();
             System.Threading.Tasks.Task.Delay(timeout.Value, _locateTimeoutCanceller.Token).ContinueWith(async (t) =>
             {
-                if (t.IsCompleted)
+                if (!t.IsCanceled)
                 {
                     await SetLocateEnabledAsync(false).ConfigureAwait(false);
                 }
