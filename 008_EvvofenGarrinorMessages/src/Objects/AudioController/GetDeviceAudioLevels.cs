@@ -53,8 +53,8 @@ namespace Evvofen.Garrinor.Messages.Objects.AudioController
         }
 
         /// <summary>
-        /// Layout: a base byte at 0, a count at 1, then key/value byte pairs from byte 2. Every
-        /// pair present is read, whatever the count says.
+        /// Layout: a base byte at 0, a count at 1, then key/value byte pairs from byte 2. Only the
+        /// counted pairs are read.
         /// </summary>
         public override void SetFields(byte[] fields)
         {
@@ -65,7 +65,7 @@ namespace Evvofen.Garrinor.Messages.Objects.AudioController
                 int index = 2;
                 if (fields.Length >= ((totalLevelsToSet*2) + 2))
                 {
-                    while (index < fields.Length)
+                    while (index < (totalLevelsToSet*2) + 2)
                     {
                         // The key is read before the value, because the indexes are evaluated from
                         // left to right.
