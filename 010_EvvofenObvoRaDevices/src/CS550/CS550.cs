@@ -127,17 +127,21 @@ namespace Evvofen.ObvoRa.Devices.CS550
         {
             get
             {
-                // Channel is the zero-based index of the first non-silent submap, or -1 if all are
-                // silent.
+                // Channel is the one-based number of the first non-silent submap, to match the
+                // setter below, or null if all are silent.
                 var monitorSubmap = CobranetModule.Receivers.First().SubMaps.ToList().FindIndex(a => a != CobranetAudioReceivingChannel.Silence);
                 var monitorBundle = CobranetModule.Receivers.First().Bundle;
 
-                return new CobranetAudioSource { Bundle = monitorBundle, Channel = monitorSubmap };
+                return new CobranetAudioSource { Bundle = monitorBundle, Channel = monitorSubmap >= 0 ? monitorSubmap + 1 : (int?)null };
             }
             set
             {
-                // Setter takes a one-based channel (null means 1), so Channel 3 writes index 2;
-                // this differs from the getter's zero-based index.
+                // Setter takes a one-based channel (null means 1), so Channel 3 writes index 2.
+                // Other submaps are silenced first, so only one route stays active.
+                for (int i = 0; i < CobranetModule.Receivers.First().SubMaps.Count(); i++)
+                {
+                    CobranetModule.Receivers.First().SubMaps[i] = CobranetAudioReceivingChannel.Silence;
+                }
                 CobranetModule.Receivers.First().SubMaps[(value.Channel ?? 1) - 1] = CobranetAudioReceivingChannel.SubChannel2;
                 CobranetModule.Receivers.First().Bundle = value.Bundle ?? 0;
             }
@@ -146,7 +150,13 @@ namespace Evvofen.ObvoRa.Devices.CS550
         public async Task SetMonitorSourceAsync(CobranetAudioSource source)
         {
             // Passes the channel straight through, with null meaning 0, unlike the setter above,
-            // which defaults to 1 and subtracts one.
+            // which defaults to 1 and subtracts one. Other submaps are silenced, so only one route
+            // stays active.
+            for (int i = 1; i <= CobranetModule.Receivers.First().SubMaps.Count(); i++)
+            {
+                if (i != (source.Channel ?? 0))
+                    await CobranetModule.Receivers.First().SetSubMapAsync(i, CobranetAudioReceivingChannel.Silence).ConfigureAwait(false);
+            }
             await CobranetModule.Receivers.First().SetSubMapAsync(source.Channel ?? 0, CobranetAudioReceivingChannel.SubChannel2).ConfigureAwait(false);
             await CobranetModule.Receivers.First().SetBundleAsync(source.Bundle ?? 0).ConfigureAwait(false);
         }

@@ -273,9 +273,8 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
         internal SnmpProperty<FixedPoint8X23> CobranetReceiver4DuckLevel => this.InstantiateProperty<FixedPoint8X23>("Input Processing Block/CN RX4 Ducker/Ducker", "dynamic_ducker", "dsp_depth");
 
         /// <summary>
-        /// Ten bands in this order: parametric 1 to 8, then the high pass, then the low pass.
-        /// Parametric9Filter exists in the description but is not yielded here, so consumers see
-        /// ten bands, not eleven. Reordering the sequence changes which band each index refers to.
+        /// Eleven bands in this order: parametric 1 to 8, then the high pass, then the low pass,
+        /// then parametric 9. Reordering the sequence changes which band each index refers to.
         /// </summary>
         public IEnumerable<IEQCurveBand> MasterEQ
         {
@@ -291,6 +290,7 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
                 yield return this.Parametric8Filter;
                 yield return this.HighPassFilter;
                 yield return this.LowPassFilter;
+                yield return this.Parametric9Filter;
             }
         }
 
@@ -423,8 +423,8 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
 
         /// <summary>
         /// Uses the same band order as MasterEQ, eight parametrics then the high pass and low pass,
-        /// and likewise leaves out DirectOutParametric9Filter. Code that indexes either chain can
-        /// rely on the same layout.
+        /// then DirectOutParametric9Filter. Code that indexes either chain can rely on the same
+        /// layout.
         /// </summary>
         public IEnumerable<IEQCurveBand> DirectOutEQ
         {
@@ -440,6 +440,7 @@ namespace Evvofen.ObvoRa.Devices.Intercoms
                 yield return DirectOutParametric8Filter;
                 yield return DirectOutHighPassFilter;
                 yield return DirectOutLowPassFilter;
+                yield return DirectOutParametric9Filter;
             }
         }
 

@@ -119,6 +119,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
         private void ReceiveLoop()
         {
             var message = new StringBuilder();
+            var decoder = Encoding.UTF8.GetDecoder();
             var buffer = new ArraySegment<byte>(new byte[4092]);
             var taskFactory = new JoinableTaskFactory(new JoinableTaskContext());
             while (!_connectionCloser.IsCancellationRequested && _socket?.State == WebSocketState.Open)
@@ -133,7 +134,8 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                         break;
                     }
 
-                    message.Append(Encoding.UTF8.GetString(buffer.Array, 0, result.Count));
+                    var chars = new char[decoder.GetCharCount(buffer.Array, 0, result.Count, result.EndOfMessage)];
+                    message.Append(chars, 0, decoder.GetChars(buffer.Array, 0, result.Count, chars, 0, result.EndOfMessage));
                     if (result.EndOfMessage)
                     {
                         var response = message.ToString().Deserialize();

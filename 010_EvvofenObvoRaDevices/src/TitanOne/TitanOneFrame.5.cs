@@ -211,6 +211,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                 var pagingChannel = new PagingChannel() {Id = this.ChannelNumber.ToString(), OverallLevel = level};
                 if (await (await this.Owner.GetConnectionAsync().ConfigureAwait(false)).PostAsync(this.PathPagingChannel, pagingChannel).ConfigureAwait(false))
                 {
+                    ClearMemoryCache(Owner._pagingChannelCache);
                     ChannelLevel = level;
                 }
                 else
@@ -239,6 +240,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                 var pagingChannel = new PagingChannel() {Id = this.ChannelNumber.ToString(), PageLevel = level};
                 if (await (await this.Owner.GetConnectionAsync().ConfigureAwait(false)).PostAsync(this.PathPagingChannel, pagingChannel).ConfigureAwait(false))
                 {
+                    ClearMemoryCache(Owner._pagingChannelCache);
                     PagingLevel = level;
                 }
                 else

@@ -39,6 +39,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet
             for (var i = 0; i < subMaps.Length; i++)
             {
                 await Owner.Mib.TxSubChannelTable[TransmitterNumber - 1, i].TxSubMap.SetAsync((int)subMaps[i]).ConfigureAwait(false);
+                this[i + 1] = subMaps[i];
             }
         }
 

@@ -27,11 +27,10 @@ namespace Evvofen.ObvoRa.Devices.IPX.Messages
         public IPXFile File { get; private set; }
         public static GetFileResponseMessage Create(HttpResponseMessage message, JoinableTaskFactory tf)
         {
-            // A non-OK status gives a response with Valid set but no File, so callers must check
-            // the status or File as well as Valid.
+            // A non-OK status gives a response with Valid false and no File.
             if (message.StatusCode != HttpStatusCode.OK)
             {
-                return new GetFileResponseMessage(message) { Valid = true };
+                return new GetFileResponseMessage(message) { Valid = false };
             }
             var dict = message.Content.DeserializeObject(tf);
             // When the body does not parse into an IPXFile, Create returns null instead of an
