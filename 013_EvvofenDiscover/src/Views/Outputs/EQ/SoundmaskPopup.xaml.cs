@@ -74,7 +74,7 @@ public partial class SoundmaskPopup : ReactiveWindow<SoundMaskViewModel>
         {
             Close();
         }
-        else ViewModel.ApplyCommand.Execute().Subscribe(_ => Dispatcher.BeginInvoke(new Action(Close)));
+        else ViewModel.ApplyCommand.Execute().Subscribe(_ => Dispatcher.BeginInvoke(new Action(Close)), _ => { });
     }
 
     private void CloseButton_OnClick(object sender, RoutedEventArgs e)
