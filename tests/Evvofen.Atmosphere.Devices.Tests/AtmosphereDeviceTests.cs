@@ -23,5 +23,23 @@ namespace Evvofen.Atmosphere.Devices.Tests
                 device.Dispose();
             }
         }
+
+        [Fact]
+        public async Task MixerIsReachedAgainAfterItDropsTheConnection()
+        {
+            using (var mixer = new AtmosphereStandIn("Lobby"))
+            {
+                var device = new Azm4 { IP = IPAddress.Loopback };
+                Assert.Equal("Lobby", await device.GetNameAsync());
+
+                mixer.DropConnections();
+                await Task.Delay(500);
+
+                Assert.True(await device.InitializeAsync());
+                Assert.Equal("Lobby", await device.GetNameAsync());
+                Assert.Equal(2, mixer.AuthReplies.Count);
+                device.Dispose();
+            }
+        }
     }
 }

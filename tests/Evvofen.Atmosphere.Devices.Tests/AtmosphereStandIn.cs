@@ -29,6 +29,13 @@ namespace Evvofen.Atmosphere.Devices.Tests
 
         public List<string> AuthReplies { get; } = new List<string>();
 
+        private readonly List<TcpClient> _clients = new List<TcpClient>();
+
+        public void DropConnections()
+        {
+            lock (_clients) _clients.ForEach(c => c.Close());
+        }
+
         private async Task AcceptAsync()
         {
             while (true)
@@ -42,6 +49,7 @@ namespace Evvofen.Atmosphere.Devices.Tests
                 {
                     return;
                 }
+                lock (_clients) _clients.Add(client);
                 _ = Task.Run(() => Serve(client));
             }
         }
@@ -69,7 +77,7 @@ namespace Evvofen.Atmosphere.Devices.Tests
                         }
                     }
                 }
-                catch (IOException)
+                catch (Exception e) when (e is IOException || e is ObjectDisposedException)
                 {
                 }
             }

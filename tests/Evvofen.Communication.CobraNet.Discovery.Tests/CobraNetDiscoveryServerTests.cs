@@ -45,11 +45,14 @@ namespace Evvofen.Communication.CobraNet.Discovery.Tests
                         Assert.True(found.TryTake(out var e2, 5000));
                         Assert.Equal(IPAddress.Parse("192.0.2.51"), e2.IpAddress);
 
-                        // A payload whose first byte is not 1 marks the sender seen but reports nothing.
+                        // A payload whose first byte is not 1 reports nothing, and the sender's next
+                        // valid beacon is still reported.
                         var other = PhysicalAddress.Parse("00-60-2B-01-02-04");
                         sender.SendPacket(Beacon(other, 2, new byte[] { 192, 0, 2, 52 }));
-                        sender.SendPacket(Beacon(other, 1, new byte[] { 192, 0, 2, 52 }));
                         Assert.False(found.TryTake(out _, 1000));
+                        sender.SendPacket(Beacon(other, 1, new byte[] { 192, 0, 2, 52 }));
+                        Assert.True(found.TryTake(out var e3, 5000));
+                        Assert.Equal(IPAddress.Parse("192.0.2.52"), e3.IpAddress);
 
                         sender.Close();
                         cancel.Cancel();

@@ -71,5 +71,30 @@ namespace Evvofen.Discover.Tests
             Assert.Equal("new", _device.Password);
             Assert.Equal("new", _device.SessionPassword);
         }
+
+        [Fact]
+        public void Opening_an_aux_input_sends_nothing_to_it()
+        {
+            var aux = new AuxInputStandIn { AuxLevel = -10, MuteState = true };
+
+            new AuxInputChannelViewModel(aux);
+
+            Assert.Empty(aux.Sent);
+        }
+
+        /// <summary>
+        /// Stand-in for a mutable aux input: keeps what is sent to it.
+        /// </summary>
+        private class AuxInputStandIn : Evvofen.ObvoRa.Devices.Configuration.Channels.Inputs.IMutableAuxInputChannel
+        {
+            public List<string> Sent { get; } = new List<string>();
+            public int InputNumber => 1;
+            public double AuxLevel { get; set; }
+            public bool? MuteState { get; set; }
+            public Task SetAuxLevelAsync(double level) { Sent.Add("level " + level); AuxLevel = level; return Task.CompletedTask; }
+            public Task<double> GetAuxLevelAsync() => Task.FromResult(AuxLevel);
+            public Task SetMuteStateAsync(bool muteState) { Sent.Add("mute " + muteState); MuteState = muteState; return Task.CompletedTask; }
+            public Task<bool> GetMuteStateAsync() => Task.FromResult(MuteState ?? false);
+        }
     }
 }

@@ -31,5 +31,19 @@ namespace Evvofen.Discover.Tests
             Assert.Equal((FilterTypes.HighPass, 6), (bands[0].FilterType, bands[0].Slope));
             Assert.Equal(FilterTypes.LowPass, bands[1].FilterType);
         }
+
+        [Fact]
+        public void A_pass_band_keeps_the_slope_the_amp_holds()
+        {
+            var amp = new AL003M("dante-service", "AL003M-1", "vendor");
+            var band = amp.Channels.Single().SoundmaskBands.OfType<IEQPassFilter>().First();
+            band.Slope = 12;
+            var vm = new SoundMaskViewModel(amp, amp.Channels);
+
+            var high = Assert.Single(vm.HighPassBands);
+            Assert.Equal(12, high.Slope);
+            high.ApplyTo(band);
+            Assert.Equal(12, band.Slope);
+        }
     }
 }

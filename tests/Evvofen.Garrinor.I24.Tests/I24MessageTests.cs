@@ -58,6 +58,47 @@ namespace Evvofen.Garrinor.I24.Tests
         }
 
         [Fact]
+        public void XmlDefinedMethod_GroupFollowedByAParameter_IsBuiltAndReadBack()
+        {
+            var defs = new i24Defs();
+            defs.Load(@"<defs><methods>
+  <method id=""1m2"" name=""Demo"">
+    <sendparameters>
+      <parameter name=""Count"" type=""1"" />
+      <!-- repeated per count -->
+      <parameter name=""Item"" type=""2"" repeatcontroller=""0"" />
+      <parameter name=""Tail"" type=""1"" />
+    </sendparameters>
+    <replyparameters>
+      <parameter name=""Count"" type=""1"" />
+      <parameter name=""Item"" type=""2"" repeatcontroller=""0"" />
+      <parameter name=""Tail"" type=""1"" />
+    </replyparameters>
+  </method>
+  <!-- end of methods -->
+</methods></defs>");
+            var method = defs.matchMethod("1m2");
+            var msg = NewMessage(method.MethodID);
+            msg.Parameters.AddRange(new I24DataType[] { new UBYTE(2), new UWORD(10), new UWORD(20), new UBYTE(9) });
+
+            var bytes = method.buildMessage(msg);
+
+            Assert.Equal(msg.Message, bytes);
+            var expected = msg.Parameters.SelectMany(p => p.Data).ToArray();
+            Assert.Equal(expected, method.interpretSend(bytes).Parameters.SelectMany(p => p.Data).ToArray());
+            Assert.Equal(expected, method.interpretResponse(bytes).Parameters.SelectMany(p => p.Data).ToArray());
+        }
+
+        [Fact]
+        public void DspValues_AreStoredAtTheNearestStepAndInTheirOwnType()
+        {
+            // 125 Hz lies between byte 71 (122.3 Hz) and byte 72 (125.9 Hz).
+            Assert.Equal(72, ((UBYTE)new evvofenDECADE1(125)).Value);
+            Assert.Equal(31761, ((UWORD)new evvofenDECADE2(150)).Value);
+            Assert.Equal(new byte[] { 16 }, Assert.IsType<evvofenRATIO1>(I24DataType.GetI24Data(typeof(evvofenRATIO1), "2")).Data);
+        }
+
+        [Fact]
         public void ShortBuffer_IsRefused()
         {
             var error = Assert.Throws<Exception>(() => new i24Message(new byte[22]));

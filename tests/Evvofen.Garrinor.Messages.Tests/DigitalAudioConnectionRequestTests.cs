@@ -38,5 +38,29 @@ namespace Evvofen.Garrinor.Messages.Tests
             Assert.Equal(0x0123, read.BundleOrPortNumber);
             Assert.False(read.UseAlternateIP);
         }
+
+        [Fact]
+        public void AlternateAddressConnectToListedDevices_WithoutText_ReadsBackAsSent()
+        {
+            var request = new DigitalAudioConnectionRequest
+            {
+                ConnectionType = DigitalAudioConnectionTypes.CnctDestToRx,
+                ConnectionID = 7,
+                NodeIdOffset = 1,
+                DeviceIDs = new ushort[] { 0x0105, 0x0120 },
+                UseAlternateIP = true,
+                AlternateIP = "239.1.2.3",
+                AlternatePort = 5004
+            };
+
+            var read = new DigitalAudioConnectionRequest();
+            read.SetFields(request.GetFields());
+
+            Assert.Equal(new ushort[] { 0x0105, 0x0120 }, read.DeviceIDs);
+            Assert.True(read.UseAlternateIP);
+            Assert.Equal("239.1.2.3", read.AlternateIP);
+            Assert.Equal(5004, read.AlternatePort);
+            Assert.Null(read.AnnouncementText);
+        }
     }
 }

@@ -5,6 +5,7 @@ using Evvofen.Garrinor.Messages.Objects.AudioController;
 using Evvofen.Garrinor.Messages.Objects.I24;
 using Evvofen.Garrinor.Messages.Objects.NodeMonitor;
 using Evvofen.Garrinor.Messages.Objects.ReportReceiver;
+using Evvofen.Garrinor.Messages.Objects.ReportReceiver.Reports.AnnouncementActivity;
 using Evvofen.Garrinor.Messages.Objects.ReportReceiver.Reports.ButtonActivity;
 using Xunit;
 
@@ -72,6 +73,30 @@ namespace Evvofen.Garrinor.Messages.Tests
             var request = new RequestNetworkStatus { ResponseBehavior = ResponseBehaviors.DoNotRespond };
 
             Assert.Null(request.RespondAsRequested("127.0.0.1", new RequestNetworkStatusResponse(), 1));
+        }
+
+        [Fact]
+        public void DeviceRepliesAndReports_ReadBackTheirData()
+        {
+            // Direct command reply: status 0, length 3, data 7 8 9.
+            var direct = new ResponseMessage(0x1100, 0x8002, 1, new byte[] { 0, 3, 0, 7, 8, 9 }).InterpretResponse();
+            Assert.Equal(new byte[] { 7, 8, 9 }, Assert.IsType<DirectCommandResponse>(direct).Data);
+
+            // Levels with one counted pair and a stray byte after it.
+            var levels = new ResponseMessage(0x1100, 0x0115, 1, new byte[] { 1, 2, 0x30, 9 }).InterpretResponse();
+            Assert.Equal(0x30, Assert.Single(Assert.IsType<SetDeviceAudioLevels>(levels).AudioLevels).Value);
+
+            // Announcement 5 on zones 1 and 9, reported as a zone bitmap.
+            var activity = new ReportMessage<AnnouncementActivity>();
+            activity.SetFields(new byte[] { 11, 4, (byte)'S', 1, (5 << 2) | 1, 2, 3, 4, 0, 0x82, 0x01, 0x01 });
+            Assert.Equal(5, activity.Report.AnnouncementID);
+            Assert.Equal(new byte[] { 1, 9 }, activity.Report.Zones);
+
+            var sent = new ReportMessage<AnnouncementActivity> { Report = { AnnouncementID = 5, AnnouncementClass = 2, IsEmergency = true, Zones = new byte[0] } };
+            var received = new ReportMessage<AnnouncementActivity>();
+            received.SetFields(sent.GetFields());
+            Assert.Equal(5, received.Report.AnnouncementID);
+            Assert.Equal(2, received.Report.AnnouncementClass);
         }
     }
 }

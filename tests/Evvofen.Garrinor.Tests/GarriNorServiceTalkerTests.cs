@@ -15,7 +15,7 @@ namespace Evvofen.Garrinor.Tests
 {
     public sealed class TalkerFixture : IDisposable
     {
-        public GarriNorServiceStandIn Service { get; } = new GarriNorServiceStandIn();
+        public GarriNorServiceStandIn Service { get; set; } = new GarriNorServiceStandIn();
         public GarriNorServiceTalker Talker { get; }
 
         public TalkerFixture()
@@ -74,6 +74,18 @@ namespace Evvofen.Garrinor.Tests
             Assert.Equal(2, sends.Count);
             Assert.Equal(sends[0].MessageNum, sends[1].MessageNum);
             Assert.Equal(new byte[] { 9 }, sends[1].Fields);
+        }
+
+        [Fact]
+        public void ClosedTalker_OpensAgainOnARestartedService()
+        {
+            fixture.Talker.Close();
+            fixture.Service.Dispose();
+            fixture.Service = new GarriNorServiceStandIn { Device = (objectID, messageID, fields) => new byte[] { 0 } };
+
+            fixture.Talker.Open(2000);
+
+            Assert.NotNull(fixture.Talker.SendMessageWithRetries("127.0.0.1", 0x0100, 0x0007, new byte[] { 9 }, null, TimeSpan.FromSeconds(2), 1));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Evvofen.GUI.Tools;
+using Evvofen.ObvoRa.ConfigurationObjects.Controllers;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices;
 using Evvofen.ObvoRa.ConfigurationObjects.Devices.Importers;
 using Evvofen.ObvoRa.Types;
@@ -101,6 +102,46 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Tests
             }
             Assert.StartsWith("Invalid CSV definition.", Assert.Single(sent).Text);
             Assert.Empty(vacs.DeviceList);
+        }
+
+        [Fact]
+        public void ACsvRowLongerThanItsHeaderImportsAndARefusedCsvImportsNothing()
+        {
+            var vacs = new VACS();
+            Listen(this);
+            try
+            {
+                // A trailing comma gives a row one cell more than the header.
+                var columns = new[] { "Type", "IpAddress", "Description" };
+                new CsvImporter(vacs, columns, new List<IList<string>> { new[] { "MS528", "", "Desk mic", "" } }).Import();
+                Assert.Equal("Desk mic", Assert.Single(vacs.DeviceList).Description);
+
+                new CsvImporter(vacs, new[] { "Type" }, new List<IList<string>> { new[] { "MS528" } }).Import();
+                Assert.Single(vacs.DeviceList);
+            }
+            finally
+            {
+                Messenger.Default.Unregister(this);
+            }
+        }
+
+        [Fact]
+        public void DhcpRangesOfAnUnparsableAddressAreEmpty()
+        {
+            var controller = new LocalVacsController(new VACS()) { EnableDhcpServer = true, Netmask = "255.255.255.0" };
+            controller.IP = "10.0.0.";
+            Assert.Null(controller.DhcpLowRange);
+            Assert.Null(controller.DhcpHighRange);
+        }
+
+        [Fact]
+        public void CancelEditRestoresTheAudioSource()
+        {
+            var source = new AudioSource(new Device(new VACS(), DeviceTypes.MS528), 1, AudioFeedType.Bgm) { Description = "Lobby" };
+            source.BeginEdit();
+            source.Description = "Hall";
+            source.CancelEdit();
+            Assert.Equal("Lobby", source.Description);
         }
     }
 }

@@ -56,6 +56,26 @@ namespace Evvofen.ObvoRa.Devices.Dante.Tests
                 await Assert.ThrowsAsync<FirmwareOutdatedException>(() => amp.GetNameAsync());
             }
         }
+
+        [Fact]
+        public async Task MuteResendsTheDeviceLevelOrTheLevelJustSet()
+        {
+            using (var device = new ObsaniaAmpStandIn())
+            {
+                device.SetWord(AccParameter.VOL_CH1, AccParameter.VOL_CH1_H, 450);
+                var amp = new OneChannelAmp(device.Address) { obsaniaSendPort = device.Port };
+                await amp.InitializeAsync();
+                var channel = amp.Channels.Single();
+
+                // The level was never read: the device's own level goes out with the mute.
+                await channel.SetMuteStateAsync(true);
+                Assert.Equal((450, (byte)1), (device.GetWord(AccParameter.VOL_CH1, AccParameter.VOL_CH1_H), device.Registers[(int)AccParameter.MUTE_CH1]));
+
+                await channel.SetChannelLevelAsync(-12);
+                await channel.SetMuteStateAsync(false);
+                Assert.Equal((380, (byte)0), (device.GetWord(AccParameter.VOL_CH1, AccParameter.VOL_CH1_H), device.Registers[(int)AccParameter.MUTE_CH1]));
+            }
+        }
     }
 
     internal sealed class OneChannelAmp : ObsaniaAmpU<ObsaniaAmpInputChannelU, ObsaniaAmpPrimaryChannelU>

@@ -112,6 +112,29 @@ namespace Evvofen.ObvoRa.Devices.Tests
             Assert.Equal(4, band.FilterOrder.PropValue.Value);
         }
 
+        [Fact]
+        public async Task Connection_requests_count_every_pair_they_send()
+        {
+            _service.Device = (objectID, messageID, fields) =>
+            {
+                var reply = new i24Message(new aesMETHOD_ID(messageID), new aesMESSAGE_ID(0), i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NORMAL_ACK,
+                    new aesOBJECT_ADDR(0, 0, 0), new aesOBJECT_ADDR(0, 0x0012, 0));
+                reply.Parameters.Add(new UWORD(0));
+                return reply.GarriNorFields;
+            };
+            // One input (or transmitter) with two outputs (or sub-channels): two pairs.
+            var one = new UBYTE(1);
+            var pairs = new[] { new UBYTE(3), new UBYTE(4) }.ToLookup(o => one);
+
+            await new MatrixRouter(0x0034) { Device = new Destination() }.ConnectMultipleMethod.ExecuteAsync(ConnectMultiple.ConnectionActions.Connect, pairs);
+            var sent = _service.Sent.Last().Fields;
+            Assert.Equal(2, new UWORD(new[] { sent[15], sent[16] }).Value);
+
+            await new CobranetInterface(0x0035) { Device = new Destination() }.SetOutputConnectionMethod.ExecuteAsync(new UBYTE(1), pairs);
+            sent = _service.Sent.Last().Fields;
+            Assert.Equal(2, sent[15]);
+        }
+
         [Theory]
         [InlineData(102, FilterTypes.HighPass, 24, false)]
         [InlineData(101, FilterTypes.LowPass, 12, false)]

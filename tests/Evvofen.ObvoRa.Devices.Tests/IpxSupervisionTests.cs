@@ -45,6 +45,30 @@ namespace Evvofen.ObvoRa.Devices.Tests
             Assert.Equal("Over temperature", fault.Description);
         }
 
+        [Fact]
+        public async Task IPX_subscription_is_made_on_a_later_synchronize_after_a_refused_or_idless_answer()
+        {
+            using var amplifier = await StartStandInAsync();
+            var answers = new System.Collections.Generic.Queue<string>(new[] { null, "{}", "{\"id\":7}" });
+            amplifier.Api = request =>
+                request == "POST /authentication" ? "{\"token\":\"" + Guid.NewGuid() + "\"}" :
+                request == "POST /subscription" ? answers.Dequeue() :
+                null;
+            using var connection = new IPXConnection(IPAddress.Loopback, 7436);
+            await connection.ConnectAsync(TimeSpan.FromSeconds(5));
+            var authentication = new IPXAuthentication(connection);
+            var subscription = new IPXSubscription(connection);
+            subscription.Subscriptions.Add("faults");
+
+            Assert.True(await authentication.LoginAsync(null, null, null, "aabbcc"));
+            // Refused (404), then answered without an id: neither leaves the subscription stuck.
+            Assert.False(await subscription.SynchronizeAsync(SynchronizationType.Push, authentication));
+            Assert.True(await subscription.SynchronizeAsync(SynchronizationType.Push, authentication));
+            Assert.Null(subscription.SubscriptionId);
+            Assert.True(await subscription.SynchronizeAsync(SynchronizationType.Push, authentication));
+            Assert.Equal(7, subscription.SubscriptionId);
+        }
+
         /// <summary>Other worktrees' tests may hold the stand-in's port: wait for it.</summary>
         private static async Task<IpxStandIn> StartStandInAsync()
         {

@@ -49,6 +49,20 @@ namespace Evvofen.ObvoRa.Devices.Tests
         }
 
         [Fact]
+        public async Task IPX_reads_a_long_name_with_non_ASCII_characters_intact()
+        {
+            // Longer than the receive buffer, so the answer arrives in pieces that split characters.
+            string name = string.Concat(Enumerable.Repeat("é€", 2500));
+            _speaker.Api = request =>
+                request == "POST /authentication" ? "{\"token\":\"" + Guid.NewGuid() + "\"}" :
+                request == "GET /config/deviceinfo" ? "{\"Description\":\"" + name + "\"}" :
+                null;
+            var ipx = new IPX.IPX(IPAddress.Loopback, "00:11:22:AA:BB:CC");
+
+            Assert.Equal(name, await ipx.GetNameAsync());
+        }
+
+        [Fact]
         public async Task IPX_network_settings_are_posted_saved_and_read_back()
         {
             string gateway = "127.0.0.1";

@@ -58,6 +58,24 @@ namespace Evvofen.ObvoRa.Devices.Tests
         }
 
         [Fact]
+        public void A_failed_poll_of_one_property_reaches_the_callback()
+        {
+            var called = new System.Threading.ManualResetEventSlim();
+            Exception error = null;
+            var stop = SnmpMib.StartPolling(IPAddress.Loopback, _device.Mib.SysName, (property, e) => { error = e; called.Set(); }, null, 100);
+            try
+            {
+                Assert.True(called.Wait(5000));
+            }
+            finally
+            {
+                stop.Release();
+            }
+
+            Assert.NotNull(error);
+        }
+
+        [Fact]
         public async Task An_error_status_from_the_agent_surfaces_as_SnmpErrorException()
         {
             var e = await Assert.ThrowsAnyAsync<Exception>(() => _device.GetNameAsync());

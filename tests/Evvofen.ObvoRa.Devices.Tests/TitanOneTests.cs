@@ -54,6 +54,50 @@ namespace Evvofen.ObvoRa.Devices.Tests
         }
 
         [Fact]
+        public async Task A_frame_on_DHCP_stays_on_DHCP_when_only_its_gateway_is_set()
+        {
+            var api = _frame.Api;
+            _frame.Api = request =>
+                request == "GET /network" ? "{\"addressType\":\"dynamic\",\"ip\":\"0.0.0.0\",\"subnet\":\"255.0.0.0\",\"gateway\":\"127.0.0.1\"}" :
+                request == "POST /network" ? "{}" :
+                api(request);
+            var t112c = new T112C { IP = IPAddress.Loopback };
+
+            await t112c.SetIPAsync(null, null, IPAddress.Parse("127.0.0.254"));
+
+            string posted = Posted(_frame, "POST /network");
+            Assert.Contains("\"addressType\":\"dynamic\"", posted);
+            Assert.Contains("\"ip\":\"0.0.0.0\"", posted);
+            Assert.Contains("\"gateway\":\"127.0.0.254\"", posted);
+        }
+
+        [Fact]
+        public async Task Channel_levels_set_on_a_frame_are_read_back()
+        {
+            var api = _frame.Api;
+            string paging = "{\"id\":\"1\",\"bgmLevel\":-20,\"overallLevel\":-20,\"pageLevel\":-20}";
+            _frame.Api = request =>
+                request == "GET /pagesupervisor/pagingchannels/1" ? paging :
+                // The frame takes the posted level, which the test reads back.
+                request == "POST /pagesupervisor/pagingchannels/1" ? "{}" :
+                api(request);
+            var t112c = new T112C { IP = IPAddress.Loopback };
+            Assert.True(await t112c.InitializeAsync());
+            var channel = t112c[1];
+
+            Assert.Equal(-20, await channel.GetBgmLevelAsync());
+            paging = "{\"id\":\"1\",\"bgmLevel\":-5,\"overallLevel\":-20,\"pageLevel\":-20}";
+            await channel.SetBgmLevelAsync(-5);
+            Assert.Equal(-5, await channel.GetBgmLevelAsync());
+            paging = "{\"id\":\"1\",\"bgmLevel\":-5,\"overallLevel\":-6,\"pageLevel\":-20}";
+            await channel.SetChannelLevelAsync(-6);
+            Assert.Equal(-6, await channel.GetChannelLevelAsync());
+            paging = "{\"id\":\"1\",\"bgmLevel\":-5,\"overallLevel\":-6,\"pageLevel\":-7}";
+            await channel.SetPagingLevelAsync(-7);
+            Assert.Equal(-7, await channel.GetPagingLevelAsync());
+        }
+
+        [Fact]
         public async Task Soundmask_bands_find_their_noise_filters_and_pass_filters_are_saved_with_fixed_bandwidth_and_Q()
         {
             var t112c = new T112C { IP = IPAddress.Loopback };

@@ -103,6 +103,23 @@ namespace Evvofen.ObvoRa.LiveFeed.Tests
         }
 
         [Fact]
+        public void AHandlerAddedAfterAFailedStartOpensTheHub()
+        {
+            using (var feed = new LiveDataFeed { Host = "127.0.0.1:" + LiveFeedServerFixture.FreePort() })
+            {
+                EventHandler<FaultMessageReceivedEventArgs> first = (s, e) => { };
+                feed.FaultReceived += first;
+
+                feed.Host = _server.Host;
+                var fault = SendAndReceive<FaultMessageReceivedEventArgs>(h => feed.FaultReceived += h,
+                    h => feed.FaultReceived -= h,
+                    () => feed.SendFaultMessageAsync(new FaultMessage { FaultID = 4, Description = "Late" }));
+                Assert.Equal(4u, fault.Message.Message.FaultID);
+                feed.FaultReceived -= first;
+            }
+        }
+
+        [Fact]
         public void WithNoServerSubscribingDoesNotThrowAndSendingFails()
         {
             using (var feed = new LiveDataFeed { Host = "127.0.0.1:" + LiveFeedServerFixture.FreePort() })

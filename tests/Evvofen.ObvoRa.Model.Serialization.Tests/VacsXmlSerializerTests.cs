@@ -1,6 +1,13 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using System.Xml.Linq;
+using Evvofen.ObvoRa.Model.Devices;
+using Evvofen.ObvoRa.Model.MicTemplates;
+using Evvofen.ObvoRa.Model.Serialization.Devices;
+using Evvofen.ObvoRa.Model.Serialization.MicTemplates;
 using Evvofen.ObvoRa.Types;
 using Xunit;
 
@@ -145,6 +152,75 @@ namespace Evvofen.ObvoRa.Model.Serialization.Tests
             var rereadSerializer = new VacsXmlSerializer(reread);
             Assert.Equal(written.ToString(), rereadSerializer.BuildXml().ToString());
             Assert.Equal(writtenSchedule.ToString(), rereadSerializer.BuildToneScheduleXML(DateTime.MinValue).ToString());
+        }
+
+        [Fact]
+        public void SavedSettingsReadBackAsTheyWere()
+        {
+            var vacs = Load(XElement.Parse(@"
+<IEDvACSConfig>
+  <devices>
+    <device id='1'>
+      <Type value='Ceiling_Mics'/>
+      <IP instance='1' value='127.0.0.1' name='primary'/>
+      <IP instance='2' value='127.0.0.2' name='primary'/>
+      <IP instance='3' value='127.0.0.3' name='primary'/>
+      <IP instance='4' value='127.0.0.4' name='primary'/>
+      <IP instance='5' value='127.0.0.5' name='primary'/>
+    </device>
+  </devices>
+  <actions>
+    <action id='5' DeviceID='1' InputType='Cs1000StationCard'><Type value='Switch'/></action>
+  </actions>
+</IEDvACSConfig>"), XElement.Parse(Schedule));
+            var reread = Load(new VacsXmlSerializer(vacs).BuildXml(), XElement.Parse(Schedule));
+
+            var mic = reread.Devices.Single();
+            Assert.Equal("127.0.0.1", mic.Network.IpAddress);
+            Assert.Equal(new[] { "127.0.0.2", "127.0.0.3", "127.0.0.4", "127.0.0.5" }, mic.SubUnits.Select(u => u.Network.IpAddress));
+            Assert.Equal(5, Assert.Single(reread.Actions).ID);
+
+            var run = new MonitorTestRun();
+            new MonitorTestRunXmlSerializer(run).LoadXml(new MonitorTestRunXmlSerializer(new MonitorTestRun { Sequence = 3, Interval = 60 }).BuildXml());
+            Assert.Equal(3, run.Sequence);
+            Assert.Equal(60u, run.Interval);
+
+            var culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                var written = new AmbientXmlSerializer(new Ambient { ScalingConstant = 1.5 }).BuildXml();
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                var ambient = new Ambient();
+                new AmbientXmlSerializer(ambient).LoadXml(written);
+                Assert.Equal(1.5, ambient.ScalingConstant);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void MicLayoutPlacesEveryPartOfAPageOnThatPage()
+        {
+            var page = new TouchMicTemplatePage
+            {
+                PageTypeName = "Zones", PageNumber = 5, Width = 800,
+                Pickers = new List<TouchMicTemplateZonePicker> { new TouchMicTemplateZonePicker { HeaderText = "Zones", Left = 40 } },
+                Buttons = new List<TouchMicTemplateActionButton> { new TouchMicTemplateActionButton { Left = 40, BackgroundColor = "#000000", TextColor = "#FFFFFF", ActionType = "Live" } },
+                IconPanels = new List<TouchMicTemplateIconPanel> { new TouchMicTemplateIconPanel { Icons = new List<TouchMicTemplateActionIcon> { new TouchMicTemplateActionIcon() } } }
+            };
+            var template = new TouchMicTemplate { Name = "Lobby", LanguageCode = "en", HeaderBackgroundColor = "#000000", HeaderTextColor = "#FFFFFF", Pages = new List<TouchMicTemplatePage> { page } };
+
+            var layout = new TouchMicTemplateXmlSerializer(template).SerializeForMic();
+
+            var picker = layout.Element("pickers").Element("picker");
+            var button = layout.Element("buttons").Element("button");
+            Assert.Equal((string)button.Attribute("meta"), (string)picker.Attribute("meta"));
+            Assert.Equal((string)button.Attribute("x"), (string)picker.Attribute("x"));
+            Assert.Equal("", (string)layout.Element("iconGrids").Element("iconGrid").Element("unused").Attribute("iconFile"));
+            Assert.Null(layout.Element("background").Attribute("color"));
         }
 
         [Fact]

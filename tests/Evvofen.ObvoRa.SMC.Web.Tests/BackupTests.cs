@@ -38,5 +38,14 @@ namespace Evvofen.ObvoRa.SMC.Web.Tests
             Assert.True(service.RestoreConfigBackupXml(backup).Success);
             Assert.False(File.Exists(outside));
         }
+
+        [Fact]
+        public void Restoring_a_backup_that_cannot_be_read_fails()
+        {
+            var service = SmcWeb.Get<VACSDomainService>();
+            File.WriteAllText(Path.Combine(Properties.Settings.Default.PATH_WEBROOT, "broken.vbk"), "not a backup");
+
+            Assert.False(service.RestoreFileRelative("broken.vbk").Success);
+        }
     }
 }

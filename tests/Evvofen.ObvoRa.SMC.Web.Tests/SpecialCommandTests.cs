@@ -30,5 +30,13 @@ namespace Evvofen.ObvoRa.SMC.Web.Tests
                 Assert.Equal("busy", response.Message);
             }
         }
+
+        [Fact]
+        public void RunSpecialCommand_fails_when_vACS_cannot_be_reached()
+        {
+            var response = SmcWeb.Get<VACSDomainService>().RunSpecialCommand("<Reset/>");
+
+            Assert.False(response.Success);
+        }
     }
 }

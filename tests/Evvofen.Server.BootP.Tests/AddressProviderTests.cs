@@ -30,6 +30,17 @@ namespace Evvofen.Server.BootP.Tests
         }
 
         [Fact]
+        public void FixedEntryForAnAddressAlreadyTakenIsSkipped()
+        {
+            IAddressQueryProvider pool = new AddressProvider(Ip("10.0.0.10"), Ip("10.0.0.11"),
+                new[] { new KeyValuePair<PhysicalAddress, IPAddress>(M0, Ip("10.0.0.10")), new KeyValuePair<PhysicalAddress, IPAddress>(M1, Ip("10.0.0.10")) });
+
+            Assert.Equal(M0, pool.Lookup(Ip("10.0.0.10")));
+            Assert.Null(pool.Lookup(M1));
+            Assert.Equal(Ip("10.0.0.11"), pool.Request(M1));
+        }
+
+        [Fact]
         public void ResetKeepsOnlyEntriesInsideTheNewRange()
         {
             var provider = new AddressProvider(Ip("10.0.0.10"), Ip("10.0.0.11"));

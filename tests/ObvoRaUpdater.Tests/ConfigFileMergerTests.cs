@@ -79,5 +79,22 @@ namespace ObvoRaUpdater.Tests
             Assert.Equal("delivered", connections["NewDb"]);
             Assert.False(connections.ContainsKey("OldDb"));
         }
+
+        [Fact]
+        public void XmlValuesAreMergedWhole()
+        {
+            XElement Strings(params string[] values) => new XElement("ArrayOfString", values.Select(v => new XElement("string", v)));
+            XElement XmlSetting(string name, XElement value) => new XElement("setting", new XAttribute("name", name), new XAttribute("serializeAs", "Xml"), new XElement("value", value));
+            var source = Write("delivered.config", new XElement("configuration", new XElement("applicationSettings", new XElement("App.Properties.Settings",
+                XmlSetting("Hosts", Strings("delivered"))))));
+            var destination = Write("installed.config", new XElement("configuration", new XElement("applicationSettings", new XElement("App.Properties.Settings",
+                XmlSetting("Hosts", Strings("a", "b")), XmlSetting("LocalHosts", Strings("c"))))));
+
+            new WorkingCopyConfigFileMerger().MergeConfigFiles(source, destination, new ConfigUpdateEntry[0]);
+
+            var merged = XElement.Load(destination).Descendants("setting").ToDictionary(s => s.Attribute("name").Value, s => s.Element("value"));
+            Assert.Equal(new[] { "a", "b" }, merged["Hosts"].Element("ArrayOfString").Elements("string").Select(e => e.Value));
+            Assert.Equal(new[] { "c" }, merged["LocalHosts"].Element("ArrayOfString").Elements("string").Select(e => e.Value));
+        }
     }
 }
