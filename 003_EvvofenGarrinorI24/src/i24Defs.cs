@@ -43,6 +43,16 @@ namespace Evvofen.Garrinor.I24
             }
         }
 
+        // A repeat controller holds its count in one byte or in a two-byte word.
+        protected static int RepeatCount(Types.I24DataType controller)
+        {
+            if (controller.Data.Length == 1)
+                return controller.Data[0];
+            if (controller.Data.Length == 2)
+                return BitConverter.ToUInt16(controller.Data, 0);
+            return 0;
+        }
+
         public i24Message interpretResponse(byte[] response)
         {
             i24Message msg = new i24Message(response);
@@ -213,18 +223,7 @@ namespace Evvofen.Garrinor.I24
                         else
                         {
                             reps++;
-                            Types.I24DataType ctrl = ret[replyTypeList[i].repeatController];
-                            int repetitions = 0;
-                            if (ctrl.Data.Length == 1)
-                            {
-                                repetitions = ctrl.Data[0];
-                            }
-                            else if (ctrl.Data.Length == 2)
-                            {
-                                repetitions = BitConverter.ToUInt16(ctrl.Data, 0);
-                            }
-
-                            if (reps < repetitions)
+                            if (reps < RepeatCount(ret[replyTypeList[i].repeatController]))
                             {
                                 i = replyTypeList[i].repeatController + offset;
                             }

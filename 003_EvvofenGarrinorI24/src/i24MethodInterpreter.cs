@@ -201,18 +201,7 @@ namespace Evvofen.Garrinor.I24
                         else
                         {
                             reps++;
-                            I24DataType ctrl = ret[sendTypeList[i].repeatController];
-                            int repetitions = 0;
-                            if (ctrl.Data.Length == 1)
-                            {
-                                repetitions = ctrl.Data[0];
-                            }
-                            else if (ctrl.Data.Length == 2)
-                            {
-                                repetitions = BitConverter.ToUInt16(ctrl.Data, 0);
-                            }
-
-                            if (reps < repetitions)
+                            if (reps < RepeatCount(ret[sendTypeList[i].repeatController]))
                             {
                                 i = sendTypeList[i].repeatController + 1;
                             }
@@ -275,15 +264,7 @@ namespace Evvofen.Garrinor.I24
 
                 if (sendTypeList[index].repeatController >= 0)
                 {
-                    int repetitions = 0;
-                    if (msg.Parameters[sendTypeList[index].repeatController].Data.Length == 1)
-                    {
-                        repetitions = msg.Parameters[sendTypeList[index].repeatController].Data[0];
-                    }
-                    else if (msg.Parameters[sendTypeList[index].repeatController].Data.Length == 2)
-                    {
-                        repetitions = BitConverter.ToUInt16(msg.Parameters[sendTypeList[index].repeatController].Data, 0);
-                    }
+                    int repetitions = RepeatCount(msg.Parameters[sendTypeList[index].repeatController]);
 
                     if (index == (sendTypeList.Count - 1))
                     {

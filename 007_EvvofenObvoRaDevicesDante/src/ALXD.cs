@@ -78,8 +78,6 @@ namespace Evvofen.ObvoRa.Devices.Dante
 
         readonly SemaphoreSlim deviceCommLocker = new SemaphoreSlim(1, 1);
 
-        private IPAddress _exchangeIP;
-
         public async Task<List<string>> SendAndReceiveMessageAsync(string sendMessage, IPAddress IP)
         {
             byte[] datagram = Encoding.ASCII.GetBytes(sendMessage);
@@ -92,7 +90,6 @@ namespace Evvofen.ObvoRa.Devices.Dante
             await this.deviceCommLocker.WaitAsync().ConfigureAwait(false);
             try
             {
-                this._exchangeIP = IP;
                 // Up to 10 send-and-listen rounds; if every round stays silent, an empty list is
                 // returned rather than an exception.
                 while (retries < 10)
@@ -103,7 +100,7 @@ namespace Evvofen.ObvoRa.Devices.Dante
                         {
                             // The listener is started before the datagram goes out so a fast reply
                             // is not missed; it listens on receiveport for a fixed 200 ms window.
-                            var backgroundReceiveTask = Task.Run(() => ReceiveStringAsync(receiveport, TimeSpan.FromMilliseconds(200)));
+                            var backgroundReceiveTask = Task.Run(() => ReceiveStringAsync(receiveport, IP, TimeSpan.FromMilliseconds(200)));
 
                             using (UdpClient sender = new UdpClient())
                             {
@@ -146,7 +143,7 @@ namespace Evvofen.ObvoRa.Devices.Dante
             return receivedData;
         }
 
-        async Task<List<string>> ReceiveStringAsync(int port, TimeSpan duration)
+        async Task<List<string>> ReceiveStringAsync(int port, IPAddress IP, TimeSpan duration)
         {
             using (UdpClient receiver = new UdpClient())
             {
@@ -172,7 +169,7 @@ namespace Evvofen.ObvoRa.Devices.Dante
                         string message = Encoding.UTF8.GetString(receivedData);
                         // Packets are kept only when their sender matches the address the
                         // current request went to.
-                        if (remoteIPEndPoint.Address.ToString() == (this._exchangeIP ?? IP).ToString())
+                        if (remoteIPEndPoint.Address.ToString() == IP.ToString())
                             receivedPackets.Add(message);
                     }
                     catch

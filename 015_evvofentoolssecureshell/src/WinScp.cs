@@ -48,7 +48,9 @@ namespace evvofen.tools.secureshell
                                         string remoteFile,
                                         out string errOut,
                                         bool preserveTimestamp = false,
-                                        bool deleteLocalFileAfterUpload = false)
+                                        bool deleteLocalFileAfterUpload = false,
+                                        string sshPrivateKeyPath = null,
+                                        string privateKeyPassphrase = null)
         {
             bool bReturn = false;
             errOut = "";
@@ -60,7 +62,9 @@ namespace evvofen.tools.secureshell
                     HostName = hostName,
                     UserName = userName,
                     Password = password,
-                    SshHostKeyFingerprint = sshHostKeyFingerprint
+                    SshHostKeyFingerprint = sshHostKeyFingerprint,
+                    SshPrivateKeyPath = sshPrivateKeyPath,
+                    PrivateKeyPassphrase = privateKeyPassphrase
                 };
 
                 TransferOptions transferOptions = new TransferOptions();
@@ -96,43 +100,8 @@ namespace evvofen.tools.secureshell
                                     string remoteFile,
                                     out string errOut)
         {
-            bool bReturn = false;
-            errOut = "";
-            try
-            {
-                SessionOptions sessionOptions = new SessionOptions
-                {
-                    Protocol = Protocol.Scp,
-                    HostName = hostName,
-                    UserName = userName,
-                    Password = password,
-                    SshHostKeyFingerprint = sshHostKeyFingerprint,
-                    SshPrivateKeyPath = sshPrivateKeyPath,
-                    PrivateKeyPassphrase = privateKeyPassphrase
-                };
-
-                TransferOptions transferOptions = new TransferOptions();
-                transferOptions.FilePermissions = null;
-                transferOptions.PreserveTimestamp = false;
-
-                using (Session session = new Session())
-                {
-                    session.Open(sessionOptions);
-
-                    // Upload files
-                    TransferOperationResult transferResult =
-                        session.PutFiles(localFile, remoteFile, false, transferOptions);
-
-                    // Throw on any error
-                    transferResult.Check();
-                    bReturn = true;
-                }
-            }
-            catch (Exception ex)
-            {
-                errOut = ErrorMessage("Upload", ex);
-            }
-            return bReturn;
+            return UploadFile(hostName, userName, password, sshHostKeyFingerprint, localFile, remoteFile, out errOut,
+                              sshPrivateKeyPath: sshPrivateKeyPath, privateKeyPassphrase: privateKeyPassphrase);
         }
         public static bool Upload(string hostName,
                                     string userName,

@@ -69,18 +69,19 @@ namespace Evvofen.ObvoRa.Devices.Dna7800
                 return;
             
             // Each of the eight sub-map slots gets SRC only when the bundle is positive or not
-            // given and the slot number equals the requested channel, and NONE otherwise. For example, bundle
-            // 100 and channel 3 turn on slot 3 only, while bundle 0 turns off all eight. The
-            // writes run one after another, so a failure part way leaves the earlier slots already
-            // changed.
-            await Owner.Transmitters.First().SetSubMapAsync(0x01, ((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 0x01) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
-            await Owner.Transmitters.First().SetSubMapAsync(0x02, ((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 0x02) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
-            await Owner.Transmitters.First().SetSubMapAsync(0x03, ((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 0x03) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
-            await Owner.Transmitters.First().SetSubMapAsync(0x04, ((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 0x04) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
-            await Owner.Transmitters.First().SetSubMapAsync(0x05, ((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 0x05) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
-            await Owner.Transmitters.First().SetSubMapAsync(0x06, ((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 0x06) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
-            await Owner.Transmitters.First().SetSubMapAsync(0x07, ((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 0x07) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
-            await Owner.Transmitters.First().SetSubMapAsync(0x08, ((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 0x08) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
+            // given and the slot number equals the requested channel, and NONE otherwise. For
+            // example, bundle 100 and channel 3 turn on slot 3 only, while bundle 0 turns off all
+            // eight. The writes run one after another, so a failure part way leaves the earlier
+            // slots already changed.
+            var carriesAudio = destination.Bundle == null || destination.Bundle > 0;
+            await Owner.Transmitters.First().SetSubMapAsync(0x01, (carriesAudio && destination.Channel == 0x01) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
+            await Owner.Transmitters.First().SetSubMapAsync(0x02, (carriesAudio && destination.Channel == 0x02) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
+            await Owner.Transmitters.First().SetSubMapAsync(0x03, (carriesAudio && destination.Channel == 0x03) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
+            await Owner.Transmitters.First().SetSubMapAsync(0x04, (carriesAudio && destination.Channel == 0x04) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
+            await Owner.Transmitters.First().SetSubMapAsync(0x05, (carriesAudio && destination.Channel == 0x05) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
+            await Owner.Transmitters.First().SetSubMapAsync(0x06, (carriesAudio && destination.Channel == 0x06) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
+            await Owner.Transmitters.First().SetSubMapAsync(0x07, (carriesAudio && destination.Channel == 0x07) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
+            await Owner.Transmitters.First().SetSubMapAsync(0x08, (carriesAudio && destination.Channel == 0x08) ? CobranetAudioTransmittingChannel.SRC : CobranetAudioTransmittingChannel.NONE).ConfigureAwait(false);
         }
 
         /// <summary>

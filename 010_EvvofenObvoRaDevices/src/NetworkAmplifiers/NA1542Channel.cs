@@ -266,16 +266,17 @@ namespace Evvofen.ObvoRa.Devices.NetworkAmplifiers
             // The sub-maps are rewritten when a channel is given or when Bundle is 0. Bundle 0
             // clears all eight slots; otherwise only the slot equal to Channel carries this
             // channel's audio.
+            var carriesAudio = destination.Bundle == null || destination.Bundle > 0;
             if (destination.Channel != null || destination.Bundle == 0)
             {
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(1, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 1 ? ChannelNumber : 0)).ConfigureAwait(false);
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(2, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 2 ? ChannelNumber : 0)).ConfigureAwait(false);
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(3, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 3 ? ChannelNumber : 0)).ConfigureAwait(false);
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(4, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 4 ? ChannelNumber : 0)).ConfigureAwait(false);
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(5, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 5 ? ChannelNumber : 0)).ConfigureAwait(false);
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(6, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 6 ? ChannelNumber : 0)).ConfigureAwait(false);
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(7, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 7 ? ChannelNumber : 0)).ConfigureAwait(false);
-                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(8, (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 8 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(1, (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 1 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(2, (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 2 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(3, (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 3 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(4, (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 4 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(5, (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 5 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(6, (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 6 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(7, (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 7 ? ChannelNumber : 0)).ConfigureAwait(false);
+                await this.Owner.Transmitters.ElementAt(this.ChannelNumber - 1).SetSubMapAsync(8, (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 8 ? ChannelNumber : 0)).ConfigureAwait(false);
             }
         }
 

@@ -278,33 +278,34 @@ namespace Evvofen.ObvoRa.Devices.NetworkAmplifiers
             }
 
             // When Bundle is 0, all eight sub-maps are cleared even if Channel is null.
+            var carriesAudio = destination.Bundle == null || destination.Bundle > 0;
             if (destination.Channel != null || destination.Bundle == 0)
             {
                 // Sub-map n carries this channel only when the bundle is positive or null and n
                 // equals the requested channel; every other sub-map is set to 0.
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(1, 
-                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 1 ? 
+                    (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 1 ? 
                     ChannelNumber : 0)).ConfigureAwait(false);
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(2,
-                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 2 ?
+                    (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 2 ?
                     ChannelNumber : 0)).ConfigureAwait(false);
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(3,
-                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 3 ?
+                    (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 3 ?
                     ChannelNumber : 0)).ConfigureAwait(false);
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(4,
-                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 4 ?
+                    (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 4 ?
                     ChannelNumber : 0)).ConfigureAwait(false);
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(5,
-                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 5 ?
+                    (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 5 ?
                     ChannelNumber : 0)).ConfigureAwait(false);
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(6,
-                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 6 ?
+                    (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 6 ?
                     ChannelNumber : 0)).ConfigureAwait(false);
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(7,
-                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 7 ?
+                    (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 7 ?
                     ChannelNumber : 0)).ConfigureAwait(false);
                 await Owner.Transmitters.ElementAt(ChannelNumber - 1).SetSubMapAsync(8,
-                    (CobranetAudioTransmittingChannel)((destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 8 ?
+                    (CobranetAudioTransmittingChannel)(carriesAudio && destination.Channel == 8 ?
                     ChannelNumber : 0)).ConfigureAwait(false);
             }
         }

@@ -307,51 +307,52 @@ namespace Evvofen.ObvoRa.Devices.OutboxX2
             // With a null Channel and a non-zero Bundle, the sub-maps are left as they are. A
             // Bundle of 0 mutes all eight. Otherwise only the slot equal to Channel carries this
             // channel and the rest are muted.
+            var carriesAudio = destination.Bundle == null || destination.Bundle > 0;
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(1,
-                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 1
+                    carriesAudio && destination.Channel == 1
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(2,
-                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 2
+                    carriesAudio && destination.Channel == 2
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(3,
-                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 3
+                    carriesAudio && destination.Channel == 3
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(4,
-                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 4
+                    carriesAudio && destination.Channel == 4
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(5,
-                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 5
+                    carriesAudio && destination.Channel == 5
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(6,
-                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 6
+                    carriesAudio && destination.Channel == 6
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(7,
-                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 7
+                    carriesAudio && destination.Channel == 7
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
 
             if (destination.Channel != null || destination.Bundle == 0)
                 await Owner.Transmitters.First().SetSubMapAsync(8,
-                    (destination.Bundle == null || destination.Bundle > 0) && destination.Channel == 8
+                    carriesAudio && destination.Channel == 8
                         ? (CobranetAudioTransmittingChannel)ChannelNumber
                         : CobranetAudioTransmittingChannel.Silence).ConfigureAwait(false);
         }

@@ -335,13 +335,12 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                 // First throws if no mux has this id. A null response from the device skips the
                 // whole update without any error.
                 cachedCrossMuxes.Muxes.First(m => m.Id == selectorNumber.ToString()).Selection = selectorValue;
-                if (!await connection.PostAsync("/dsp/crossmuxes/", new[] { cachedCrossMuxes }).ConfigureAwait(false))
+                var posted = await connection.PostAsync("/dsp/crossmuxes/", new[] { cachedCrossMuxes }).ConfigureAwait(false);
+                ClearMemoryCache(this._crossMuxCache);
+                if (!posted)
                 {
-                    ClearMemoryCache(this._crossMuxCache);
                     throw new Exception("Could not set cross muxes.");
                 }
-
-                ClearMemoryCache(this._crossMuxCache);
             }
         }
 
@@ -365,13 +364,12 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                 }
 
                 cachedCrossMuxes.Muxes.First(m => m.Id == selectorNumber.ToString()).Selection = selectorValue;
-                if (!await connection.PostAsync("/dsp/crossmuxes/", new[] { cachedCrossMuxes }).ConfigureAwait(false))
+                var posted = await connection.PostAsync("/dsp/crossmuxes/", new[] { cachedCrossMuxes }).ConfigureAwait(false);
+                ClearMemoryCache(this._crossMuxCache);
+                if (!posted)
                 {
-                    ClearMemoryCache(this._crossMuxCache);
                     throw new Exception("Could not set cross muxes.");
                 }
-
-                ClearMemoryCache(this._crossMuxCache);
             }
         }
 

@@ -294,11 +294,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     }
 
                     // ParentSystem may be null, as in the zone clean-up above.
-                    if (this.ParentSystem != null)
-                    {
-                        this.ParentSystem.InvalidateInputs();
-                    }
-
+                    this.ParentSystem?.InvalidateInputs();
                     this.RaisePropertyChanged(() => this.HasAlternateSource);
                     this.RaisePropertyChanged(() => this.CanBeBgmSource);
                 }

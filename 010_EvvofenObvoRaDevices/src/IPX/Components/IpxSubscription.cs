@@ -70,11 +70,6 @@ namespace Evvofen.ObvoRa.Devices.IPX.Components
                 }
 
                 this.message = new SubscribeMessage(this.Subscriptions);
-                if (!await this.connection.SendMessageAsync(this.message, authentication).ConfigureAwait(false))
-                {
-                    this.AwaitingResponse = false;
-                    return false;
-                }
             }
             else
             {
@@ -82,21 +77,17 @@ namespace Evvofen.ObvoRa.Devices.IPX.Components
                 if (this.Subscriptions == null || !this.Subscriptions.Any())
                 {
                     this.message = new UnsubscribeMessage(this.SubscriptionId.Value);
-                    if (!await this.connection.SendMessageAsync(this.message, authentication).ConfigureAwait(false))
-                    {
-                        this.AwaitingResponse = false;
-                        return false;
-                    }
                 }
                 else // Otherwise update it.
                 {
                     this.message = new SubscribeMessage(this.SubscriptionId.Value, this.Subscriptions);
-                    if (!await this.connection.SendMessageAsync(this.message, authentication).ConfigureAwait(false))
-                    {
-                        this.AwaitingResponse = false;
-                        return false;
-                    }
                 }
+            }
+
+            if (!await this.connection.SendMessageAsync(this.message, authentication).ConfigureAwait(false))
+            {
+                this.AwaitingResponse = false;
+                return false;
             }
             return true;
         }

@@ -19,16 +19,8 @@ public class GetConnectionArray : I24Method
 
     public Task<i24Message> ExecuteAsync(ushort rowOffset)
     {
-        Collection<I24DataType> sendParameters;
         // A zero offset is sent in the request like any other offset.
-        if (rowOffset != 0)
-        {
-            sendParameters = new Collection<I24DataType> { (UWORD)rowOffset };
-        }
-        else
-        {
-            sendParameters = new Collection<I24DataType> { (UWORD)rowOffset };
-        }
+        Collection<I24DataType> sendParameters = new Collection<I24DataType> { (UWORD)rowOffset };
 
         return ExecuteAsync(sendParameters, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ALWAYS_ACK);
     }
