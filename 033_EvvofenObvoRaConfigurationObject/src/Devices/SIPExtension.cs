@@ -187,10 +187,10 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 // A locked extension shows the password-based label even when a TemplateID is set.
                 if (_isLocked)
                     return "Template based on Mic Password";
-                // This assumes Template resolves whenever TemplateID has a value. If the ID is
-                // stale or the extension is local, Template is null and this throws.
+                // If the ID is stale or the extension is local, Template is null and an empty
+                // string is returned.
                 if (_templateID.HasValue)
-                    return Template.DisplayString;
+                    return Template?.DisplayString ?? "";
                 return "";
             }
         }
@@ -851,9 +851,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             if (_beo != null)
             {
                 // HasAction is restored before Template because each setter clears the other.
-                // Restoring Template after it keeps the snapshot's template. AllowOutgoingCalls,
-                // IsBackup, AuthorizationId and DefinedActionID are not restored here.
+                // Restoring Template after it keeps the snapshot's template. DefinedActionID is
+                // not restored here.
                 HasAction = _beo.HasAction;
+                AllowOutgoingCalls = _beo._allowOutgoingCalls;
+                IsBackup = _beo._isBackup;
+                AuthorizationId = _beo._authorizationId;
                 Extension = _beo.Extension;
                 IsLocked = _beo.IsLocked;
                 // The snapshot's port getters run their own allocation check, so a forbidden or
