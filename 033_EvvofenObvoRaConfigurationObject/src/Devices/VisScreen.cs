@@ -406,6 +406,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
         private IVisScreen beo;
 
+        private List<IVisScreenMessage> _messagesBeforeEdit;
+
         public int NextMessageID()
         {
             // The appended 0 keeps Max from throwing on an empty sequence and makes the first ID
@@ -541,6 +543,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             if (beo == null)
             {
                 beo = Clone();
+                _messagesBeforeEdit = VisScreenMessages.ToList();
 
                 if (VisScreenMessages != null)
                 {
@@ -566,13 +569,22 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
             if (beo != null)
             {
-                // Only position and size are restored from the snapshot. The IDs and the list
-                // contents are not restored, so messages added or removed during the edit stay.
+                // Position, size, IDs and the message list are restored from the snapshot.
                 // Child items roll back through their own CancelEdit.
+                var snapshot = (VisScreen)beo;
                 Top = beo.Top;
                 Left = beo.Left;
                 Width = beo.Width;
                 Height = beo.Height;
+                SignID = snapshot._signID;
+                ZoneID = snapshot._zoneID;
+                DisplayID = snapshot._displayID;
+                VisScreenMessages = _messagesBeforeEdit;
+
+                if (CurrentlySelectedMessage != null && !VisScreenMessages.Contains(CurrentlySelectedMessage))
+                {
+                    CurrentlySelectedMessage = null;
+                }
 
                 if (VisScreenMessages != null)
                 {
