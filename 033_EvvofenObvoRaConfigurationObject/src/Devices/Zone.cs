@@ -299,15 +299,15 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             {
                 if ((this.Owner as IAmpSlotOwner)?.AmpSlots != null)
                 {
-                    // Unlike IsEnabled, there is no check on the Zones list or the slot count
-                    // here. A zone past the last slot makes the indexer throw.
+                    // Unlike IsEnabled, there is no check on the Zones list here. A zone past
+                    // the last slot is shown at half opacity.
                     int zoneIndex = this.Owner.Zones.IndexOf(this);
                     int slotIndex = zoneIndex / 2; // index is always zero-based
                     int channelNum = (zoneIndex % 2) + 1;
                     if (channelNum == 0) channelNum = 2; // since we need 1-2 here
                     // Zones whose channel is not provided by the slot's card are shown at half
                     // opacity.
-                    return ((IAmpSlotOwner)Owner).AmpSlots[slotIndex].CardNumChannels >= channelNum ? 1d : 0.5d;
+                    return ((IAmpSlotOwner)Owner).AmpSlots.Count > slotIndex && ((IAmpSlotOwner)Owner).AmpSlots[slotIndex].CardNumChannels >= channelNum ? 1d : 0.5d;
                 }
                 else
                 {
@@ -331,7 +331,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     if (channelNum == 0) channelNum = 2; // since we need 1-2 here
                     // A new brush is created on every read, and channels the card does not provide
                     // get a gray background.
-                    return ((IAmpSlotOwner)Owner).AmpSlots[slotIndex].CardNumChannels >= channelNum ? new SolidColorBrush(Colors.White) : new SolidColorBrush(Colors.Gray);
+                    return ((IAmpSlotOwner)Owner).AmpSlots.Count > slotIndex && ((IAmpSlotOwner)Owner).AmpSlots[slotIndex].CardNumChannels >= channelNum ? new SolidColorBrush(Colors.White) : new SolidColorBrush(Colors.Gray);
                 }
                 else
                 {
