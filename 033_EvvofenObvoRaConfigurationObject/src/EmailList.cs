@@ -195,9 +195,10 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             base.CancelEdit();
             if (this.beo != null)
             {
-                // Only the description and the addresses are rolled back; NotifyOnFault and ID
-                // keep their edited values.
+                // Only the description, NotifyOnFault and the addresses are rolled back; ID keeps
+                // its edited value.
                 this.Description = this.beo.Description;
+                this.NotifyOnFault = this.beo.NotifyOnFault;
                 // Clearing and refilling the existing collection keeps the subscribed handler and
                 // any bindings on the same instance.
                 this.EmailAddresses.Clear();
