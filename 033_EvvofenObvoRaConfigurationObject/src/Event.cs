@@ -492,6 +492,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                             // network stream, because SetSource runs later on the dispatcher.
                             var ms = new MemoryStream();
                             stream.CopyTo(ms);
+                            ms.Position = 0;
                             Deployment.Current.Dispatcher.BeginInvoke(() =>
                             {
                                 try { (imageSource as BitmapImage)?.SetSource(ms); imageSource_ImageOpened(imageSource, null); }
