@@ -316,9 +316,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             base.CancelEdit();
             if (_beo != null)
             {
-                // Only Description, PhoneNumbers and UserGroup are restored from the snapshot.
-                // Other properties keep their current values after a cancel.
+                // The editable values are restored from the snapshot.
                 Description = _beo.Description;
+                Password = _beo._password;
+                AcceptPhoneLogin = _beo._acceptPhoneLogin;
+                PhoneTemplateID = _beo._phoneTemplateID;
+                MicTemplateID528 = _beo._micTemplateID528;
+                TouchMicTemplateID = _beo._touchMicTemplateID;
                 // The list is refilled in place rather than replaced, so bindings to the existing
                 // collection see the restored items.
                 PhoneNumbers.Clear();
