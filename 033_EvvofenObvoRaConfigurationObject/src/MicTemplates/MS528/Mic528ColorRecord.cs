@@ -41,12 +41,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.MS528
         public double Brightness { get { return (0.2126 * RealColor.R + 0.7152 * RealColor.G + 0.0722 * RealColor.B); } }
 
         /// <summary>
-        /// This keeps the base object hash, so records that are equal by EVVOFENColor can still
-        /// hash differently.
+        /// The hash is taken from EVVOFENColor, so records that are equal by EVVOFENColor
+        /// hash the same.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return EVVOFENColor.GetHashCode();
         }
     }
 }
