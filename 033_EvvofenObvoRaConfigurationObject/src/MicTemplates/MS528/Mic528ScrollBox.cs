@@ -68,11 +68,25 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.MS528
 
         public IMic528ScrollBox Clone()
         {
-            // MemberwiseClone is shallow: the clone shares the same scroll item collection, colour
-            // records and parent button, and still has this instance registered as the
-            // collection's change handler, so adding items through the clone raises ScrollItemText
-            // changes on the original.
-            return this.MemberwiseClone() as Mic528ScrollBox;
+            // MemberwiseClone is shallow: the clone shares the colour records and parent button,
+            // so the scroll items are copied into a collection of its own, with its own handler.
+            Mic528ScrollBox clone = (Mic528ScrollBox)this.MemberwiseClone();
+            if (null != this.scrollItems)
+            {
+                clone.scrollItems = new ObservableCollection<IMic528ScrollItem>();
+                foreach (IMic528ScrollItem si in this.scrollItems)
+                {
+                    ModelTemplates.Mic528ScrollItem msi = new ModelTemplates.Mic528ScrollItem();
+                    si.ApplyToModel(msi);
+                    Mic528ScrollItem copy = new Mic528ScrollItem(clone);
+                    copy.ParseModel(msi);
+                    clone.scrollItems.Add(copy);
+                    if (si == this.currentlySelectedScrollItem)
+                        clone.currentlySelectedScrollItem = copy;
+                }
+                clone.scrollItems.CollectionChanged += clone.scrollItems_CollectionChanged;
+            }
+            return clone;
         }
 
         #endregion Public Methods
