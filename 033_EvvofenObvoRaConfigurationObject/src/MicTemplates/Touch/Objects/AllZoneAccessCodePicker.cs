@@ -70,7 +70,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects
                 // of the owner whose zone is at position n there. For example, codes 0, 12 and 5
                 // become the list 5, 12.
                 return this.Page?.Parent?.ParentSystem?.DeviceList?
-                    .Where(d => d.AccessCode != null && d.AccessCode != 0)
+                    .Where(d => d.AccessCode != null && d.AccessCode != 0 && d is IZoneOwner)
                     .OrderBy(d => d.AccessCode)
                     .Select(d => d.AccessCode.GetValueOrDefault())
                     .ToList();
@@ -107,7 +107,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects
             {
                 // Null zones are skipped so that each destination line names a real zone,
                 // tab-indented below the header text.
-                return string.Format("Header Text: {1}{0}Destinations: {2}", Environment.NewLine, this.HeaderText, string.Join(Environment.NewLine, this.Objects.Where(z => z != null).Select(z => "\t" + z.DisplayString)));
+                return string.Format("Header Text: {1}{0}Destinations: {2}", Environment.NewLine, this.HeaderText, string.Join(Environment.NewLine, (this.Objects ?? Enumerable.Empty<IZone>()).Where(z => z != null).Select(z => "\t" + z.DisplayString)));
             }
         }
 
@@ -202,7 +202,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects
 
             // Each call builds a fresh list, so these additions only reach a temporary copy. The
             // clone derives its codes from the same page anyway.
-            foreach (var item in this.ObjectIDs)
+            foreach (var item in this.ObjectIDs ?? new List<int>())
                 allZonePicker.ObjectIDs.Add(item);
 
             return allZonePicker;
