@@ -248,14 +248,14 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects
 
         public override ITouchMicTemplateObject Clone()
         {
-            // Only position, size and icons are copied; IconTextColor is not, so the clone reads
-            // the default colour until it is set.
+            // Position, size, IconTextColor and icons are copied.
             TouchMicTemplateIconPanel clone = new TouchMicTemplateIconPanel(Page)
             {
                 Height = this.Height,
                 Left = this.Left,
                 Top = this.Top,
-                Width = this.Width
+                Width = this.Width,
+                IconTextColor = this.IconTextColor
             };
 
             // The constructor already created an empty list; clearing it makes sure the clone
