@@ -459,9 +459,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch
 
 		public int NextObjectID()
 		{
-			// Object IDs continue from the highest existing one; Max throws when there are no
-			// objects on any page.
-			return Pages.SelectMany(p => p.Objects).Max(o => o.ID) + 1;
+			// Object IDs continue from the highest existing one; with no objects on any page
+			// the first ID is 1.
+			return Pages.SelectMany(p => p.Objects).Select(o => o.ID).DefaultIfEmpty(0).Max() + 1;
 		}
 
 		public override string DisplayString => Name;
