@@ -146,7 +146,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 // Restores through the setters so change notifications fire and defaults collapse
                 // back to null.
                 this.AudioIP = _beforeEditTx.AudioIP;
-                this.AudioPort = _beforeEditTx.AudioPort;
+                this.AudioPort = _beforeEditTx._audioPort;
             }
             _beforeEditTx = null;
             base.CancelEdit();
