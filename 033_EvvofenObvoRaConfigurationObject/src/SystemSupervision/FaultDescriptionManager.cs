@@ -141,7 +141,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.SystemSupervision
                 // Adds one "Fault From Device" entry for each device in the parent system that has
                 // no device-specific description yet. The list is copied with ToList so the device
                 // list is read once, before any entries are handed out.
-                foreach (var dev in ParentSystem.DeviceList.Where(device => this._deviceSpecificDescriptions.All(desc => desc.FaultDeviceID != device.ID)).ToList())
+                foreach (var dev in ParentSystem.DeviceList.Where(device => this.DeviceSpecificDescriptions.All(desc => desc.FaultDeviceID != device.ID)).ToList())
                 {
                     yield return new FaultDescription(this){Description = "Fault From Device (" + dev.DisplayString + ")", FaultDeviceID = dev.ID, FaultType = null,FaultNumber = null};
                 }
@@ -289,10 +289,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.SystemSupervision
                 }
                 if (this._deviceSpecificDescriptions != null)
                     this._deviceSpecificDescriptions.CollectionChanged -= this._DeviceSpecificDescriptions_CollectionChanged;
-                // Unlike the other list setters, this one raises no property change notification.
+                // Like the other list setters, this one raises a property change notification.
                 this._deviceSpecificDescriptions = value == null ? null : new ObservableCollection<IFaultDescription>(value);
                 if (this._deviceSpecificDescriptions != null)
                     this._deviceSpecificDescriptions.CollectionChanged += this._DeviceSpecificDescriptions_CollectionChanged;
+                this.RaisePropertyChanged(() => this.DeviceSpecificDescriptions);
             }
         }
 
