@@ -310,6 +310,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 // voices that took this language and gender meanwhile. The snapshot's Speed and
                 // Volume come back clamped or defaulted by their getters.
                 Name = _beforeeditobject.Name;
+                _gender = _beforeeditobject.Gender;
                 LanguageCode = _beforeeditobject.LanguageCode;
                 Speed = _beforeeditobject.Speed;
                 Volume = _beforeeditobject.Volume;
