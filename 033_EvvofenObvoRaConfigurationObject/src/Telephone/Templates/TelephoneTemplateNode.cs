@@ -317,15 +317,24 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Templates
 
         public ITelephoneTemplateNode Clone()
         {
-            // MemberwiseClone copies every field, including owner, parent system, commands and
-            // edit snapshot. Only the child list is replaced, with recursively cloned children, so
-            // the copy's subtree is separate from this one.
+            // MemberwiseClone copies every field, including owner, parent system and edit
+            // snapshot. The commands are reset so they bind to the copy, and the child list is
+            // replaced with recursively cloned children owned by the copy, so the copy's subtree
+            // is separate from this one.
             var clone = MemberwiseClone() as TelephoneTemplateNode;
             if (clone != null)
             {
+                clone.moveUpCommand = null;
+                clone.moveDownCommand = null;
                 clone.TemplateNodes = new ObservableCollection<ITelephoneTemplateNode>();
                 foreach (var child in this.templateNodes)
-                    clone.TemplateNodes.Add(child.Clone());
+                {
+                    var childClone = child.Clone();
+                    var childNode = childClone as TelephoneTemplateNode;
+                    if (childNode != null)
+                        childNode.Owner = clone;
+                    clone.TemplateNodes.Add(childClone);
+                }
                 return clone;
             }
             else return null;
@@ -344,7 +353,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Templates
                 KeyPress = this.KeyPress,
                 ActionID = this.ActionID,
                 Description = this.Description,
-                EntryCodeRange = SlotAction.EndEntryCode == null
+                EntryCodeRange = SlotAction == null ? null : SlotAction.EndEntryCode == null
                     ? SlotAction.EntryCode.ToString()
                     : $"{SlotAction.EntryCode}-{SlotAction.EndEntryCode}",
                 PromptForZoneGroup = this.PromptForZoneGroup,
@@ -362,7 +371,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Templates
             // The snapshot is taken only on the first BeginEdit. Repeated calls keep the state
             // from before the first edit, so CancelEdit restores that.
             if (beo == null)
+            {
                 beo = this.MemberwiseClone() as TelephoneTemplateNode;
+                if (beo != null && templateNodes != null)
+                    beo.templateNodes = new ObservableCollection<ITelephoneTemplateNode>(templateNodes);
+            }
             base.BeginEdit();
         }
 
