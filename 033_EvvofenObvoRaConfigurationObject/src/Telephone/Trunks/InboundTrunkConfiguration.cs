@@ -489,6 +489,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks {
 			// ExtensionAutoToUser set it yields null. The flag itself is not restored.
 			if ( beo != null ) {
 				AuthenticateAllPackets = beo.AuthenticateAllPackets;
+				AuthenticateCalls = beo.AuthenticateCalls;
 				ChallengeRealmType = beo.ChallengeRealmType;
 				ChallengeRealm = beo.ChallengeRealm;
 				Extension = beo.Extension;
