@@ -309,19 +309,17 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
             // the same instance.
             if (_beo != null)
             {
-                // The snapshot's getters return the effective values, fallbacks included. After a
-                // cancel, AuthenticationUsername, FromUsername and FromDomain therefore hold
-                // explicit copies and stop following Username or Realm. Example: with Username "a"
-                // and a blank auth name, the cancel stores "a", and a later change of Username to
-                // "b" leaves the auth name at "a".
-                AuthenticationUsername = _beo.AuthenticationUsername;
+                // AuthenticationUsername, FromUsername and FromDomain are restored from the
+                // snapshot's stored fields rather than its getters, so blank values keep following
+                // Username or Realm after a cancel.
+                AuthenticationUsername = _beo._authenticationUsername;
                 CallerIdInFrom = _beo.CallerIdInFrom;
                 DistinctTo = _beo.DistinctTo;
                 ExpireSeconds = _beo.ExpireSeconds;
                 Extension = _beo.Extension;
                 ExtensionInContact = _beo.ExtensionInContact;
-                FromDomain = _beo.FromDomain;
-                FromUsername = _beo.FromUsername;
+                FromDomain = _beo._fromDomain;
+                FromUsername = _beo._fromUsername;
                 Username = _beo.Username;
                 Password = _beo.Password;
                 Proxy = _beo.Proxy;
