@@ -569,9 +569,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
                     _beo.OutboundProxy = _outboundProxy.Clone();
                 }
                 // The extensions are cloned as well, because the list and its items belong to the
-                // device and are edited in place. Extensions must not be null at this point.
+                // device and are edited in place. With no list the snapshot stays empty.
                 _beoExtensions = new List<ISIPExtension>();
-                _beoExtensions.AddRange(Extensions.Select(x => x.Clone()));
+                if (Extensions != null) _beoExtensions.AddRange(Extensions.Select(x => x.Clone()));
             }
             base.BeginEdit();
         }
@@ -593,12 +593,17 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
                 _outboundProxy.HostName = _beo.OutboundProxy?.HostName;
                 _outboundProxy.Port = _beo.OutboundProxy?.Port;
                 DtmfType = _beo.DtmfType;
+                SipTransportType = _beo._sipTransportType;
+                RegistrationTimeoutSeconds = _beo.RegistrationTimeoutSeconds;
                 // The list is refilled in place with the cloned items, so the list instance stays
                 // the same while the items are new objects. The change events fire once per item.
-                Extensions.Clear();
-                foreach (var extension in _beoExtensions)
+                if (Extensions != null)
                 {
-                    Extensions.Add(extension);
+                    Extensions.Clear();
+                    foreach (var extension in _beoExtensions)
+                    {
+                        Extensions.Add(extension);
+                    }
                 }
                 UserDomain = _beo.UserDomain;
                 // Only Proxy and BackupProxy get explicit notifications here; the other endpoints
@@ -719,7 +724,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
         {
             // Local extensions are excluded from the count, so they never count against
             // ExtensionLimit.
-            return Extensions.Count(e => !e.IsLocal);
+            return Extensions?.Count(e => !e.IsLocal) ?? 0;
         }
 
         private bool CanAddExtensions()
