@@ -22,6 +22,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone
         private float _beoDialoutUserInactivityTimeoutSeconds;
         private IVacsTake _beoMonitoringTone;
         private float _beoRingingTimeoutSeconds;
+        private IAnnouncementClass _beoLiveAnncClass;
+        private IVacsTake _beoLiveDialoutChime;
+        private IAnnouncementClass _beoDelayedAnncClass;
+        private IVacsTake _beoDelayedDialoutChime;
+        private byte? _beoDelayedPlayCount;
+        private int? _beoDelayedRepeatInterval;
 
         public DialoutViewModel(IVacs parentSystem)
         {
@@ -112,7 +118,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone
             // them.
             if (!this.IsEditing)
             {
-                // These six values are what CancelEdit puts back. A property added to the snapshot
+                // These values are what CancelEdit puts back. A property added to the snapshot
                 // also needs a matching line in CancelEdit.
                 this._beoDialoutChime = this.IntercomDialoutChime;
                 this._beoMonitoringTone = this.IntercomDialoutMonitoringTone;
@@ -120,6 +126,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone
                 this._beoAnncClass = this.IntercomAnnouncementClass;
                 this._beoRingingTimeoutSeconds = this.DialoutRingingTimeoutSeconds;
                 this._beoDialoutUserInactivityTimeoutSeconds = this.DialoutUserInactivityTimeoutSeconds;
+                this._beoLiveAnncClass = this.LiveAnnouncementClass;
+                this._beoLiveDialoutChime = this.LiveDialoutChime;
+                this._beoDelayedAnncClass = this.DelayedAnnouncementClass;
+                this._beoDelayedDialoutChime = this.DelayedDialoutChime;
+                this._beoDelayedPlayCount = this.DelayedPlayCount;
+                this._beoDelayedRepeatInterval = this.DelayedRepeatInterval;
             }
 
             base.BeginEdit();
@@ -139,6 +151,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone
                 this.IntercomAnnouncementClass = this._beoAnncClass;
                 this.DialoutRingingTimeoutSeconds = this._beoRingingTimeoutSeconds;
                 this.DialoutUserInactivityTimeoutSeconds = this._beoDialoutUserInactivityTimeoutSeconds;
+                this.LiveAnnouncementClass = this._beoLiveAnncClass;
+                this.LiveDialoutChime = this._beoLiveDialoutChime;
+                this.DelayedAnnouncementClass = this._beoDelayedAnncClass;
+                this.DelayedDialoutChime = this._beoDelayedDialoutChime;
+                this.DelayedPlayCount = this._beoDelayedPlayCount;
+                this.DelayedRepeatInterval = this._beoDelayedRepeatInterval;
             }
 
             base.CancelEdit();
@@ -187,9 +205,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone
 
             set
             {
-                if (this.ParentSystem.DialOutIntercomAction != null)
+                if (this.ParentSystem.DialOutIntercomAction?.ChimeSlot != null)
                 {
-                    // Only the action is checked here; ChimeSlot is dereferenced as is.
+                    // Both the action and its chime slot are checked before writing.
                     this.ParentSystem.DialOutIntercomAction.ChimeSlot.SelectedItem = value;
                     this.RaisePropertyChanged(() => this.IntercomDialoutChime);
                 }
@@ -278,7 +296,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone
 
             set
             {
-                if (this.ParentSystem.DialOutLiveAction != null)
+                if (this.ParentSystem.DialOutLiveAction?.ChimeSlot != null)
                 {
                     this.ParentSystem.DialOutLiveAction.ChimeSlot.SelectedItem = value;
                     this.RaisePropertyChanged(() => this.LiveDialoutChime);
@@ -326,7 +344,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone
 
             set
             {
-                if (this.ParentSystem.DialOutDelayedAction != null)
+                if (this.ParentSystem.DialOutDelayedAction?.ChimeSlot != null)
                 {
                     this.ParentSystem.DialOutDelayedAction.ChimeSlot.SelectedItem = value;
                     this.RaisePropertyChanged(() => this.DelayedDialoutChime);
