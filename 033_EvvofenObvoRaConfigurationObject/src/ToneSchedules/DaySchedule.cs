@@ -210,9 +210,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
         
         public int NextToneId()
         {
-            // Max throws InvalidOperationException when Tones is empty, so this needs at least one
-            // tone. With IDs 3 and 7 it returns 8.
-            return this.Tones.Select(t => t.ID).Max() + 1;
+            // When Tones is empty the default ID is used as the maximum. With IDs 3 and 7 it
+            // returns 8.
+            return this.Tones.Select(t => t.ID).DefaultIfEmpty().Max() + 1;
         }
 
         public event EventHandler ToneEventClassChanged;
