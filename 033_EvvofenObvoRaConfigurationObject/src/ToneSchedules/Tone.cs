@@ -288,6 +288,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
             if (beo == null)
             {
                 beo = Clone();
+                beo.Status = Status;
             }
         }
         public override void CancelEdit()
