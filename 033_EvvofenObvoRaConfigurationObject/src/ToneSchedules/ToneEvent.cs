@@ -349,9 +349,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
             {
                 if (Change == null && OverridesChime)
                     return null;
-                // Unlike TakeID, a change is used only when it holds a chime, regardless of the
+                // Unlike TakeID, a change is also used when it holds a chime without the
                 // override flag.
-                if (Change?.Chime != null)
+                if (Change != null && (OverridesChime || Change.Chime != null))
                     return Change.Chime;
                 return Tone?.Chime;
             }
@@ -478,6 +478,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
                 // at once.
                 Change.ParentDayTemplate.ToneChanges.Remove(Change);
                 Change = null;
+                OverridesTake = false;
+                OverridesChime = false;
                 (RevertCommand as RelayCommand)?.RaiseCanExecuteChanged();
             }
         }
@@ -547,15 +549,15 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
 
         private void DefaultChime_Execute()
         {
-            // With no change there is nothing to reset, and the override flag is left as it is.
+            // With no change there is nothing to reset in it, but the override flag is still cleared.
             if (Change != null)
             {
                 Change.Chime = null;
-                OverridesChime = false;
                 RemoveChangeIfEmpty();
-                RaisePropertyChanged(() => this.Chime);
-                (DefaultChimeCommand as RelayCommand)?.RaiseCanExecuteChanged();
             }
+            OverridesChime = false;
+            RaisePropertyChanged(() => this.Chime);
+            (DefaultChimeCommand as RelayCommand)?.RaiseCanExecuteChanged();
         }
 
         /// <summary>
