@@ -187,6 +187,20 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
 
         private void TonesOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs notifyCollectionChangedEventArgs)
         {
+            if (notifyCollectionChangedEventArgs.OldItems != null)
+            {
+                foreach (ITone tone in notifyCollectionChangedEventArgs.OldItems)
+                {
+                    tone.PropertyChanged -= ToneOnPropertyChanged;
+                }
+            }
+            if (notifyCollectionChangedEventArgs.NewItems != null)
+            {
+                foreach (ITone tone in notifyCollectionChangedEventArgs.NewItems)
+                {
+                    tone.PropertyChanged += ToneOnPropertyChanged;
+                }
+            }
             RaisePropertyChanged(() => Tones);
         }
 
