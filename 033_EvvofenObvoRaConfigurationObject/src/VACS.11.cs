@@ -341,16 +341,17 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
                         if (remove)
                         {
-                            // The position is computed among the TouchtoneTemplate entries only,
-                            // before the removal.
-                            var keyPadTemplates = TelephoneTemplates.Where(template => template is TouchtoneTemplate).ToList();
+                            // The position is computed among the entries of the same kind as the
+                            // selected template (touch-tone or not), before the removal.
+                            var isTouchtone = CurrentlySelectedTelephoneTemplate is TouchtoneTemplate;
+                            var keyPadTemplates = TelephoneTemplates.Where(template => (template is TouchtoneTemplate) == isTouchtone).ToList();
                             var indexOfCurrentlySelectedTelephoneTemplate = keyPadTemplates.ToList().IndexOf(CurrentlySelectedTelephoneTemplate);
                             _telephoneTemplates.Remove(CurrentlySelectedTelephoneTemplate);
 
-                            // The replacement selection is drawn from the remaining
-                            // TalkOffTemplate entries. The earlier position is clamped to their
+                            // The replacement selection is drawn from the remaining entries of
+                            // the same kind. The earlier position is clamped to their
                             // count, and the selection becomes null if there are none.
-                            var talkOffTemplates = _telephoneTemplates.Where(template => template is TalkOffTemplate).ToList();
+                            var talkOffTemplates = _telephoneTemplates.Where(template => (template is TouchtoneTemplate) == isTouchtone).ToList();
                             
                             CurrentlySelectedTelephoneTemplate = talkOffTemplates.Any() ?
                                             talkOffTemplates[Math.Min(indexOfCurrentlySelectedTelephoneTemplate, talkOffTemplates.Count - 1)] :
