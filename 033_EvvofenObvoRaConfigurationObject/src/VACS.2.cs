@@ -237,7 +237,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects {
                 foreach (var alertImageCategory in AlertImageCategories.Where(aic => !_allAlertImageCategories.Contains(aic)))
                     _allAlertImageCategories.Add(alertImageCategory);
 
-                var remove = _allAlertImageCategories.Where(aic => !AlertImageCategories.Contains(aic)).ToList();
+                var remove = _allAlertImageCategories.Where(aic => aic.ID != 0 && !AlertImageCategories.Contains(aic)).ToList();
 
                 foreach (var alertImageCategory in remove)
                     _allAlertImageCategories.Remove(alertImageCategory);
