@@ -117,7 +117,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             // With CobraNet, at most one local SoundCard is created, at the address just above the
             // local system IP.
             if (IsCobranet)
-                if (!DeviceList.Where((device) => device.Type == DeviceTypes.SoundCard).ToList().Any())
+                if (!DeviceList.Where((device) => device.Type == DeviceTypes.SoundCard && device.OwnerDeviceID == -1).ToList().Any())
                 {
                     Device newSoundCard = new Device(this)
                     {
@@ -261,13 +261,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                     newItems.Add(remoteCard);
                 }
 
-                vACSTelDevice = DeviceList.FirstOrDefault(d => d.OwnerDeviceID == curDev.ID);
+                vACSTelDevice = DeviceList.FirstOrDefault(d => d.OwnerDeviceID == curDev.ID && d.Type == DeviceTypes.VacsTelPc);
                 if (vACSTelDevice != null)
                     remItems.Add(vACSTelDevice);
 
                 if (curDev.Is1200.GetValueOrDefault())
                 {
-                    if (!DeviceList.Any(d => d.OwnerDeviceID == curDev.ID))
+                    if (!DeviceList.Any(d => d.OwnerDeviceID == curDev.ID && d.Type == DeviceTypes.Lir))
                     {
                         Device NewRemoteLir = new Device(this)
                         {
@@ -280,7 +280,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 }
                 else
                 {
-                    IDevice remoteLir = DeviceList.FirstOrDefault(d => d.OwnerDeviceID == curDev.ID);
+                    IDevice remoteLir = DeviceList.FirstOrDefault(d => d.OwnerDeviceID == curDev.ID && d.Type == DeviceTypes.Lir);
                     if (remoteLir != null)
                         remItems.Add(remoteLir);
                 }
