@@ -53,9 +53,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
             if (Controllers.Contains(CurrentlySelectedSystem))
             {
-                // Any controller other than the selected one counts as a dependency. Deletion is
-                // therefore only allowed when the selected system is the only controller left.
-                var depList = Controllers.Where(c => c != CurrentlySelectedSystem).Aggregate("",(s, c) => s + Environment.NewLine + c.Description);
+                // A controller that uses the selected one as its lifeline counts as a dependency.
+                var depList = Controllers.Where(c => c != CurrentlySelectedSystem && ((c as IRemoteVacsController)?.LifelineID ?? (c as ILocalVacsController)?.LifelineID) == CurrentlySelectedSystem.ID).Aggregate("",(s, c) => s + Environment.NewLine + c.Description);
 
                 if (string.IsNullOrWhiteSpace(depList))
                 {
