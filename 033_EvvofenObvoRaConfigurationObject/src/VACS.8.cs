@@ -107,9 +107,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 }
             }
 
-            // Chime slots whose chime is gone cause the whole action to be removed here. The later
-            // step that sets ItemID to 0 only sees actions that survive this one.
-            actionsToRemove.AddRange(ActionList.Where(act => act.ChimeSlot != null && !Chimes.Any(chime => chime.ID == act.ChimeSlot.ItemID)));
+            // Chime slots whose chime is gone are reset to 0 (None) here; the action itself is kept.
+            foreach (VACSAction chimeAction in ActionList.Where(act => act.ChimeSlot != null && !Chimes.Any(chime => chime.Take.Value == act.ChimeSlot.ItemID)))
+                chimeAction.ChimeSlot.ItemID = 0;
 
             // actionsToRemove can hold the same action more than once. A repeat Remove only
             // affects an action that is still present.
