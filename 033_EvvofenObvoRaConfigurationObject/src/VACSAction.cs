@@ -1186,7 +1186,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
 		public ObservableCollection<int> EmailListIDs {
 			get { return _emailListIDs ?? (EmailListIDs = new ObservableCollection<int>()); }
-			set { if (_emailListIDs != null) { _emailListIDs.CollectionChanged -= _EmailListIDs_CollectionChanged; } _emailListIDs = value; if (_emailListIDs != null) { _emailListIDs.CollectionChanged += _EmailListIDs_CollectionChanged; } RaisePropertyChanged(() => EmailListIDs); RaisePropertyChanged(() => EmailLists); }
+			set { if (_emailListIDs != null) { _emailListIDs.CollectionChanged -= _EmailListIDs_CollectionChanged; } _emailListIDs = value; if (_emailListIDs != null) { _emailListIDs.CollectionChanged += _EmailListIDs_CollectionChanged; } _emailLists = null; RaisePropertyChanged(() => EmailListIDs); RaisePropertyChanged(() => EmailLists); }
 		}
 
 		public SlotCollection<IEmailList, int> EmailLists {
@@ -1218,12 +1218,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 				}
 
 				//The following hack prevents infinite loop changing SingleZoneSelection when members of zone numbers are changed
-				if (Type == ActionTypes.AddConference || Type == ActionTypes.SilentConference)
+				if ((Type == ActionTypes.AddConference || Type == ActionTypes.SilentConference) && _zoneNumbers.Count > 1)
 				{
-					// The trim runs on a worker task whenever ZoneNumbers is read for a conference
-					// type, keeping only the last element. It removes from the front until one
-					// zone remains, e.g. [3,7,9] becomes [9].
-					Task.Factory.StartNew(() => { while (_zoneNumbers.Count > 1) { _zoneNumbers.RemoveAt(0); }});
+					// The trim is queued on the dispatcher when ZoneNumbers is read for a conference
+					// type with more than one zone, keeping only the last element. It removes from the
+					// front until one zone remains, e.g. [3,7,9] becomes [9].
+					var zones = _zoneNumbers;
+					Application.Current.Dispatcher.InvokeAsync(() => { while (zones.Count > 1) { zones.RemoveAt(0); }});
 				}
 
 				return _zoneNumbers;
