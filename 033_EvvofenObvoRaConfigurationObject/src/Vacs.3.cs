@@ -167,7 +167,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 // Pairs are added from every TTS voice that has both a gender and a language, then
                 // any that HasNoMatchingTtsVoice matches are removed below.
                 foreach (var tts in from t in LocalSystem.TtsVoices where t.Gender != null && t.Language != null select t)
-                    _genderLanguagePairs.Add(new Tuple<Genders, string, string>((Genders) tts.Gender, tts.LanguageCode, tts.Language?.LangDescription + " " + tts.Gender.ToString()));
+                {
+                    var pair = new Tuple<Genders, string, string>((Genders) tts.Gender, tts.LanguageCode, tts.Language?.LangDescription + " " + tts.Gender.ToString());
+                    if (!_genderLanguagePairs.Contains(pair))
+                        _genderLanguagePairs.Add(pair);
+                }
                 
                 // Check for defaults that don't have a tts voice extra -- typically gender = ANY
                 // Remove them from the collection if they are there
@@ -225,7 +229,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             // Only fields that exactly equal the old address are rewritten. Any other controller
             // or SIP address is left as it is.
             if (LocalSystem != null)
-                if (LocalSystem.IP.Equals(oldIpAddress))
+                if (LocalSystem.IP == oldIpAddress)
                     LocalSystem.IP = newIpAddress;
 
             if (SipConfiguration != null)
