@@ -93,7 +93,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Validators
                     var owner = (IActionOwner)x.Owner;
                     // A locked extension needs at least one mic password that accepts phone login.
                     // A null list counts as none.
-                    if ((!owner?.ParentSystem?.MicPasswordList?.Any(l => l.AcceptPhoneLogin)).GetValueOrDefault())
+                    if (!(owner?.ParentSystem?.MicPasswordList?.Any(l => l.AcceptPhoneLogin) ?? false))
                     {
                         return new ValidationResult(Resources.ApplicationStrings.ttLockedExtensionWithNoWayToUnlock);
                     }
