@@ -39,7 +39,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Validators
                 {
                     return new ValidationResult(Resources.ApplicationStrings.errNoStopTime, new[] { "StopTime" });
                 }
-                else if (sA.Interval < 0)
+                else if (sA.Interval <= 0)
                 {
                     return new ValidationResult("Interval must be positive", new[] { "Interval" });
                 }
