@@ -326,9 +326,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                         }
 
                         // Zones whose number no longer appears on any zone owner are dropped, as
-                        // are numbers that now belong to relay zones. With DeviceList null this
-                        // line throws, though the add step above tolerates it.
-                        List<int> now = zoneNumbers.Where(zone => !ParentSystem.DeviceList.OfType<IZoneOwner>().Any(dev => dev.Zones.Any(z => z.ZoneNumber == zone))).ToList();
+                        // are numbers that now belong to relay zones. With DeviceList null
+                        // nothing is dropped, as the add step above also tolerates it.
+                        List<int> now = ParentSystem?.DeviceList == null ? new List<int>() : zoneNumbers.Where(zone => !ParentSystem.DeviceList.OfType<IZoneOwner>().Any(dev => dev.Zones.Any(z => z.ZoneNumber == zone))).ToList();
                         if (ParentSystem?.DeviceList != null)
                             now.AddRange(ParentSystem.DeviceList.OfType<IZoneOwner>().SelectMany(z => z.Zones.OfType<IRelayZone>()).Where(z => zoneNumbers.Contains(z.ZoneNumber)).Select(z => z.ZoneNumber));
 
