@@ -76,6 +76,7 @@ namespace Evvofen.ObvoRa.Controls.DeviceConfiguration
             // pass.
             EditAmbient = editAmbient;
             this.InitializeComponent();
+            MatchControls();
             // The calibration take starts from the owning system's local value. It is read after
             // EditAmbient is set because ParentSystem is reached through it.
             CalibrationTake = ParentSystem.LocalSystem.CalibrationTake;
@@ -86,13 +87,13 @@ namespace Evvofen.ObvoRa.Controls.DeviceConfiguration
         {
             get
             {
-                // When nothing has been assigned, a new Ambient for EditZone is created and
+                // When nothing has been assigned, a new Ambient with no parent zone is created and
                 // stored. Storing it fires the property callback, so MatchControls runs on the
                 // first read.
                 IAmbient A = (IAmbient)this.GetValue(EditAmbientProperty);
                 if (A == null)
                 {
-                    A = new Ambient(EditZone);
+                    A = new Ambient((IAmbientOwner)null);
                     EditAmbient = A;
                 }
                 return A;
@@ -145,12 +146,13 @@ namespace Evvofen.ObvoRa.Controls.DeviceConfiguration
                 // The overall level slider is hidden for Dante device types.
                 sldOverall.Visibility = Device.DanteDeviceTypes.Contains((EditDevice?.Type).GetValueOrDefault()) ? Visibility.Collapsed : Visibility.Visible;
 
-                // These amplifier types have no sensor assignment, and their meter shows gain. The
-                // scale is 0 to 20, with green ending at 10 and yellow ending at 15.
+                // For these amplifier types the meter shows gain, and only the sensor-capable ones
+                // keep sensor assignment. The scale is 0 to 20, with green ending at 10 and yellow
+                // ending at 15.
                 if (EditDevice.IsDnaAmp || EditDevice.Type == DeviceTypes.TPowerUnit || EditDevice.Type == DeviceTypes.TPowerModule || EditDevice.Type == DeviceTypes.TPowerBiamp 
                     || EditDevice.Type == DeviceTypes.TCenterPoint)
                 {
-                    btnAssignSensors.Visibility = Visibility.Collapsed;
+                    btnAssignSensors.Visibility = (EditDevice.IsTitanPowerAmpUnit || EditDevice.Type == DeviceTypes.TPowerUnit || EditDevice.Type == DeviceTypes.TPowerModule) ? Visibility.Visible : Visibility.Collapsed;
                     vuAmbientOut.UpperBound = 20;
                     vuAmbientOut.LowerBound = 0;
                     vuAmbientOut.GreenCutoff = 10;
