@@ -227,6 +227,10 @@ namespace Evvofen.ObvoRa.Controls.DeviceConfiguration
             {
                 mValue = GenericMessageBoxResult.Retry;
             }
+            else if (Response1.Content.ToString() == ApplicationStrings.Cancel)
+            {
+                mValue = GenericMessageBoxResult.Cancel;
+            }
             DialogResult = true;
         }
 
