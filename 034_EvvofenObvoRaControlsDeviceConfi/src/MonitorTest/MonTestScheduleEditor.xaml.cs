@@ -20,11 +20,14 @@ namespace Evvofen.ObvoRa.Controls.DeviceConfiguration.MonitorTest
                 this.EdtInterval.Text = this.EditRun.Interval.ToString();
                 this.EdtStartTime.Text = this.EditRun.StartTime.ToString();
                 this.EdtStopTime.Text = this.EditRun.EndTime.ToString();
-                // Days of week are hidden for DNA amplifiers. Nothing here shows the panel again,
-                // so it stays collapsed even if the run changes.
+                // Days of week are hidden for DNA amplifiers and shown again for other runs.
                 if (this.EditRun.Parent.Owner.IsDnaAmp)
                 {
                     StkDaysOfWeek.Visibility = Visibility.Collapsed;
+                }
+                else
+                {
+                    StkDaysOfWeek.Visibility = Visibility.Visible;
                 }
             }));
         }
