@@ -246,7 +246,7 @@ namespace Evvofen.ObvoRa.Controls.DeviceConfiguration
             // Only sources needing a BGM feed qualify. Any source with DeviceIndex above 0 passes.
             // Otherwise a source is dropped when it comes from the zone's own device or from that
             // device's BGM device.
-            e.Accepted = device != null && device.FeedType.HasFlag(AudioFeedType.RequiresBgmFeed) && ((device.SourceDevice != EditZone.Owner || device.DeviceIndex <= 0) && device.SourceDevice != EditZone.Owner.BGMDevice || device.DeviceIndex > 0);
+            e.Accepted = device != null && device.FeedType.HasFlag(AudioFeedType.RequiresBgmFeed) && ((device.SourceDevice != EditZone.Owner && device.SourceDevice != EditZone.Owner.BGMDevice) || device.DeviceIndex > 0);
         }
     }
 
