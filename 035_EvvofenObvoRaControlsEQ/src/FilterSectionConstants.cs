@@ -219,9 +219,9 @@ namespace Evvofen.ObvoRa.Controls.EQ
 					if (DBGain > 0.0)
 						DBGain = 0.0;
 					speakGain = Math.Pow(10, (DBGain / 20.0));
-					// Here the Q scaling applies only at exactly 0 dB, since positive gain was
-					// clamped to 0 above.
-					if (DBGain < 0)
+					// Here the Q scaling applies only for a cut, as in the peak case; positive gain
+					// was clamped to 0 above.
+					if (DBGain >= 0)
 						qPrime = Q;
 					else
 						qPrime = Q * Math.Pow(10, (DBGain / 20.0));
