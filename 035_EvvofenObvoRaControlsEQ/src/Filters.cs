@@ -129,7 +129,7 @@ namespace Evvofen.ObvoRa.Controls.EQ
                 new FilterSection(new FilterSectionConstants(2, 0.5, 1), 5, 3),
                 new FilterSection(new FilterSectionConstants(2, 1.0, 1), 6, 1),
                 new FilterSection(new FilterSectionConstants(2, 1.0, 1), 6, 2),
-                new FilterSection(new FilterSectionConstants(2, 0.5, 1), 6, 2),
+                new FilterSection(new FilterSectionConstants(2, 0.5, 1), 6, 3),
                 new FilterSection(new FilterSectionConstants(2, 1.30656296, 1), 7, 1),
                 new FilterSection(new FilterSectionConstants(2, 1.30656296, 1), 7, 2),
                 new FilterSection(new FilterSectionConstants(2, 0.5411961, 1), 7, 3),
