@@ -23,11 +23,11 @@ namespace Evvofen.GUI.Tools.Converters
                 return false;
             }
 
-            // Any non-null value that is not a bool makes the (bool?) cast throw.
+            // Any non-null value that is not a bool becomes null through the as-cast and counts as true.
             if (targetType == typeof(Visibility))
-                return values.All(val => (bool?)val != false) ? Visibility.Visible : Visibility.Collapsed;
+                return values.All(val => (val as bool?) != false) ? Visibility.Visible : Visibility.Collapsed;
             else
-                return values.All(val => (bool?)val != false);
+                return values.All(val => (val as bool?) != false);
 
         }
 
