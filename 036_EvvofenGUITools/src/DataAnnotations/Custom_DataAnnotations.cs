@@ -253,9 +253,12 @@ namespace Evvofen.GUI.Tools.DataAnnotations
     {
         protected override ValidationResult IsValid(object value, ValidationContext validationContext)
         {
+            if (value == null)
+                return ValidationResult.Success;
+
             List<ValidationResult> results = new List<ValidationResult>();
-            // A null value makes the ValidationContext constructor throw, so unlike AllValid this
-            // attribute does not pass null.
+            // A null value would make the ValidationContext constructor throw, so like AllValid
+            // this attribute passes null.
             ValidationContext context = new ValidationContext(value, null, null);
             Validator.TryValidateObject(value, context, results, true);
             if (results.Count != 0)
