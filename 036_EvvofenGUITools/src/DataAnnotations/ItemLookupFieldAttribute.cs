@@ -119,7 +119,7 @@ namespace Evvofen.GUI.Tools.DataAnnotations
             if (requiredAttribute == null && isNullable)
             {
                 var combo = new Evvofen.GUI.Controls.NullableComboBox();
-                combo.SetValue(Evvofen.GUI.Controls.NullableComboBox.ItemsSourceProperty, ViewSource.View);
+                combo.SetBinding(Evvofen.GUI.Controls.NullableComboBox.ItemsSourceProperty, new Binding { Source = ViewSource });
                 if (!string.IsNullOrWhiteSpace(this.ItemDisplayMemberPath))
                     combo.DisplayMemberPath = this.ItemDisplayMemberPath;
 
@@ -147,7 +147,7 @@ namespace Evvofen.GUI.Tools.DataAnnotations
             else
             {
                 var combo = new System.Windows.Controls.ComboBox();
-                combo.SetValue(System.Windows.Controls.ComboBox.ItemsSourceProperty, ViewSource.View);
+                combo.SetBinding(System.Windows.Controls.ComboBox.ItemsSourceProperty, new Binding { Source = ViewSource });
                 if (!string.IsNullOrWhiteSpace(this.ItemDisplayMemberPath))
                     combo.DisplayMemberPath = this.ItemDisplayMemberPath;
 
@@ -178,10 +178,12 @@ namespace Evvofen.GUI.Tools.DataAnnotations
 
         private void source_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            // Refreshes only when the property holding the collection is raised; the view keeps
-            // its original source.
+            // Refreshes only when the property holding the collection is raised; the view takes
+            // the collection the property now holds.
             if (e.PropertyName == this.ItemsSourceMemberPath)
             {
+                if (this.ViewSource != null)
+                    this.ViewSource.Source = sender.GetType().GetProperty(this.ItemsSourceMemberPath)?.GetValue(sender, null) as IEnumerable;
                 this.ViewSource?.View?.Refresh();
             }
         }
