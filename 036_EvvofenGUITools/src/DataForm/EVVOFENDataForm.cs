@@ -319,12 +319,14 @@ namespace Evvofen.GUI.Tools.DataForm
             if (summ != null)
             {
                 summ.Filter = ValidationSummaryFilters.ObjectErrors | ValidationSummaryFilters.PropertyErrors;
+                summ.Errors.CollectionChanged -= Errors_CollectionChanged;
                 summ.Errors.CollectionChanged += Errors_CollectionChanged;
             }
 
             var commitButton = this.GetCommitButton();
             if (commitButton != null)
             {
+                commitButton.Click -= commitButton_Clicked;
                 commitButton.Click += commitButton_Clicked;
                 // Commit and Cancel are enabled only while an edit is in progress.
                 var b = new Binding("CurrentlyEditing") { Mode = BindingMode.OneWay, Source = this };
@@ -333,6 +335,7 @@ namespace Evvofen.GUI.Tools.DataForm
             var cancelButton = this.GetCancelButton();
             if (cancelButton != null)
             {
+                cancelButton.Click -= cancelButton_Clicked;
                 cancelButton.Click += cancelButton_Clicked;
                 var b = new Binding("CurrentlyEditing") { Mode = BindingMode.OneWay, Source = this };
                 cancelButton.SetBinding(Control.IsEnabledProperty, b);
