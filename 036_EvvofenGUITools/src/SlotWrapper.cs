@@ -75,7 +75,7 @@ namespace Evvofen.GUI.Tools
                 // this throws.
                 if (SelectedItem != null)
                     return ((IEvvofenViewModelBase)this.SelectedItem).DisplayString;
-                else if (ItemID != null)
+                else if (!object.Equals(ItemID, default(TIdentifier)))
                     return string.Format("Unknown ({0})", this.ItemID);
 
                 return string.Empty;
