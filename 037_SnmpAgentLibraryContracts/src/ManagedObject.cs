@@ -256,6 +256,7 @@ namespace SnmpAgent.Library.Contracts
         RepositoryTypeMismatch = 102,
 
         // Engine error codes
+        [EnumMember]
         EngineBadDestinationIp = 200
     }
 }
