@@ -30,8 +30,8 @@ namespace SnmpAgentLibrary.Management
         private int TabularViewRowCount = new int();
 
         /// <summary>
-        /// Reading this property needs TabularViewRowCount, which only the setter sets. A table
-        /// built from a list of cells keeps a count of 0, and reading RawData then divides by zero.
+        /// Reading this property needs TabularViewRowCount, which the setter sets. A table built
+        /// from a list of cells counts its rows from the cell ids instead.
         /// </summary>
         public ISnmpData[,] RawData
         {
@@ -120,9 +120,23 @@ namespace SnmpAgentLibrary.Management
         {
             this.ObjectId = objectId;
 
-            // The row count stays 0 with this constructor, so RawData cannot be read on a table
-            // built this way.
+            // The row count is the number of cells sharing the column of the first cell, taken from
+            // the "<table>.1.<column>.<row>" cell ids.
             this.Data = tableData;
+
+            if (this._Data.Count > 0)
+            {
+                uint[] firstId = this._Data[0].ObjectId.ToNumerical();
+                uint firstColumn = firstId[firstId.Length - 2];
+                foreach (ScalarObject cell in this._Data)
+                {
+                    uint[] cellId = cell.ObjectId.ToNumerical();
+                    if (cellId[cellId.Length - 2] == firstColumn)
+                    {
+                        this.TabularViewRowCount++;
+                    }
+                }
+            }
         }
 
     }
