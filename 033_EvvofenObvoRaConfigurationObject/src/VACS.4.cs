@@ -131,7 +131,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 else { }
             else if (IsDante)
             {
-                if (!DeviceList.Where((device) => device.Type == DeviceTypes.DanteSoundCard).ToList().Any())
+                if (!DeviceList.Where((device) => device.Type == DeviceTypes.DanteSoundCard && device.OwnerDeviceID == -1).ToList().Any())
                 {
                     Device newSoundCard = new Device(this)
                     {
@@ -163,7 +163,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             {
                 // When the transport is neither CobraNet nor Dante, the local SoundCard is removed
                 // right away rather than through remItems.
-                IDevice soundCardDev = DeviceList.FirstOrDefault((device) => device.Type == DeviceTypes.SoundCard);
+                IDevice soundCardDev = DeviceList.FirstOrDefault((device) => device.Type == DeviceTypes.SoundCard && device.OwnerDeviceID == -1);
                 if (soundCardDev != null)
                     DeviceList.Remove(soundCardDev);
             }
