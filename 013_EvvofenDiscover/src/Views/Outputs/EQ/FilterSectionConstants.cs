@@ -157,9 +157,9 @@ namespace Evvofen.Discover.Views.Outputs.EQ
                     // notch only cuts.
                     if (DBGain > 0) DBGain = 0;
                     gain = Math.Pow(10, DBGain / 20);
-                    // This branch is the reverse of Peak: a cut keeps Q, and only 0 dB takes the
-                    // scaled path, where the factor is 1.
-                    if (DBGain < 0)
+                    // As in Peak, a cut narrows the bandwidth by the linear gain; positive gain was
+                    // clamped to 0 above.
+                    if (DBGain >= 0)
                         _q = Q;
                     else
                         _q = Q * Math.Pow(10, DBGain / 20);
