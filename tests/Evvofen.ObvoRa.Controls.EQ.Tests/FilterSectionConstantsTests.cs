@@ -35,6 +35,13 @@ namespace Evvofen.ObvoRa.Controls.EQ.Tests
         }
 
         [Fact]
+        public void NotchCutNarrowsItsQLikeAPeakCut()
+        {
+            Assert.Equal(GainDb(Section(FilterSectionConstants.FilterClass.Peak, 1.4, -9, 1500)),
+                         GainDb(Section(FilterSectionConstants.FilterClass.Notch, 1.4, -9, 1500)), 6);
+        }
+
+        [Fact]
         public void ButterworthPassesAreThreeDbDownAtTheCutOff()
         {
             const double q = 0.70710678;
