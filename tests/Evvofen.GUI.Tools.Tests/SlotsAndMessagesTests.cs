@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using Evvofen.GUI.Interfaces;
 using Evvofen.GUI.Tools;
+using Evvofen.GUI.Tools.DataAnnotations;
 using GalaSoft.MvvmLight.Messaging;
 using Xunit;
 
@@ -57,6 +59,31 @@ namespace Evvofen.GUI.Tools.Tests
             {
                 Messenger.Default.Unregister(screen);
             }
+        }
+
+        private sealed class Holder
+        {
+            [ValidateObject]
+            public object Proxy { get; set; }
+        }
+
+        [Fact]
+        public void EmptySlotShowsNothingAndUnknownIdentifierIsNamed()
+        {
+            var takes = new List<Take> { new Take(1) };
+
+            Assert.Equal(string.Empty, new SlotWrapper<Take, int>(takes).ItemDisplayString);
+            Assert.Equal("Unknown (7)", new SlotWrapper<Take, int>(takes) { ItemID = 7 }.ItemDisplayString);
+        }
+
+        [Fact]
+        public void ValidateObjectPassesAMissingValue()
+        {
+            var holder = new Holder();
+            var results = new List<ValidationResult>();
+
+            Assert.True(Validator.TryValidateObject(holder, new ValidationContext(holder, null, null), results, true));
+            Assert.Empty(results);
         }
     }
 }
