@@ -20,7 +20,7 @@ namespace ObvoraUpdateManager
 {
 	public class ObvoraUpdater
 	{
-		private const string Hardy = "PACKAGE_PASSWORD_PLACEHOLDER";
+		private const string PackagePassword = "PACKAGE_PASSWORD_PLACEHOLDER";
 		private const string Eventlogsource = "EVVOFEN ObvoRa Updater";
 		private readonly string _msgPath;
 		private readonly string _pathInstallutil;
@@ -201,7 +201,7 @@ namespace ObvoraUpdateManager
 				{
 					if (isEncrypted)
 					{
-						e.ExtractWithPassword(extractDirectory, ExtractExistingFileAction.OverwriteSilently, Hardy);
+						e.ExtractWithPassword(extractDirectory, ExtractExistingFileAction.OverwriteSilently, PackagePassword);
 					}
 					else
 					{
@@ -656,10 +656,10 @@ namespace ObvoraUpdateManager
 				var applied = false;
 
 				var regView = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
-				var msgKey = regView.OpenSubKey(@"Software\EVVOFEN\vACS");
-				if (msgKey != null)
+				var vacsKey = regView.OpenSubKey(@"Software\EVVOFEN\vACS");
+				if (vacsKey != null)
 				{
-					var myType = msgKey.GetValue("systemType") as string;
+					var myType = vacsKey.GetValue("systemType") as string;
 					applied = filters.Any(filter => string.Equals(filter, myType, StringComparison.InvariantCultureIgnoreCase));
 				}
 				if (!applied)
@@ -843,9 +843,8 @@ namespace ObvoraUpdateManager
 					var dirList = FileSystem.GetDirectories(sourcePath).Select(p => p.ToLower());
 					foreach (var subDir in dirList)
 					{
-						var info = subDir;
-						var dirPath = info.Replace(sourcePath, destinationPath);
-						CopyDirectory(info, dirPath, configUpdateEntries, serviceNameToStop);
+						var dirPath = subDir.Replace(sourcePath, destinationPath);
+						CopyDirectory(subDir, dirPath, configUpdateEntries, serviceNameToStop);
 					}
 				}
 			}
@@ -1084,7 +1083,7 @@ namespace ObvoraUpdateManager
 				// Only a .gce package is encrypted: ExtractPackage opens a .gcz without the password.
 				if (new FileInfo(outputFileName).Extension.ToLower() == ".gce")
 				{
-					output.Password = Hardy;
+					output.Password = PackagePassword;
 				}
 				var manifestEntryName = manifestLocation.Replace(package.BaseDirectory, string.Empty);
 				output.PutNextEntry(manifestEntryName);
