@@ -139,10 +139,8 @@ namespace Evvofen.ObvoRa.Services.Helpers
                 ThreadPool.QueueUserWorkItem(serviceProbes[index].Probe);
             }
 
-            var waitHandles = events;
-
             // Wait for all probes to complete.
-            WaitHandle.WaitAll(waitHandles);
+            WaitHandle.WaitAll(events);
 
             // Clean up.
             foreach (var eventToClose in events)
