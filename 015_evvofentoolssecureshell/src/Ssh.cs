@@ -344,7 +344,6 @@ namespace evvofen.tools.secureshell
             try
             {
                 ConnectionInfo conInfo = new ConnectionInfo(host, Port, user, new PasswordAuthenticationMethod(user, password), new PrivateKeyAuthenticationMethod(Rsakey));
-                MemoryStream memStream = new MemoryStream();
                 FileInfo fileInfo = new FileInfo(localPath + localFileName);
 
                 if(fileInfo != null)
@@ -367,8 +366,6 @@ namespace evvofen.tools.secureshell
                         bReturn = true;
                     }
                 }
-
-                memStream.Dispose();
             }
             catch(Exception ex)
             {
@@ -400,10 +397,8 @@ namespace evvofen.tools.secureshell
                 {
                     string localFileName = fI.Name;
                     string localFilePath = localPath.FullName + "/";
-                    string sourceFile = localFileName;
-                    string destinationPath = pathOnHost;
                     
-                    UploadFile(ipAddress, uid, pwd, localFilePath, localFileName, sourceFile, destinationPath, out errMsg);
+                    UploadFile(ipAddress, uid, pwd, localFilePath, localFileName, localFileName, pathOnHost, out errMsg);
                 }
 
                 // Check if a subdirectory has a file to upload
