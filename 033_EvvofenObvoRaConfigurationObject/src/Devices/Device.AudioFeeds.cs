@@ -31,7 +31,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 // The cache is set before the list is rebuilt. Any read of AudioFeeds made during
                 // the rebuild gets this same, partly built collection instead of starting another
                 // rebuild.
-                SetCachedValue(() => AudioFeeds, (IList<IAudioSource>)audioFeeds);
+                SetCachedValue(() => AudioFeeds, audioFeeds);
 
                 var bgmIndexes = new List<int>();
                 //BGM starts at index 1 unless configured otherwise

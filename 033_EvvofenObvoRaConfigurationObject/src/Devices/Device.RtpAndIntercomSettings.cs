@@ -72,7 +72,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices {
         public string ControllerIP {
             get {
                 if (Type == DeviceTypes.Dsp550 && ParentSystem?.LocalSystem != null)
-                    return ((IController)ParentSystem.LocalSystem).IP;
+                    return ParentSystem.LocalSystem.IP;
                 return null;
             }
         }

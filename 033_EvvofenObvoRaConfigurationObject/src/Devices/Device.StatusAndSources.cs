@@ -119,7 +119,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 // are not reflected in the icon.
                 if (Disabled)
                 {
-                    return (ImageSource)DisabledImage;
+                    return DisabledImage;
                 }
                 // Runs every validator, including property-level ones (validateAllProperties is
                 // true), on each read, so this getter costs a full validation pass. A null result
@@ -318,7 +318,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     return _busManagerIP ?? (_busManagerIP = EmptyIP);
                 }
 
-                return (String) null;
+                return null;
             }
             set
             {

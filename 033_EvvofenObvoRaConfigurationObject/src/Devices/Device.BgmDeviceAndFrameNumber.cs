@@ -159,7 +159,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 // While a local system exists its system number always wins, so a value set here
                 // is overwritten on the next read.
                 if (ParentSystem?.LocalSystem != null)
-                    systemNumber = ((IPrimaryController)ParentSystem.LocalSystem).SystemNumber;
+                    systemNumber = ParentSystem.LocalSystem.SystemNumber;
 
                 return systemNumber;
             }
@@ -191,7 +191,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             }
             set
             {
-                BGMDeviceID = value == null ? default(int?) : (value as IDevice).ID;
+                BGMDeviceID = value == null ? default(int?) : value.ID;
 
                 // Choosing a DTMF device as the source marks that device's transmitters as not
                 // filled out.

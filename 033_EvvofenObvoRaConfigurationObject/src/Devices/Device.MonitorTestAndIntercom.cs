@@ -74,7 +74,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                             // Sub-entries for zones that no longer exist are kept.
                             if (run.SubEntries.FirstOrDefault(subEntry => subEntry.Zone == zone && subEntry.PointName == point) == null)
                             {
-                                var subEntry = new MonitorTestSubEntry(run, ((IZone)zone).ID, point);
+                                var subEntry = new MonitorTestSubEntry(run, zone.ID, point);
                                 run.SubEntries.Add(subEntry);
 
                             }

@@ -46,7 +46,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 else
                 {
                     // The explicit cast means an ID outside the int range is not checked here.
-                    this.IntercomRequestPromptID = (int)value.ID;
+                    this.IntercomRequestPromptID = value.ID;
                 }
             }
         }

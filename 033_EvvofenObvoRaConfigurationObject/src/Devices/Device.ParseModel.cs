@@ -72,7 +72,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 					// check if this audiofeed has already been parsed into the device, if so update it, if not create it
 
 					IAudioSource audioSource = AudioFeeds.FirstOrDefault(i => i.DeviceIndex == feed.DeviceIndex) ?? new AudioSource(this);
-					((IModelParser<Model.AudioFeed>)audioSource).ParseModel(feed);
+					audioSource.ParseModel(feed);
 
 					audioFeeds.Add(audioSource);
 				}
@@ -235,7 +235,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 					Model.Level lvl = m.LevelsDictionary[levelKey];
 					if(LevelsDictionary.ContainsKey(levelKey))
 					{
-						((IModelParser<Model.Level>)LevelsDictionary[levelKey]).ParseModel(lvl);
+						LevelsDictionary[levelKey].ParseModel(lvl);
 
 					}
 					else
@@ -413,7 +413,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
 					if(zone != null)
 					{
-						((IModelParser<Model.Zone>)zone).ParseModel(zn);
+						zone.ParseModel(zn);
 						zones.Add(zone);
 					}
 				}
