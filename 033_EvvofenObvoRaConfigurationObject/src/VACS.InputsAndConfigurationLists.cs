@@ -56,7 +56,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects {
                             
                             micNum = feed.MicNumber;
                             if (micNum == null) continue;
-                            validNums.Add((int)micNum.Value);
+                            validNums.Add(micNum.Value);
                             // Feeds are matched to existing inputs by mic number, so a rebuild
                             // updates the same Device object instead of creating a duplicate.
                             var input = _inputs.FirstOrDefault(d => d.MicNumber == micNum);

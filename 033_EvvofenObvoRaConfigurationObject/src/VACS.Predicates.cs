@@ -150,15 +150,15 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         }
         private bool IsInUse1(IAlertImageCategory c)
         {
-            return !(c.ID == 999);
+            return !(c.ID == AlertImageCategory.SafeAlertCategoryId);
         }
         private bool IsInUse2(IAlertImageCategory c)
         {
-            return !(c.ID == 999);
+            return !(c.ID == AlertImageCategory.SafeAlertCategoryId);
         }
         private bool IsInUse3(IAlertImageCategory c)
         {
-            return c.ID == 999;
+            return c.ID == AlertImageCategory.SafeAlertCategoryId;
         }
         private bool HasNeural(ITtsVoice v)
         {
@@ -337,11 +337,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         }
         private bool IsInUse4(ITelephoneTemplate t)
         {
-            return !(t.ID == 999);
+            return !(t.ID == Telephone.Templates.TelephoneTemplate.TelephoneTemplateIdUsePassword);
         }
         private bool IsInUse5(ITelephoneTemplate t)
         {
-            return !(t.ID == 999);
+            return !(t.ID == Telephone.Templates.TelephoneTemplate.TelephoneTemplateIdUsePassword);
         }
         private string[] SplitRange(string range)
         {

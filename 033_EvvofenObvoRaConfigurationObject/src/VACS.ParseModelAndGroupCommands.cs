@@ -516,11 +516,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             // devices do not keep this VACS informing the view.
             if (e.NewItems != null)
             {
-                foreach (IDevice dev in e.NewItems.OfType<IDevice>()) ((INotifyPropertyChanged)dev).PropertyChanged += device_PropertyChanged;
+                foreach (IDevice dev in e.NewItems.OfType<IDevice>()) dev.PropertyChanged += device_PropertyChanged;
             }
             if (e.OldItems != null)
             {
-                foreach (IDevice dev in e.OldItems.OfType<IDevice>()) ((INotifyPropertyChanged)dev).PropertyChanged -= device_PropertyChanged;
+                foreach (IDevice dev in e.OldItems.OfType<IDevice>()) dev.PropertyChanged -= device_PropertyChanged;
             }
             // Every remaining device has its cached device list invalidated, because devices refer
             // to one another.

@@ -46,7 +46,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 while (_alertImageCategories.Count(aic => aic.ID < 300 || aic.ID > 399) > 8)
                     _alertImageCategories.Remove(_alertImageCategories.Last(aic => aic.ID < 300 || aic.ID > 399));
                 // The category with ID 999 is never handed out through this property.
-                var prebuilt = _alertImageCategories.FirstOrDefault(aic => aic.ID == 999);
+                var prebuilt = _alertImageCategories.FirstOrDefault(aic => aic.ID == AlertImageCategory.SafeAlertCategoryId);
                 if (prebuilt != null)
                     _alertImageCategories.Remove(prebuilt);
                 return _alertImageCategories;
@@ -331,7 +331,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             {
                 // ID 999 is excluded so it never pushes the next ID up. IDs in the 300-399 range
                 // still count: with slots 1 to 8 plus 350 the result is 351.
-                if (a.ID == 999)
+                if (a.ID == AlertImageCategory.SafeAlertCategoryId)
                     continue;
                 if (a.ID > ndx)
                     ndx = a.ID;
