@@ -482,7 +482,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 						{
 							// Each event is cast to IActionOwner. An event that does not implement
 							// it throws InvalidCastException.
-							foreach (VACSAction action in ((IActionOwner)vacsEvent).Actions)
+							foreach (VACSAction action in vacsEvent.Actions)
 							{
 								action.SetParent(vacsEvent);
 							}

@@ -270,7 +270,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 foreach (var email in this.EmailAddresses)
                 {
                     var email2 = new Model.EmailAddress();
-                    ((IModelParser<Model.EmailAddress>)email).ApplyToModel(email2);
+                    email.ApplyToModel(email2);
                     emails.Add(email2);
                 }
 

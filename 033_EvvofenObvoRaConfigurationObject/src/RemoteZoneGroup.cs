@@ -80,7 +80,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 }
             }
         }
-        public string RemoteSystemName => this.RemoteSystem == null ? "None..." : ((IEvvofenViewModelBase)this.RemoteSystem).DisplayString;
+        public string RemoteSystemName => this.RemoteSystem == null ? "None..." : this.RemoteSystem.DisplayString;
 
         public int? RemoteZoneGroupID
         {

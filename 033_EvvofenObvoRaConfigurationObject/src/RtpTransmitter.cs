@@ -49,13 +49,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
                 {
                     // Default port is 4000 + 1000 * system number + 2 * ID, always even; system 3,
                     // transmitter 5 gives 4000 + 3000 + 10 = 14010.
-                    return (4000 + (1000 * ((IPrimaryController)this.Owner).SystemNumber) + 2 * this.ID);
+                    return (4000 + (1000 * this.Owner.SystemNumber) + 2 * this.ID);
                 }
                 return 0;
             }
         }
 
-        private string DefaultAudioIp => (this.Owner != null) ? string.Format("239.192.0.{0}", ((IPrimaryController)this.Owner).SystemNumber) : null;
+        private string DefaultAudioIp => (this.Owner != null) ? string.Format("239.192.0.{0}", this.Owner.SystemNumber) : null;
 
         /// <summary>
         /// Throws if Owner is null.

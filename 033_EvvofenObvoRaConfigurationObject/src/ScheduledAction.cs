@@ -444,14 +444,14 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 		{
 			if (!ParentSystem.ActionList.Contains(action))
 			{
-				((IActionOwner) ParentSystem).AddAction(action);
+				ParentSystem.AddAction(action);
 			}
 		}
 		public void RemoveAction(VACSAction action)
 		{
 			if (ParentSystem.ActionList.Contains(action))
 			{
-				((IActionOwner)ParentSystem).RemoveAction(action);
+				ParentSystem.RemoveAction(action);
 			}
 		}
 		/// <summary>

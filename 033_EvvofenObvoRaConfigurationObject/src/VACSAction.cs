@@ -57,7 +57,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 		private int _id;
 		private bool _promptForEvent;
 		private VACSAction _beo;
-		private byte? _playCount = (byte)1;
+		private byte? _playCount = 1;
 		private VACSAction()
 		{
 			Type = ActionTypes.NotSet;

@@ -381,13 +381,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             if (InputLevel != null)
             {
                 var l = new Evvofen.ObvoRa.Model.Level();
-                ((IModelParser<Evvofen.ObvoRa.Model.Level>)InputLevel).ApplyToModel(l);
+                InputLevel.ApplyToModel(l);
                 model.InputLevel = l;
             }
             if (EQ != null)
             {
                 var l = new Evvofen.ObvoRa.Model.EQ();
-                ((IModelParser<Evvofen.ObvoRa.Model.EQ>)EQ).ApplyToModel(l);
+                EQ.ApplyToModel(l);
                 model.EQ = l;
             }
         }

@@ -183,7 +183,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 					// zone's own is left alone.
 					if (Owner.Type==DeviceTypes.CM9eReceiver || Owner.Type==DeviceTypes.CM9eTransmitter || Owner.Type==DeviceTypes.BeoLink2)
 					{
-						IAudioZone az = (Owner as IAudioZoneOwner)?.Zones.OfType<IAudioZone>().FirstOrDefault(z => z.ID == ID);
+						IAudioZone az = Owner?.Zones.OfType<IAudioZone>().FirstOrDefault(z => z.ID == ID);
 						if (az!=null && az!=this) 
 							return az.LevelsDictionary;
 					}

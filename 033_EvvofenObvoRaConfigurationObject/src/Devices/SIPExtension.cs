@@ -85,7 +85,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     // displaying or exporting an unsaved extension consumes an ID. Owner must be
                     // an IActionOwner with a ParentSystem here, or the cast or member access
                     // throws.
-                    _id = ((IActionOwner) Owner).ParentSystem.NextSIPExtensionID();
+                    _id = Owner.ParentSystem.NextSIPExtensionID();
                 }
                 return _id;
             }
@@ -118,7 +118,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     // The check is skipped while the device list is null, for example before the
                     // system is fully loaded.
                     if (((IActionOwner) Owner)?.ParentSystem?.DeviceList != null)
-                        if (!((IActionOwner) Owner).ParentSystem.ValidateOutgoing())
+                        if (!Owner.ParentSystem.ValidateOutgoing())
                             _allowOutgoingCalls = true;
 
                     RaisePropertyChanged(() => AllowOutgoingCalls);
@@ -228,14 +228,14 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 {
                     if (!TemplateID.HasValue)
                     {
-                        var firstTel = ((IActionOwner) Owner).ParentSystem.TelephoneTemplates.FirstOrDefault();
+                        var firstTel = Owner.ParentSystem.TelephoneTemplates.FirstOrDefault();
                         if (firstTel != null)
                         {
                             TemplateID = firstTel.ID;
                         }
                     }
                     // Returns null when TemplateID points to a template no longer in the list.
-                    return ((IActionOwner) Owner).ParentSystem.TelephoneTemplates.FirstOrDefault(
+                    return Owner.ParentSystem.TelephoneTemplates.FirstOrDefault(
                         t => t.ID == TemplateID);
                 }
                 return null;
@@ -255,12 +255,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 if (HasAction)
                 {
                     var ac =
-                        ((IActionOwner) Owner).Actions.FirstOrDefault(
+                        Owner.Actions.FirstOrDefault(
                             a => a.ID == DefinedActionID);
                     if (ac == null)
                     {
-                        ac = new VACSAction((IActionOwner) Owner);
-                        ((IActionOwner) Owner).AddAction(ac);
+                        ac = new VACSAction(Owner);
+                        Owner.AddAction(ac);
                         DefinedActionID = ac.ID;
                     }
                     return ac;
@@ -475,7 +475,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     if (!TalkPromptID.HasValue)
                     {
                         var tp =
-                            ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                            Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                                 p => p.ID == 9102);
                         if (tp != null) TalkPromptID = tp.ID;
                     }
@@ -483,7 +483,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     // Returns null when the stored ID is not in the current prompt list. The ID
                     // itself is left unchanged, so it is still written back to the model.
                     return
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.ID == TalkPromptID);
                 }
                 return null;
@@ -522,13 +522,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     if (!GoodbyePromptID.HasValue)
                     {
                         var tp =
-                            ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                            Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                                 p => p.ID == 9101);
                         if (tp != null) GoodbyePromptID = tp.ID;
                     }
 
                     return
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.ID == GoodbyePromptID);
                 }
                 return null;
@@ -567,13 +567,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     if (!EventInitiatedPromptID.HasValue)
                     {
                         var tp =
-                            ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                            Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                                 p => p.ID == 9103);
                         if (tp != null) EventInitiatedPromptID = tp.ID;
                     }
 
                     return
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.ID == EventInitiatedPromptID);
                 }
                 return null;
@@ -613,13 +613,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     if (!PasswordEntryPromptID.HasValue)
                     {
                         var tp =
-                            ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                            Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                                 p => p.ID == 9308);
                         if (tp != null) PasswordEntryPromptID = tp.ID;
                     }
 
                     return
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.ID == PasswordEntryPromptID);
                 }
                 else return null;
@@ -659,13 +659,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     if (!IncorrectPasswordPromptID.HasValue)
                     {
                         var tp =
-                            ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                            Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                                 p => p.ID == 9401);
                         if (tp != null) IncorrectPasswordPromptID = tp.ID;
                     }
 
                     return
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.ID == IncorrectPasswordPromptID);
                 }
                 else return null;
@@ -705,13 +705,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     if (!WaitingOnHostPromptID.HasValue)
                     {
                         var tp =
-                            ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                            Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                                 p => p.ID == 9402);
                         if (tp != null) WaitingOnHostPromptID = tp.ID;
                     }
 
                     return
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.ID == WaitingOnHostPromptID);
                 }
                 else return null;
@@ -751,13 +751,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     if (!CannotStartAnnouncementPromptID.HasValue)
                     {
                         var tp =
-                            ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                            Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                                 p => p.ID == 9403);
                         if (tp != null) CannotStartAnnouncementPromptID = tp.ID;
                     }
 
                     return
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.ID == CannotStartAnnouncementPromptID);
                 }
                 else return null;
@@ -797,13 +797,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     if (!ErrorOccurredPromptID.HasValue)
                     {
                         var tp =
-                            ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                            Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                                 p => p.ID == 9404);
                         if (tp != null) ErrorOccurredPromptID = tp.ID;
                     }
 
                     return
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.ID == ErrorOccurredPromptID);
                 }
                 else return null;
@@ -981,7 +981,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 else if (model.CannotStartAnnouncementPrompt != null)
                 {
                     CannotStartAnnouncementPrompt =
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.FileName == model.CannotStartAnnouncementPrompt);
                 }
 
@@ -992,7 +992,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 else if (model.ErrorOccurredPrompt != null)
                 {
                     ErrorOccurredPrompt =
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.FileName == model.ErrorOccurredPrompt);
                 }
 
@@ -1003,7 +1003,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 else if (model.EventInitiatedPrompt != null)
                 {
                     EventInitiatedPrompt =
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.FileName == model.EventInitiatedPrompt);
                 }
 
@@ -1014,7 +1014,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 else if (model.GoodbyePrompt != null)
                 {
                     GoodbyePrompt =
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.FileName == model.GoodbyePrompt);
                 }
 
@@ -1025,7 +1025,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 else if (model.IncorrectPasswordPrompt != null)
                 {
                     IncorrectPasswordPrompt =
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.FileName == model.IncorrectPasswordPrompt);
                 }
 
@@ -1036,7 +1036,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 else if (model.PasswordEntryPrompt != null)
                 {
                     PasswordEntryPrompt =
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.FileName == model.PasswordEntryPrompt);
                 }
 
@@ -1047,7 +1047,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 else if (model.TalkPrompt != null)
                 {
                     TalkPrompt =
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.FileName == model.TalkPrompt);
                 }
 
@@ -1058,7 +1058,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 else if (model.WaitingOnHostPrompt != null)
                 {
                     WaitingOnHostPrompt =
-                        ((IActionOwner) Owner).ParentSystem.TelephonePrompts.FirstOrDefault(
+                        Owner.ParentSystem.TelephonePrompts.FirstOrDefault(
                             p => p.FileName == model.WaitingOnHostPrompt);
                 }
             }

@@ -156,8 +156,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 {
                     this.isEnabled = value;
                     RaisePropertyChanged(() => IsEnabled);
-                    ((IEvvofenViewModelBase)Owner).RaisePropertyChanged("RepresentativeAudioZone");
-                    ((IEvvofenViewModelBase)Owner).RaisePropertyChanged("RepresentativeZone");
+                    Owner.RaisePropertyChanged("RepresentativeAudioZone");
+                    Owner.RaisePropertyChanged("RepresentativeZone");
                 }
             }
         }
@@ -171,7 +171,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             {
                 if (this.Owner != null)
                 {
-                    return ((IEvvofenViewModelBase)Owner).DisplayString + ", " + this.DisplayString;
+                    return Owner.DisplayString + ", " + this.DisplayString;
                 }
 
                 return this.DisplayString;
@@ -190,12 +190,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     // The zone number is offset by the first number of the owning device's parent
                     // when it has one, otherwise by the device's own start. Example: Start 17 with
                     // ID 3 gives zone 17 - 1 + 3 = 19.
-                    return ((IDevice)this.Owner).OwnerDevice.Start.Value - 1 + this.ID;
+                    return this.Owner.OwnerDevice.Start.Value - 1 + this.ID;
                 }
 
                 if (((IDevice)this.Owner)?.Start != null)
                 {
-                    return (((IDevice)this.Owner).Start.Value - 1) + this.ID;
+                    return (this.Owner.Start.Value - 1) + this.ID;
                 }
 
                 return this.ID;
@@ -214,7 +214,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 // description is set.
                 if (((IDevice)this.Owner)?.Type == DeviceTypes.MicroFlex_Avb_Ap2 || ((IDevice)this.Owner)?.Type == DeviceTypes.MicroFlex_Avb_Aps4 || ((IDevice)this.Owner)?.Type == DeviceTypes.ST_AVB)
                 {
-                    return ((IEvvofenViewModelBase)this.Owner).DisplayString + " Output";
+                    return this.Owner.DisplayString + " Output";
                 }
                 else if (!string.IsNullOrEmpty(this.description))
                 {
@@ -264,14 +264,14 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             {
                 // For an owner with a single zone, the description is read from and written to the
                 // device, so the two stay the same.
-                return this.Owner.Zones?.Count == 1 ? ((IDevice)this.Owner).Description : this.description;
+                return this.Owner.Zones?.Count == 1 ? this.Owner.Description : this.description;
             }
 
             set
             {
                 if (this.Owner.Zones?.Count == 1)
                 {
-                    ((IDevice)this.Owner).Description = value;
+                    this.Owner.Description = value;
                     // Writes that go to the device raise no notifications on the zone.
                     return;
                 }

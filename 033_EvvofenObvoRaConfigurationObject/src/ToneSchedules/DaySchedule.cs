@@ -431,7 +431,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
             model.DayTemplates = this.DayTemplates?.Select(t =>
             {
                 var template = new ModelToneSchedules.DayTemplate();
-                ((IModelParser<ModelToneSchedules.DayTemplate>) t).ApplyToModel(template);
+                t.ApplyToModel(template);
                 return template;
             }).ToList();
 
@@ -444,7 +444,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
                 model.ToneEvents = this.ToneEvents?.Where(e => e.ChangeID.HasValue).Select(e =>
                 {
                     var tone = new ModelToneSchedules.ToneEvent();
-                    ((IModelParser<ModelToneSchedules.ToneEvent>) e).ApplyToModel(tone);
+                    e.ApplyToModel(tone);
                     return tone;
                 }).ToList();
             }
@@ -456,7 +456,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
             model.Tones = this.Tones?.Select(t =>
             {
                 var tone = new ModelToneSchedules.Tone();
-                ((IModelParser<ModelToneSchedules.Tone>) t).ApplyToModel(tone);
+                t.ApplyToModel(tone);
                 return tone;
             }).ToList();
         }

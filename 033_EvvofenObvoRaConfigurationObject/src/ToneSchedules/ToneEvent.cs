@@ -464,9 +464,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
             // event. For template tones this does nothing.
             if (Tone?.Owner is IDaySchedule)
             {
-                var toneToDelete = Tone as ITone;
+                var toneToDelete = Tone;
                 toneToDelete.Owner.Tones.Remove(toneToDelete);
-                Day.ToneEvents.Remove(this as IToneEvent);
+                Day.ToneEvents.Remove(this);
             }
         }
 

@@ -214,7 +214,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Validators
                         return new ValidationResult(ApplicationStrings.ttNoTTSText);
                     else if (act.TTSGender == null || act.TTSLanguageCode == null)
                         return new ValidationResult(ApplicationStrings.ttNoTTSVoice);
-                    else if (!((ITtsVoiceOwner)act.ParentSystem.LocalSystem).TtsVoices.Any(a => a.Gender == act.TTSGender && a.LanguageCode == act.TTSLanguageCode))
+                    else if (!act.ParentSystem.LocalSystem.TtsVoices.Any(a => a.Gender == act.TTSGender && a.LanguageCode == act.TTSLanguageCode))
                         return new ValidationResult(ApplicationStrings.ttNoTTSVoice);
                     
                     break;
@@ -232,7 +232,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Validators
             // Collects non-zero take IDs with no matching take in the system, so that takes which
             // no longer exist are reported.
             var takes = act.TakeIDs?.Where(t => t != 0)
-                                    .Select(takeId => act.ParentSystem.Takes.FirstOrDefault(t => ((ISlottable<int>)t).ID == takeId))
+                                    .Select(takeId => act.ParentSystem.Takes.FirstOrDefault(t => t.ID == takeId))
                                     .Where(take => take == null);
 
             if (takes?.Any() == true)

@@ -290,7 +290,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
                 foreach (var band in Bands)
                 {
                     var eb = new Model.EQBand();
-                    ((IModelParser<Model.EQBand>)band).ApplyToModel(eb);
+                    band.ApplyToModel(eb);
                     bands.Add(eb);
                 }
 
@@ -354,7 +354,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
                 foreach (var band in Bands)
                 {
                     var eb = new Model.EQBand();
-                    ((IModelParser<Model.EQBand>)band).ApplyToModel(eb);
+                    band.ApplyToModel(eb);
                     bands.Add(eb);
                 }
 

@@ -143,7 +143,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.MS528
 
             if (ScrollBox != null)
             {
-                res.ScrollBox = ((ICloneable<IMic528ScrollBox>)ScrollBox).Clone();
+                res.ScrollBox = ScrollBox.Clone();
             }
             return res;
         }
@@ -391,7 +391,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.MS528
             if (ScrollBox != null)
             {
                 var temp = new Evvofen.ObvoRa.Model.MicTemplates.Mic528ScrollBox();
-                ((IModelParser<Evvofen.ObvoRa.Model.MicTemplates.Mic528ScrollBox>)ScrollBox).ApplyToModel(temp);
+                ScrollBox.ApplyToModel(temp);
                 model.ScrollBox = temp;
             }
             if (TextColor != null)

@@ -642,7 +642,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
             if(model.RegistrationTimeoutSeconds.HasValue) RegistrationTimeoutSeconds = model.RegistrationTimeoutSeconds.Value;
             SipTransportType = model.SipTransportType;
             UserDomain = model.UserDomain;
-            ((IModelParser<Trunk>)TrunkConfiguration).ParseModel(model);
+            TrunkConfiguration.ParseModel(model);
         }
 
         public void ApplyToModel(Trunk model)
@@ -665,7 +665,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
             model.SipTransportType = SipTransportType;
             model.UserDomain = UserDomain;
             model.RegistrationTimeoutSeconds = RegistrationTimeoutSeconds;
-            ((IModelParser<Trunk>)TrunkConfiguration).ApplyToModel(model);
+            TrunkConfiguration.ApplyToModel(model);
         }
 
         public static ValidationResult ValidateExtensionLimit(SipConfiguration config)
@@ -891,8 +891,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
                 var extension = new SIPExtension(owner, true, false);
                 // A direct extension is tied to a new action; the action is registered before the
                 // extension is added so its ID already exists when the extension references it.
-                var action = new VACSAction((IActionOwner) owner);
-                ((IActionOwner) owner).AddAction(action);
+                var action = new VACSAction(owner);
+                owner.AddAction(action);
                 extension.DefinedActionID = action.ID;
                 owner.SIPExtensions.Add(extension);
                 CurrentlySelectedDirectSipExtension = extension;

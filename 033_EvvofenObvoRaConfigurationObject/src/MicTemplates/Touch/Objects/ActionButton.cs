@@ -162,7 +162,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects
             model.Caption = Caption;
             model.Confirm = Confirm;
             model.FontSize = FontSize;
-            model.Index = (int)Index;
+            model.Index = Index;
             model.TextColor = ColorSerializer.SerializeColor(TextColor);
             model.Top = Top;
             model.Left = Left;

@@ -41,7 +41,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects
             get
             {
                 // ReSharper disable PossibleNullReferenceException
-                return ((ITouchMicTemplateObject)Parent).Page.Parent.ParentSystem;
+                return Parent.Page.Parent.ParentSystem;
                 // ReSharper restore PossibleNullReferenceException
             }
         }

@@ -205,7 +205,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects
                 foreach (IActionIcon p in Icons)
                 {
                     Model.MicTemplates.TouchMicTemplateActionIcon tempModel = new Model.MicTemplates.TouchMicTemplateActionIcon();
-                    ((IModelParser<Model.MicTemplates.TouchMicTemplateActionIcon>)p).ApplyToModel(tempModel);
+                    p.ApplyToModel(tempModel);
                     tempIconModels.Add(tempModel);
                 }
 
@@ -266,7 +266,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects
                 // Each icon must implement ICloneable<IActionIcon>, or this cast throws. The
                 // copies come from each icon's own Clone, so their parent reference is whatever
                 // that method sets, not necessarily the clone.
-                clone.Icons.Add(((ICloneable<IActionIcon>)icon).Clone());
+                clone.Icons.Add(icon.Clone());
             }
 
             return clone;

@@ -56,7 +56,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Pages
                 buttons[i].Left = (int) (2*margin + deviceWidth);
                 buttons[i].Top = (int) (Parent.ButtonMargins + (i + 2)*(Parent.ButtonMargins + buttonHeight));
                 buttons[i].Width = dataEntryWidth;
-                buttons[i].Height = (int) buttonHeight;
+                buttons[i].Height = buttonHeight;
             }
             var dataEntry = objects.OfType<TouchMicTemplateDataEntry>().FirstOrDefault();
             if (dataEntry != null)
@@ -64,7 +64,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Pages
                 dataEntry.Left = (int)(2 * margin + deviceWidth);
                 dataEntry.Top = (int)Parent.ButtonMargins;
                 dataEntry.Width = dataEntryWidth;
-                dataEntry.Height = (int) buttonHeight;
+                dataEntry.Height = buttonHeight;
             }
             return objects;
         }
