@@ -46,7 +46,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Validators
                         {
                             return new ValidationResult(Resources.ApplicationStrings.ttNoTemplateLockOrAction);
                         }
-                        else if (x.TemplateID == 999)
+                        else if (x.TemplateID == Telephone.Templates.TelephoneTemplate.TelephoneTemplateIdUsePassword)
                         {
                             return new ValidationResult(Resources.ApplicationStrings.CannotSelectTemplateBasedOnPasswordIfUnlocked);
                         }
@@ -101,7 +101,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Validators
 
                 // Devices other than this owner are searched by ID for the same extension number,
                 // and the error message names the conflicting device.
-                var devs = ((IActionOwner)x.Owner).ParentSystem?.DeviceList.Where(dev => dev.ID != x.Owner.ID);
+                var devs = x.Owner.ParentSystem?.DeviceList.Where(dev => dev.ID != x.Owner.ID);
                 ISipExtensionOwner dev1;
                 if (devs != null) { dev1 = devs.OfType<ISipExtensionOwner>().FirstOrDefault(dev => dev.SIPExtensions.Any(ext => ext.Extension == x.Extension)); }
                 else dev1 = null;

@@ -373,9 +373,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
                     return 6300;
                 case 18:
                     return 8000;
-                case 99:
+                case HiPassID:
                     return 20;
-                case 98:
+                case LoPassID:
                     return 10000;
             }
             return 0;
