@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight.Messaging;
 using Evvofen.ObvoRa.Types;
 using Evvofen.ObvoRa.ConfigurationObjects.Interfaces;
-using ianac = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
+using ApplicationStrings = Evvofen.ObvoRa.ConfigurationObjects.Resources.ApplicationStrings;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Interfaces;
 using Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Abstract;
 using System.IO;
@@ -350,7 +350,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch
 			// Validation runs on every call, even when the value is unchanged, so re-setting the
 			// same empty name still records the error.
 			if(string.IsNullOrWhiteSpace(name))
-				AddError(nameof(Name), ianac.MustProvideName);
+				AddError(nameof(Name), ApplicationStrings.MustProvideName);
 			else
 				RemoveErrors(nameof(Name));
 		}
@@ -530,7 +530,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch
 				foreach(ITouchMicTemplatePage p in Pages)
 				{
 					ObvoRa.Model.MicTemplates.TouchMicTemplatePage page = new ObvoRa.Model.MicTemplates.TouchMicTemplatePage();
-					((IModelParser<ObvoRa.Model.MicTemplates.TouchMicTemplatePage>)p).ApplyToModel(page);
+					p.ApplyToModel(page);
 					pages.Add(page);
 				}
 
@@ -538,7 +538,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch
 			}
 
 			if(AlternateTemplates != null)
-				model.AlternateMicTemplates = AlternateTemplates.ToDictionary(t => t.ID, t => ((IEvvofenViewModelBase)t).DisplayString);
+				model.AlternateMicTemplates = AlternateTemplates.ToDictionary(t => t.ID, t => t.DisplayString);
 		}
 
 		public void ResetImageAltered()
@@ -613,22 +613,22 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch
 					switch(LanguageCode)
 					{
 						case "en":
-							return ianac.English;
+							return ApplicationStrings.English;
 
 						case "de":
-							return ianac.German;
+							return ApplicationStrings.German;
 
 						case "fr":
-							return ianac.French;
+							return ApplicationStrings.French;
 
 						case "zh":
-							return ianac.Mandarin;
+							return ApplicationStrings.Mandarin;
 
 						case "ko":
-							return ianac.Korean;
+							return ApplicationStrings.Korean;
 
 						default:
-							return ianac.Unknown;
+							return ApplicationStrings.Unknown;
 					}
 				}
 			}

@@ -13,7 +13,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
 {
     public class CommonTrunkConfiguration : EvvofenViewModelBase, ICommonTrunkConfiguration, IModelParser<Trunk>
     {
-        #region Botoles
+        #region IEvvofenViewModelBase Members
 
         [Hidden]
         public override string DisplayString { get { return "Common Trunk"; } }
