@@ -17,17 +17,19 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
 
     /// <summary>
     /// Level readings, monitor level and soundmasking load/save of a TitanOne channel, which the
-    /// channel's interfaces ask for and TitanOneFrame.cs-.5 do not hold. Meter names are those the
-    /// ambient polling (TitanOneFrame.5) and the monitor meter of the frame use. Also the T112
-    /// analysis modes and the remote ZOP sensor read that TitanOneFrame.4/.5 use.
+    /// channel's interfaces ask for and the other built pieces of TitanOneFrame do not hold. Meter
+    /// names are those the ambient polling (TitanOneFrame.AmbientPollingAndLevels) and the monitor
+    /// meter of the frame use. Also the T112 analysis modes and the remote ZOP sensor read that
+    /// TitanOneFrame.SoundmaskingEqAndAmbient and TitanOneFrame.AmbientPollingAndLevels use.
     /// </summary>
     public abstract partial class TitanOneFrame
     {
         public partial class TitanOneChannel
         {
             /// <summary>
-            /// AnalysisMode values of an ambient channel. The enum stands in TitanOneFrame.9, a file
-            /// of another version that stays out of the build; TitanOneFrame.4 uses it.
+            /// AnalysisMode values of an ambient channel. The enum stands in
+            /// TitanOneFrame.NoiseAndProgramLevels, a file of another version that stays out of the
+            /// build; TitanOneFrame.SoundmaskingEqAndAmbient uses it.
             /// </summary>
             enum T112AmbientProcessingMode
             {

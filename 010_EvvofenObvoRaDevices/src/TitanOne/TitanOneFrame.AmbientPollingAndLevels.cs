@@ -157,7 +157,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
             private bool FilterNoiseModule(GainModule g) => g.Name == $"Chan Proc {ChannelNumber}.Masking Noise.NoiseLevel";
 
 
-            private string Udp(IAmbientSensorDescriptor sensor)
+            private string ToSensorConfig(IAmbientSensorDescriptor sensor)
             {
                 switch (sensor)
                 {
@@ -325,7 +325,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                                 if (r2.Success)
                                 {
                                     // Maps a card slot and side back to a detector channel, the
-                                    // inverse of the mapping in Udp: slot 3 side A gives (3-1)*2+1
+                                    // inverse of the mapping in ToSensorConfig: slot 3 side A gives (3-1)*2+1
                                     // = 5, slot 3 side B gives 6.
                                     var index = ((Convert.ToUInt32(r2.Groups["CardIndex"].Value) - 1) * 2) + (r2.Groups["CardSuffix"].Value == "A" ? 1 : 2);
                                     string name2 = $"Block Main.Chan Det Pool.Channel_{index}.Power";

@@ -557,7 +557,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
 
                 // A null MuteOnOff counts as muted, because (int?)null != 0 is true. For example,
                 // 0 reads false, 1 reads true and null reads true.
-                return (MuteState = new bool?(((int?)current?.MuteOnOff != 0))).Value;
+                return (MuteState = new bool?(current?.MuteOnOff != 0)).Value;
             }
 
             /// <summary>

@@ -422,12 +422,12 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
 
                 if (sensorList.Count > 0)
                 {
-                    channel.Sensor1Config = Udp(sensorList[0]);
+                    channel.Sensor1Config = ToSensorConfig(sensorList[0]);
                 }
 
                 if (sensorList.Count > 1)
                 {
-                    channel.Sensor2Config = Udp(sensorList[1]);
+                    channel.Sensor2Config = ToSensorConfig(sensorList[1]);
                 }
 
                 TitanOneConnection titanOneConnection = await Owner.GetConnectionAsync().ConfigureAwait(false);
@@ -567,7 +567,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
                 }
                 // Reading back casts the stored double to byte. Values from the device outside 0
                 // to 255, or with fractions, do not round-trip.
-                channel.CalibrationConstant = (double)calibrationConstant;
+                channel.CalibrationConstant = calibrationConstant;
 
                 bool posted = await (await Owner.GetConnectionAsync().ConfigureAwait(false)).PostAsync(PathAmbientChannel, channel, null).ConfigureAwait(false);
                 if (posted)
