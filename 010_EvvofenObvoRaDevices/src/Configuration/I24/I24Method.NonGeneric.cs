@@ -61,11 +61,11 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
 
                 request = new i24Message(
                     MethodID,
-                    (aesMESSAGE_ID)(ushort)0,
+                    (aesMESSAGE_ID)0,
                     transportStatus,
                     messageStatus,
                     new aesOBJECT_ADDR(0, deviceHandle, objectHandle),
-                    new aesOBJECT_ADDR(0, i24Methods.GetComputerDevHandle(I24Helper.GetComputerIpAddress().ToString(), 5), (ushort)(responseObjectHandle ?? 0))
+                    new aesOBJECT_ADDR(0, i24Methods.GetComputerDevHandle(I24Helper.GetComputerIpAddress().ToString(), 5), responseObjectHandle ?? 0)
                 );
                 // The list is copied, so the length bytes inserted below never change the caller's
                 // collection.
@@ -105,7 +105,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
                 if (messageStatus != i24MessageStatus.mstat_NEVER_ACK)
                 {
                     string possibleMfrMessage = string.Empty;
-                    ResponseMessage reply = GarriNorServiceTalker.Instance.SendMessageWithRetries(deviceIp.ToString(), 0xFF00, (ushort)(UWORD)request.MethodID, request.GarriNorFields, ParentObject.Device, timeout, retries.Value);
+                    ResponseMessage reply = GarriNorServiceTalker.Instance.SendMessageWithRetries(deviceIp.ToString(), 0xFF00, (ushort)request.MethodID, request.GarriNorFields, ParentObject.Device, timeout, retries.Value);
                     if (reply == null)
                         throw new TimeoutException("No reply" + Environment.NewLine + possibleMfrMessage);
 
@@ -129,7 +129,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
                 }
                 else
                 {
-                    GarriNorServiceTalker.Instance.SendMessage(deviceIp.ToString(), 0xFF00, (ushort)(UWORD)request.MethodID, request.GarriNorFields);
+                    GarriNorServiceTalker.Instance.SendMessage(deviceIp.ToString(), 0xFF00, (ushort)request.MethodID, request.GarriNorFields);
                     await Task.Delay(I24Helper.I24SetDelayTimeMs).ConfigureAwait(false);
                     return null;
                 }

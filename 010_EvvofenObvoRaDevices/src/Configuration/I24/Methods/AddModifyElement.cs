@@ -44,7 +44,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
             return new AddModifyElementResponse(
                     (UWORD)response.Parameters[0],                                                      // Byte Offset
                     (UWORD)response.Parameters[1],                                                      // Element ID
-                    [.. response.Parameters.Skip(3).Cast<UBYTE>().Select(b => ((I24DataType<Byte>)b).Value)]  // Data
+                    [.. response.Parameters.Skip(3).Cast<UBYTE>().Select(b => b.Value)]  // Data
                 );
         }
     }
