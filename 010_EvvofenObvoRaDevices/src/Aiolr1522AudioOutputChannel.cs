@@ -147,7 +147,7 @@ namespace Evvofen.ObvoRa.Devices
 
             this.BgmSource = new CobranetAudioSource
             {
-                Bundle = (Int32)(UInt16)(Int32)this.Owner.Mib.RxTable[1 + ChannelNumber].RxChannel.Value,
+                Bundle = (UInt16)(Int32)this.Owner.Mib.RxTable[1 + ChannelNumber].RxChannel.Value,
                 Channel = 0
             };
 

@@ -25,7 +25,7 @@ namespace Evvofen.ObvoRa.Devices.Abstract
 		public IEnumerable<ICobranetTransmitter> Transmitters => transmitters;
 
 		#region Make Permanent
-		CobranetMib ICobranetDevice.Mib => (CobranetMib)Mib;
+		CobranetMib ICobranetDevice.Mib => Mib;
 
 		public Task SetPersistEnableAsync(bool isEnabled)
 		{

@@ -43,17 +43,17 @@ namespace Evvofen.ObvoRa.Devices.Abstract
         /// </summary>
         protected TitanZoneOwnerObjects()
         {
-            this.Objects.Add((int)this.InputRouter.Handle, this.InputRouter);
-            this.Objects.Add((int)this.CobranetInterface.Handle, this.CobranetInterface);
-            this.Objects.Add((int)this.ControlOutputTable.Handle, this.ControlOutputTable);
-            this.Objects.Add((int)this.AutoTestSchedules.Handle, this.AutoTestSchedules );
-            this.Objects.Add((int)this.TestCriteria.Handle, this.TestCriteria      );
-            this.Objects.Add((int)this.TestSettings.Handle, this.TestSettings      );
-            this.Objects.Add((int)this.TestPointData.Handle, this.TestPointData     );
-            this.Objects.Add((int)this.CircuitChainData.Handle, this.CircuitChainData  );
+            this.Objects.Add(InputRouter.Handle, this.InputRouter);
+            this.Objects.Add(CobranetInterface.Handle, this.CobranetInterface);
+            this.Objects.Add(ControlOutputTable.Handle, this.ControlOutputTable);
+            this.Objects.Add(AutoTestSchedules.Handle, this.AutoTestSchedules );
+            this.Objects.Add(TestCriteria.Handle, this.TestCriteria      );
+            this.Objects.Add(TestSettings.Handle, this.TestSettings      );
+            this.Objects.Add(TestPointData.Handle, this.TestPointData     );
+            this.Objects.Add(CircuitChainData.Handle, this.CircuitChainData  );
             // The abstract per-channel collections are not registered here. Their registration is
             // left to subclasses.
-            this.Objects.Add((int)this.TestManager.Handle, this.TestManager       );
+            this.Objects.Add(TestManager.Handle, this.TestManager       );
         }
 
         #endregion

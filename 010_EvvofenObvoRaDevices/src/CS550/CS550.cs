@@ -132,7 +132,7 @@ namespace Evvofen.ObvoRa.Devices.CS550
                 var monitorSubmap = CobranetModule.Receivers.First().SubMaps.ToList().FindIndex(a => a != CobranetAudioReceivingChannel.Silence);
                 var monitorBundle = CobranetModule.Receivers.First().Bundle;
 
-                return new CobranetAudioSource { Bundle = monitorBundle, Channel = monitorSubmap >= 0 ? monitorSubmap + 1 : (int?)null };
+                return new CobranetAudioSource { Bundle = monitorBundle, Channel = monitorSubmap >= 0 ? monitorSubmap + 1 : null };
             }
             set
             {

@@ -104,10 +104,10 @@ namespace Evvofen.ObvoRa.Devices.MS571C
                 // Gives the zero-based index of the first non-silent submap, or -1 if every submap
                 // is silent. It is reported as a one-based Channel to match the setter below, or
                 // as null when every submap is silent.
-                var sub = CobranetModule.Receivers.First().SubMaps.ToList().FindIndex(a => (int) a != 0);
+                var sub = CobranetModule.Receivers.First().SubMaps.ToList().FindIndex(a => a != 0);
                 var bun = CobranetModule.Receivers.First().Bundle;
 
-                return new CobranetAudioSource { Bundle = bun, Channel = sub >= 0 ? sub + 1 : (int?)null };
+                return new CobranetAudioSource { Bundle = bun, Channel = sub >= 0 ? sub + 1 : null };
             }
             set
             {

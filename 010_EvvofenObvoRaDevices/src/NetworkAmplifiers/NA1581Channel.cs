@@ -161,7 +161,7 @@ namespace Evvofen.ObvoRa.Devices.NetworkAmplifiers
         /// Each element of the EQ table holds the bands of one channel, indexed 1-based like the
         /// gains.
         /// </summary>
-        public IEnumerable<IEQCurveBand> EQBands => ((IEnumerable<IEnumerable<IEQCurveBand>>)Owner.Mib.EQs).ElementAt(ChannelNumber - 1);
+        public IEnumerable<IEQCurveBand> EQBands => Owner.Mib.EQs.ElementAt(ChannelNumber - 1);
 
         public async Task SaveEQAsync()
         {
@@ -202,7 +202,7 @@ namespace Evvofen.ObvoRa.Devices.NetworkAmplifiers
                         // A subscriber starts polling this channel's transmitter meter when none
                         // is running, every 250 and keeps the semaphore that the code uses to end
                         // it. Otherwise it only joins the delegate.
-                        var cancelSource = _meterCancelSource = ((ReadOnlySnmpProperty<MeterLevel>)Owner.Mib.TransmitterMeters.ElementAt(ChannelNumber - 1)).StartPolling(LevelMeterPoll, 250);
+                        var cancelSource = _meterCancelSource = Owner.Mib.TransmitterMeters.ElementAt(ChannelNumber - 1).StartPolling(LevelMeterPoll, 250);
                         // This background task waits until the last subscriber releases the
                         // semaphore, or for 5 minutes, whichever comes first. It then releases the
                         // semaphore and clears the field, so one subscription period lasts at most
@@ -265,7 +265,7 @@ namespace Evvofen.ObvoRa.Devices.NetworkAmplifiers
         /// channel.
         /// </summary>
         public async Task<double> GetMonitorLevelAsync(MonitorPoint point)
-            => (double)await ((ReadOnlySnmpProperty<MeterLevel>)Owner.Mib.TransmitterMeters.ElementAt(ChannelNumber - 1)).GetAsync().ConfigureAwait(false);
+            => (double)await Owner.Mib.TransmitterMeters.ElementAt(ChannelNumber - 1).GetAsync().ConfigureAwait(false);
 
         Task IMonitorableChannel<CobranetAudioSource>.SetMonitorPointAsync(MonitorPoint? point)
             => Task.CompletedTask;

@@ -108,12 +108,12 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
             if (FilterType == FilterTypes.Disabled)
             {
                 // Disabled, notch and peaking bands always store order 2 and ignore Slope.
-                _band.FilterType.PropValue = (UBYTE)(byte)0;
-                _band.FilterOrder.PropValue = (UBYTE)(byte)2;
+                _band.FilterType.PropValue = (UBYTE)0;
+                _band.FilterOrder.PropValue = (UBYTE)2;
             }
             else if (FilterType == FilterTypes.AllPass)
             {
-                _band.FilterType.PropValue = (UBYTE)(byte)10;
+                _band.FilterType.PropValue = (UBYTE)10;
                 // Stored order is the slope in 6 dB steps, rounded up: a 24 slope gives order 4, a
                 // 20 slope also gives order 4 and reads back as 24. The byte cast wraps above an
                 // order of 255.
@@ -121,23 +121,23 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
             }
             else if (FilterType == FilterTypes.HighPass)
             {
-                _band.FilterType.PropValue = (UBYTE)(byte)102;
+                _band.FilterType.PropValue = (UBYTE)102;
                 _band.FilterOrder.PropValue = (UBYTE)(byte)Math.Ceiling(((IEQPassFilter)this).Slope / 6d);
             }
             else if (FilterType == FilterTypes.LowPass)
             {
-                _band.FilterType.PropValue = (UBYTE)(byte)101;
+                _band.FilterType.PropValue = (UBYTE)101;
                 _band.FilterOrder.PropValue = (UBYTE)(byte)Math.Ceiling(((IEQPassFilter)this).Slope / 6d);
             }
             else if (FilterType == FilterTypes.Notch)
             {
-                _band.FilterType.PropValue = (UBYTE)(byte)2;
-                _band.FilterOrder.PropValue = (UBYTE)(byte)2;
+                _band.FilterType.PropValue = (UBYTE)2;
+                _band.FilterOrder.PropValue = (UBYTE)2;
             }
             else if (FilterType == FilterTypes.Peaking)
             {
-                _band.FilterType.PropValue = (UBYTE)(byte)1;
-                _band.FilterOrder.PropValue = (UBYTE)(byte)2;
+                _band.FilterType.PropValue = (UBYTE)1;
+                _band.FilterOrder.PropValue = (UBYTE)2;
             }
 
             list.Add(_band.FilterType);
@@ -159,13 +159,13 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
             switch (FilterClass)
             {
                 case EQFilterClasses.Bessel:
-                    _band.FilterClass.PropValue = (UBYTE)(byte)2;
+                    _band.FilterClass.PropValue = (UBYTE)2;
                     break;
                 case EQFilterClasses.Butterworth:
-                    _band.FilterClass.PropValue = (UBYTE)(byte)1;
+                    _band.FilterClass.PropValue = (UBYTE)1;
                     break;
                 case EQFilterClasses.LinkwitzRiley:
-                    _band.FilterClass.PropValue = (UBYTE)(byte)3;
+                    _band.FilterClass.PropValue = (UBYTE)3;
                     break;
             }
 

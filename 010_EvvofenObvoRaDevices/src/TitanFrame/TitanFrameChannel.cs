@@ -383,7 +383,7 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
                 // Handle 65535 marks the sensors as local, with no remote unit.
                 await ambientChannel
                     .RemoteSensorMtcUnit
-                    .SetAsync((ushort)65535)
+                    .SetAsync(65535)
                     .ConfigureAwait(false);
 
                 await ambientChannel

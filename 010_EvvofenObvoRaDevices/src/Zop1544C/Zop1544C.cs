@@ -165,9 +165,9 @@ namespace Evvofen.ObvoRa.Devices.Zop1544C
                 BgmSource = source;
             }
 
-            IAuxInputChannel IBgmListenerChannel<IAuxInputChannel>.BgmSource { get => (this as IBgmListenerChannel<IInputChannel>).BgmSource as IAuxInputChannel; set => (this as IBgmListenerChannel<IInputChannel>).BgmSource = value; }
+            IAuxInputChannel IBgmListenerChannel<IAuxInputChannel>.BgmSource { get => this.BgmSource as IAuxInputChannel; set => this.BgmSource = value; }
             public Task SetBgmSourceAsync(IAuxInputChannel source) { return (this as IBgmListenerChannel<IInputChannel>).SetBgmSourceAsync(source); }
-            async Task<IAuxInputChannel> IBgmListenerChannel<IAuxInputChannel>.GetBgmSourceAsync() { return await (this as IBgmListenerChannel<IInputChannel>).GetBgmSourceAsync() as IAuxInputChannel; }
+            async Task<IAuxInputChannel> IBgmListenerChannel<IAuxInputChannel>.GetBgmSourceAsync() { return await this.GetBgmSourceAsync() as IAuxInputChannel; }
 
             CobranetAudioSource IBgmListenerChannel<CobranetAudioSource>.BgmSource { get; set; }
 
@@ -269,7 +269,7 @@ namespace Evvofen.ObvoRa.Devices.Zop1544C
             public async Task<double> GetCombinedRemoteLevelAsync()
             {
                 int level = await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].CombinedRemoteReading.GetAsync().ConfigureAwait(false);
-                return (double)level;
+                return level;
             }
 
             public async Task<double> GetCurrentGainAsync()

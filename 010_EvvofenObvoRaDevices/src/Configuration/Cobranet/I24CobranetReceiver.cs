@@ -84,7 +84,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet
         /// are not kept.
         /// </summary>
         public CobranetAudioReceivingChannel[] SubMaps => rx.SubChannelDestinations
-            .Select(a=>(int) ((UBYTE)a.PropValue).Value)
+            .Select(a=>(int)a.PropValue.Value)
             .Cast<CobranetAudioReceivingChannel>()
             .ToArray();
     }

@@ -87,7 +87,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet
         /// are not kept.
         /// </summary>
         public CobranetAudioTransmittingChannel[] SubMaps => tx.SubChannelRouteSources
-            .Select(a => (int)((UBYTE)a.PropValue).Value)
+            .Select(a => (int)a.PropValue.Value)
             .Cast<CobranetAudioTransmittingChannel>()
             .ToArray();
         /// <summary>

@@ -14,9 +14,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
         /// </summary>
         protected async Task<TReturnType> ExecuteAsync(params I24DataType[] sendParams)
         {
-            i24Message mIIIBack = await base.ExecuteAsync(new Collection<I24DataType>(sendParams), i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ERROR_ACK).ConfigureAwait(false);
-
-            return InterpretResponse(mIIIBack);
+            return InterpretResponse(await base.ExecuteAsync(new Collection<I24DataType>(sendParams), i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ERROR_ACK).ConfigureAwait(false));
         }
 
         protected abstract TReturnType InterpretResponse(i24Message response);

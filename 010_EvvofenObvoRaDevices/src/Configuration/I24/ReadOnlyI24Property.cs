@@ -94,7 +94,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
 					Task.Run( async () =>
 					{
 						await PropertyChangedEvent.RegisterForAsync( _propertyChangedID, ResponseWindow, PropertyID.Value, DetectionWindow,
-							new evvofenDATA_TYPE( I24DataType.GetTypeID<TDataType>() ), 2, new evvofenBitSet( ( (I24DataType)PropertyID ).Data ) ).ConfigureAwait( false );
+							new evvofenDATA_TYPE( I24DataType.GetTypeID<TDataType>() ), 2, new evvofenBitSet( PropertyID.Data ) ).ConfigureAwait( false );
 						// The handler is attached only once registration completes; earlier
 						// reports are not delivered.
 						PropertyChangedEvent.Received += PropertyChangedEventReceived;

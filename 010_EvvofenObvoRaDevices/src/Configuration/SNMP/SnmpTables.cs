@@ -36,17 +36,17 @@ namespace Evvofen.ObvoRa.Devices.Configuration.SNMP
 		{
 			// Mib must be assigned before any get, because Mib.Owner supplies both the target IP
 			// and the owner. Reads use the "public" community.
-			Value = await SnmpMib.GetAsync(Mib.Owner.IP, (ISnmpProperty<TType>)this, Mib.Owner, null, null, "public", true).ConfigureAwait(false);
+			Value = await SnmpMib.GetAsync(Mib.Owner.IP, this, Mib.Owner, null, null, "public", true).ConfigureAwait(false);
 			return Value;
 		}
 		public async Task<TType> GetAsync(TimeSpan? timeout, int retries, string community, bool useFullRangeOfRequestIds)
 		{
-			Value = await SnmpMib.GetAsync(Mib.Owner.IP, (ISnmpProperty<TType>)this, Mib.Owner, timeout, retries, community, useFullRangeOfRequestIds).ConfigureAwait(false);
+			Value = await SnmpMib.GetAsync(Mib.Owner.IP, this, Mib.Owner, timeout, retries, community, useFullRangeOfRequestIds).ConfigureAwait(false);
 			return Value;
 		}
 		public async Task<TType> GetAsync(TimeSpan? timeout, int retries)
 		{
-			Value = await SnmpMib.GetAsync(Mib.Owner.IP, (ISnmpProperty<TType>)this, Mib.Owner, timeout, retries, "public", true).ConfigureAwait(false);
+			Value = await SnmpMib.GetAsync(Mib.Owner.IP, this, Mib.Owner, timeout, retries, "public", true).ConfigureAwait(false);
 			return Value;
 		}
 
@@ -140,19 +140,19 @@ namespace Evvofen.ObvoRa.Devices.Configuration.SNMP
 		{
 			// Writes use the "private" community. Value is updated only after the device set
 			// completes, so a failed set leaves the cached Value unchanged.
-			await SnmpMib.SetAsync(Mib.Owner.IP, (ISnmpProperty<TType>)this, newValue, Mib.Owner, timeout, retries, "private", true).ConfigureAwait(false);
+			await SnmpMib.SetAsync(Mib.Owner.IP, this, newValue, Mib.Owner, timeout, retries, "private", true).ConfigureAwait(false);
 			Value = newValue;
 		}
 
 		public async Task SetAsync(TType newValue, TimeSpan? timeout, int? retries, string community, bool useFullRangeOfRequestIds)
 		{
-			await SnmpMib.SetAsync(Mib.Owner.IP, (ISnmpProperty<TType>)this, newValue, Mib.Owner, timeout, retries, community, useFullRangeOfRequestIds).ConfigureAwait(false);
+			await SnmpMib.SetAsync(Mib.Owner.IP, this, newValue, Mib.Owner, timeout, retries, community, useFullRangeOfRequestIds).ConfigureAwait(false);
 			Value = newValue;
 		}
 
 		public async Task SetAsync(TType value)
 		{
-			await SnmpMib.SetAsync(Mib.Owner.IP, (ISnmpProperty<TType>)this, value, Mib.Owner, null, null, "private", true).ConfigureAwait(false);
+			await SnmpMib.SetAsync(Mib.Owner.IP, this, value, Mib.Owner, null, null, "private", true).ConfigureAwait(false);
 			Value = value;
 		}
 
@@ -169,19 +169,19 @@ namespace Evvofen.ObvoRa.Devices.Configuration.SNMP
 
 		public async Task<TType> GetAsync()
 		{
-			Value = await SnmpMib.GetAsync(Mib.Owner.IP, (ISnmpProperty<TType>)this, Mib.Owner, null, null, "public", true).ConfigureAwait(false);
+			Value = await SnmpMib.GetAsync(Mib.Owner.IP, this, Mib.Owner, null, null, "public", true).ConfigureAwait(false);
 			return Value;
 		}
 
 		public async Task<TType> GetAsync(TimeSpan timeout, int retries)
 		{
-			Value = await SnmpMib.GetAsync(Mib.Owner.IP, (ISnmpProperty<TType>)this, Mib.Owner, timeout, retries, "public", true).ConfigureAwait(false);
+			Value = await SnmpMib.GetAsync(Mib.Owner.IP, this, Mib.Owner, timeout, retries, "public", true).ConfigureAwait(false);
 			return Value;
 		}
 
 		public async Task<TType> GetAsync(TimeSpan timeout, int retries, string community, bool useFullRangeOfRequestIds)
 		{
-			Value = await SnmpMib.GetAsync(Mib.Owner.IP, (ISnmpProperty<TType>)this, Mib.Owner, timeout, retries, community, useFullRangeOfRequestIds).ConfigureAwait(false);
+			Value = await SnmpMib.GetAsync(Mib.Owner.IP, this, Mib.Owner, timeout, retries, community, useFullRangeOfRequestIds).ConfigureAwait(false);
 			return Value;
 		}
 	}

@@ -19,7 +19,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne.Messages
                 if (!Headers.TryGetValues("X-Request-ID", out var values)) return null;
                 if (values == null || !values.Any()) return null;
                 var xstr = values.First();
-                return Guid.TryParse(xstr, out var guid) ? (Guid?) guid : null;
+                return Guid.TryParse(xstr, out var guid) ? guid : null;
             }
             set
             {

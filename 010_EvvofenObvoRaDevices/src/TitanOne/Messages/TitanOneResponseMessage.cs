@@ -25,7 +25,7 @@ namespace Evvofen.ObvoRa.Devices.TitanOne.Messages
                 // value.
                 if (values == null || !values.Any() || values.Count() > 1) return null;
                 var xstr = values.First();
-                return Guid.TryParse(xstr, out var guid) ? (Guid?)guid : null;
+                return Guid.TryParse(xstr, out var guid) ? guid : null;
             }
         }
 

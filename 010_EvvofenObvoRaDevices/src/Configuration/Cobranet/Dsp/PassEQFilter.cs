@@ -194,14 +194,14 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet.Dsp
         {
             IsBypassed = isBypassed;
             // Only C1 and C2 are written, using the "private" community.
-            return SnmpMib.SetAsync(((CobranetDspMib)((ICobranetDspObject)this).Mib).Owner.IP, new List<ISnmpProperty>{ C1, C2 },
-                ((CobranetDspMib)((ICobranetDspObject)this).Mib).Owner, null, null, "private", true);
+            return SnmpMib.SetAsync(((ICobranetDspObject)this).Mib.Owner.IP, new List<ISnmpProperty>{ C1, C2 },
+                ((ICobranetDspObject)this).Mib.Owner, null, null, "private", true);
         }
         
         public async Task<bool> GetIsBypassedAsync()
         {
-            await SnmpMib.GetAsync(((CobranetDspMib)((ICobranetDspObject)this).Mib).Owner.IP, new List<ISnmpProperty>{ C1, C2 },
-                ((CobranetDspMib)((ICobranetDspObject)this).Mib).Owner, null, null, "public", true).ConfigureAwait(false);
+            await SnmpMib.GetAsync(((ICobranetDspObject)this).Mib.Owner.IP, new List<ISnmpProperty>{ C1, C2 },
+                ((ICobranetDspObject)this).Mib.Owner, null, null, "public", true).ConfigureAwait(false);
             // Reads C1 and C2 with the "public" community before deriving the result.
             return IsBypassed.GetValueOrDefault();
         }
@@ -209,23 +209,23 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet.Dsp
         public Task SetSlopeAsync(int slope)
         {
             Slope = slope;
-            return SnmpMib.SetAsync(((CobranetDspMib)((ICobranetDspObject)this).Mib).Owner.IP, new List<ISnmpProperty>{ C1, C2 },
-                ((CobranetDspMib)((ICobranetDspObject)this).Mib).Owner, null, null, "private", true);
+            return SnmpMib.SetAsync(((ICobranetDspObject)this).Mib.Owner.IP, new List<ISnmpProperty>{ C1, C2 },
+                ((ICobranetDspObject)this).Mib.Owner, null, null, "private", true);
         }
 
         public async Task<int> GetSlopeAsync()
         {
-            await SnmpMib.GetAsync(((CobranetDspMib)((ICobranetDspObject)this).Mib).Owner.IP, new List<ISnmpProperty>{ C1, C2 },
-                ((CobranetDspMib)((ICobranetDspObject)this).Mib).Owner, null, null, "public", true).ConfigureAwait(false);
+            await SnmpMib.GetAsync(((ICobranetDspObject)this).Mib.Owner.IP, new List<ISnmpProperty>{ C1, C2 },
+                ((ICobranetDspObject)this).Mib.Owner, null, null, "public", true).ConfigureAwait(false);
             return Slope;
         }
         
         public Task SetCenterFrequencyAsync(double centerFrequency)
         {
             CenterFrequency = centerFrequency;
-            return SnmpMib.SetAsync(((CobranetDspMib)((ICobranetDspObject)this).Mib).Owner.IP,
+            return SnmpMib.SetAsync(((ICobranetDspObject)this).Mib.Owner.IP,
                 new List<ISnmpProperty>{ A1, A2, B1, B2 },
-                ((CobranetDspMib)((ICobranetDspObject)this).Mib).Owner, null, null, "private", true);
+                ((ICobranetDspObject)this).Mib.Owner, null, null, "private", true);
         }
         
         public async Task<double> GetCenterFrequencyAsync()
@@ -238,17 +238,17 @@ namespace Evvofen.ObvoRa.Devices.Configuration.Cobranet.Dsp
         public Task SaveAsync()
         {
             // Writes all six values as they currently stand locally.
-            return SnmpMib.SetAsync(((CobranetDspMib)((ICobranetDspObject)this).Mib).Owner.IP,
+            return SnmpMib.SetAsync(((ICobranetDspObject)this).Mib.Owner.IP,
                 new List<ISnmpProperty> { A1, A2, B1, B2, C1, C2 },
-                ((CobranetDspMib)((ICobranetDspObject)this).Mib).Owner, null, null, "private", true);
+                ((ICobranetDspObject)this).Mib.Owner, null, null, "private", true);
         }
         
         public Task LoadAsync()
         {
             // Overwrites all six local values with the device's values.
-            return SnmpMib.GetAsync(((CobranetDspMib)((ICobranetDspObject)this).Mib).Owner.IP,
+            return SnmpMib.GetAsync(((ICobranetDspObject)this).Mib.Owner.IP,
                 new List<ISnmpProperty> { A1, A2, B1, B2, C1, C2 },
-                ((CobranetDspMib)((ICobranetDspObject)this).Mib).Owner, null, null, "public", true);
+                ((ICobranetDspObject)this).Mib.Owner, null, null, "public", true);
         }
     }
 }

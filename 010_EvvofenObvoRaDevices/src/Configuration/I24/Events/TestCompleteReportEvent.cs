@@ -52,15 +52,15 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Events
         {
             // Reply parameters are registered in wire order, and Init reads values by this same
             // position, so reordering or inserting a line here shifts every field below it.
-            base.addReplyParameter("TestSerialNumber", (byte)2, false, false, -1, false, false, -1);
-            base.addReplyParameter("TestSequenceNumber", (byte)2, false, false, -1, false, false, -1);
-            base.addReplyParameter("TestModeFlags", (byte)2, false, false, -1, false, false, -1);
-            base.addReplyParameter("TestDateTime", (byte)169, false, false, -1, false, false, -1);
-            base.addReplyParameter("TestPointID", (byte)2, false, false, -1, false, false, -1);
-            base.addReplyParameter("TestSettingCode", (byte)2, false, false, -1, false, false, -1);
-            base.addReplyParameter("TestRecordCount", (byte)2, false, false, -1, false, false, -1);
-            base.addReplyParameter("PassCount", (byte)2, false, false, -1, false, false, -1);
-            base.addReplyParameter("FailCount", (byte)2, false, false, -1, false, false, -1);
+            base.addReplyParameter("TestSerialNumber", 2, false, false, -1, false, false, -1);
+            base.addReplyParameter("TestSequenceNumber", 2, false, false, -1, false, false, -1);
+            base.addReplyParameter("TestModeFlags", 2, false, false, -1, false, false, -1);
+            base.addReplyParameter("TestDateTime", 169, false, false, -1, false, false, -1);
+            base.addReplyParameter("TestPointID", 2, false, false, -1, false, false, -1);
+            base.addReplyParameter("TestSettingCode", 2, false, false, -1, false, false, -1);
+            base.addReplyParameter("TestRecordCount", 2, false, false, -1, false, false, -1);
+            base.addReplyParameter("PassCount", 2, false, false, -1, false, false, -1);
+            base.addReplyParameter("FailCount", 2, false, false, -1, false, false, -1);
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 
         public Task ExecuteAsync(aesDEVICE_ADDR deviceAddress, ushort messageID)
         {
-            return this.ExecuteAsync(new I24DataType[] { (aesDEVICE_ADDR)deviceAddress, (aesMESSAGE_ID)messageID }, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK);
+            return this.ExecuteAsync(new I24DataType[] { deviceAddress, (aesMESSAGE_ID)messageID }, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK);
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
         /// </summary>
         public Task ExecuteAsync(aesDEVICE_ADDR deviceAddress, ushort messageID, byte hopCount, byte maxHops)
         {
-            return this.ExecuteAsync(new I24DataType[] { (aesDEVICE_ADDR)deviceAddress, (aesMESSAGE_ID)messageID, (UBYTE)hopCount, (UBYTE)maxHops }, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK);
+            return this.ExecuteAsync(new I24DataType[] { deviceAddress, (aesMESSAGE_ID)messageID, (UBYTE)hopCount, (UBYTE)maxHops }, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK);
         }
     }
 }

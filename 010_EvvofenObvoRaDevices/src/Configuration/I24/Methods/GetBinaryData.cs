@@ -19,7 +19,7 @@ public class GetBinaryData : I24Method<byte[]>
     public Task<byte[]> ExecuteAsync(UWORD byteOffset, UWORD numberOfBytes)
     {
         // The array cast picks the base overload that takes I24DataType parameters.
-        return ExecuteAsync((I24DataType[])[byteOffset, numberOfBytes]);
+        return ExecuteAsync([byteOffset, numberOfBytes]);
     }
 
     protected override byte[] InterpretResponse(i24Message response)

@@ -18,7 +18,7 @@ public class GetMfrUpperLimit : I24Method<GetMfrUpperLimitResponse>
 
         // The cast calls the non-generic base method, so the raw message is returned and
         // InterpretResponse is not used.
-        return (TDataType)(await ((I24Method)this).ExecuteAsync([property.PropertyID], i24TransportStatus.tstat_ACK,
+        return (TDataType)(await this.ExecuteAsync([property.PropertyID], i24TransportStatus.tstat_ACK,
             i24MessageStatus.mstat_ALWAYS_ACK).ConfigureAwait(false)).Parameters[1];
     }
 

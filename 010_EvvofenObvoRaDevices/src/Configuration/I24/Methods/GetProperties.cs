@@ -23,7 +23,7 @@ public class GetProperties : I24Method<List<GetPropertiesRecord>>
         var propertiesCount = properties.Count;
         // The count is cast to ushort, so more than 65535 properties wraps around. The IDs follow
         // in list order.
-        var records = await base.ExecuteAsync((I24DataType[])[(UWORD)(ushort)propertiesCount, ..properties.Select(p => p.PropertyID)]).ConfigureAwait(false);
+        var records = await base.ExecuteAsync([(UWORD)(ushort)propertiesCount, ..properties.Select(p => p.PropertyID)]).ConfigureAwait(false);
         // Each value read is handed to the property it was asked for, in that property's own type.
         foreach (var record in records)
             foreach (var property in properties.Where(p => p.PropertyID.Value == record.PropertyID.Value))
@@ -34,7 +34,7 @@ public class GetProperties : I24Method<List<GetPropertiesRecord>>
     public Task<List<GetPropertiesRecord>> ExecuteAsync(IList<aesPROPERTY_ID> propertyIDs)
     {
         var propertiesCount = propertyIDs.Count;
-        return base.ExecuteAsync((I24DataType[])[(UWORD)(ushort)propertiesCount, ..propertyIDs]);
+        return base.ExecuteAsync([(UWORD)(ushort)propertiesCount, ..propertyIDs]);
     }
 
     protected override List<GetPropertiesRecord> InterpretResponse(i24Message response)

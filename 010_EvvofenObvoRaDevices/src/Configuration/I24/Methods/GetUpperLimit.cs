@@ -27,7 +27,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 
             // The call goes through the non-generic base so that it gets the raw message, not the
             // result of InterpretResponse.
-            var response = await ((I24Method)this).ExecuteAsync(
+            var response = await this.ExecuteAsync(
                 new Collection<I24DataType> { property.PropertyID },
                 i24TransportStatus.tstat_ACK,
                 default(i24MessageStatus)).ConfigureAwait(false);

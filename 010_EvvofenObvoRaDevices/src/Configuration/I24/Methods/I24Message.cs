@@ -287,7 +287,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
             await Task.Delay(250).ConfigureAwait(false);
             // This overload addresses the device by IP with fixed values 32752 and 0, passed to
             // the base ExecuteAsync.
-            var ret = await ExecuteAsync(deviceIP, (ushort)32752, (ushort)0, new Collection<DevType> { transportChannel, transportPortID, transportAddress, transportMask, defaultRouterAddress, receiverPort, sendPort }).ConfigureAwait(false);
+            var ret = await ExecuteAsync(deviceIP, 32752, 0, new Collection<DevType> { transportChannel, transportPortID, transportAddress, transportMask, defaultRouterAddress, receiverPort, sendPort }).ConfigureAwait(false);
             await Task.Delay(250).ConfigureAwait(false);
 
             return ret;
@@ -404,7 +404,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
             addSendParameter("Property ID", aesPROPERTY_ID.TypeID, true);
             addSendParameter("Value", DevType.GetTypeID<TDataType>());
 
-            await ExecuteAsync(new Collection<DevType> { (DevType)property.PropertyID, upperlimit });
+            await ExecuteAsync(new Collection<DevType> { property.PropertyID, upperlimit });
         }
     }
 

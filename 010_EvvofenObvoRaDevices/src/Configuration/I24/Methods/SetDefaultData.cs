@@ -21,12 +21,12 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 
         public Task ExecuteAsync()
         {
-            return ExecuteAsync(new Collection<I24DataType>() { new UWORD((ushort)23205) }, transportStatus: i24TransportStatus.tstat_ACK, messageStatus: i24MessageStatus.mstat_ALWAYS_ACK);
+            return ExecuteAsync(new Collection<I24DataType>() { new UWORD(23205) }, transportStatus: i24TransportStatus.tstat_ACK, messageStatus: i24MessageStatus.mstat_ALWAYS_ACK);
         }
 
         public Task ExecuteAsync(ushort optionFlags)
         {
-            return ExecuteAsync(new Collection<I24DataType>() { new UWORD((ushort)23205), (UWORD)optionFlags }, transportStatus: i24TransportStatus.tstat_ACK, messageStatus: i24MessageStatus.mstat_ALWAYS_ACK);
+            return ExecuteAsync(new Collection<I24DataType>() { new UWORD(23205), (UWORD)optionFlags }, transportStatus: i24TransportStatus.tstat_ACK, messageStatus: i24MessageStatus.mstat_ALWAYS_ACK);
         }
     }
 }

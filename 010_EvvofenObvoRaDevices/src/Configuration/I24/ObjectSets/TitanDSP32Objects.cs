@@ -17,65 +17,65 @@ public class TitanDSP32Objects : TitanDSP24Objects
     /// channel 26 starts at 0xED6E + 0x14 = 0xED82, and channel 32 starts at 0xED6E + 7 × 0x14 =
     /// 0xEDFA. A new channel must keep this stride so its addresses stay clear of its neighbours.
     /// </summary>
-    private readonly DuckableObjectInput channel25PageBusInput = new DuckableObjectInput((ushort)0xED6E);
-    private readonly OutputGainControl channel25MixerOutput = new OutputGainControl((ushort)0xED6F);
-    private readonly DuckableObjectInput channel25LocalRoomInput = new DuckableObjectInput((ushort)0xED70);
-    private readonly DuckableObjectInput channel25RemoteRoomInput = new DuckableObjectInput((ushort)0xED71);
+    private readonly DuckableObjectInput channel25PageBusInput = new DuckableObjectInput(0xED6E);
+    private readonly OutputGainControl channel25MixerOutput = new OutputGainControl(0xED6F);
+    private readonly DuckableObjectInput channel25LocalRoomInput = new DuckableObjectInput(0xED70);
+    private readonly DuckableObjectInput channel25RemoteRoomInput = new DuckableObjectInput(0xED71);
     /// <summary>
     /// The test insert sits at block start + 8: 0xED6E + 8 = 0xED76.
     /// </summary>
-    private readonly TestInsert channel25TestInsert = new TestInsert((ushort)0xED76);
+    private readonly TestInsert channel25TestInsert = new TestInsert(0xED76);
     /// <summary>
     /// The meter sits at block start + 0x11: 0xED6E + 0x11 = 0xED7F. This is the highest address in
     /// channel 25's block, which stays below 0xED82, the start of channel 26.
     /// </summary>
-    private readonly PeakAudiometer channel25Meter = new PeakAudiometer((ushort)0xED7F);
-    private readonly DuckableObjectInput channel26PageBusInput = new DuckableObjectInput((ushort)0xED82);
-    private readonly OutputGainControl channel26MixerOutput = new OutputGainControl((ushort)0xED83);
-    private readonly DuckableObjectInput channel26LocalRoomInput = new DuckableObjectInput((ushort)0xED84);
-    private readonly DuckableObjectInput channel26RemoteRoomInput = new DuckableObjectInput((ushort)0xED85);
-    private readonly TestInsert channel26TestInsert = new TestInsert((ushort)0xED8A);
-    private readonly PeakAudiometer channel26Meter = new PeakAudiometer((ushort)0xED93);
-    private readonly DuckableObjectInput channel27PageBusInput = new DuckableObjectInput((ushort)0xED96);
-    private readonly OutputGainControl channel27MixerOutput = new OutputGainControl((ushort)0xED97);
-    private readonly DuckableObjectInput channel27LocalRoomInput = new DuckableObjectInput((ushort)0xED98);
-    private readonly DuckableObjectInput channel27RemoteRoomInput = new DuckableObjectInput((ushort)0xED99);
-    private readonly TestInsert channel27TestInsert = new TestInsert((ushort)0xED9E);
-    private readonly PeakAudiometer channel27Meter = new PeakAudiometer((ushort)0xEDA7);
-    private readonly DuckableObjectInput channel28PageBusInput = new DuckableObjectInput((ushort)0xEDAA);
-    private readonly OutputGainControl channel28MixerOutput = new OutputGainControl((ushort)0xEDAB);
-    private readonly DuckableObjectInput channel28LocalRoomInput = new DuckableObjectInput((ushort)0xEDAC);
-    private readonly DuckableObjectInput channel28RemoteRoomInput = new DuckableObjectInput((ushort)0xEDAD);
-    private readonly TestInsert channel28TestInsert = new TestInsert((ushort)0xEDB2);
-    private readonly PeakAudiometer channel28Meter = new PeakAudiometer((ushort)0xEDBB);
-    private readonly DuckableObjectInput channel29PageBusInput = new DuckableObjectInput((ushort)0xEDBE);
-    private readonly OutputGainControl channel29MixerOutput = new OutputGainControl((ushort)0xEDBF);
-    private readonly DuckableObjectInput channel29LocalRoomInput = new DuckableObjectInput((ushort)0xEDC0);
-    private readonly DuckableObjectInput channel29RemoteRoomInput = new DuckableObjectInput((ushort)0xEDC1);
-    private readonly TestInsert channel29TestInsert = new TestInsert((ushort)0xEDC6);
-    private readonly PeakAudiometer channel29Meter = new PeakAudiometer((ushort)0xEDCF);
-    private readonly DuckableObjectInput channel30PageBusInput = new DuckableObjectInput((ushort)0xEDD2);
-    private readonly OutputGainControl channel30MixerOutput = new OutputGainControl((ushort)0xEDD3);
-    private readonly DuckableObjectInput channel30LocalRoomInput = new DuckableObjectInput((ushort)0xEDD4);
-    private readonly DuckableObjectInput channel30RemoteRoomInput = new DuckableObjectInput((ushort)0xEDD5);
-    private readonly TestInsert channel30TestInsert = new TestInsert((ushort)0xEDDA);
-    private readonly PeakAudiometer channel30Meter = new PeakAudiometer((ushort)0xEDE3);
-    private readonly DuckableObjectInput channel31PageBusInput = new DuckableObjectInput((ushort)0xEDE6);
-    private readonly OutputGainControl channel31MixerOutput = new OutputGainControl((ushort)0xEDE7);
-    private readonly DuckableObjectInput channel31LocalRoomInput = new DuckableObjectInput((ushort)0xEDE8);
-    private readonly DuckableObjectInput channel31RemoteRoomInput = new DuckableObjectInput((ushort)0xEDE9);
-    private readonly TestInsert channel31TestInsert = new TestInsert((ushort)0xEDEE);
-    private readonly PeakAudiometer channel31Meter = new PeakAudiometer((ushort)0xEDF7);
-    private readonly DuckableObjectInput channel32PageBusInput = new DuckableObjectInput((ushort)0xEDFA);
-    private readonly OutputGainControl channel32MixerOutput = new OutputGainControl((ushort)0xEDFB);
-    private readonly DuckableObjectInput channel32LocalRoomInput = new DuckableObjectInput((ushort)0xEDFC);
-    private readonly DuckableObjectInput channel32RemoteRoomInput = new DuckableObjectInput((ushort)0xEDFD);
+    private readonly PeakAudiometer channel25Meter = new PeakAudiometer(0xED7F);
+    private readonly DuckableObjectInput channel26PageBusInput = new DuckableObjectInput(0xED82);
+    private readonly OutputGainControl channel26MixerOutput = new OutputGainControl(0xED83);
+    private readonly DuckableObjectInput channel26LocalRoomInput = new DuckableObjectInput(0xED84);
+    private readonly DuckableObjectInput channel26RemoteRoomInput = new DuckableObjectInput(0xED85);
+    private readonly TestInsert channel26TestInsert = new TestInsert(0xED8A);
+    private readonly PeakAudiometer channel26Meter = new PeakAudiometer(0xED93);
+    private readonly DuckableObjectInput channel27PageBusInput = new DuckableObjectInput(0xED96);
+    private readonly OutputGainControl channel27MixerOutput = new OutputGainControl(0xED97);
+    private readonly DuckableObjectInput channel27LocalRoomInput = new DuckableObjectInput(0xED98);
+    private readonly DuckableObjectInput channel27RemoteRoomInput = new DuckableObjectInput(0xED99);
+    private readonly TestInsert channel27TestInsert = new TestInsert(0xED9E);
+    private readonly PeakAudiometer channel27Meter = new PeakAudiometer(0xEDA7);
+    private readonly DuckableObjectInput channel28PageBusInput = new DuckableObjectInput(0xEDAA);
+    private readonly OutputGainControl channel28MixerOutput = new OutputGainControl(0xEDAB);
+    private readonly DuckableObjectInput channel28LocalRoomInput = new DuckableObjectInput(0xEDAC);
+    private readonly DuckableObjectInput channel28RemoteRoomInput = new DuckableObjectInput(0xEDAD);
+    private readonly TestInsert channel28TestInsert = new TestInsert(0xEDB2);
+    private readonly PeakAudiometer channel28Meter = new PeakAudiometer(0xEDBB);
+    private readonly DuckableObjectInput channel29PageBusInput = new DuckableObjectInput(0xEDBE);
+    private readonly OutputGainControl channel29MixerOutput = new OutputGainControl(0xEDBF);
+    private readonly DuckableObjectInput channel29LocalRoomInput = new DuckableObjectInput(0xEDC0);
+    private readonly DuckableObjectInput channel29RemoteRoomInput = new DuckableObjectInput(0xEDC1);
+    private readonly TestInsert channel29TestInsert = new TestInsert(0xEDC6);
+    private readonly PeakAudiometer channel29Meter = new PeakAudiometer(0xEDCF);
+    private readonly DuckableObjectInput channel30PageBusInput = new DuckableObjectInput(0xEDD2);
+    private readonly OutputGainControl channel30MixerOutput = new OutputGainControl(0xEDD3);
+    private readonly DuckableObjectInput channel30LocalRoomInput = new DuckableObjectInput(0xEDD4);
+    private readonly DuckableObjectInput channel30RemoteRoomInput = new DuckableObjectInput(0xEDD5);
+    private readonly TestInsert channel30TestInsert = new TestInsert(0xEDDA);
+    private readonly PeakAudiometer channel30Meter = new PeakAudiometer(0xEDE3);
+    private readonly DuckableObjectInput channel31PageBusInput = new DuckableObjectInput(0xEDE6);
+    private readonly OutputGainControl channel31MixerOutput = new OutputGainControl(0xEDE7);
+    private readonly DuckableObjectInput channel31LocalRoomInput = new DuckableObjectInput(0xEDE8);
+    private readonly DuckableObjectInput channel31RemoteRoomInput = new DuckableObjectInput(0xEDE9);
+    private readonly TestInsert channel31TestInsert = new TestInsert(0xEDEE);
+    private readonly PeakAudiometer channel31Meter = new PeakAudiometer(0xEDF7);
+    private readonly DuckableObjectInput channel32PageBusInput = new DuckableObjectInput(0xEDFA);
+    private readonly OutputGainControl channel32MixerOutput = new OutputGainControl(0xEDFB);
+    private readonly DuckableObjectInput channel32LocalRoomInput = new DuckableObjectInput(0xEDFC);
+    private readonly DuckableObjectInput channel32RemoteRoomInput = new DuckableObjectInput(0xEDFD);
     /// <summary>
     /// Channel 32's block runs past 0xEDFF, so its test insert (0xEDFA + 8) and meter (0xEDFA +
     /// 0x11) have addresses in the 0xEE00 range.
     /// </summary>
-    private readonly TestInsert channel32TestInsert = new TestInsert((ushort)0xEE02);
-    private readonly PeakAudiometer channel32Meter = new PeakAudiometer((ushort)0xEE0B);
+    private readonly TestInsert channel32TestInsert = new TestInsert(0xEE02);
+    private readonly PeakAudiometer channel32Meter = new PeakAudiometer(0xEE0B);
 
     /// <summary>
     /// The base constructor runs before this body, so the objects of the 24-channel set are already
@@ -87,54 +87,54 @@ public class TitanDSP32Objects : TitanDSP24Objects
         // The key is the object's own Handle widened from ushort to int. A widening cast cannot
         // change the value, so the key always matches the address passed to the field's
         // constructor.
-        Objects.Add((int)this.channel25PageBusInput.Handle, this.channel25PageBusInput);
-        Objects.Add((int)this.channel25MixerOutput.Handle, this.channel25MixerOutput);
-        Objects.Add((int)this.channel25LocalRoomInput.Handle, this.channel25LocalRoomInput);
-        Objects.Add((int)this.channel25RemoteRoomInput.Handle, this.channel25RemoteRoomInput);
-        Objects.Add((int)this.channel25TestInsert.Handle, this.channel25TestInsert);
-        Objects.Add((int)this.channel25Meter.Handle, this.channel25Meter);
-        Objects.Add((int)this.channel26PageBusInput.Handle, this.channel26PageBusInput);
-        Objects.Add((int)this.channel26MixerOutput.Handle, this.channel26MixerOutput);
-        Objects.Add((int)this.channel26LocalRoomInput.Handle, this.channel26LocalRoomInput);
-        Objects.Add((int)this.channel26RemoteRoomInput.Handle, this.channel26RemoteRoomInput);
-        Objects.Add((int)this.channel26TestInsert.Handle, this.channel26TestInsert);
-        Objects.Add((int)this.channel26Meter.Handle, this.channel26Meter);
-        Objects.Add((int)this.channel27PageBusInput.Handle, this.channel27PageBusInput);
-        Objects.Add((int)this.channel27MixerOutput.Handle, this.channel27MixerOutput);
-        Objects.Add((int)this.channel27LocalRoomInput.Handle, this.channel27LocalRoomInput);
-        Objects.Add((int)this.channel27RemoteRoomInput.Handle, this.channel27RemoteRoomInput);
-        Objects.Add((int)this.channel27TestInsert.Handle, this.channel27TestInsert);
-        Objects.Add((int)this.channel27Meter.Handle, this.channel27Meter);
-        Objects.Add((int)this.channel28PageBusInput.Handle, this.channel28PageBusInput);
-        Objects.Add((int)this.channel28MixerOutput.Handle, this.channel28MixerOutput);
-        Objects.Add((int)this.channel28LocalRoomInput.Handle, this.channel28LocalRoomInput);
-        Objects.Add((int)this.channel28RemoteRoomInput.Handle, this.channel28RemoteRoomInput);
-        Objects.Add((int)this.channel28TestInsert.Handle, this.channel28TestInsert);
-        Objects.Add((int)this.channel28Meter.Handle, this.channel28Meter);
-        Objects.Add((int)this.channel29PageBusInput.Handle, this.channel29PageBusInput);
-        Objects.Add((int)this.channel29MixerOutput.Handle, this.channel29MixerOutput);
-        Objects.Add((int)this.channel29LocalRoomInput.Handle, this.channel29LocalRoomInput);
-        Objects.Add((int)this.channel29RemoteRoomInput.Handle, this.channel29RemoteRoomInput);
-        Objects.Add((int)this.channel29TestInsert.Handle, this.channel29TestInsert);
-        Objects.Add((int)this.channel29Meter.Handle, this.channel29Meter);
-        Objects.Add((int)this.channel30PageBusInput.Handle, this.channel30PageBusInput);
-        Objects.Add((int)this.channel30MixerOutput.Handle, this.channel30MixerOutput);
-        Objects.Add((int)this.channel30LocalRoomInput.Handle, this.channel30LocalRoomInput);
-        Objects.Add((int)this.channel30RemoteRoomInput.Handle, this.channel30RemoteRoomInput);
-        Objects.Add((int)this.channel30TestInsert.Handle, this.channel30TestInsert);
-        Objects.Add((int)this.channel30Meter.Handle, this.channel30Meter);
-        Objects.Add((int)this.channel31PageBusInput.Handle, this.channel31PageBusInput);
-        Objects.Add((int)this.channel31MixerOutput.Handle, this.channel31MixerOutput);
-        Objects.Add((int)this.channel31LocalRoomInput.Handle, this.channel31LocalRoomInput);
-        Objects.Add((int)this.channel31RemoteRoomInput.Handle, this.channel31RemoteRoomInput);
-        Objects.Add((int)this.channel31TestInsert.Handle, this.channel31TestInsert);
-        Objects.Add((int)this.channel31Meter.Handle, this.channel31Meter);
-        Objects.Add((int)this.channel32PageBusInput.Handle, this.channel32PageBusInput);
-        Objects.Add((int)this.channel32MixerOutput.Handle, this.channel32MixerOutput);
-        Objects.Add((int)this.channel32LocalRoomInput.Handle, this.channel32LocalRoomInput);
-        Objects.Add((int)this.channel32RemoteRoomInput.Handle, this.channel32RemoteRoomInput);
-        Objects.Add((int)this.channel32TestInsert.Handle, this.channel32TestInsert);
-        Objects.Add((int)this.channel32Meter.Handle, this.channel32Meter);
+        Objects.Add(channel25PageBusInput.Handle, this.channel25PageBusInput);
+        Objects.Add(channel25MixerOutput.Handle, this.channel25MixerOutput);
+        Objects.Add(channel25LocalRoomInput.Handle, this.channel25LocalRoomInput);
+        Objects.Add(channel25RemoteRoomInput.Handle, this.channel25RemoteRoomInput);
+        Objects.Add(channel25TestInsert.Handle, this.channel25TestInsert);
+        Objects.Add(channel25Meter.Handle, this.channel25Meter);
+        Objects.Add(channel26PageBusInput.Handle, this.channel26PageBusInput);
+        Objects.Add(channel26MixerOutput.Handle, this.channel26MixerOutput);
+        Objects.Add(channel26LocalRoomInput.Handle, this.channel26LocalRoomInput);
+        Objects.Add(channel26RemoteRoomInput.Handle, this.channel26RemoteRoomInput);
+        Objects.Add(channel26TestInsert.Handle, this.channel26TestInsert);
+        Objects.Add(channel26Meter.Handle, this.channel26Meter);
+        Objects.Add(channel27PageBusInput.Handle, this.channel27PageBusInput);
+        Objects.Add(channel27MixerOutput.Handle, this.channel27MixerOutput);
+        Objects.Add(channel27LocalRoomInput.Handle, this.channel27LocalRoomInput);
+        Objects.Add(channel27RemoteRoomInput.Handle, this.channel27RemoteRoomInput);
+        Objects.Add(channel27TestInsert.Handle, this.channel27TestInsert);
+        Objects.Add(channel27Meter.Handle, this.channel27Meter);
+        Objects.Add(channel28PageBusInput.Handle, this.channel28PageBusInput);
+        Objects.Add(channel28MixerOutput.Handle, this.channel28MixerOutput);
+        Objects.Add(channel28LocalRoomInput.Handle, this.channel28LocalRoomInput);
+        Objects.Add(channel28RemoteRoomInput.Handle, this.channel28RemoteRoomInput);
+        Objects.Add(channel28TestInsert.Handle, this.channel28TestInsert);
+        Objects.Add(channel28Meter.Handle, this.channel28Meter);
+        Objects.Add(channel29PageBusInput.Handle, this.channel29PageBusInput);
+        Objects.Add(channel29MixerOutput.Handle, this.channel29MixerOutput);
+        Objects.Add(channel29LocalRoomInput.Handle, this.channel29LocalRoomInput);
+        Objects.Add(channel29RemoteRoomInput.Handle, this.channel29RemoteRoomInput);
+        Objects.Add(channel29TestInsert.Handle, this.channel29TestInsert);
+        Objects.Add(channel29Meter.Handle, this.channel29Meter);
+        Objects.Add(channel30PageBusInput.Handle, this.channel30PageBusInput);
+        Objects.Add(channel30MixerOutput.Handle, this.channel30MixerOutput);
+        Objects.Add(channel30LocalRoomInput.Handle, this.channel30LocalRoomInput);
+        Objects.Add(channel30RemoteRoomInput.Handle, this.channel30RemoteRoomInput);
+        Objects.Add(channel30TestInsert.Handle, this.channel30TestInsert);
+        Objects.Add(channel30Meter.Handle, this.channel30Meter);
+        Objects.Add(channel31PageBusInput.Handle, this.channel31PageBusInput);
+        Objects.Add(channel31MixerOutput.Handle, this.channel31MixerOutput);
+        Objects.Add(channel31LocalRoomInput.Handle, this.channel31LocalRoomInput);
+        Objects.Add(channel31RemoteRoomInput.Handle, this.channel31RemoteRoomInput);
+        Objects.Add(channel31TestInsert.Handle, this.channel31TestInsert);
+        Objects.Add(channel31Meter.Handle, this.channel31Meter);
+        Objects.Add(channel32PageBusInput.Handle, this.channel32PageBusInput);
+        Objects.Add(channel32MixerOutput.Handle, this.channel32MixerOutput);
+        Objects.Add(channel32LocalRoomInput.Handle, this.channel32LocalRoomInput);
+        Objects.Add(channel32RemoteRoomInput.Handle, this.channel32RemoteRoomInput);
+        Objects.Add(channel32TestInsert.Handle, this.channel32TestInsert);
+        Objects.Add(channel32Meter.Handle, this.channel32Meter);
     }
 
     /// <summary>

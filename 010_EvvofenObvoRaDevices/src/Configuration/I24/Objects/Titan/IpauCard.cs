@@ -43,7 +43,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Titan
         public ReadOnlyI24Property<STRING> ActualAmpModel => InstantiateReadOnlyProperty<STRING>();
         public async Task<AmpModel> GetActualAmpModelAsync()
         {
-            string val = ((I24DataType<string>)await ActualAmpModel.GetAsync().ConfigureAwait(false)).Value;
+            string val = (await ActualAmpModel.GetAsync().ConfigureAwait(false)).Value;
             // Enum.Parse throws ArgumentException on any string that is not an AmpModel name, and
             // on an empty string; a numeric string is accepted as the underlying value even if it
             // is not a defined member.
