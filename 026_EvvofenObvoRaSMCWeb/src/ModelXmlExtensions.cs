@@ -6,7 +6,7 @@ namespace Evvofen.ObvoRa.SMC.Web
     using Evvofen.ObvoRa.Model.Serialization;
     using Evvofen.ObvoRa.Model.Serialization.Devices;
 
-    public static class MyExtensions
+    public static class ModelXmlExtensions
     {
         public static Device ToDevice(this XElement deviceXml)
         {
