@@ -75,7 +75,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Configurers
                 if (deviceType == DeviceTypes.AtlasIPSpeaker)
                 {
                     Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker sp1 = new AtlasIPSpeaker(AtlasIPSpeaker.Option.Unspecified) { IP = System.Net.IPAddress.Parse(ip) };
-                    ((Evvofen.ObvoRa.Devices.Intercoms.AtlasIPSpeaker)sp1).GetLevels();
+                    sp1.GetLevels();
                     if (deviceLevels.Contains("MicLevel"))
                     {
                         levels.Add(new DeviceLevel("MicLevel", null, sp1.MicLevel));

@@ -495,8 +495,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Repositories
 		/// <returns>Path as string.</returns>
 		public String GetPhysicalPath()
 		{
-			var path = Default.PATH_WEBROOT;
-			return path;
+			return Default.PATH_WEBROOT;
 		}
 
 		/// <summary>

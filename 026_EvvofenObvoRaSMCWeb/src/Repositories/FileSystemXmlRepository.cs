@@ -572,8 +572,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Repositories
                 if (!File.Exists(filename))
                     return null;
 
-                XElement doc = XElement.Load(filename);
-                return doc;
+                return XElement.Load(filename);
             }
             catch (Exception ex)
             {
