@@ -24,7 +24,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Services
     [EnableClientAccess()]
     public class VACSDomainService : DomainService
     {
-        public VACSDomainService(IVersionRepository versionRepository, IUserLogger userLogger, ILogRepository logProvider, IServiceCommunicator serviceCommunicator, IControllerConfigurer controllerConfigurer, IGroupsXmlRepository groupsXmlRepository, IMicPasswordsXmlRepository micPasswordsXmlRepository, ISipConfigRepository sipConfigRepository, IFileRepository fileRepository, IImageFileRepository imageFileRepository, ITakeFileRepository takeFileRepository, IMicTemplateFileRepository micTemplateFIleRepository, IMonTestXmlRepository monTestXmlRepository, IEqXmlRepository eqXmlRepository, IAmbientXmlRepository ambientXmlRepository, ISystemXmlRepository systemXmlRepository, IFreeswitchConfigRepository freeswitchConfigRepository, ISystemSupervisionXmlRepository systemSupervisionXmlRepository, ILicenseProvider licenseProvider, IBackupProvider backupProvider, IUpdateProvider updateProvider, IAuthorizationRepository authorizationRepository, IControllerInformationProvider controllerInfoProvider)
+        public VACSDomainService(IVersionRepository versionRepository, IUserLogger userLogger, ILogRepository logProvider, IServiceCommunicator serviceCommunicator, IControllerConfigurer controllerConfigurer, IGroupsXmlRepository groupsXmlRepository, IMicPasswordsXmlRepository micPasswordsXmlRepository, ISipConfigRepository sipConfigRepository, IFileRepository fileRepository, IImageFileRepository imageFileRepository, ITakeFileRepository takeFileRepository, IMicTemplateFileRepository micTemplateFileRepository, IMonTestXmlRepository monTestXmlRepository, IEqXmlRepository eqXmlRepository, IAmbientXmlRepository ambientXmlRepository, ISystemXmlRepository systemXmlRepository, IFreeswitchConfigRepository freeswitchConfigRepository, ISystemSupervisionXmlRepository systemSupervisionXmlRepository, ILicenseProvider licenseProvider, IBackupProvider backupProvider, IUpdateProvider updateProvider, IAuthorizationRepository authorizationRepository, IControllerInformationProvider controllerInfoProvider)
         {
             VersionRepository = versionRepository;
             UserLogger = userLogger;
@@ -37,7 +37,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Services
             FileRepository = fileRepository;
             ImageFileRepository = imageFileRepository;
             TakeFileRepository = takeFileRepository;
-            MicTemplateFIleRepository = micTemplateFIleRepository;
+            MicTemplateFileRepository = micTemplateFileRepository;
             MonTestXmlRepository = monTestXmlRepository;
             EqXmlRepository = eqXmlRepository;
             AmbientXmlRepository = ambientXmlRepository;
@@ -87,7 +87,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Services
         private IFileRepository FileRepository { get; }
         private IImageFileRepository ImageFileRepository { get; }
         private ITakeFileRepository TakeFileRepository { get; }
-        private IMicTemplateFileRepository MicTemplateFIleRepository { get; }
+        private IMicTemplateFileRepository MicTemplateFileRepository { get; }
         private ISipConfigRepository SipConfigRepository { get; }
         private IMonTestXmlRepository MonTestXmlRepository { get; }
         private IEqXmlRepository EqXmlRepository { get; }
@@ -147,19 +147,19 @@ namespace Evvofen.ObvoRa.SMC.Web.Services
         public GenericResponse UploadLargeFileBytes(byte[] bytes, int count) => FileRepository.UploadLargeFileBytes(bytes, count);
 
         [Invoke]
-        public GenericResponse PackageTouchMicFiles(IEnumerable<int> templateIds, IEnumerable<XElement> templateXml, IEnumerable<XElement> verticalXml) => MicTemplateFIleRepository.PackageTouchMicFiles(templateIds, templateXml, verticalXml);
+        public GenericResponse PackageTouchMicFiles(IEnumerable<int> templateIds, IEnumerable<XElement> templateXml, IEnumerable<XElement> verticalXml) => MicTemplateFileRepository.PackageTouchMicFiles(templateIds, templateXml, verticalXml);
 
         [Invoke]
-        public GenericResponse EndMicTemplateImageUpload(int micTemplateId) => MicTemplateFIleRepository.EndMicTemplateImageUpload(micTemplateId);
+        public GenericResponse EndMicTemplateImageUpload(int micTemplateId) => MicTemplateFileRepository.EndMicTemplateImageUpload(micTemplateId);
 
         [Invoke]
-        public GenericResponse EndMicTemplateVerticalImageUpload(int micTemplateId) => MicTemplateFIleRepository.EndMicTemplateVerticalImageUpload(micTemplateId);
+        public GenericResponse EndMicTemplateVerticalImageUpload(int micTemplateId) => MicTemplateFileRepository.EndMicTemplateVerticalImageUpload(micTemplateId);
 
         [Invoke]
-        public byte[] GetMicTemplateImage(int micTemplateId) => MicTemplateFIleRepository.GetMicTemplateImage(micTemplateId);
+        public byte[] GetMicTemplateImage(int micTemplateId) => MicTemplateFileRepository.GetMicTemplateImage(micTemplateId);
 
         [Invoke]
-        public byte[] GetMicTemplateVerticalImage(int micTemplateId) => MicTemplateFIleRepository.GetMicTemplateVerticalImage(micTemplateId);
+        public byte[] GetMicTemplateVerticalImage(int micTemplateId) => MicTemplateFileRepository.GetMicTemplateVerticalImage(micTemplateId);
 
         [Invoke]
         public byte[] GetHostedImage(string fileName) => ImageFileRepository.GetNamedImage(fileName);
@@ -213,10 +213,10 @@ namespace Evvofen.ObvoRa.SMC.Web.Services
         public GenericResponse SaveAmbientXml(int devID, int zoneID, XElement xml) => AmbientXmlRepository.SaveAmbientXml(devID, zoneID, xml);
 
         [Invoke]
-        public GenericResponse SaveMicTemplateXml(int templateID, XElement el) => MicTemplateFIleRepository.SaveMicTemplateXml(templateID, el);
+        public GenericResponse SaveMicTemplateXml(int templateID, XElement el) => MicTemplateFileRepository.SaveMicTemplateXml(templateID, el);
 
         [Invoke]
-        public XElement LoadMicTemplateXml(int templateID) => MicTemplateFIleRepository.LoadMicTemplateXml(templateID);
+        public XElement LoadMicTemplateXml(int templateID) => MicTemplateFileRepository.LoadMicTemplateXml(templateID);
 
         public List<GenericResponse> SendToDeviceConfigServiceMultiple(IEnumerable<XElement> nodes, bool waitForResponse) => nodes.Select(node => SendToDeviceConfigService(node, waitForResponse)).ToList();
         
