@@ -10,7 +10,7 @@ namespace Evvofen.GUI.Tools
     {
         private string _hostName;
         private int? _port;
-        private IpLocation _beo;
+        private IpLocation _beforeEdit;
 
         public IpLocation(bool required, int? defaultPort)
         {
@@ -79,24 +79,24 @@ namespace Evvofen.GUI.Tools
 
         public override void BeginEdit()
         {
-            if (_beo == null) _beo = Clone();
+            if (_beforeEdit == null) _beforeEdit = Clone();
             base.BeginEdit();
         }
 
         public override void CancelEdit()
         {
-            if (_beo != null)
+            if (_beforeEdit != null)
             {
-                HostName = _beo.HostName;
-                Port = _beo.Port;
-                _beo = null;
+                HostName = _beforeEdit.HostName;
+                Port = _beforeEdit.Port;
+                _beforeEdit = null;
             }
             base.CancelEdit();
         }
 
         public override void EndEdit()
         {
-            _beo = null;
+            _beforeEdit = null;
             base.EndEdit();
         }
     }

@@ -87,13 +87,13 @@ namespace Evvofen.GUI.Tools.DataAnnotations
                 // The method must match FilterEventHandler, for example public void X(object
                 // sender, FilterEventArgs e); a missing or mismatched method is ignored or throws
                 // here.
-                var filata = filterMethod?.CreateDelegate(typeof(System.Windows.Data.FilterEventHandler), currentItem);
+                var filterHandler = filterMethod?.CreateDelegate(typeof(System.Windows.Data.FilterEventHandler), currentItem);
 
                 //FilterMethod is a
                 //public void methodName(object sender, FilterEventArgs e)
-                if (filata != null)
+                if (filterHandler != null)
                 {
-                    ViewSource.Filter += (System.Windows.Data.FilterEventHandler)filata;
+                    ViewSource.Filter += (System.Windows.Data.FilterEventHandler)filterHandler;
                 }
             }
 
