@@ -10,7 +10,7 @@ namespace Evvofen.GUI.Tools
             if (val != null)
             {
                 byte[] d = val.GetAddressBytes();
-                return d.Aggregate(string.Empty, (current, b) => current + b.ToString("000"));;
+                return d.Aggregate(string.Empty, (current, b) => current + b.ToString("000"));
             }
             return string.Empty;
         }

@@ -46,12 +46,8 @@ namespace Evvofen.GUI.Tools
             {
                 // Null when the source is missing, is not a sequence of TItem, or holds no item
                 // with this ID.
-                TItem result
-                    = TypedItemsSource?.FirstOrDefault(i =>
+                return TypedItemsSource?.FirstOrDefault(i =>
                         object.Equals(this.ItemID, i.ID)) ?? default(TItem);
-
-                return result;
-
             }
             set
             {

@@ -108,12 +108,11 @@ namespace Evvofen.GUI.Tools.DataAnnotations
                     // Marks the inner panel as a field group so the DataField treats it as one.
                     DataField.SetIsFieldGroup(sp, true);
 
-                    var gb0 = new GroupBox { Header = groupBoxHeader, Content = sp };
-                    gb0.Margin = new Thickness(0, 4, 0, 4);
+                    var newBox = new GroupBox { Header = groupBoxHeader, Content = sp };
+                    newBox.Margin = new Thickness(0, 4, 0, 4);
 
                     // The new box is appended at the end of the parent, so a group appears where
                     // its first field was processed, after any fields already laid out.
-                    var newBox = gb0;
 
                     //add to parent
                     parent.Children.Add(newBox);
