@@ -51,8 +51,7 @@ namespace Evvofen.ObvoRa.Controls.DeviceConfiguration
                     // still raised with null.
                     if (newClr != null)
                     {                        
-                        Color dispClr = newClr.RealColor;
-                        ctrl.bdrColor.Background = new SolidColorBrush(dispClr);
+                        ctrl.bdrColor.Background = new SolidColorBrush(newClr.RealColor);
                     }
                     ctrl.ColorChanged?.Invoke(ctrl, new ColorChangedEventArgs(newClr));
                 });
@@ -161,10 +160,10 @@ namespace Evvofen.ObvoRa.Controls.DeviceConfiguration
             Closed?.Invoke(this, new EventArgs());
             if (colorChooserWindow != null)
             {
-                TextBlock clr = sender as TextBlock;
-                if (clr != null)
+                TextBlock swatch = sender as TextBlock;
+                if (swatch != null)
                 {
-                    Mic528ColorRecord mclr = clr.Tag as Mic528ColorRecord;
+                    Mic528ColorRecord mclr = swatch.Tag as Mic528ColorRecord;
                     colorChooserWindow.Close();
                     // Clearing the field makes any further click on the closed window's swatches
                     // do nothing but raise Closed.

@@ -119,9 +119,9 @@ namespace Evvofen.ObvoRa.Controls.DeviceConfiguration
         /// <summary>
         /// Any enum value without a case leaves the buttons as they are in the markup.
         /// </summary>
-        private void SetDialogButtons(GenericMessageBoxButtons buttonTpye)
+        private void SetDialogButtons(GenericMessageBoxButtons buttonType)
         {
-            switch (buttonTpye)
+            switch (buttonType)
             {
                 case GenericMessageBoxButtons.Ok:
                     Response1.Content = ApplicationStrings.OK;
