@@ -255,21 +255,21 @@ namespace Evvofen.ObvoRa.Controls.EQ
                                };
 
 
-                    var zeroTextBlock = new TextBlock
+                    var twentyHzTextBlock = new TextBlock
                                         {
                                             Foreground = brushTextselector,
                                             Text = "20"
                                         };
-                    zeroTextBlock.Margin = new Thickness(GetFrequencyX(20) - zeroTextBlock.ActualWidth / 2, height - ScaleMarginBottom + 1, 0, 0);
-                    Canvas.Children.Add(zeroTextBlock);
+                    twentyHzTextBlock.Margin = new Thickness(GetFrequencyX(20) - twentyHzTextBlock.ActualWidth / 2, height - ScaleMarginBottom + 1, 0, 0);
+                    Canvas.Children.Add(twentyHzTextBlock);
 
-                    var hundered = new TextBlock
+                    var hundredHzTextBlock = new TextBlock
                                    {
                                        Foreground = brushTextselector,
                                        Text = "100"
                                    };
-                    hundered.Margin = new Thickness(GetFrequencyX(100) - hundered.ActualWidth / 2, height - ScaleMarginBottom + 1, 0, 0);
-                    Canvas.Children.Add(hundered);
+                    hundredHzTextBlock.Margin = new Thickness(GetFrequencyX(100) - hundredHzTextBlock.ActualWidth / 2, height - ScaleMarginBottom + 1, 0, 0);
+                    Canvas.Children.Add(hundredHzTextBlock);
 
                     var oneKhzTextBlock = new TextBlock
                                           {
@@ -751,7 +751,7 @@ namespace Evvofen.ObvoRa.Controls.EQ
                         // Stores the values at press time so small moves can snap back to them.
                         origCenter = SelBand.CenterFrequency ?? 1000;
                         origGain = SelBand.Gain ?? 0;
-                        dragMode = 1;
+                        dragMode = DragModeCenter;
                         return;
                     }
                 }
@@ -768,7 +768,7 @@ namespace Evvofen.ObvoRa.Controls.EQ
             var firstBand = Math.Sqrt(Math.Pow(currentPos.X - pointF1.Value.X, 2) + Math.Pow(currentPos.Y - pointF1.Value.Y, 2));
             var secondBand = Math.Sqrt(Math.Pow(currentPos.X - pointF2.Value.X, 2) + Math.Pow(currentPos.Y - pointF2.Value.Y, 2));
             if (firstBand < 3 || secondBand < 3)
-                dragMode = 2;
+                dragMode = DragModeBandwidth;
         }
 
         private void cnvEQ_MouseMove(object sender, MouseEventArgs e)
@@ -793,7 +793,7 @@ namespace Evvofen.ObvoRa.Controls.EQ
 
             switch (dragMode) // move middle band point
             {
-                case 1:
+                case DragModeCenter:
                     // A 5 px dead zone on each axis keeps the original value. This lets a drag
                     // change only frequency or only gain without jitter on the other.
                     var x = Math.Abs(GetFrequencyX(origCenter) - currentPos.X);
@@ -801,7 +801,7 @@ namespace Evvofen.ObvoRa.Controls.EQ
                     var y = Math.Abs(GetdBy(origGain) - currentPos.Y);
                     SelBand.Gain = y > 5 ? db : origGain;
                     break;
-                case 2:
+                case DragModeBandwidth:
                     var q = 2.0;
                     // The handle sits half the bandwidth from centre, so the bandwidth is twice
                     // the octave distance. For example, dragging to 2000 Hz with the centre at
@@ -816,13 +816,13 @@ namespace Evvofen.ObvoRa.Controls.EQ
 
         private void cnvEQ_MouseLeave(object sender, MouseEventArgs e)
         {
-            dragMode = 0;
+            dragMode = DragModeNone;
             RequestDraw();
         }
 
         private void cnvEQ_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            dragMode = 0;
+            dragMode = DragModeNone;
             RequestDraw();
         }
 
