@@ -74,9 +74,9 @@ namespace SnmpAgentLibrary.Management
                     for (int rowIndex = 0; rowIndex < this.TabularViewRowCount; rowIndex++)
                     {
                         // Create the ObjectId
-                        ObjectIdentifier recsOidS = new ObjectIdentifier(string.Format("{0}.1.{1}.{2}", this.ObjectId.ToString(), columnIndex, rowIndex));
+                        ObjectIdentifier cellObjectId = new ObjectIdentifier(string.Format("{0}.1.{1}.{2}", this.ObjectId.ToString(), columnIndex, rowIndex));
                         // Create the Property
-                        ScalarObject cell = GenericScalarObject<ScalarObject>.Create(recsOidS, value[rowIndex, columnIndex]);
+                        ScalarObject cell = GenericScalarObject<ScalarObject>.Create(cellObjectId, value[rowIndex, columnIndex]);
 
                         // Add the Object to the array.
                         this._Data.Add(cell);

@@ -52,12 +52,12 @@ namespace SnmpAgentLibrary.Management.Extensions
                     // Each row type must have public properties Column1 to ColumnN of type
                     // SingleManagedObject. If one is missing, GetProperty returns null and the
                     // call throws NullReferenceException.
-                    SingleManagedObject singleMheObject = (SingleManagedObject)original.Rows[row].GetType().GetProperty(string.Format("Column{0}", column + 1)).GetValue(original.Rows[row], null);
+                    SingleManagedObject singleManagedObject = (SingleManagedObject)original.Rows[row].GetType().GetProperty(string.Format("Column{0}", column + 1)).GetValue(original.Rows[row], null);
                     // This rewrites the Id on the caller's row cells, using the same 1-based
                     // numbering as the unbound table.
-                    singleMheObject.Id = string.Format("{0}.1.{1}.{2}", original.Id, column + 1, row + 1);
+                    singleManagedObject.Id = string.Format("{0}.1.{1}.{2}", original.Id, column + 1, row + 1);
                     // I need to convert from my Managed data to the Infrastructure SNMP Column data
-                    ScalarObject member = singleMheObject.ToScalarObject();
+                    ScalarObject member = singleManagedObject.ToScalarObject();
 
                     memberList.Add(member);
                 }
