@@ -10,7 +10,7 @@ using Xunit;
 
 namespace SnmpAgentLibrary.Tests
 {
-    public class MendTests
+    public class StatusAndTableTests
     {
         [Fact]
         public void EngineBadDestinationIpSerializes()
