@@ -100,7 +100,7 @@ namespace Evvofen.Discover.ViewModels
                     if (list.Count > 0)
                     {
                         // Pages round up: 250 items at 100 per page give Ceiling(2.5) = 3 pages.
-                        MaxPage = (int)Math.Ceiling(((double)list.Count / (double)pageSize));
+                        MaxPage = (int)Math.Ceiling(((double)list.Count / pageSize));
 
                         PageList = Enumerable.Range(1, MaxPage).ToList();
                     }
