@@ -219,7 +219,7 @@ public partial class MainWindow
 
 						// This sets the arrows once at activation so a sort already in the pager
 						// shows before any change event fires.
-						st();
+						UpdateSortIndicators();
 						// The arrows are re-synced only when SortName or SortDirection changes on
 						// the pager; other pager changes are ignored.
 						ViewModel.PagerViewModel.PropertyChanged += (_, e) =>
@@ -228,7 +228,7 @@ public partial class MainWindow
 								    e.PropertyName != nameof(PagerViewModel.SortDirection))
 										return;
 
-								st();
+								UpdateSortIndicators();
 						};
 						// Every column header's context menu shares the view model's ColumnList as
 						// its items. Only headers that already exist in the visual tree at this
@@ -498,7 +498,7 @@ public partial class MainWindow
 				var sortPath = e.Column.Header.ToString();
 				// The sort is applied on the next main-thread pass rather than inside this
 				// handler, so it runs after the grid has finished its own sorting step. The pager
-				// owns the real sort order, and st() later rewrites the column arrows to match it.
+				// owns the real sort order, and UpdateSortIndicators() later rewrites the column arrows to match it.
 				RxApp.MainThreadScheduler.Schedule(() =>
 				{
 						// Clicking a new column always starts ascending. Clicking the current sort
@@ -518,7 +518,7 @@ public partial class MainWindow
 				});
 		}
 
-		private void st()
+		private void UpdateSortIndicators()
 		{
 				// This shows the arrow only on the column whose header equals the pager's
 				// SortName, ignoring case, and clears it on every other column. The arrow
