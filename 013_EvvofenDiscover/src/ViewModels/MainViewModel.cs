@@ -489,10 +489,10 @@ namespace Evvofen.Discover.ViewModels
                 {
                     if (!s.HasValue) return;
 
-                    var edicList = DeviceList.Where(d => DevicesFilter(d))
+                    var filteredDevices = DeviceList.Where(d => DevicesFilter(d))
                         .ToList();
 
-                    foreach (var dvm in edicList)
+                    foreach (var dvm in filteredDevices)
                     {
                         
                             dvm.IsSelected = s.Value;
