@@ -259,8 +259,7 @@ namespace Evvofen.Discover.Repositories
                                 }
                             }
                             // Serialised without indentation, so the output is a single line.
-                            var json_string = JsonConvert.SerializeObject(json_object);
-                            return json_string;
+                            return JsonConvert.SerializeObject(json_object);
                         }
                         break;
                     }

@@ -192,7 +192,7 @@ namespace Evvofen.Discover.ViewModels.Operations
 							// increment; passing 0 moves the overall bar back to the start of this
 							// package.
 							progress = baseProgress + deviceProgress.Value;
-							this.SetDeviceProgress(shortStatus, (int?)Math.Round((float)progress / (float)totalProgress * 100));
+							this.SetDeviceProgress(shortStatus, (int?)Math.Round((float)progress / totalProgress * 100));
 						}
 					}
 

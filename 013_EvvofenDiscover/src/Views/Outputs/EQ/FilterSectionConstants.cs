@@ -62,7 +62,7 @@ namespace Evvofen.Discover.Views.Outputs.EQ
                 // W0 uses a fixed 48000 Hz rate; Class must be set before CenterFreq, since the
                 // Gamma scaling is applied only here and only for the class current at assignment
                 // time.
-                W0 = 2 * (double)Math.PI * _centerFreq / 48000;
+                W0 = 2 * Math.PI * _centerFreq / 48000;
 
                 switch (Class)
                 {
