@@ -434,8 +434,8 @@ namespace Evvofen.Discover.Views.Outputs.EQ
                         PathFigure p1 = new();
                         PathSegmentCollection pc1 = new()
                         {
-                            new LineSegment { Point = new Point(_pointF1.Value.X, _pointF1.Value.Y - 15) },
-                            new LineSegment { Point = new Point(_pointF1.Value.X, _pointF1.Value.Y + 15) }
+                            new LineSegment { Point = new Point(_pointF1.Value.X, _pointF1.Value.Y - BandwidthSelectorHeight) },
+                            new LineSegment { Point = new Point(_pointF1.Value.X, _pointF1.Value.Y + BandwidthSelectorHeight) }
                         };
                         if (pc1[0] is LineSegment pc1p) p1.StartPoint = pc1p.Point;
                         p1.Segments = pc1;
@@ -444,8 +444,8 @@ namespace Evvofen.Discover.Views.Outputs.EQ
                         PathFigure p2 = new();
                         PathSegmentCollection pc2 = new()
                         {
-                            new LineSegment { Point = new Point(_pointF2.Value.X, _pointF2.Value.Y - 15) },
-                            new LineSegment { Point = new Point(_pointF2.Value.X, _pointF2.Value.Y + 15) }
+                            new LineSegment { Point = new Point(_pointF2.Value.X, _pointF2.Value.Y - BandwidthSelectorHeight) },
+                            new LineSegment { Point = new Point(_pointF2.Value.X, _pointF2.Value.Y + BandwidthSelectorHeight) }
                         };
                         if (pc2[0] is LineSegment pc2p) p2.StartPoint = pc2p.Point;
                         p2.Segments = pc2;
