@@ -130,7 +130,7 @@ namespace Evvofen.Garrinor.I24
                             {
                                 if (prop.PropertySize == Types.aesPROPERTY_ID.PropertySizes.psLengthFollows)
                                 {
-                                    Types.UBYTE l = Types.I24DataType.GetI24Data(response, index, 1) as Types.UBYTE;
+                                    Types.UBYTE l = Types.I24DataType.GetI24Data(response, index, Types.UBYTE.TypeID) as Types.UBYTE;
                                     index += 1;
                                     if (l != null)
                                     {
@@ -150,7 +150,7 @@ namespace Evvofen.Garrinor.I24
                                 int typeController = i - replyTypeList[i].typeController;
                                 if (prop.PropertySize == Types.aesPROPERTY_ID.PropertySizes.psLengthFollows)
                                 {
-                                    Types.UBYTE l = Types.I24DataType.GetI24Data(response, index, 1) as Types.UBYTE;
+                                    Types.UBYTE l = Types.I24DataType.GetI24Data(response, index, Types.UBYTE.TypeID) as Types.UBYTE;
                                     index += 1;
                                     if (l != null)
                                     {
@@ -170,29 +170,29 @@ namespace Evvofen.Garrinor.I24
                                 switch (prop.PropertySize)
                                 {
                                     case Types.aesPROPERTY_ID.PropertySizes.psOneByte:
-                                        Types.UBYTE b = Types.I24DataType.GetI24Data(response, index, 1) as Types.UBYTE;
+                                        Types.UBYTE b = Types.I24DataType.GetI24Data(response, index, Types.UBYTE.TypeID) as Types.UBYTE;
                                         index += 1;
                                         ret.Add(b);
                                         break;
 
                                     case Types.aesPROPERTY_ID.PropertySizes.psTwoBytes:
-                                        Types.UWORD w = Types.I24DataType.GetI24Data(response, index, 2) as Types.UWORD;
+                                        Types.UWORD w = Types.I24DataType.GetI24Data(response, index, Types.UWORD.TypeID) as Types.UWORD;
                                         index += 2;
                                         ret.Add(w);
                                         break;
 
                                     case Types.aesPROPERTY_ID.PropertySizes.psFourBytes:
-                                        Types.UDWORD dw = Types.I24DataType.GetI24Data(response, index, 4) as Types.UDWORD;
+                                        Types.UDWORD dw = Types.I24DataType.GetI24Data(response, index, Types.UDWORD.TypeID) as Types.UDWORD;
                                         index += 4;
                                         ret.Add(dw);
                                         break;
 
                                     case Types.aesPROPERTY_ID.PropertySizes.psLengthFollows:
-                                        Types.UBYTE len = Types.I24DataType.GetI24Data(response, index, 1) as Types.UBYTE;
+                                        Types.UBYTE len = Types.I24DataType.GetI24Data(response, index, Types.UBYTE.TypeID) as Types.UBYTE;
                                         index += 1;
                                         if (len != null)
                                         {
-                                            Types.evvofenByteArray check = Types.I24DataType.GetI24Data(response, index, 176, len.Value) as Types.evvofenByteArray;
+                                            Types.evvofenByteArray check = Types.I24DataType.GetI24Data(response, index, Types.evvofenByteArray.TypeID, len.Value) as Types.evvofenByteArray;
                                             index += len.Value;
                                             ret.Add(check);
                                         }

@@ -102,7 +102,7 @@ namespace Evvofen.Garrinor.I24
                             {
                                 if (prop.PropertySize == aesPROPERTY_ID.PropertySizes.psLengthFollows)
                                 {
-                                    UBYTE len = I24DataType.GetI24Data(send, index, 1) as UBYTE;
+                                    UBYTE len = I24DataType.GetI24Data(send, index, UBYTE.TypeID) as UBYTE;
                                     index ++;
                                     if (len != null)
                                     {
@@ -122,7 +122,7 @@ namespace Evvofen.Garrinor.I24
                                 int typeController = i - sendTypeList[i].typeController;
                                 if (prop.PropertySize == aesPROPERTY_ID.PropertySizes.psLengthFollows)
                                 {
-                                    UBYTE l = I24DataType.GetI24Data(send, index, 1) as UBYTE;
+                                    UBYTE l = I24DataType.GetI24Data(send, index, UBYTE.TypeID) as UBYTE;
                                     index += 1;
                                     if (l != null)
                                     {
@@ -142,29 +142,29 @@ namespace Evvofen.Garrinor.I24
                                 switch (prop.PropertySize)
                                 {
                                     case aesPROPERTY_ID.PropertySizes.psOneByte:
-                                        UBYTE b = I24DataType.GetI24Data(send, index, 1) as UBYTE;
+                                        UBYTE b = I24DataType.GetI24Data(send, index, UBYTE.TypeID) as UBYTE;
                                         index += 1;
                                         ret.Add(b);
                                         break;
 
                                     case aesPROPERTY_ID.PropertySizes.psTwoBytes:
-                                        UWORD w = I24DataType.GetI24Data(send, index, 2) as UWORD;
+                                        UWORD w = I24DataType.GetI24Data(send, index, UWORD.TypeID) as UWORD;
                                         index += 2;
                                         ret.Add(w);
                                         break;
 
                                     case aesPROPERTY_ID.PropertySizes.psFourBytes:
-                                        UDWORD dw = I24DataType.GetI24Data(send, index, 4) as UDWORD;
+                                        UDWORD dw = I24DataType.GetI24Data(send, index, UDWORD.TypeID) as UDWORD;
                                         index += 4;
                                         ret.Add(dw);
                                         break;
 
                                     case aesPROPERTY_ID.PropertySizes.psLengthFollows:
-                                        UBYTE len = I24DataType.GetI24Data(send, index, 1) as UBYTE;
+                                        UBYTE len = I24DataType.GetI24Data(send, index, UBYTE.TypeID) as UBYTE;
                                         index += 1;
                                         if (len != null)
                                         {
-                                            evvofenByteArray check = I24DataType.GetI24Data(send, index, 176, len.Value) as evvofenByteArray;
+                                            evvofenByteArray check = I24DataType.GetI24Data(send, index, evvofenByteArray.TypeID, len.Value) as evvofenByteArray;
                                             index = index + len.Value;
                                             ret.Add(check);
                                         }

@@ -46,7 +46,7 @@ namespace Evvofen.Garrinor.I24.Methods {
             this.addSendParameter("Mic Number", UWORD.TypeID);
             this.addSendParameter("Device Type", UWORD.TypeID);
             this.addSendParameter("Device Status", UWORD.TypeID);
-            this.addSendParameter("Query Manager Object Handle", 69);
+            this.addSendParameter("Query Manager Object Handle", aesOBJ_HANDLE.TypeID);
             // The length byte precedes the name. The flags appear to tie it to the following
             // variable-length field.
             this.addSendParameter("Length of Name", UBYTE.TypeID, false, false, -1, true);
@@ -75,10 +75,10 @@ namespace Evvofen.Garrinor.I24.Methods {
 
         public i24GetMultiProp() {
             this.addSendParameter("Number of properties in list", UWORD.TypeID);
-            this.addSendParameter("PropertyID", 75, false, false, 0);
+            this.addSendParameter("PropertyID", aesMEMBER_ID.TypeID, false, false, 0);
 
             this.addReplyParameter("Number of properties in list", UWORD.TypeID);
-            this.addReplyParameter("PropertyID", 78, true, false, 0, true);
+            this.addReplyParameter("PropertyID", aesPROPERTY_ID.TypeID, true, false, 0, true);
             this.addReplyParameter("Value", 0, false, false, 0, false, true);
         }
 
@@ -119,8 +119,8 @@ namespace Evvofen.Garrinor.I24.Methods {
         /// </summary>
         public void AddParameter(aesPROPERTY_ID propID, byte TypeID) {
             this.Message.Parameters.Add(propID);
-            this.addSendParameter("PropertyID", 75);
-            this.addReplyParameter("PropertyID", 78);
+            this.addSendParameter("PropertyID", aesMEMBER_ID.TypeID);
+            this.addReplyParameter("PropertyID", aesPROPERTY_ID.TypeID);
             this.addReplyParameter("Value", TypeID);
         }
 

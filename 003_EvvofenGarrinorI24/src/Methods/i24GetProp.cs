@@ -13,10 +13,10 @@ namespace Evvofen.Garrinor.I24.Methods
 
         public i24GetProp()
         {
-            this.addSendParameter("PropertyID", 75);
+            this.addSendParameter("PropertyID", aesMEMBER_ID.TypeID);
             // The reply parameter uses type code 78 while the send uses 75, so the two directions
             // do not share a type code.
-            this.addReplyParameter("PropertyID", 78, true);
+            this.addReplyParameter("PropertyID", aesPROPERTY_ID.TypeID, true);
             this.addReplyParameter("Value", I24DataType.GetTypeID<T>());
         }
 
@@ -36,8 +36,8 @@ namespace Evvofen.Garrinor.I24.Methods
 
         public i24GetProp()
         {
-            this.addSendParameter("PropertyID", 75);
-            this.addReplyParameter("PropertyID", 78, true);
+            this.addSendParameter("PropertyID", aesMEMBER_ID.TypeID);
+            this.addReplyParameter("PropertyID", aesPROPERTY_ID.TypeID, true);
             // Type code 0 leaves the reply value untyped, unlike the generic form.
             this.addReplyParameter("Value", 0);
         }

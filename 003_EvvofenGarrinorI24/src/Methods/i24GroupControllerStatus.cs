@@ -11,17 +11,17 @@ namespace Evvofen.Garrinor.I24.Methods
         public override aesMETHOD_ID MethodID { get { return (aesMETHOD_ID)(ushort)0x3103; } }
         public i24GroupControllerStatus()
         {
-            this.addSendParameter("Group Number", 1);
-            this.addSendParameter("Controller Status Request", 1);
-            this.addSendParameter("Backup Not Main", 1);
-            this.addSendParameter("Main Controller Address", 72);
-            this.addSendParameter("Main Controller IP Address", 74);
-            this.addSendParameter("Backup Controller Address", 72);
-            this.addSendParameter("Backup Controller IP Address", 74);
-            this.addSendParameter("Controller Subnet Mask", 74);
-            this.addSendParameter("Controller Default Gateway", 74);
-            this.addSendParameter("ACS Type", 1);
-            this.addSendParameter("Reset Announce State Flag", 1);
+            this.addSendParameter("Group Number", UBYTE.TypeID);
+            this.addSendParameter("Controller Status Request", UBYTE.TypeID);
+            this.addSendParameter("Backup Not Main", UBYTE.TypeID);
+            this.addSendParameter("Main Controller Address", aesOBJECT_ADDR.TypeID);
+            this.addSendParameter("Main Controller IP Address", aesTRANSPORT_ADDR.TypeID);
+            this.addSendParameter("Backup Controller Address", aesOBJECT_ADDR.TypeID);
+            this.addSendParameter("Backup Controller IP Address", aesTRANSPORT_ADDR.TypeID);
+            this.addSendParameter("Controller Subnet Mask", aesTRANSPORT_ADDR.TypeID);
+            this.addSendParameter("Controller Default Gateway", aesTRANSPORT_ADDR.TypeID);
+            this.addSendParameter("ACS Type", UBYTE.TypeID);
+            this.addSendParameter("Reset Announce State Flag", UBYTE.TypeID);
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace Evvofen.Garrinor.I24.Methods
         public override aesMETHOD_ID MethodID { get { return (aesMETHOD_ID)(ushort)0x2003; } }
         public i24SetDeviceHandle()
         {
-            this.addSendParameter("DeviceHandle", 70);
+            this.addSendParameter("DeviceHandle", aesDEV_HANDLE.TypeID);
         }
 
         public byte[] buildSend(i24Message msg, aesDEV_HANDLE Handle)

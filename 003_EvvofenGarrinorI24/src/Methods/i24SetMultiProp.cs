@@ -13,8 +13,8 @@ namespace Evvofen.Garrinor.I24.Methods
 
         public i24SetMultiProp()
         {
-            this.addSendParameter("Number of properties in list", 2);
-            this.addSendParameter("PropertyID", 78, true, false, 0, true, false, -1);
+            this.addSendParameter("Number of properties in list", UWORD.TypeID);
+            this.addSendParameter("PropertyID", aesPROPERTY_ID.TypeID, true, false, 0, true, false, -1);
             this.addSendParameter("Value", 0, repeatController: 0);
         }
 
@@ -58,7 +58,7 @@ namespace Evvofen.Garrinor.I24.Methods
 
         public i24SetMultiProp2(i24Message msg)
         {
-            this.addSendParameter("Number of properties in list", 2);
+            this.addSendParameter("Number of properties in list", UWORD.TypeID);
             // The supplied message is cleared at once and then owned by this builder.
             msg.Parameters.Clear();
             this.Message = msg;
@@ -69,7 +69,7 @@ namespace Evvofen.Garrinor.I24.Methods
             this.Message.Parameters.Add(propID);
             this.Message.Parameters.Add(value);
 
-            this.addSendParameter("PropertyID", 75);
+            this.addSendParameter("PropertyID", aesMEMBER_ID.TypeID);
             this.addSendParameter("Value", 0);
         }
 

@@ -10,7 +10,7 @@ namespace Evvofen.Garrinor.I24.Methods
         public override aesMETHOD_ID MethodID { get { return (aesMETHOD_ID)(ushort)0x0002; } }
         public i24SetProp()
         {
-            this.addSendParameter("PropertyID", 78);
+            this.addSendParameter("PropertyID", aesPROPERTY_ID.TypeID);
             this.addSendParameter("Value", 0);
         }
 

@@ -8,9 +8,9 @@ namespace Evvofen.Garrinor.I24.Methods
         public i24UpdateAnnouncementStatus()
         {
             // The announcement duration is the only optional field and comes last.
-            this.addSendParameter("Announce Code", 1);
-            this.addSendParameter("Notify Flags", 2);
-            this.addSendParameter("Announcement Duration", 2, optional: true);
+            this.addSendParameter("Announce Code", UBYTE.TypeID);
+            this.addSendParameter("Notify Flags", UWORD.TypeID);
+            this.addSendParameter("Announcement Duration", UWORD.TypeID, optional: true);
         }
 
         public static byte[] buildSend(i24Message msg, UBYTE anncCode, UWORD notifyFlags, UWORD anncDuration = null)
