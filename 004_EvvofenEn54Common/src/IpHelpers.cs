@@ -47,13 +47,13 @@ namespace Evvofen.En54.Common
                 throw new ArgumentException("Lengths of IP address and subnet mask do not match.");
             }
 
-            var broadcastAddress = new byte[ipAdressBytes.Length];
-            for (var i = 0; i < broadcastAddress.Length; i++)
+            var networkAddress = new byte[ipAdressBytes.Length];
+            for (var i = 0; i < networkAddress.Length; i++)
             {
-                broadcastAddress[i] = (byte)(ipAdressBytes[i] & subnetMaskBytes[i]);
+                networkAddress[i] = (byte)(ipAdressBytes[i] & subnetMaskBytes[i]);
             }
 
-            return new IPAddress(broadcastAddress);
+            return new IPAddress(networkAddress);
         }
 
         /// <summary>

@@ -150,7 +150,7 @@ namespace Evvofen.En54.Common
             mbo_new_ip["IPAddress"] = new string[] { ipAddress };
             mbo_new_ip["SubnetMask"] = new string[] { subnetMask };
             // EnableStatic also turns DHCP off on that adapter.
-            ManagementBaseObject o = mo2.InvokeMethod("EnableStatic", mbo_new_ip, null);
+            mo2.InvokeMethod("EnableStatic", mbo_new_ip, null);
         }
 
 		//................................................
@@ -189,7 +189,7 @@ namespace Evvofen.En54.Common
             mbo_new_ip["DefaultIPGateway"] = new string[] { gateway };
             // One metric value is given for the single gateway in the array.
             mbo_new_ip["GatewayCostMetric"] = new int[] {1};
-            ManagementBaseObject o = mo2.InvokeMethod("SetGateways", mbo_new_ip, null);
+            mo2.InvokeMethod("SetGateways", mbo_new_ip, null);
         }
         //................................................
         public static void EnableDhcp()

@@ -280,7 +280,6 @@ namespace Evvofen.En54.Common
             EnableDisableSetTimeZonePrivilege(true);
             bool succeeded = SetDynamicTimeZoneInformation(ref info);
             Win32Exception exception = new Win32Exception(Marshal.GetLastWin32Error());
-            string error = exception.Message;
             EnableDisableSetTimeZonePrivilege(false);
             if (!succeeded)
                 throw exception;
