@@ -81,9 +81,9 @@ public class DumbMultiPartFormUpload
     /// <summary>
     /// WebClient with a per-request timeout, applied to every request it creates.
     /// </summary>
-    public class MyWebClient : WebClient
+    public class TimeoutWebClient : WebClient
     {
-        public MyWebClient(TimeSpan timeout)
+        public TimeoutWebClient(TimeSpan timeout)
         {
             Timeout = timeout;
         }
@@ -113,7 +113,7 @@ public class DumbMultiPartFormUpload
     public async Task<UploadResponse> UploadAsync(string url, NameValueCollection requestHeaders,
         NameValueCollection requestParameters, IReadOnlyList<FileEntry> files)
     {
-        using MyWebClient client = new MyWebClient(TimeSpan.FromMinutes(10));
+        using TimeoutWebClient client = new TimeoutWebClient(TimeSpan.FromMinutes(10));
         List<MimePart> mimeParts = new List<MimePart>();
         try
         {
