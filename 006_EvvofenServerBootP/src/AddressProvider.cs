@@ -119,8 +119,7 @@ namespace Evvofen.Server.BootP
                 throw new System.ArgumentNullException();
             lock(AccessLock)
             {
-                var ip = Mapping[mac];
-                return ip;
+                return Mapping[mac];
             }
         }
         PhysicalAddress IAddressQueryProvider.Lookup(IPAddress ip)
@@ -130,8 +129,7 @@ namespace Evvofen.Server.BootP
 
             lock(AccessLock)
             {
-                var mac = Mapping[ip];
-                return mac;
+                return Mapping[ip];
             }
         }
 

@@ -100,7 +100,7 @@ namespace Evvofen.Server.BootP
 
             var state = new DiscoveryAsyncState(client, new ManualResetEvent(false), 0x12345678);
             // The receive is started before sending so that a quick reply isn't missed.
-            var callbackResult = client.BeginReceive(DiscoveryCallback, state);
+            client.BeginReceive(DiscoveryCallback, state);
 
             var output = new BootPRequest(myIP, myMAC, state.RequestTransactionID).ToBytes();
 

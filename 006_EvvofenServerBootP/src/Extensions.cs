@@ -21,8 +21,7 @@ namespace Evvofen.Server.BootP
         /// </summary>
         public static bool InRange(this IPAddress original, IPAddress startRange, IPAddress stopRange)
         {
-            var value = ToNumber(startRange) <= ToNumber(original) && ToNumber(original) <= ToNumber(stopRange);
-            return value;
+            return ToNumber(startRange) <= ToNumber(original) && ToNumber(original) <= ToNumber(stopRange);
         }/* InRange */
 
         public static IPAddress ToIPAddress(this uint number)
