@@ -189,7 +189,7 @@ namespace Evvofen.Garrinor.Messages
 
 			// An unmatched ID with the response bit set becomes a GenericResponse, so its status
 			// byte can still be read.
-			if((message.MessageID & 0x8000) > 0)
+			if((message.MessageID & ResponseBase.ResponseFlag) > 0)
 			{
 				var resp = new GenericResponse(message.ObjectID, message.MessageID, message.MessageNum);
 				resp.SetFields(message.Fields);

@@ -15,7 +15,7 @@ namespace Evvofen.Garrinor.Messages.Objects
             var fields = new List<byte>();
             fields.AddRange(BitConverter.GetBytes(micNumber));
             fields.AddRange(BitConverter.GetBytes(passCode));
-            return GarriNorServiceTalker.Instance.SendMessageWithRetries(iP, (ushort)0x1100, (ushort)0x000F, fields.ToArray(), synchContext, timeout, retries);
+            return GarriNorServiceTalker.Instance.SendMessageWithRetries(iP, 0x1100, 0x000F, fields.ToArray(), synchContext, timeout, retries);
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Evvofen.Garrinor.Messages.Objects
             var fields = new List<byte>();
             fields.AddRange(BitConverter.GetBytes(micNumber));
             fields.AddRange(BitConverter.GetBytes(passCode));
-            return GarriNorServiceTalker.Instance.SendMessageWithRetries(iP, (ushort)0x1100, (ushort)0x000F, fields.ToArray(), synchContext, timeout, retries);
+            return GarriNorServiceTalker.Instance.SendMessageWithRetries(iP, 0x1100, 0x000F, fields.ToArray(), synchContext, timeout, retries);
         }
     }
 }

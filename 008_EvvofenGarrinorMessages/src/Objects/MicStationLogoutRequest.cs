@@ -11,7 +11,7 @@ namespace Evvofen.Garrinor.Messages.Objects
         /// </summary>
         public static ResponseMessage Send(string iP, ushort micNumber, object synchContext, TimeSpan? timeout, int? retries)
         {
-            return GarriNorServiceTalker.Instance.SendMessageWithRetries(iP, (ushort)0x1100, (ushort)0x000E, BitConverter.GetBytes(micNumber), synchContext, timeout, retries);
+            return GarriNorServiceTalker.Instance.SendMessageWithRetries(iP, 0x1100, 0x000E, BitConverter.GetBytes(micNumber), synchContext, timeout, retries);
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Evvofen.Garrinor.Messages.Objects.AnnouncementManager
         {
             // This sends message ID 0x0003, matching this class's MessageID rather than
             // EndAnnouncement's 0x0002.
-            return GarriNorServiceTalker.Instance.SendMessageWithRetries(iP, (ushort)0x1000, (ushort)0x0003, BitConverter.GetBytes(anncID), synchContext, timeout, retries);
+            return GarriNorServiceTalker.Instance.SendMessageWithRetries(iP, 0x1000, 0x0003, BitConverter.GetBytes(anncID), synchContext, timeout, retries);
         }
 
         public override ushort ObjectID => 0x1000;

@@ -142,8 +142,8 @@ namespace Evvofen.Garrinor.Messages.Objects.AnnouncementManager
 
             return GarriNorServiceTalker.Instance.SendMessageWithRetries(
                 ip,
-                (ushort)0x1000,
-                (ushort)1,
+                0x1000,
+                1,
                 list.ToArray(),
                 synchContext);
         }
@@ -192,8 +192,8 @@ namespace Evvofen.Garrinor.Messages.Objects.AnnouncementManager
 
             return GarriNorServiceTalker.Instance.SendMessageWithRetries(
                 ip,
-                (ushort)0x1000,
-                (ushort)1,
+                0x1000,
+                1,
                 fields.ToArray(),
                 synchContext);
         }

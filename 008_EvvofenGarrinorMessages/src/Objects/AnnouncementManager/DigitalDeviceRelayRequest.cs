@@ -92,7 +92,7 @@ namespace Evvofen.Garrinor.Messages.Objects.AnnouncementManager
                     for (var j = 0; j < 8; j++)
                     {
                         if ((buffer & (0x1 << j)) > 0)
-                        { deviceIds.Add((ushort) ((fields[4]*(ushort) 256) + (8*i) + j)); }
+                        { deviceIds.Add((ushort) ((fields[4]*256) + (8*i) + j)); }
                     }
                 }
                 DeviceIDs = deviceIds;

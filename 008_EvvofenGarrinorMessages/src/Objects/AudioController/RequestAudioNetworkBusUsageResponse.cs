@@ -33,7 +33,7 @@ namespace Evvofen.Garrinor.Messages.Objects.AudioController
             if (fields != null)
             {
                 // The local bus is read at offset 1, and a short array gives 0.
-                this.LocalBus = ((fields.Length > 1) ? ((byte)fields[1]) : ((byte)0));
+                this.LocalBus = ((fields.Length > 1) ? fields[1] : ((byte)0));
                 // The count at offset 2 is skipped; the list holds whatever bytes follow from
                 // offset 3.
                 this.AudioNetworkBusNumbers = fields.Skip(3).ToList<byte>();
