@@ -105,10 +105,10 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                                             // Only the system type stored on the unit is changed;
                                             // the device is expected to be reported again under
                                             // its new type by a later status reply.
-                                            await titanT1568C.ObjectSet.SubunitMonitor.NetworkStatusSysType.SetAsync((UWORD)1573).ConfigureAwait(false);
+                                            await titanT1568C.ObjectSet.SubunitMonitor.NetworkStatusSysType.SetAsync((ushort)SystemTypes.T9016RY).ConfigureAwait(false);
                                             break;
                                         case 0x04:
-                                            await titanT1568C.ObjectSet.SubunitMonitor.NetworkStatusSysType.SetAsync((UWORD)1570).ConfigureAwait(false);
+                                            await titanT1568C.ObjectSet.SubunitMonitor.NetworkStatusSysType.SetAsync((ushort)SystemTypes.T9032NS).ConfigureAwait(false);
                                             break;
                                     }
                                     break;
@@ -117,11 +117,11 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                                     {
                                         if ((cardsType.Value[0].Data[1] & 0x1f) == 0x04)
                                         {
-                                            await titanT1568C.ObjectSet.SubunitMonitor.NetworkStatusSysType.SetAsync((UWORD)1575).ConfigureAwait(false);
+                                            await titanT1568C.ObjectSet.SubunitMonitor.NetworkStatusSysType.SetAsync((ushort)SystemTypes.T9040Nlr).ConfigureAwait(false);
                                         }
                                         else if ((cardsType.Value[0].Data[1] & 0x1F) == 0x05)
                                         {
-                                            await titanT1568C.ObjectSet.SubunitMonitor.NetworkStatusSysType.SetAsync((UWORD)1574).ConfigureAwait(false);
+                                            await titanT1568C.ObjectSet.SubunitMonitor.NetworkStatusSysType.SetAsync((ushort)SystemTypes.T9032RY).ConfigureAwait(false);
                                         }
                                     }
                                     break;
@@ -265,7 +265,6 @@ namespace Evvofen.ObvoRa.Devices.Discovery
 
         private static NetworkInterface FindNetworkInterfaceById(Guid adapterGuid)
         {
-            var networkInterfaces = NetworkInterface.GetAllNetworkInterfaces().ToList();
             return NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(a => a.Id.IndexOf(adapterGuid.ToString(), StringComparison.InvariantCultureIgnoreCase) >= 0);
         }
 
@@ -980,9 +979,9 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                 var matches = false;
                 IDevice discDev = null;
                 foreach (var dev in this.DiscoveredDevices.OfType<ICobranetDevice>().Where(dev =>
-                             ScrubMac(((IDevice)dev).Mac) == ScrubMac(mac) && !string.IsNullOrWhiteSpace(mac)))
+                             ScrubMac(dev.Mac) == ScrubMac(mac) && !string.IsNullOrWhiteSpace(mac)))
                 {
-                    discDev = (IDevice)dev;
+                    discDev = dev;
                     matches = true;
                     break;
                 }
@@ -1206,19 +1205,19 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                             oldDev.LastResponse = DateTime.Now;
 
                             //Atlasdevices measure alx2/3 by the same communication protocol used to measure alx2, so we should pick older devices as the same type
-                            if (oldDev is ALXD newDev)
+                            if (oldDev is ALXD oldAlxd)
                             {
-                                if (discDev is ALXD goodDev)
+                                if (discDev is ALXD newAlxd)
                                 {
                                     // ALXType only ever moves upward on rediscovery, so a lower
                                     // type reported later does not downgrade the stored device.
-                                    if (goodDev.ALXType > newDev.ALXType)
+                                    if (newAlxd.ALXType > oldAlxd.ALXType)
                                     {
-                                        newDev.ALXType = goodDev.ALXType;
+                                        oldAlxd.ALXType = newAlxd.ALXType;
                                     }
                                 }
 
-                                oldDev = newDev;
+                                oldDev = oldAlxd;
                             }
 
                             // The throwaway object is disposed only when it is not the instance
@@ -1374,11 +1373,11 @@ namespace Evvofen.ObvoRa.Devices.Discovery
 
             // An existing entry matches on equal IP and exact runtime type, so the same address
             // reported as a different device class is added as a separate entry.
-            var ip = deviceDictionary.FirstOrDefault(d =>
+            var ipMatch = deviceDictionary.FirstOrDefault(d =>
                 Equals(d.IP, justFoundDevice.IP) && d.GetType() == justFoundDevice.GetType());
-            if (ip != null)
+            if (ipMatch != null)
             {
-                return ip;
+                return ipMatch;
             }
 
             // The MAC is fetched from the device only when neither the virtual, subunit nor
@@ -1553,12 +1552,12 @@ namespace Evvofen.ObvoRa.Devices.Discovery
             if (device is IBeaconDevice)
             {
                 var existingDevice = DiscoveredDevices.OfType<IDanteModule>()
-                    .FirstOrDefault(d => ((IDevice)d).IP.Equals(((IDevice)device).IP));
+                    .FirstOrDefault(d => d.IP.Equals(device.IP));
                 if (existingDevice != null)
                 {
                     // For beacon devices, slot 0 is bound to the Dante module at the same IP; with
                     // no such module, resolution fails.
-                    device.SubUnits[0] = (ISubunit)existingDevice;
+                    device.SubUnits[0] = existingDevice;
                     return true;
                 }
 
