@@ -210,9 +210,7 @@ namespace Evvofen.ObvoRa.LiveFeed
         {
             // A new context and factory per call; nothing is shared between hubs.
             var jtf = new JoinableTaskFactory(new JoinableTaskContext());
-            var hub = jtf.Run(() => CreateHubAsync(hubPath, doBefore));
-
-            return hub;
+            return jtf.Run(() => CreateHubAsync(hubPath, doBefore));
         }
 
         /// <summary>

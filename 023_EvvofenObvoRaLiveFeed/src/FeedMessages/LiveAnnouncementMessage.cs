@@ -851,7 +851,7 @@ namespace Evvofen.ObvoRa.LiveFeed.FeedMessages
         public void AddTake(int takeNumber)
         {
             // Creates the list on first use. Duplicates are kept, unlike AddZoneGroup.
-            var tempList = TakeList ?? (TakeList = new List<int>());
+            TakeList ??= new List<int>();
             TakeList.Add(takeNumber);
         }
 
@@ -870,7 +870,7 @@ namespace Evvofen.ObvoRa.LiveFeed.FeedMessages
         public void AddZoneGroup(int zoneGroupNo)
         {
             // Creates the list on first use and ignores a zone group number already present.
-            var tempList = ZoneGroupList ?? (ZoneGroupList = new List<int>());
+            ZoneGroupList ??= new List<int>();
             if (!ZoneGroupList.Contains(zoneGroupNo))
                 ZoneGroupList.Add(zoneGroupNo);
         }
@@ -891,7 +891,7 @@ namespace Evvofen.ObvoRa.LiveFeed.FeedMessages
         {
             // Duplicates are kept. MessageString sends takes only while VisualText is empty, and
             // this method does not clear the text.
-            var tempList = VisualTakeList ?? (VisualTakeList = new List<int>());
+            VisualTakeList ??= new List<int>();
             VisualTakeList.Add(visualTakeNo);
         }
         #endregion
