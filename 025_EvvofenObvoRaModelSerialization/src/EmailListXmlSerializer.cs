@@ -75,7 +75,7 @@ namespace Evvofen.ObvoRa.Model.Serialization
 			if (el.Attribute("Desc") != null)
 				Model.Description = (string)el.Attribute("Desc");
 
-			if (el.Element("NotifyOnFaults") is XElement __node)
+			if (el.Element("NotifyOnFaults") is XElement)
 			{
 				// An absent or invalid value leaves NotifyOnFault unchanged.
 				if (bool.TryParse(el.ReadValueString("NotifyOnFaults", "value")?.Value ?? string.Empty, out var notifyOnFault))

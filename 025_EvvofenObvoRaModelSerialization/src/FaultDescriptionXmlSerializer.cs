@@ -62,7 +62,7 @@ namespace Evvofen.ObvoRa.Model.Serialization
             Model.FaultType =
                 !string.IsNullOrEmpty(typeAttribute?.Value) && int.TryParse(typeAttribute.Value, out int v)
                 ? v
-                : (int?)null;
+                : null;
 
             //Device Type
             var deviceTypeAttribute = el.Attribute("deviceFaultType");
@@ -72,7 +72,7 @@ namespace Evvofen.ObvoRa.Model.Serialization
                 deviceTypeAttribute != null &&
                 Enum.TryParse(deviceTypeAttribute.Value, true, out DeviceTypes deviceType)
                 ? deviceType
-                : (DeviceTypes?)null;
+                : null;
 
 
             //Number
@@ -80,14 +80,14 @@ namespace Evvofen.ObvoRa.Model.Serialization
             Model.FaultNumber =
                 !string.IsNullOrEmpty(numberAttribute?.Value) && int.TryParse(numberAttribute.Value, out int v2)
                 ? v2
-                : (int?)null;
+                : null;
 
             //Device ID
             var devIDAttribute = el.Attribute("deviceId");
             Model.FaultDeviceID =
                 !string.IsNullOrEmpty(devIDAttribute?.Value) && int.TryParse(devIDAttribute.Value, out int v3)
                 ? TranslateFileToDeviceID(v3)
-                : (int?)null;
+                : null;
         }
 
         private static int TranslateDeviceToFileDeviceID(int deviceID)

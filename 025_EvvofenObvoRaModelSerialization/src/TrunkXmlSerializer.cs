@@ -23,8 +23,7 @@ namespace Evvofen.ObvoRa.Model.Serialization
                 serializer.WriteObject(writer, Model);
             }
             // Parsing the text gives an XElement that callers can insert into a larger document.
-            XElement model = XElement.Parse(output.ToString());
-            return model;
+            return XElement.Parse(output.ToString());
         }
 
         public override void LoadXml(XElement el)
@@ -39,7 +38,7 @@ namespace Evvofen.ObvoRa.Model.Serialization
             Trunk objectModel = ((Trunk)obj);
             // The deserialized object is a new instance. Copying its [DataMember] properties onto
             // Model keeps the caller's reference valid.
-            System.Reflection.PropertyInfo[] mySourceProperties = ((Object)Model).GetType().GetProperties();
+            System.Reflection.PropertyInfo[] mySourceProperties = Model.GetType().GetProperties();
             // Only properties marked [DataMember] are copied, so other state on Model survives the
             // load.
             mySourceProperties = mySourceProperties.Where(x => x.GetCustomAttributes(true).OfType<DataMemberAttribute>().Any()).ToArray();

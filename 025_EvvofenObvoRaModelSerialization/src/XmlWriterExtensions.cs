@@ -256,14 +256,12 @@ namespace Evvofen.ObvoRa.Model.Serialization
                 {
                     if (inst == instance)
                     {
-                        var x = el.Attribute(property);
-                        return x;
+                        return el.Attribute(property);
                     }
                 }
                 else if (instance == 1)
                 {
-                    var x = el.Attribute(property);
-                    return x;
+                    return el.Attribute(property);
                 }
 
             }

@@ -32,26 +32,26 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
             // Most numeric settings below are cleared to null when the attribute is missing or
             // unparsable, unlike the string settings and Mode, which keep their current value.
             Model.ScalingConstant = xattrScalingConstant != null && (double.TryParse(xattrScalingConstant.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var dScalingConstant) || double.TryParse(xattrScalingConstant.Value, out dScalingConstant))
-                ? (double?) dScalingConstant
+                ? dScalingConstant
                 : null;
 
             var xattrCalibrationConstant = el.Attribute("CalibrationConstant");
             Model.CalibrationConstant = xattrCalibrationConstant != null && int.TryParse(xattrCalibrationConstant.Value, out var iCalibrationConstant)
-                ? (int?) iCalibrationConstant
+                ? iCalibrationConstant
                 : null;
 
             var xattrAttack = el.Attribute("Attack");
-            Model.AttackSeconds = xattrAttack != null && int.TryParse(xattrAttack.Value, out var iAttack) ? (int?) iAttack : null;
+            Model.AttackSeconds = xattrAttack != null && int.TryParse(xattrAttack.Value, out var iAttack) ? iAttack : null;
 
             var xattrRelease = el.Attribute("Release");
-            Model.ReleaseSeconds = xattrRelease != null && int.TryParse(xattrRelease.Value, out var iRelease) ? (int?) iRelease : null;
+            Model.ReleaseSeconds = xattrRelease != null && int.TryParse(xattrRelease.Value, out var iRelease) ? iRelease : null;
             
             var xattrThreshold = el.Attribute("Threshold");
-            Model.SensorThreshold = xattrThreshold != null && int.TryParse(xattrThreshold.Value, out var iThreshold) ? (int?)iThreshold : null;
+            Model.SensorThreshold = xattrThreshold != null && int.TryParse(xattrThreshold.Value, out var iThreshold) ? iThreshold : null;
 
             var xattrLimitGainRange = el.Attribute("LimitGainRange");
             Model.LimitGainRange = xattrLimitGainRange != null && int.TryParse(xattrLimitGainRange.Value, out var iLimitGainRange)
-                ? (int?) iLimitGainRange
+                ? iLimitGainRange
                 : null;
 
             var xattrMode = el.Attribute("Mode");
@@ -60,17 +60,17 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
             
             var xattrSlaveDeviceID = el.Attribute("SlaveDeviceID");
             Model.SlaveDeviceID = xattrSlaveDeviceID != null && int.TryParse(xattrSlaveDeviceID.Value, out var iSlaveDeviceID)
-                ? (int?) iSlaveDeviceID
+                ? iSlaveDeviceID
                 : null;
 
             var xattrSlaveZoneID = el.Attribute("SlaveZoneID");
             Model.SlaveZoneID = xattrSlaveZoneID != null && int.TryParse(xattrSlaveZoneID.Value, out var iSlaveZoneID)
-                ? (int?) iSlaveZoneID
+                ? iSlaveZoneID
                 : null;
 
             var xattrNoiseSensorDeviceID = el.Attribute("NoiseSensorDeviceID");
             Model.NoiseSensorDeviceID = xattrNoiseSensorDeviceID != null && int.TryParse(xattrNoiseSensorDeviceID.Value, out var iNoiseSensorDeviceID)
-                ? (int?) iNoiseSensorDeviceID
+                ? iNoiseSensorDeviceID
                 : null;
 
             var xattrNoiseSensorIPAddress = el.Attribute("NoiseSensorIPAddress");
@@ -79,12 +79,12 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
 
             var xattrNoiseSensorDeviceHandle = el.Attribute("NoiseSensorDeviceHandle");
             Model.NoiseSensorDeviceHandle = xattrNoiseSensorDeviceHandle != null && int.TryParse(xattrNoiseSensorDeviceHandle.Value, out var iNoiseSensorDeviceHandle)
-                ? (int?) iNoiseSensorDeviceHandle
+                ? iNoiseSensorDeviceHandle
                 : null;
 
             var xattrNoiseGroupNumber = el.Attribute("NoiseGroupNumber");
             Model.NoiseSensorGroupNumber = xattrNoiseGroupNumber != null && int.TryParse(xattrNoiseGroupNumber.Value, out var iNoiseGroupNumber)
-                ? (int?) iNoiseGroupNumber
+                ? iNoiseGroupNumber
                 : null;
 
             var xattrZoneID = el.Attribute("zoneid");
@@ -97,7 +97,7 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
 
             var xattrDeviceHandle = el.Attribute("devhandle");
             Model.DeviceHandle = xattrDeviceHandle != null && int.TryParse(xattrDeviceHandle.Value, out var iDeviceHandle)
-                ? (int?) iDeviceHandle
+                ? iDeviceHandle
                 : null;
 
             var xattrIPAddress = el.Attribute("ipaddress");

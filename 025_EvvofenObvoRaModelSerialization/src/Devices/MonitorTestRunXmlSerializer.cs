@@ -108,10 +108,10 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
       var frequencyAttribute = el.Attribute("frequency");
       // Frequency is written with the invariant culture, so an unsigned integer parse reads it
       // back. Anything unparseable becomes null.
-      this.Model.Frequency = frequencyAttribute != null && uint.TryParse(frequencyAttribute.Value, out uint result) ? (uint?)result : null;
+      this.Model.Frequency = frequencyAttribute != null && uint.TryParse(frequencyAttribute.Value, out uint result) ? result : null;
 
       var testLevelAttribute = el.Attribute("testlevel");
-      this.Model.TestLevel = testLevelAttribute != null && int.TryParse(testLevelAttribute.Value, out int testLevel) ? (int?)testLevel : null;
+      this.Model.TestLevel = testLevelAttribute != null && int.TryParse(testLevelAttribute.Value, out int testLevel) ? testLevel : null;
 
       if (el.Attribute("sched_enable") is XAttribute attribute5 && bool.TryParse(attribute5.Value, out bool scheduleEnabled))
       {
@@ -154,7 +154,7 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
       {
         // A uint is never negative, so the value is stored as parsed. An unparseable interval
         // keeps the previous value.
-        this.Model.Interval = (uint)Math.Abs((long)interval);
+        this.Model.Interval = (uint)Math.Abs(interval);
       }
       // Point elements with no zone attribute or a non-integer zone fall back to -1 and are
       // dropped along with their measurements.

@@ -36,7 +36,7 @@ namespace Evvofen.ObvoRa.Model.Serialization.Devices
       this.Model.IpAddress = el.Attribute("ipaddress")?.Value;
       this.Model.MacAddress = el.Attribute("macaddress")?.Value;
       var attribute2 = el.Attribute("devhandle");
-      this.Model.DeviceHandle = ((attribute2 != null && int.TryParse(attribute2.Value, out int devhandle)) ? ((int?)devhandle) : ((int?)null));
+      this.Model.DeviceHandle = ((attribute2 != null && int.TryParse(attribute2.Value, out int devhandle)) ? devhandle : null);
 
       IEnumerable<XElement> source = el.Elements("test");
       var list = new List<MonitorTestRun>();
