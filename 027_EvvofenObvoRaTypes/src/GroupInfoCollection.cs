@@ -25,7 +25,7 @@ namespace Evvofen.ObvoRa.Types
 			// The new modifier hides the base method instead of overriding it. A foreach over a
 			// variable typed GroupInfoCollection<T> binds here, while code using the base type or
 			// IEnumerable<T> calls the base enumerator. Both walk the same items.
-			return (IEnumerator<T>)base.GetEnumerator();
+			return base.GetEnumerator();
 		}
 	}
 }
