@@ -4,8 +4,8 @@ namespace Evvofen.ObvoRa.Types {
     
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
-    ///   The half of ApplicationStrings that the first commit lacked (ResourceManager, Culture,
-    ///   and the controller-type keys 033 reads); the strings are in ApplicationStrings.resx.
+    ///   This half holds the ResourceManager, Culture and the keys that ApplicationStrings.Designer.cs
+    ///   lacks; the strings are in ApplicationStrings.resx.
     /// </summary>
     public partial class ApplicationStrings {
         private static global::System.Resources.ResourceManager resourceMan;
