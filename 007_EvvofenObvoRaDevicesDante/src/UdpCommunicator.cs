@@ -326,7 +326,7 @@ public static class UDPCommunicator
                 while (offset < messagePayload.Length)
                 {
                     // Slice out a chunk
-                    var chunk = messagePayload.Skip((int)offset).Take(maxPayloadSize).ToArray();
+                    var chunk = messagePayload.Skip(offset).Take(maxPayloadSize).ToArray();
 
                     // Build your AL006CargoMessage
                     var cargoMessage = new AL006CargoMessage(

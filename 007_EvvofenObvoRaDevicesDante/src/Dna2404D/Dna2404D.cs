@@ -73,14 +73,14 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
             public async Task<ushort> GetAttackSecondsAsync()
             {
-                AttackSeconds = (ushort) (FixedPoint16X16) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
+                AttackSeconds = (ushort) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
                     .AttackTime.GetAsync().ConfigureAwait(false);
                 return AttackSeconds;
             }
 
             public async Task<bool> GetCalibrateEnabledAsync()
             {
-                var mode = (AmbientProcessingMode) (int) (Integer32) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
+                var mode = (AmbientProcessingMode) (int) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
                     .AmbientAnalysisMode.GetAsync().ConfigureAwait(false);
                 CalibrateEnabled = mode == AmbientProcessingMode.Calibration;
                 return CalibrateEnabled;
@@ -89,26 +89,26 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
             public async Task<byte> GetCalibrationConstantAsync()
             {
-                CalibrationConstant = (byte) (FixedPoint16X16) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
+                CalibrationConstant = (byte) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
                     .CalibrationConstant.GetAsync().ConfigureAwait(false);
                 return CalibrationConstant;
             }
 
             public async Task<double> GetCombinedRemoteLevelAsync()
             {
-                return (Integer32) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].CombinedRemoteReading
+                return await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].CombinedRemoteReading
                     .GetAsync().ConfigureAwait(false);
             }
 
             public async Task<double> GetCurrentGainAsync()
             {
-                return (FixedPoint16X16) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].FilteredGain
+                return await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].FilteredGain
                     .GetAsync().ConfigureAwait(false);
             }
 
             public async Task<double> GetLimitGainRangeAsync()
             {
-                LimitGainRange = (FixedPoint16X16) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].MaxGain
+                LimitGainRange = await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].MaxGain
                     .GetAsync().ConfigureAwait(false);
                 return LimitGainRange;
             }
@@ -128,7 +128,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
             public async Task<double> GetOverallLevelAsync()
             {
-                return (Integer32) await Owner.Mib.DspSection.DspChannels[ChannelNumber - 1].BaseGain.GetAsync()
+                return await Owner.Mib.DspSection.DspChannels[ChannelNumber - 1].BaseGain.GetAsync()
                     .ConfigureAwait(false);
             }
 
@@ -152,24 +152,24 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                         // Every value here is read from the cached Value of the polled properties,
                         // so all six must stay in the oids list above. If one is removed, the
                         // value read is stale or unset.
-                        var currentGain = (FixedPoint16X16) Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
+                        var currentGain = Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
                             .FilteredGain.Value;
                         var ambientResult = new AmbientResult(Owner.IP?.ToString(), ChannelNumber)
                         {
-                            SensorLevel = (Integer32) Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
+                            SensorLevel = Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
                                 .CombinedRemoteReading.Value,
                             ProgramLevel =
-                                (int) Math.Round((double) (Integer32) Owner.Mib.DspSection.DspChannels[ChannelNumber - 1]
+                                (int) Math.Round((double) Owner.Mib.DspSection.DspChannels[ChannelNumber - 1]
                                     .ProgramMeter.Value),
                             AmbientLevel = (int) Math.Round((double) currentGain),
                             ChannelLevel =
-                                (int) Math.Round((double) (Integer32) Owner.Mib.DspSection.DspChannels[ChannelNumber - 1]
+                                (int) Math.Round((double) Owner.Mib.DspSection.DspChannels[ChannelNumber - 1]
                                     .OutputMeter.Value),
                             FeedbackConstant = (int) Math.Round((double) Owner.Mib.AmbientSection
                                 .Channels[ChannelNumber - 1]
                                 .CalibrationConstant.Value),
                             AmbientProcessingMode =
-                                (Devices.Dna7800.AmbientProcessingMode) (int) (Integer32) Owner.Mib.AmbientSection
+                                (Devices.Dna7800.AmbientProcessingMode) (int) Owner.Mib.AmbientSection
                                     .Channels[ChannelNumber - 1].AmbientAnalysisMode.Value
                         };
                         callback(ambientResult);
@@ -195,7 +195,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
             public async Task<AmbientMode> GetProcessingModeAsync()
             {
-                var mode = (AmbientProcessingMode) (int) (Integer32) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
+                var mode = (AmbientProcessingMode) (int) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
                     .AmbientAnalysisMode.GetAsync().ConfigureAwait(false);
                 // Auto and Calibration both map to Calibrate, and every unlisted mode is treated
                 // as Slave.
@@ -210,34 +210,34 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
             public async Task<double> GetProgramLevelAsync()
             {
-                return (Integer32) await Owner.Mib.DspSection.DspChannels[ChannelNumber - 1].ProgramMeter.GetAsync()
+                return await Owner.Mib.DspSection.DspChannels[ChannelNumber - 1].ProgramMeter.GetAsync()
                     .ConfigureAwait(false);
             }
 
             public async Task<ushort> GetReleaseSecondsAsync()
             {
-                ReleaseSeconds = (ushort) (FixedPoint16X16) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
+                ReleaseSeconds = (ushort) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
                     .ReleaseTime.GetAsync().ConfigureAwait(false);
                 return ReleaseSeconds;
             }
 
             public async Task<double> GetScalingConstantAsync()
             {
-                ScalingConstant = (FixedPoint16X16) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
+                ScalingConstant = await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
                     .ScalingConstant.GetAsync().ConfigureAwait(false);
                 return ScalingConstant;
             }
 
             public async Task<byte> GetSensorThresholdAsync()
             {
-                SensorThreshold = (byte) (FixedPoint16X16) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
+                SensorThreshold = (byte) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
                     .RemoteThreshold.GetAsync().ConfigureAwait(false);
                 return SensorThreshold;
             }
 
             public async Task<uint> GetSlaveZoneIDAsync()
             {
-                var mode = (AmbientProcessingMode) (int) (Integer32) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
+                var mode = (AmbientProcessingMode) (int) await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1]
                     .AmbientAnalysisMode.GetAsync().ConfigureAwait(false);
                 switch (mode)
                 {
@@ -427,7 +427,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
             public async Task<double> GetPagingLevelAsync()
             {
-                PagingLevel = (Integer32) await Owner.Mib.PagingSection.Channels[ChannelNumber - 1].PageLevel
+                PagingLevel = await Owner.Mib.PagingSection.Channels[ChannelNumber - 1].PageLevel
                     .GetAsync().ConfigureAwait(false);
                 return PagingLevel;
             }
@@ -443,7 +443,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
             public async Task<double> GetEmergencyLevelAsync()
             {
-                EmergencyLevel = (Integer32) await Owner.Mib.PagingSection.Channels[ChannelNumber - 1].AlarmLevel.GetAsync()
+                EmergencyLevel = await Owner.Mib.PagingSection.Channels[ChannelNumber - 1].AlarmLevel.GetAsync()
                     .ConfigureAwait(false);
                 return EmergencyLevel;
             }
@@ -459,7 +459,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
             public async Task<double> GetBgmLevelAsync()
             {
-                BgmLevel = (Integer32) await Owner.Mib.PagingSection.Channels[ChannelNumber - 1].BgmLevel.GetAsync()
+                BgmLevel = await Owner.Mib.PagingSection.Channels[ChannelNumber - 1].BgmLevel.GetAsync()
                     .ConfigureAwait(false);
                 return BgmLevel;
             }
@@ -483,7 +483,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
             public async Task<double> GetBgmDuckLevelAsync()
             {
-                BgmDuckLevel = (Integer32) await Owner.Mib.PagingSection.GeneralSection.BgmDuck.GetAsync()
+                BgmDuckLevel = await Owner.Mib.PagingSection.GeneralSection.BgmDuck.GetAsync()
                     .ConfigureAwait(false);
                 return BgmDuckLevel;
             }
@@ -568,7 +568,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
             public async Task<int> GetDelayMsAsync()
             {
-                var translated = (Integer32) await Owner.Mib.DspSection.DspChannels[ChannelNumber - 1].Delay.GetAsync()
+                var translated = await Owner.Mib.DspSection.DspChannels[ChannelNumber - 1].Delay.GetAsync()
                     .ConfigureAwait(false);
                 // This inverts the scaling in SetDelayAsync, so any raw value of 1 or less reads
                 // back as 0 ms. Integer division drops any remainder, so a raw 500 reads back as
@@ -585,14 +585,14 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
             public async Task<double> GetTestResultsAsync()
             {
-                return (FixedPoint16X16) await Owner.Mib.StatusSection.Channels[ChannelNumber - 1].SpeakerLineSection
+                return await Owner.Mib.StatusSection.Channels[ChannelNumber - 1].SpeakerLineSection
                     .TestReading.GetAsync().ConfigureAwait(false);
             }
 
             public async Task<double> GetMonitorLevelAsync(MonitorPoint point)
             {
                 var pointId =
-                    (Integer32) await Owner.Mib.DspSection.MonitorSection.MonitorSelector.GetAsync()
+                    await Owner.Mib.DspSection.MonitorSection.MonitorSelector.GetAsync()
                         .ConfigureAwait(false);
                 // The selector encodes the point as the channel number plus 0, 4 or 8, so the
                 // check compares (selector - 1) modulo 4, plus 1, against ChannelNumber.
@@ -601,7 +601,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                     return 0;
                 }
 
-                return (Integer32) await Owner.Mib.DspSection.MonitorSection.MonitorMeter.GetAsync().ConfigureAwait(false);
+                return await Owner.Mib.DspSection.MonitorSection.MonitorMeter.GetAsync().ConfigureAwait(false);
             }
 
             public async Task SetMonitorPointAsync(MonitorPoint? point)
@@ -661,7 +661,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
         public override byte GroupNumber
         {
-            get => (byte) (Integer32) Mib.ControlSection.GeneralSection.GroupNumber.Value;
+            get => (byte) Mib.ControlSection.GeneralSection.GroupNumber.Value;
             set => Mib.ControlSection.GeneralSection.GroupNumber.Value = (Integer32) value;
         }
 
@@ -669,7 +669,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
         {
             // The frame number is read back through a byte, so values above 255 wrap, even though
             // the type is ushort.
-            get => (byte) (Integer32) Mib.ControlSection.GeneralSection.FrameNumber.Value;
+            get => (byte) Mib.ControlSection.GeneralSection.FrameNumber.Value;
             set => Mib.ControlSection.GeneralSection.FrameNumber.Value = (Integer32) value;
         }
 
@@ -705,7 +705,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
         public override async Task<byte> GetGroupNumberAsync()
         {
-            var groupNumber = (Integer32) await Mib.ControlSection.GeneralSection.GroupNumber.GetAsync()
+            var groupNumber = await Mib.ControlSection.GeneralSection.GroupNumber.GetAsync()
                 .ConfigureAwait(false);
             return (byte) groupNumber;
         }
@@ -717,7 +717,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
         public override async Task<ushort> GetFrameNumberAsync()
         {
-            var groupNumber = (Integer32) await Mib.ControlSection.GeneralSection.FrameNumber
+            var groupNumber = await Mib.ControlSection.GeneralSection.FrameNumber
                 .GetAsync()
                 .ConfigureAwait(false);
             // As in the FrameNumber getter, the result is truncated to a byte. A frame number of
@@ -797,14 +797,14 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
         public async Task<Faults> GetFaultsAsync()
         {
-            return (Faults) (int) (Integer32) await Mib.StatusSection.OverallSystemFaults.GetAsync()
+            return (Faults) (int) await Mib.StatusSection.OverallSystemFaults.GetAsync()
                 .ConfigureAwait(false);
 
         }
 
         public async Task<Faults> GetFaultsAsync(TimeSpan timeout, int retries)
         {
-            return (Faults) (int) (Integer32) await Mib.StatusSection.OverallSystemFaults.GetAsync(timeout, retries)
+            return (Faults) (int) await Mib.StatusSection.OverallSystemFaults.GetAsync(timeout, retries)
                 .ConfigureAwait(false);
         }
 
@@ -871,7 +871,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                 // throws on timeout.
                 await Task.Delay(500, cts.Token)!.ConfigureAwait(false);
                 var makePermanent =
-                    (Integer32) await Mib.ControlSection.GeneralSection.MakePermanent.GetAsync()
+                    await Mib.ControlSection.GeneralSection.MakePermanent.GetAsync()
                         .ConfigureAwait(false);
                 if (makePermanent == 0)
                 {
@@ -895,7 +895,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
         public override async Task<IPAddress> GetSubnetMaskAsync()
         {
-            SubnetMask = (IP) await Mib.ControlSection.NetworkSection.MainInterface.CurrentSubnet.GetAsync()
+            SubnetMask = await Mib.ControlSection.NetworkSection.MainInterface.CurrentSubnet.GetAsync()
                 .ConfigureAwait(false);
             return SubnetMask;
         }
@@ -958,7 +958,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
         public override async Task<IPAddress> GetGatewayAsync()
         {
-            Gateway = (IP) await Mib.ControlSection.NetworkSection.MainInterface.CurrentGateway.GetAsync()
+            Gateway = await Mib.ControlSection.NetworkSection.MainInterface.CurrentGateway.GetAsync()
                 .ConfigureAwait(false);
             return Gateway;
         }
@@ -1011,7 +1011,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
             await _testLocker.WaitAsync().ConfigureAwait(false);
             try
             {
-                var currentTestStatus = (Integer32) await Mib.ControlSection.GeneralSection.TestMode.GetAsync()
+                var currentTestStatus = await Mib.ControlSection.GeneralSection.TestMode.GetAsync()
                     .ConfigureAwait(false);
                 // Only one test may run on the device at a time. A nonzero TestMode at the start
                 // aborts here, and the catch below reports it through TestResultReceived.
@@ -1023,7 +1023,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                 // The automatic test interval is saved and set to 0 for the run, so a scheduled
                 // test cannot start partway through. It is restored on the success path and,
                 // if an exception is thrown, in the catch block.
-                oldInterval = (Integer32) await Mib.ControlSection.GeneralSection.AutoTestInterval.GetAsync()
+                oldInterval = await Mib.ControlSection.GeneralSection.AutoTestInterval.GetAsync()
                     .ConfigureAwait(false);
                 intervalChanged = true;
                 await Mib.ControlSection.GeneralSection.AutoTestInterval.SetAsync((Integer32) 0).ConfigureAwait(false);
@@ -1117,7 +1117,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
                        !await cts.WaitAsync(TimeSpan.FromSeconds(2d)).ConfigureAwait(false))
                 {
                     var testStatus =
-                        (Integer32) await Mib.ControlSection.GeneralSection.TestMode.GetAsync()
+                        await Mib.ControlSection.GeneralSection.TestMode.GetAsync()
                             .ConfigureAwait(false);
                     // A nonzero TestMode means the device is still running the test, so polling
                     // goes on until it returns to 0.
@@ -1179,7 +1179,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Dna2404D
 
                 // The caller's semaphore is released here on the success path only.
                 cts.Release();
-                await Mib.ControlSection.GeneralSection.AutoTestInterval.SetAsync((Integer32) oldInterval)
+                await Mib.ControlSection.GeneralSection.AutoTestInterval.SetAsync(oldInterval)
                     .ConfigureAwait(false);
             }
             catch (Exception e)

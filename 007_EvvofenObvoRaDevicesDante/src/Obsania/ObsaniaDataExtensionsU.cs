@@ -457,7 +457,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
 		internal static double GetDanteParametricBandwidthU(this Dictionary<AccParameter, byte> data, int index)
 		{
 			// The device stores Q multiplied by 100 as a big-endian 16-bit value.
-			double Q = (double)(data[DanteParametricQIndexesU[index][0]] << 8) + (double)data[DanteParametricQIndexesU[index][1]];
+			double Q = (data[DanteParametricQIndexesU[index][0]] << 8) + data[DanteParametricQIndexesU[index][1]];
 			Q /= 100;
 			// This converts Q to bandwidth in octaves: BW = 2/ln2 * asinh(1/(2Q)). For example, a
 			// stored 141 gives Q 1.41, which gives about 1.00 octave.

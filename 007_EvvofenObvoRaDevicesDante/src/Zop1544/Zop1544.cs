@@ -932,7 +932,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Zop1544
                 // less as 0, so a zero delay round-trips.
                 var translated = (delayMs == 0) ? 1 : (delayMs * 48);
                 await this.Owner.Mib.DspSection.DspChannels[this.ChannelNumber - 1].Delay.SetAsync(translated).ConfigureAwait(false);
-                DelayMs = (int)delayMs;
+                DelayMs = delayMs;
             }
 
 
@@ -1224,7 +1224,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Zop1544
 
             public async Task SetCalibrationConstantAsync(byte calibrationConstant) {
                 await Owner.Mib.AmbientSection.Channels[ChannelNumber - 1].CalibrationConstant
-                    .SetAsync((int)calibrationConstant).ConfigureAwait(false);
+                    .SetAsync(calibrationConstant).ConfigureAwait(false);
                 CalibrationConstant = calibrationConstant;
             }
 

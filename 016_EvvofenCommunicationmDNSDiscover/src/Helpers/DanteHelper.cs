@@ -71,7 +71,7 @@ namespace Evvofen.Communication.mDNS.Discovery.Helpers {
                             ).TakeWhile(line => line != null).Publish();
                         var connection = this.eventLines.Connect();
                         this.cts.Token.Register(connection.Dispose);
-                        ((IObservable<string>) this.eventLines).Subscribe(line => { });
+                        this.eventLines.Subscribe(line => { });
                     }
                 }
                 return listenerProcess;

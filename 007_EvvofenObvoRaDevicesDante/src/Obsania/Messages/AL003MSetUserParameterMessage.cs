@@ -35,7 +35,7 @@ public class AL003MSetUserParameterMessage : ObsaniaConmonMessage
             // dictionary yields two zero bytes.
             body[3 * i + 1] = parameter[1];
             body[3 * i + 2] = parameter[0];
-            body[3 * i + 3] = (byte) property.Value;
+            body[3 * i + 3] = property.Value;
             i++;
         }
 

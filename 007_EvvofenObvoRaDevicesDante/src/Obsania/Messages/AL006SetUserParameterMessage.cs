@@ -35,7 +35,7 @@ public class AL006SetUserParameterMessage : ObsaniaUDPMessage
             // byte 7 stays zero.
             body[3 * i + 1] = parameter[1];
             body[3 * i + 2] = parameter[0];
-            body[3 * i + 3] = (byte) property.Value;
+            body[3 * i + 3] = property.Value;
             i++;
         }
 
