@@ -117,7 +117,7 @@ public class ObsaniaAmpPrimaryChannelU
     public async Task LoadEQAsync()
     {
         // The payload fetched here is not used; each band loads its own values.
-        var payload = await Owner.GetAllDataUAsync(false).ConfigureAwait(false);
+        await Owner.GetAllDataUAsync(false).ConfigureAwait(false);
         foreach (var eqCurveBand in EQBands)
         {
             await eqCurveBand.LoadAsync().ConfigureAwait(false);

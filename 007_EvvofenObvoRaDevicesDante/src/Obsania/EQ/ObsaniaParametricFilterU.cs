@@ -106,12 +106,12 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
             if (ChannelNumber == 1)
             {
                 var msg = new AL006SetDanteEQMessageCH1(Index, !isBypassed, gain, centerFrequency, bandwidth);
-                var resp = await msg.SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5)).ConfigureAwait(false);
+                await msg.SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5)).ConfigureAwait(false);
             }
             else if (ChannelNumber == 2)
             {
                 var msg = new AL006SetDanteEQMessageCH2(Index, !isBypassed, gain, centerFrequency, bandwidth);
-                var resp = await msg.SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5)).ConfigureAwait(false);
+                await msg.SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5)).ConfigureAwait(false);
             }
         }
     }
