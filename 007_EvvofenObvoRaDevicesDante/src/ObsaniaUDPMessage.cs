@@ -175,14 +175,14 @@ public abstract class ObsaniaUDPMessage
             if (response?.Data.Length > 6)
             {
                 int length = (response.Data[5] << 8) + response.Data[6];
-                data = response.Data.Skip(7).Take(length).ToArray();
+                data = response.Data.Skip(HeaderSize).Take(length).ToArray();
             }
 
             // A reply with 0x20 in the header slot ignores the length field and returns everything
             // after the header, overriding the result above.
-            if (response?.Data.Length > 1 && response.Data[1] == 0x20)
+            if (response?.Data.Length > 1 && response.Data[1] == (byte)AccHeader.ACC_HEADER_ACK)
             {
-                data = response.Data.Skip(7).ToArray();
+                data = response.Data.Skip(HeaderSize).ToArray();
             }
             Logger.Verbose("Exiting SendUDPMessageAsync sendport: {sendport} Receiveport: {receiveport} ipaddress: {ipAddress}", Logger.LogParams(sendport, receiveport, ipAddress.ToString()));
 
@@ -233,11 +233,11 @@ public abstract class ObsaniaUDPMessage
                 {
 
                     int length = (response.Data[5] << 8) + response.Data[6];
-                    data = response.Data.Skip(7).Take(length).ToArray();
+                    data = response.Data.Skip(HeaderSize).Take(length).ToArray();
                 }
-                if (response.Data.Length > 1 && response.Data[1] == 0x20)
+                if (response.Data.Length > 1 && response.Data[1] == (byte)AccHeader.ACC_HEADER_ACK)
                 {
-                    data = response.Data.Skip(7).ToArray();
+                    data = response.Data.Skip(HeaderSize).ToArray();
                 }
             }
             catch (Exception)

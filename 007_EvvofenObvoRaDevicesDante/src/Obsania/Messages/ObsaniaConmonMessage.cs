@@ -118,13 +118,13 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.Messages
                     {
                         var length = response.Data[5] << 8;
                         length += response.Data[6];
-                        return response.Data.Skip(7).Take(length).ToArray();
+                        return response.Data.Skip(HeaderSize).Take(length).ToArray();
                     }
                     else if (response?.Data.Length > 1)
                     {
                         if (response.Data[1] == (byte)AccHeader.ACC_HEADER_ACK)
                         {
-                            return response.Data.Skip(7).ToArray();
+                            return response.Data.Skip(HeaderSize).ToArray();
                         }
                     }
                 }
