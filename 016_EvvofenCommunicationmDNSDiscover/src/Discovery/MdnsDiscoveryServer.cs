@@ -239,7 +239,6 @@ namespace Evvofen.Communication.mDNS.Discovery.Discovery
             if (ar.IsCompleted && this._canceller.IsCancellationRequested) {
                 return;
             }
-            byte[] bytes;
             lock (this) {
                 var e = ar.AsyncState as UdpClient;
                 if (e == null) {
@@ -249,8 +248,7 @@ namespace Evvofen.Communication.mDNS.Discovery.Discovery
                 try {
                     var ep = new IPEndPoint(IPAddress.Any, 0);
                     this._bytes = e.EndReceive(ar, ref ep);
-                    bytes = this._bytes;
-                    var p = new Pointer(bytes, 2);
+                    var p = new Pointer(this._bytes, 2);
                     // Only responses, which have the QR bit set in the flags, are handled.
                     // Queries, including our own looped back, are ignored.
                     if (ep != null && (p.ReadByte() & 128) != 0) {
@@ -262,7 +260,7 @@ namespace Evvofen.Communication.mDNS.Discovery.Discovery
                         var addCount = p.ReadShort();
                         // The question section is skipped, with only its fields read past.
                         for (; queryCount > 0; queryCount--) {
-                            var base0 = p.ReadDomain();
+                            p.ReadDomain();
                             p.ReadShort();
                             p.ReadShort();
                         }
@@ -276,7 +274,7 @@ namespace Evvofen.Communication.mDNS.Discovery.Discovery
                             // removing the service suffix.
                             if (answer.Name == DanteServiceName) {
                                 netAudioAnswer = answer;
-                                netAudioAnswer.DomainName = netAudioAnswer.DomainName.Replace("._netaudio-arc._udp.local", "");
+                                netAudioAnswer.DomainName = netAudioAnswer.DomainName.Replace("." + DanteServiceName, "");
                             } else if (answer.Name.StartsWith("pelnetor-device") || answer.Name.StartsWith("pelnetor-apollo") || answer.DomainName?.ToLower().StartsWith("pelnetor-device")==true) {
 
                                 // Among records from the maker's devices, the one with the most
