@@ -212,9 +212,9 @@ namespace Evvofen.Communication.CobraNet.Discovery
                     }
                 }
             }
-            catch (Exception p)
+            catch (Exception e)
             {
-                Logger.Exception(p);
+                Logger.Exception(e);
             }
         }
 
@@ -283,13 +283,13 @@ namespace Evvofen.Communication.CobraNet.Discovery
         public List<IPAddress> GetPollingAddresses(string adapter)
         {
             // SingleOrDefault throws if two adapters share the name.
-            WinPcapDevice wpcad = CaptureDeviceList.Instance.OfType<WinPcapDevice>().SingleOrDefault(a => a.Name == adapter);
+            WinPcapDevice captureDevice = CaptureDeviceList.Instance.OfType<WinPcapDevice>().SingleOrDefault(a => a.Name == adapter);
             List<IPAddress> ipAddresses = new List<IPAddress>();
-            if (wpcad != null)
+            if (captureDevice != null)
             {
                 // Same broadcast computation as GetBroadcastAddress, for every IPv4 address with a
                 // netmask on the named adapter; an unknown name gives an empty list.
-                foreach (PcapAddress a in wpcad.Addresses.Where(
+                foreach (PcapAddress a in captureDevice.Addresses.Where(
                     a => a.Addr.type == Sockaddr.AddressTypes.AF_INET_AF_INET6 &&
                          a.Addr.ipAddress.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && a.Netmask != null))
                 {
