@@ -18,7 +18,7 @@ namespace Evvofen.Communication.CobraNet.Discovery.Tests
         {
             // A veth pair inside a namespace the test makes: the server captures on cn0, the test
             // sends CobraNet beacons from cn1.
-            using (var ns = new NetworkNamespace("i09cnet", "link add cn0 type veth peer name cn1",
+            using (var ns = new NetworkNamespace("cobranet", "link add cn0 type veth peer name cn1",
                        "addr add 192.0.2.1/24 dev cn0", "link set cn0 up", "link set cn1 up"))
             {
                 ns.Run(() =>
