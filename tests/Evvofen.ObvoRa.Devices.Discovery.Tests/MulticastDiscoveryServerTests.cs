@@ -17,7 +17,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery.Tests
         public void AnnouncementsOnTheGroupAreFound()
         {
             // The namespace's loopback carries the group, so nothing leaves this machine.
-            using (var ns = new NetworkNamespace("i09mcast", "link set lo multicast on", "route add 239.0.0.0/8 dev lo"))
+            using (var ns = new NetworkNamespace("multicast", "link set lo multicast on", "route add 239.0.0.0/8 dev lo"))
             {
                 ns.Run(() =>
                 {

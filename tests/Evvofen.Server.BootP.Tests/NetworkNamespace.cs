@@ -11,7 +11,7 @@ namespace Evvofen.Server.BootP.Tests
     /// </summary>
     public sealed class NetworkNamespace : IDisposable
     {
-        public string Name { get; } = "i03bootp" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        public string Name { get; } = "bootp" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
         public NetworkNamespace()
         {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Evvofen.ObvoRa.ConfigurationObjects.Tests
 {
-    public class VacsMendTests
+    public class VacsSoundCardVoiceAndLockTests
     {
         [Theory]
         [InlineData(SoundcardTypes.HDSoundcardCobranetPrimary)]
