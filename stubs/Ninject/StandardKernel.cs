@@ -1,5 +1,5 @@
 // Stands in for Ninject's StandardKernel / IKernel (package Ninject, not served by any registry):
-// only what 026 calls. Get(type) builds the bound class (or the type itself when it is a concrete
+// only what Evvofen.ObvoRa.SMC.Web calls. Get(type) builds the bound class (or the type itself when it is a concrete
 // class with no binding) through its public constructor with the most parameters, resolving each
 // parameter the same way; singleton bindings keep their one instance.
 using System;

@@ -1,5 +1,5 @@
 // Stands in for OpenRiaServices' DomainService, IDomainServiceFactory and DomainServiceContext
-// (package OpenRiaServices.Server, not served by any registry): only what 026 calls. The host
+// (package OpenRiaServices.Server, not served by any registry): only what Evvofen.ObvoRa.SMC.Web calls. The host
 // (a request) asks DomainService.Factory for a service of a type, the factory builds it and calls
 // Initialize with the request's context, and releases it afterwards.
 using System;

@@ -1,5 +1,5 @@
 // Stands in for OpenRiaServices' application-services contracts IAuthentication<T> and IUser
-// (package OpenRiaServices.Server, not served by any registry): the members 026 implements.
+// (package OpenRiaServices.Server, not served by any registry): the members Evvofen.ObvoRa.SMC.Web implements.
 using System.Collections.Generic;
 
 namespace OpenRiaServices.DomainServices.Server.ApplicationServices

@@ -41,7 +41,7 @@ namespace ObvoRaUpdater.Tests
         private static string Setting(string configPath, string name) =>
             XElement.Load(configPath).Descendants("setting").Single(e => e.Attribute("name").Value == name).Element("value").Value;
 
-        /// <summary>Builds a package of folder app/ (new.dll, app.exe.config) with 021's BuildPackage.</summary>
+        /// <summary>Builds a package of folder app/ (new.dll, app.exe.config) with ObvoraUpdateManager's BuildPackage.</summary>
         private string BuildPackage(string extension)
         {
             var baseDirectory = Path.Combine(root, "build") + "/";

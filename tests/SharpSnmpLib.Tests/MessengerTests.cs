@@ -53,7 +53,7 @@ namespace SharpSnmpLib.Tests
                     new OctetString("public"), new[] { new Variable(SysContact) }, 300));
 
                 Assert.InRange(watch.ElapsedMilliseconds, 280, 5000);
-                // 010's SnmpMib retries on a message naming this type.
+                // Evvofen.ObvoRa.Devices's SnmpMib retries on a message naming this type.
                 Assert.Contains("Lextm.SharpSnmpLib.Messaging.TimeoutException", timeout.Message);
             }
         }

@@ -1,4 +1,4 @@
-// Runs the example host (038_SnmpAgentLibrary/example) as its own process, with a config whose
+// Runs the example host (SnmpAgentLibrary/example) as its own process, with a config whose
 // ports are free ports on 127.0.0.1, and runs Debian's net-snmp tools (package "snmp", "snmptrapd").
 using System;
 using System.Diagnostics;

@@ -144,7 +144,7 @@ namespace Lextm.SharpSnmpLib.Messaging
 
     /// <summary>
     /// No answer came within the timeout. The message starts with this type's full name, by which
-    /// callers (010 SnmpMib) recognise a timeout to retry.
+    /// callers (SnmpMib) recognise a timeout to retry.
     /// </summary>
     public class TimeoutException : SnmpException
     {

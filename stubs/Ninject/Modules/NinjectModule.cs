@@ -1,5 +1,5 @@
 // Stands in for Ninject's NinjectModule / INinjectModule (package Ninject, not served by any
-// registry): only what 026's Bindings calls. Bind<...>() takes one to eight service types (the
+// registry): only what Evvofen.ObvoRa.SMC.Web's Bindings calls. Bind<...>() takes one to eight service types (the
 // code binds eight interfaces to one class); To<T>() names the class, InSingletonScope() makes
 // every service type of that binding share one instance.
 using System;
