@@ -39,16 +39,16 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         /// Snapshot taken at the first BeginEdit. Later BeginEdit calls keep the first snapshot, so
         /// CancelEdit rolls back to the state before the outermost edit.
         /// </summary>
-        private AlertImage beo = null;
+        private AlertImage beforeEdit = null;
         public override void BeginEdit()
         {
             base.BeginEdit();
 
-            if (beo == null)
+            if (beforeEdit == null)
             {
                 // MemberwiseClone shares reference fields such as imageSource and ParentSystem.
                 // Only the scalar fields restored by CancelEdit are used from it.
-                beo = this.Clone();
+                beforeEdit = this.Clone();
             }
         }
 
@@ -56,24 +56,24 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         {
             base.CancelEdit();
 
-            if (beo != null)
+            if (beforeEdit != null)
             {
                 // Restoring goes through the setters, so change notifications fire. FileName is
                 // restored last, so if it differs the cached image is dropped.
-                CategoryID = beo.CategoryID;
-                IsLoading = beo.IsLoading;
-                Description = beo.Description;
-                FileName = beo.FileName;
+                CategoryID = beforeEdit.CategoryID;
+                IsLoading = beforeEdit.IsLoading;
+                Description = beforeEdit.Description;
+                FileName = beforeEdit.FileName;
             }
             // The snapshot is cleared even when none existed, so the next BeginEdit takes a fresh
             // one.
-            beo = null;
+            beforeEdit = null;
         }
 
         public override void EndEdit()
         {
             base.EndEdit();
-            beo = null;
+            beforeEdit = null;
         }
 
         /// <summary>

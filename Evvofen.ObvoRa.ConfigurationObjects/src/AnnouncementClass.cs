@@ -384,49 +384,49 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 		#endregion //Properties
 
 		#region Methods
-		private AnnouncementClass _beo;
+		private AnnouncementClass _beforeEdit;
 
 		public override void BeginEdit()
 		{
 			base.BeginEdit();
 			// A shallow copy is enough because every field is a value, a string or the shared
 			// ParentSystem reference.
-			_beo = MemberwiseClone() as AnnouncementClass;
+			_beforeEdit = MemberwiseClone() as AnnouncementClass;
 		}
 
 		public override void CancelEdit()
 		{
 			base.CancelEdit();
 			// Without a prior BeginEdit there is no snapshot and nothing is restored.
-			if (_beo == null) return;
+			if (_beforeEdit == null) return;
 			// Values are restored through the setters, so each one whose value changed raises its
 			// notification for the bound view.
-			ID = _beo.ID;
-			Description = _beo.Description;
-			Duck = _beo.Duck;
-			EmergencyFlag = _beo.EmergencyFlag;
-			GainAdj = _beo.GainAdj;
-			MaxTime = _beo.MaxTime;
-			MuteFlag = _beo.MuteFlag;
-			PartialAct = _beo.PartialAct;
-			PartialCont = _beo.PartialCont;
-			PreemptAll = _beo.PreemptAll;
-			PreemptKill = _beo.PreemptKill;
-			Priority = _beo.Priority;
-			ReadyTime = _beo.ReadyTime;
-			RecoverZones = _beo.RecoverZones;
-			RequirePTT = _beo.RequirePTT;
-			WarnTime = _beo.WarnTime;
-			StrobeColor = _beo.StrobeColor;
+			ID = _beforeEdit.ID;
+			Description = _beforeEdit.Description;
+			Duck = _beforeEdit.Duck;
+			EmergencyFlag = _beforeEdit.EmergencyFlag;
+			GainAdj = _beforeEdit.GainAdj;
+			MaxTime = _beforeEdit.MaxTime;
+			MuteFlag = _beforeEdit.MuteFlag;
+			PartialAct = _beforeEdit.PartialAct;
+			PartialCont = _beforeEdit.PartialCont;
+			PreemptAll = _beforeEdit.PreemptAll;
+			PreemptKill = _beforeEdit.PreemptKill;
+			Priority = _beforeEdit.Priority;
+			ReadyTime = _beforeEdit.ReadyTime;
+			RecoverZones = _beforeEdit.RecoverZones;
+			RequirePTT = _beforeEdit.RequirePTT;
+			WarnTime = _beforeEdit.WarnTime;
+			StrobeColor = _beforeEdit.StrobeColor;
 			// The snapshot is discarded, so a second CancelEdit restores nothing.
-			_beo = null;
+			_beforeEdit = null;
 		}
 
 		public override void EndEdit()
 		{
 			base.EndEdit();
 			// Committing keeps the current values and drops the snapshot.
-			_beo = null;
+			_beforeEdit = null;
 		}
 
 		public void ParseModel(Model.AnnouncementClass model)

@@ -31,7 +31,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         /// <summary>
         /// Snapshot taken at the first BeginEdit; null means no edit is in progress.
         /// </summary>
-        private AudioBusEntry _beo;
+        private AudioBusEntry _beforeEdit;
         private uint? _busNumber;
         private string _description;
         private uint _inputOutputNumber;
@@ -105,9 +105,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         {
             // Nested BeginEdit calls keep the first snapshot, so a cancel goes back to the state
             // before the outermost edit.
-            if (_beo == null)
+            if (_beforeEdit == null)
             {
-                _beo = this.Clone() as AudioBusEntry;
+                _beforeEdit = this.Clone() as AudioBusEntry;
             }
             base.BeginEdit();
         }
@@ -116,18 +116,18 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         {
             // Only Description and BusNumber are editable; InputOutputNumber is not restored
             // because its setter is private.
-            if (_beo != null)
+            if (_beforeEdit != null)
             {
-                this.Description = _beo.Description;
-                this.BusNumber = _beo.BusNumber;
+                this.Description = _beforeEdit.Description;
+                this.BusNumber = _beforeEdit.BusNumber;
             }
-            _beo = null;
+            _beforeEdit = null;
             base.CancelEdit();
         }
 
         public override void EndEdit()
         {
-            _beo = null;
+            _beforeEdit = null;
             base.EndEdit();
         }
         #endregion

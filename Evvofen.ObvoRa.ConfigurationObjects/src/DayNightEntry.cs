@@ -8,7 +8,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
     public class DayNightEntry : Evvofen.GUI.Tools.EvvofenViewModelBase
     {
         #region Fields
-        private DayNightEntry beo;
+        private DayNightEntry beforeEdit;
         private bool enabled;
         /// <summary>
         /// Defaults of 06:00 for day and 18:00 for night apply whenever the constructor receives
@@ -126,26 +126,26 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             base.BeginEdit();
             // MemberwiseClone is shallow, which is enough here because every edited field is a
             // value type; the copy keeps the pre-edit values for CancelEdit.
-            beo = this.MemberwiseClone() as DayNightEntry;
+            beforeEdit = this.MemberwiseClone() as DayNightEntry;
         }
 
         public override void CancelEdit()
         {
             base.CancelEdit();
             // Restoring through the property setters raises change notifications, so bound
-            // controls show the reverted values. CancelEdit without a prior BeginEdit leaves beo
+            // controls show the reverted values. CancelEdit without a prior BeginEdit leaves beforeEdit
             // null and throws.
-            WeekDay = beo.WeekDay;
-            DayStart = beo.DayStart;
-            NightStart = beo.NightStart;
-            Enabled = beo.Enabled;
-            beo = null;
+            WeekDay = beforeEdit.WeekDay;
+            DayStart = beforeEdit.DayStart;
+            NightStart = beforeEdit.NightStart;
+            Enabled = beforeEdit.Enabled;
+            beforeEdit = null;
         }
 
         public override void EndEdit()
         {
             base.EndEdit();
-            beo = null;
+            beforeEdit = null;
         }
 
         /// <summary>

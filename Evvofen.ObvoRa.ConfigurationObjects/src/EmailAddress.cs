@@ -21,7 +21,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             get { yield break; }
         }
         #endregion
-        EmailAddress beo;
+        EmailAddress beforeEdit;
         string address;
         public string Address
         {
@@ -51,7 +51,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             base.BeginEdit();
             // Unlike the audio entry, the snapshot is taken after the base call; nested edits
             // still keep the first one.
-            if (beo == null) beo = this.MemberwiseClone() as EmailAddress;
+            if (beforeEdit == null) beforeEdit = this.MemberwiseClone() as EmailAddress;
         }
 
         public override void CancelEdit()
@@ -59,17 +59,17 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             // The base cancel runs first, then the address is restored from the snapshot, if there
             // is one.
             base.CancelEdit();
-            if (beo != null)
+            if (beforeEdit != null)
             {
-                this.Address = beo.Address;
+                this.Address = beforeEdit.Address;
             }
-            beo = null;
+            beforeEdit = null;
         }
 
         public override void EndEdit()
         {
             base.EndEdit();
-            beo = null;
+            beforeEdit = null;
         }
 
         public void ApplyToModel(Model.EmailAddress model)

@@ -16,7 +16,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         /// Snapshot taken by BeginEdit and restored by CancelEdit; null means no edit is in
         /// progress.
         /// </summary>
-        EmailList beo;
+        EmailList beforeEdit;
 
         protected override IEnumerable<IEvvofenViewModelBase> OwnedObjects
         {
@@ -171,20 +171,20 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         {
             base.BeginEdit();
 
-            if(this.beo == null)
+            if(this.beforeEdit == null)
             { 
                 // MemberwiseClone copies the reference to the address collection, so the snapshot
                 // gets its own collection below; the address objects themselves are still shared.
-                this.beo = this.MemberwiseClone() as EmailList;
+                this.beforeEdit = this.MemberwiseClone() as EmailList;
 
-                if(this.beo != null)
+                if(this.beforeEdit != null)
                 { 
                     // Assigning through the property makes the snapshot subscribe its own handler,
                     // keeping its EmailListString in step with its own list.
-                    this.beo.EmailAddresses = new ObservableCollection<IEmailAddress>();
+                    this.beforeEdit.EmailAddresses = new ObservableCollection<IEmailAddress>();
                     foreach (var em in this.EmailAddresses)
                     {
-                        this.beo.EmailAddresses.Add(em);
+                        this.beforeEdit.EmailAddresses.Add(em);
                     }
                 }
             }
@@ -193,27 +193,27 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         public override void CancelEdit()
         {
             base.CancelEdit();
-            if (this.beo != null)
+            if (this.beforeEdit != null)
             {
                 // Only the description, NotifyOnFault and the addresses are rolled back; ID keeps
                 // its edited value.
-                this.Description = this.beo.Description;
-                this.NotifyOnFault = this.beo.NotifyOnFault;
+                this.Description = this.beforeEdit.Description;
+                this.NotifyOnFault = this.beforeEdit.NotifyOnFault;
                 // Clearing and refilling the existing collection keeps the subscribed handler and
                 // any bindings on the same instance.
                 this.EmailAddresses.Clear();
-                foreach (var em in this.beo.EmailAddresses)
+                foreach (var em in this.beforeEdit.EmailAddresses)
                 {
                     this.EmailAddresses.Add(em);
                 }
             }
-            this.beo = null;
+            this.beforeEdit = null;
         }
 
         public override void EndEdit()
         {
             base.EndEdit();
-            this.beo = null;
+            this.beforeEdit = null;
         }
 
         public EmailList Clone()

@@ -24,7 +24,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
     public class Event : EvvofenViewModelBase, IEvent, IActionOwner, IImageOwner, IModelParser<Model.Event>
     {
         private IList<int> actionIDs;
-        private Event beo;
+        private Event beforeEdit;
         private VACSAction currentlySelectedAction;
         private string description;
         private string fileName;
@@ -336,49 +336,49 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             base.BeginEdit();
             // Only the first BeginEdit takes a snapshot, so nested calls keep the values from the
             // outermost edit.
-            if (beo == null)
+            if (beforeEdit == null)
             {
                 // MemberwiseClone is shallow: ActionIDs is shared with the snapshot, so changes to
                 // actions are not undone by CancelEdit.
-                beo = MemberwiseClone() as Event;
+                beforeEdit = MemberwiseClone() as Event;
             }
         }
 
         public override void CancelEdit()
         {
             base.CancelEdit();
-            if (beo != null)
+            if (beforeEdit != null)
             {
-                Description = beo.Description;
+                Description = beforeEdit.Description;
                 // ID is restored after Description; both setters raise notifications that read ID
                 // and DisplayString.
-                ID = beo.ID;
-                ShowOnPagingConsole = beo.ShowOnPagingConsole;
-                RequiresAcknowledgement = beo.RequiresAcknowledgement;
-                FileName = beo.FileName;
+                ID = beforeEdit.ID;
+                ShowOnPagingConsole = beforeEdit.ShowOnPagingConsole;
+                RequiresAcknowledgement = beforeEdit.RequiresAcknowledgement;
+                FileName = beforeEdit.FileName;
             }
-            beo = null;
+            beforeEdit = null;
         }
 
         public override void EndEdit()
         {
             base.EndEdit();
-            if (beo != null)
+            if (beforeEdit != null)
             {
                 // When the ID changed during the edit, actions that still point at the old event
                 // ID are moved to the new one so they are not orphaned.
-                if (beo.ID != ID)
+                if (beforeEdit.ID != ID)
                 {
                     if (ParentSystem?.ActionList != null)
                     {
-                        foreach (VACSAction action in ParentSystem.ActionList.Where(a => a.EventID == beo.ID))
+                        foreach (VACSAction action in ParentSystem.ActionList.Where(a => a.EventID == beforeEdit.ID))
                         {
                             action.EventID = ID;
                         }
                     }
                 }
             }
-            beo = null;
+            beforeEdit = null;
         }
 
         public string FileName

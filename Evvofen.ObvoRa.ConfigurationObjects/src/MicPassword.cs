@@ -40,7 +40,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         #region Properties & related fields
 
         private bool _acceptPhoneLogin;
-        private MicPassword _beo;
+        private MicPassword _beforeEdit;
 
         private string _description;
 
@@ -294,18 +294,18 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             base.BeginEdit();
             // Only the first BeginEdit takes a snapshot. Repeated calls before EndEdit or
             // CancelEdit keep the values from when editing started.
-            if (_beo == null)
+            if (_beforeEdit == null)
             {
                 // MemberwiseClone copies the _phoneNumbers reference, not the list. The snapshot
                 // gets its own list here so that later edits to PhoneNumbers don't also change the
                 // saved values.
-                _beo = this.MemberwiseClone() as MicPassword;
-                if (_beo != null)
+                _beforeEdit = this.MemberwiseClone() as MicPassword;
+                if (_beforeEdit != null)
                 {
-                    _beo.PhoneNumbers = new ObservableCollection<string>();
+                    _beforeEdit.PhoneNumbers = new ObservableCollection<string>();
                     foreach (string pn in PhoneNumbers)
                     {
-                        _beo.PhoneNumbers.Add(pn);
+                        _beforeEdit.PhoneNumbers.Add(pn);
                     }
                 }
             }
@@ -314,25 +314,25 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         public override void CancelEdit()
         {
             base.CancelEdit();
-            if (_beo != null)
+            if (_beforeEdit != null)
             {
                 // The editable values are restored from the snapshot.
-                Description = _beo.Description;
-                Password = _beo._password;
-                AcceptPhoneLogin = _beo._acceptPhoneLogin;
-                PhoneTemplateID = _beo._phoneTemplateID;
-                MicTemplateID528 = _beo._micTemplateID528;
-                TouchMicTemplateID = _beo._touchMicTemplateID;
+                Description = _beforeEdit.Description;
+                Password = _beforeEdit._password;
+                AcceptPhoneLogin = _beforeEdit._acceptPhoneLogin;
+                PhoneTemplateID = _beforeEdit._phoneTemplateID;
+                MicTemplateID528 = _beforeEdit._micTemplateID528;
+                TouchMicTemplateID = _beforeEdit._touchMicTemplateID;
                 // The list is refilled in place rather than replaced, so bindings to the existing
                 // collection see the restored items.
                 PhoneNumbers.Clear();
-                foreach (string pn in _beo.PhoneNumbers)
+                foreach (string pn in _beforeEdit.PhoneNumbers)
                 {
                     PhoneNumbers.Add(pn);
                 }
-                UserGroup = _beo.UserGroup;
+                UserGroup = _beforeEdit.UserGroup;
                 // Clearing the snapshot lets the next BeginEdit capture fresh values.
-                _beo = null;
+                _beforeEdit = null;
             }
         }
 
@@ -341,7 +341,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             base.EndEdit();
             // Committing drops the snapshot, so a later CancelEdit without a new BeginEdit
             // restores nothing.
-            _beo = null;
+            _beforeEdit = null;
         }
 
         #endregion

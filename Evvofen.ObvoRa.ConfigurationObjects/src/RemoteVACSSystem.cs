@@ -16,7 +16,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
     public class RemoteVACSSystem
         : EvvofenViewModelBase, IRemoteVACSSystem, IModelParser<RemoteVacsSystem>
     {
-        private RemoteVACSSystem beo;
+        private RemoteVACSSystem beforeEdit;
         private string ip;
         private bool isAlive;
         private bool monitor;
@@ -186,13 +186,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
             // MemberwiseClone is a shallow snapshot, so the copy shares the base class state and
             // this object's field values as they were at BeginEdit.
-            this.beo = this.MemberwiseClone() as RemoteVACSSystem;
-            if (this.beo != null)
+            this.beforeEdit = this.MemberwiseClone() as RemoteVACSSystem;
+            if (this.beforeEdit != null)
             {
                 // Setting these through the properties also raises change notifications on the
                 // snapshot, which is not bound to anything.
-                this.beo.IP = this.IP;
-                this.beo.SoundCardIP = this.SoundCardIP;
+                this.beforeEdit.IP = this.IP;
+                this.beforeEdit.SoundCardIP = this.SoundCardIP;
             }
         }
 
@@ -202,25 +202,25 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
             // Cancelling without a prior BeginEdit, or after EndEdit, leaves the current values
             // unchanged.
-            if (this.beo == null)
+            if (this.beforeEdit == null)
                 return;
 
             // Only IP, Monitor, SoundCardIP and SystemNumber are restored; IsAlive and vACSActive
             // keep whatever they became during the edit.
-            this.IP = this.beo.IP;
-            this.Monitor = this.beo.Monitor;
-            this.SoundCardIP = this.beo.SoundCardIP;
-            this.SystemNumber = this.beo.SystemNumber;
+            this.IP = this.beforeEdit.IP;
+            this.Monitor = this.beforeEdit.Monitor;
+            this.SoundCardIP = this.beforeEdit.SoundCardIP;
+            this.SystemNumber = this.beforeEdit.SystemNumber;
 
             // The snapshot is cleared so that a second CancelEdit restores nothing.
-            this.beo = null;
+            this.beforeEdit = null;
         }
 
         public override void EndEdit()
         {
             base.EndEdit();
 
-            this.beo = null;
+            this.beforeEdit = null;
         }
     }
 }

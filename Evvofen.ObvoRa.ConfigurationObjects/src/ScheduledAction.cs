@@ -19,7 +19,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 		/// <summary>
 		/// Snapshot taken by BeginEdit and read back by CancelEdit; it stays null outside an edit.
 		/// </summary>
-		private ScheduledAction _beo;
+		private ScheduledAction _beforeEdit;
 
 		#region Data Fields
 		private string _description;
@@ -648,9 +648,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 			// Only the first BeginEdit takes a snapshot, so nested calls keep the state from the
 			// start of the edit. MemberwiseClone copies fields shallowly, so references are shared
 			// with the snapshot.
-			if (_beo == null)
+			if (_beforeEdit == null)
 			{
-				_beo = MemberwiseClone() as ScheduledAction;
+				_beforeEdit = MemberwiseClone() as ScheduledAction;
 			}
 		}
 
@@ -658,42 +658,42 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 		{
 			base.CancelEdit();
 
-			if (_beo != null)
+			if (_beforeEdit != null)
 			{
 				// Values are restored through the setters so that bindings get change
 				// notifications. The ID is written to the field so that the getter's ID allocation
 				// and the setter's notifications are bypassed.
-				this.Description = _beo.Description;
-				this.Friday = _beo.Friday;
-				this._id = _beo._id;
-				this.Interval = _beo.Interval;
-				this.Mode = _beo.Mode;
-				this.Monday = _beo.Monday;
-				this.MonthlyDayNumber = _beo.MonthlyDayNumber;
-				this.MonthlyWeek = _beo.MonthlyWeek;
-				this.Saturday = _beo.Saturday;
-				this.StartDate = _beo.StartDate;
-				this.StartTime = _beo.StartTime;
-				this.StopDate = _beo.StopDate;
-				this.StopTime = _beo.StopTime;
-				this.Sunday = _beo.Sunday;
-				this.Monday = _beo.Monday;
-				this.Tuesday = _beo.Tuesday;
-				this.Wednesday = _beo.Wednesday;
-				this.Thursday = _beo.Thursday;
-				this.Friday = _beo.Friday;
-				this.Saturday = _beo.Saturday;
-				this.Enabled = _beo.Enabled;
+				this.Description = _beforeEdit.Description;
+				this.Friday = _beforeEdit.Friday;
+				this._id = _beforeEdit._id;
+				this.Interval = _beforeEdit.Interval;
+				this.Mode = _beforeEdit.Mode;
+				this.Monday = _beforeEdit.Monday;
+				this.MonthlyDayNumber = _beforeEdit.MonthlyDayNumber;
+				this.MonthlyWeek = _beforeEdit.MonthlyWeek;
+				this.Saturday = _beforeEdit.Saturday;
+				this.StartDate = _beforeEdit.StartDate;
+				this.StartTime = _beforeEdit.StartTime;
+				this.StopDate = _beforeEdit.StopDate;
+				this.StopTime = _beforeEdit.StopTime;
+				this.Sunday = _beforeEdit.Sunday;
+				this.Monday = _beforeEdit.Monday;
+				this.Tuesday = _beforeEdit.Tuesday;
+				this.Wednesday = _beforeEdit.Wednesday;
+				this.Thursday = _beforeEdit.Thursday;
+				this.Friday = _beforeEdit.Friday;
+				this.Saturday = _beforeEdit.Saturday;
+				this.Enabled = _beforeEdit.Enabled;
 			}
 			// The snapshot is dropped whether or not one existed, so the next BeginEdit takes a
 			// new one.
-			_beo = null;
+			_beforeEdit = null;
 		}
 
 		public override void EndEdit()
 		{
 			base.EndEdit();
-			_beo = null;
+			_beforeEdit = null;
 		}
 
 		#endregion IEditableObject Members

@@ -15,7 +15,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
     [CustomValidation(typeof (GroupValidator), "ValidateGroup")]
     public class UserGroup : EvvofenViewModelBase, IUserGroup, IModelParser<Evvofen.ObvoRa.Model.UserGroup>, IEditableObject
     {
-        private UserGroup beo;
+        private UserGroup beforeEdit;
         private string abbreviation = "";
         private int id;
         private string name = "";
@@ -99,11 +99,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         public override void BeginEdit()
         {
             base.BeginEdit();
-            if (null == beo)
+            if (null == beforeEdit)
             {
                 // The snapshot is taken only once per edit session, so nested BeginEdit calls keep
                 // the values from the first call.
-                beo = MemberwiseClone() as UserGroup;
+                beforeEdit = MemberwiseClone() as UserGroup;
             }
         }
 
@@ -111,18 +111,18 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         {
             base.CancelEdit();
             // Only Name and Abbreviation are restored; ID keeps any value set during the edit.
-            if (beo != null)
+            if (beforeEdit != null)
             {
-                Name = beo.Name;
-                Abbreviation = beo.Abbreviation;
+                Name = beforeEdit.Name;
+                Abbreviation = beforeEdit.Abbreviation;
             }
-            beo = null;
+            beforeEdit = null;
         }
 
         public override void EndEdit()
         {
             base.EndEdit();
-            beo = null;
+            beforeEdit = null;
         }
 
         public void ApplyToModel(Evvofen.ObvoRa.Model.UserGroup model)

@@ -56,7 +56,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
 		private int _id;
 		private bool _promptForEvent;
-		private VACSAction _beo;
+		private VACSAction _beforeEdit;
 		private byte? _playCount = 1;
 		private VACSAction()
 		{
@@ -1346,12 +1346,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
 		public override void BeginEdit()
 		{
-			if (_beo == null) {
+			if (_beforeEdit == null) {
 				// The snapshot is taken only once for each edit, so nested BeginEdit calls keep
 				// the first state. Clone resets EntryCode, so it is copied back afterwards for
 				// CancelEdit to restore.
-				_beo = Clone();
-				_beo.EntryCode = EntryCode;
+				_beforeEdit = Clone();
+				_beforeEdit.EntryCode = EntryCode;
 			}
 
 			base.BeginEdit();
@@ -1359,12 +1359,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
 		public override void CancelEdit()
 		{
-			if (_beo != null) {
-				MergeFrom(_beo);
+			if (_beforeEdit != null) {
+				MergeFrom(_beforeEdit);
 			}
 
 			base.CancelEdit();
-			_beo = null;
+			_beforeEdit = null;
 		}
 
 		public void MergeFrom(VACSAction source)
@@ -1458,7 +1458,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 		public override void EndEdit()
 		{
 			base.EndEdit();
-			_beo = null;
+			_beforeEdit = null;
 		}
 
 		private void UpdateEntryCodeForZoneGroups()

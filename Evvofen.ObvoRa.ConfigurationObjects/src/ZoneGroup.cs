@@ -51,27 +51,27 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
             Description = name;
         }
 
-        ZoneGroup beo;
+        ZoneGroup beforeEdit;
 
         #region IEditableObject Members
 
         public override void BeginEdit()
         {
             base.BeginEdit();
-            if (beo == null)
+            if (beforeEdit == null)
             {
                 // The snapshot is taken only on the first BeginEdit; nested calls keep the
                 // original state. MemberwiseClone would share the collections, so both lists are
                 // replaced by copies and each remote group is cloned.
-                beo = this.MemberwiseClone() as ZoneGroup;
-                if (beo != null)
+                beforeEdit = this.MemberwiseClone() as ZoneGroup;
+                if (beforeEdit != null)
                 {
-                    beo.RemoteZoneGroups = new List<IRemoteZoneGroup>();
+                    beforeEdit.RemoteZoneGroups = new List<IRemoteZoneGroup>();
                     foreach (IRemoteZoneGroup z in RemoteZoneGroups)
-                        beo.RemoteZoneGroups.Add(z.Clone());
-                    beo.ZoneNumbers = new List<int>();
+                        beforeEdit.RemoteZoneGroups.Add(z.Clone());
+                    beforeEdit.ZoneNumbers = new List<int>();
                     foreach (int z in this.ZoneNumbers)
-                        beo.ZoneNumbers.Add(z);
+                        beforeEdit.ZoneNumbers.Add(z);
                 }
             }
         }
@@ -79,33 +79,33 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
         public override void CancelEdit()
         {
             base.CancelEdit();
-            if (beo != null)
+            if (beforeEdit != null)
             {
-                this.Description = beo.Description;
-                this.ID = beo.ID;
+                this.Description = beforeEdit.Description;
+                this.ID = beforeEdit.ID;
 
                 // Cancel refills the existing collections instead of replacing them, so handlers
                 // and bindings attached to this group's collections stay in place.
                 this.RemoteZoneGroups.Clear();
-                foreach (IRemoteZoneGroup rzg in beo.RemoteZoneGroups)
+                foreach (IRemoteZoneGroup rzg in beforeEdit.RemoteZoneGroups)
                 {
                     this.RemoteZoneGroups.Add(rzg);
                 }
 
                 this.ZoneNumbers.Clear();
-                foreach (int rzg in beo.ZoneNumbers)
+                foreach (int rzg in beforeEdit.ZoneNumbers)
                 {
                     this.ZoneNumbers.Add(rzg);
                 }
             }
             // Cleared on cancel and on end so the next BeginEdit takes a fresh snapshot.
-            beo = null;
+            beforeEdit = null;
         }
 
         public override void EndEdit()
         {
             base.EndEdit();
-            beo = null;
+            beforeEdit = null;
         }
         #endregion
 

@@ -36,7 +36,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
         /// Snapshot taken by BeginEdit and used by CancelEdit to restore the edited values; null
         /// when no edit is in progress.
         /// </summary>
-        AcsController _beo;
+        AcsController _beforeEdit;
 
         #endregion
 
@@ -298,11 +298,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
         {
             // Only the first BeginEdit takes a snapshot, so nested or repeated calls keep the
             // values from before the first one.
-            if(_beo == null)
+            if(_beforeEdit == null)
             {
                 // MemberwiseClone is a shallow copy; it is only used for the value-type and string
                 // fields restored in CancelEdit.
-                _beo = this.MemberwiseClone() as AcsController;
+                _beforeEdit = this.MemberwiseClone() as AcsController;
             }
             base.BeginEdit();
         }
@@ -310,25 +310,25 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
         public override void CancelEdit()
         {
             // Without a prior BeginEdit nothing is restored, but the base cancel still runs.
-            if(_beo != null)
+            if(_beforeEdit != null)
             {
                 // Properties are set through their setters so each restored value raises change
                 // notification.
-                AudioTransport = _beo.AudioTransport;
-                BackupIPAddress = _beo.BackupIPAddress;
-                BridgeDeviceID = _beo.BridgeDeviceID;
-                RemoteTx = _beo.RemoteTx;
-                SystemNumber = _beo.SystemNumber;
+                AudioTransport = _beforeEdit.AudioTransport;
+                BackupIPAddress = _beforeEdit.BackupIPAddress;
+                BridgeDeviceID = _beforeEdit.BridgeDeviceID;
+                RemoteTx = _beforeEdit.RemoteTx;
+                SystemNumber = _beforeEdit.SystemNumber;
             }
             // Clearing the snapshot lets the next BeginEdit capture fresh values.
-            _beo = null;
+            _beforeEdit = null;
             base.CancelEdit();
         }
 
         public override void EndEdit()
         {
             // Committing only drops the snapshot; the edited values stay as they are.
-            _beo = null;
+            _beforeEdit = null;
             base.EndEdit();
         }
 

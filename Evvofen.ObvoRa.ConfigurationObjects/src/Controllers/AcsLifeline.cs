@@ -29,7 +29,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
         /// <summary>
         /// Snapshot taken by BeginEdit for CancelEdit; null outside an edit.
         /// </summary>
-        AcsLifeline _beo;
+        AcsLifeline _beforeEdit;
 
         #endregion
 
@@ -117,29 +117,29 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 
         public override void BeginEdit()
         {
-            if(_beo == null)
+            if(_beforeEdit == null)
             {
                 // Only the first BeginEdit takes the shallow snapshot, so repeated calls keep the
                 // values from before the first one.
-                _beo = this.MemberwiseClone() as AcsLifeline;
+                _beforeEdit = this.MemberwiseClone() as AcsLifeline;
             }
             base.BeginEdit();
         }
 
         public override void CancelEdit()
         {
-            if(_beo != null)
+            if(_beforeEdit != null)
             {
                 // Goes through the setter so bindings see the restored address.
-                CobranetDeviceIP = _beo.CobranetDeviceIP;
+                CobranetDeviceIP = _beforeEdit.CobranetDeviceIP;
             }
-            _beo = null;
+            _beforeEdit = null;
             base.CancelEdit();
         }
 
         public override void EndEdit()
         {
-            _beo = null;
+            _beforeEdit = null;
             base.EndEdit();
         }
 

@@ -27,7 +27,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
     /// <summary>
     /// the backup controller, hold all values for cancel edit
     /// </summary>
-    private Controller beo;
+    private Controller beforeEdit;
     #endregion
 
 
@@ -236,12 +236,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 
     public override void BeginEdit()
     {
-      if (beo == null)
+      if (beforeEdit == null)
       {
         // The memberwise copy holds the values from when editing started; it is made only once, so
         // nested BeginEdit calls keep the first snapshot.
-        beo = this.MemberwiseClone() as Controller;
-        if (beo == null)
+        beforeEdit = this.MemberwiseClone() as Controller;
+        if (beforeEdit == null)
         { return; }
       }
       base.BeginEdit();
@@ -249,21 +249,21 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 
     public override void CancelEdit()
     {
-      if (beo != null)
+      if (beforeEdit != null)
       {
         // Only Description and IP are restored on cancel; the ID and other fields keep any edited
         // value.
-        Description = beo.Description;
-        IP = beo.IP;
+        Description = beforeEdit.Description;
+        IP = beforeEdit.IP;
       }
       // Clearing the snapshot lets the next BeginEdit take a fresh copy.
-      beo = null;
+      beforeEdit = null;
       base.CancelEdit();
     }
 
     public override void EndEdit()
     {
-      beo = null;
+      beforeEdit = null;
       base.EndEdit();
     }
 

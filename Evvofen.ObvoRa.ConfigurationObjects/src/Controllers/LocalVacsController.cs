@@ -69,33 +69,33 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 		/// </summary>
 		public override void BeginEdit()
 		{
-			if (_beo == null)
+			if (_beforeEdit == null)
 			{
-				_beo = MemberwiseClone() as LocalVacsController;
-				if (_beo == null)
+				_beforeEdit = MemberwiseClone() as LocalVacsController;
+				if (_beforeEdit == null)
 				{
 					return;
 				}
 
-				_beo._rtpTransmitters = new ObservableCollection<IRtpTransmitter>();
-				_beo._rtpTransmitters.Clear();
+				_beforeEdit._rtpTransmitters = new ObservableCollection<IRtpTransmitter>();
+				_beforeEdit._rtpTransmitters.Clear();
 				foreach (IRtpTransmitter tx in _rtpTransmitters)
 				{
-					_beo._rtpTransmitters.Add(tx.Clone());
+					_beforeEdit._rtpTransmitters.Add(tx.Clone());
 				}
 
-				_beo._busEntries = new ObservableCollection<IAudioBusEntry>();
-				_beo._busEntries.Clear();
+				_beforeEdit._busEntries = new ObservableCollection<IAudioBusEntry>();
+				_beforeEdit._busEntries.Clear();
 				foreach (var be in _busEntries)
 				{
-					_beo._busEntries.Add(be.Clone());
+					_beforeEdit._busEntries.Add(be.Clone());
 				}
 
-				_beo._ttsVoices = new ObservableCollection<ITtsVoice>();
-				_beo._ttsVoices.Clear();
+				_beforeEdit._ttsVoices = new ObservableCollection<ITtsVoice>();
+				_beforeEdit._ttsVoices.Clear();
 				foreach (var v in _ttsVoices)
 				{
-					_beo._ttsVoices.Add(v.Clone());
+					_beforeEdit._ttsVoices.Add(v.Clone());
 				}
 			}
 
@@ -109,44 +109,44 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 		/// </summary>
 		public override void CancelEdit()
 		{
-			if (_beo != null)
+			if (_beforeEdit != null)
 			{
-				AASManagerIP = _beo.AASManagerIP;
-				BusRouterDeviceID = _beo.BusRouterDeviceID;
-				CalibrationTake = _beo.CalibrationTake;
-				EnableDhcpServer = _beo.EnableDhcpServer;
-				DhcpLowRange = _beo.DhcpLowRange;
-				DhcpHighRange = _beo.DhcpHighRange;
-				FromEmailAddress = _beo.FromEmailAddress;
-				Gateway = _beo.Gateway;
-				IgnoreTitanMonitorTest = _beo.IgnoreTitanMonitorTest;
-				Is1200 = _beo.Is1200;
-				KillLifeline = _beo.KillLifeline;
-				LCDPassword = _beo.LCDPassword;
-				LifelineID = _beo.LifelineID;
-				LocalBusPriorityID = _beo.LocalBusPriorityID;
-				Netmask = _beo.Netmask;
-				RemoteBusPriorityID = _beo.RemoteBusPriorityID;
-				SmtpPassword = _beo.SmtpPassword;
-				SmtpPort = _beo.SmtpPort;
-				SmtpServer = _beo.SmtpServer;
-				SmtpUserName = _beo.SmtpUserName;
-				SystemNumber = _beo.SystemNumber;
-				ToneSchedulePriorityID = _beo.ToneSchedulePriorityID;
-				UnicastAnnouncementReport = _beo.UnicastAnnouncementReport;
-				UseMulti500R = _beo.UseMulti500R;
-				WCFPort = _beo.WCFPort;
+				AASManagerIP = _beforeEdit.AASManagerIP;
+				BusRouterDeviceID = _beforeEdit.BusRouterDeviceID;
+				CalibrationTake = _beforeEdit.CalibrationTake;
+				EnableDhcpServer = _beforeEdit.EnableDhcpServer;
+				DhcpLowRange = _beforeEdit.DhcpLowRange;
+				DhcpHighRange = _beforeEdit.DhcpHighRange;
+				FromEmailAddress = _beforeEdit.FromEmailAddress;
+				Gateway = _beforeEdit.Gateway;
+				IgnoreTitanMonitorTest = _beforeEdit.IgnoreTitanMonitorTest;
+				Is1200 = _beforeEdit.Is1200;
+				KillLifeline = _beforeEdit.KillLifeline;
+				LCDPassword = _beforeEdit.LCDPassword;
+				LifelineID = _beforeEdit.LifelineID;
+				LocalBusPriorityID = _beforeEdit.LocalBusPriorityID;
+				Netmask = _beforeEdit.Netmask;
+				RemoteBusPriorityID = _beforeEdit.RemoteBusPriorityID;
+				SmtpPassword = _beforeEdit.SmtpPassword;
+				SmtpPort = _beforeEdit.SmtpPort;
+				SmtpServer = _beforeEdit.SmtpServer;
+				SmtpUserName = _beforeEdit.SmtpUserName;
+				SystemNumber = _beforeEdit.SystemNumber;
+				ToneSchedulePriorityID = _beforeEdit.ToneSchedulePriorityID;
+				UnicastAnnouncementReport = _beforeEdit.UnicastAnnouncementReport;
+				UseMulti500R = _beforeEdit.UseMulti500R;
+				WCFPort = _beforeEdit.WCFPort;
 
 				lock (_rtpTransmitters)
 				{
-					RtpTransmitters = _beo._rtpTransmitters;
+					RtpTransmitters = _beforeEdit._rtpTransmitters;
 				}
 
-				BusEntries = _beo._busEntries;
+				BusEntries = _beforeEdit._busEntries;
 
-				TtsVoices = _beo._ttsVoices;
+				TtsVoices = _beforeEdit._ttsVoices;
 
-				_beo = null;
+				_beforeEdit = null;
 			}
 
 			base.CancelEdit();
@@ -157,7 +157,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 		/// </summary>
 		public override void EndEdit()
 		{
-			_beo = null;
+			_beforeEdit = null;
 
 			base.EndEdit();
 		}
@@ -1374,7 +1374,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 
 		private bool _is1200;
 
-		private LocalVacsController _beo;
+		private LocalVacsController _beforeEdit;
 
 		private ObservableCollection<IRtpTransmitter> _rtpTransmitters;
 

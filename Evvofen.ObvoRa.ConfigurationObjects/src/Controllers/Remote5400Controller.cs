@@ -33,7 +33,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 
 		private RelayCommand _addRtpTransmitterCommand;
 		private AudioTransportType _audioTransport;
-		private Remote5400Controller _beo;
+		private Remote5400Controller _beforeEdit;
 		private int? _bridgeDeviceId;
 		private string _lifelineIp;
 		private RelayCommand _removeRtpTransmitterCommand;
@@ -343,18 +343,18 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 		{
 			// Only the first BeginEdit takes a snapshot. Nested calls keep the state from before
 			// the outermost edit.
-			if (_beo == null)
+			if (_beforeEdit == null)
 			{
 				// MemberwiseClone shares the transmitter collection reference, so the backup gets
 				// its own collection of cloned transmitters. Without this, CancelEdit would clear
 				// the very list it restores from.
-				_beo = MemberwiseClone() as Remote5400Controller;
-				if (_beo != null)
+				_beforeEdit = MemberwiseClone() as Remote5400Controller;
+				if (_beforeEdit != null)
 				{
-					_beo._rtpTransmitters = new ObservableCollection<IRtpTransmitter>();
+					_beforeEdit._rtpTransmitters = new ObservableCollection<IRtpTransmitter>();
 					foreach (var t in RtpTransmitters)
 					{
-						_beo._rtpTransmitters.Add(t.Clone());
+						_beforeEdit._rtpTransmitters.Add(t.Clone());
 					}
 				}
 			}
@@ -364,33 +364,33 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 
 		public override void CancelEdit()
 		{
-			if (_beo != null)
+			if (_beforeEdit != null)
 			{
 				// Values are restored through the setters so property-change notifications fire
 				// for the reverted state.
-				AudioTransport = _beo.AudioTransport;
-				BridgeDeviceID = _beo.BridgeDeviceID;
-				LifelineIpAddress = _beo.LifelineIpAddress;
-				SystemNumber = _beo.SystemNumber;
+				AudioTransport = _beforeEdit.AudioTransport;
+				BridgeDeviceID = _beforeEdit.BridgeDeviceID;
+				LifelineIpAddress = _beforeEdit.LifelineIpAddress;
+				SystemNumber = _beforeEdit.SystemNumber;
 
 				// The live collection is cleared and refilled in place rather than replaced. This
 				// keeps bindings and the CollectionChanged handler attached, and each change
 				// refreshes the add and remove commands.
 				_rtpTransmitters.Clear();
-				foreach (var tx in _beo.RtpTransmitters)
+				foreach (var tx in _beforeEdit.RtpTransmitters)
 				{
 					_rtpTransmitters.Add(tx);
 				}
 			}
 
-			_beo = null;
+			_beforeEdit = null;
 
 			base.CancelEdit();
 		}
 
 		public override void EndEdit()
 		{
-			_beo = null;
+			_beforeEdit = null;
 			base.EndEdit();
 		}
 

@@ -25,7 +25,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
         /// <summary>
         /// Snapshot from BeginEdit, used by CancelEdit; null outside an edit.
         /// </summary>
-        private Remote8000Controller _beo;
+        private Remote8000Controller _beforeEdit;
 
         private int? _bridgeDeviceID;
 
@@ -157,34 +157,34 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 
         public override void BeginEdit()
         {
-            if (_beo == null)
+            if (_beforeEdit == null)
             {
                 // Shallow copy taken only on the first BeginEdit, so nested BeginEdit calls keep
                 // the state from before the outermost edit. Only the ID and bus number are
                 // restored from it, which are value types and so are copied by value.
-                _beo = base.MemberwiseClone() as Remote8000Controller;
+                _beforeEdit = base.MemberwiseClone() as Remote8000Controller;
             }
             base.BeginEdit();
         }
 
         public override void CancelEdit()
         {
-            if (_beo != null)
+            if (_beforeEdit != null)
             {
                 // Restored through the property setters so that BridgeDevice and AudioBus also
                 // raise change notifications and bound views refresh.
-                BridgeDeviceID = _beo.BridgeDeviceID;
-                AudioBusNumber = _beo.AudioBusNumber;
+                BridgeDeviceID = _beforeEdit.BridgeDeviceID;
+                AudioBusNumber = _beforeEdit.AudioBusNumber;
             }
             // Cleared even when no snapshot exists, so the next BeginEdit always takes a fresh
             // copy.
-            _beo = null;
+            _beforeEdit = null;
             base.CancelEdit();
         }
 
         public override void EndEdit()
         {
-            _beo = null;
+            _beforeEdit = null;
             base.EndEdit();
         }
 

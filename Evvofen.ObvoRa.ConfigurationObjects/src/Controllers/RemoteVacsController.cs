@@ -57,7 +57,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
         /// <summary>
         /// The back end object.
         /// </summary>
-        private RemoteVacsController _beo;
+        private RemoteVacsController _beforeEdit;
 
         /// <summary>
         /// The bridge device id.
@@ -642,20 +642,20 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
         {
             // Only the first BeginEdit takes a snapshot, so nested calls keep the state from
             // before the outermost edit.
-            if (this._beo == null)
+            if (this._beforeEdit == null)
             {
                 // MemberwiseClone is a shallow copy, so the transmitter collection is replaced
                 // with clones below. Otherwise CancelEdit would clear the very list it restores
                 // from.
-                this._beo = this.MemberwiseClone() as RemoteVacsController;
+                this._beforeEdit = this.MemberwiseClone() as RemoteVacsController;
 
-                if (this._beo != null)
+                if (this._beforeEdit != null)
                 {
-                    this._beo._rtpTransmitters = new ObservableCollection<IRtpTransmitter>();
+                    this._beforeEdit._rtpTransmitters = new ObservableCollection<IRtpTransmitter>();
 
                     foreach (var tx in this.RtpTransmitters)
                     {
-                        this._beo._rtpTransmitters.Add(tx.Clone());
+                        this._beforeEdit._rtpTransmitters.Add(tx.Clone());
                     }
                 }
             }
@@ -668,32 +668,32 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
         /// </summary>
         public override void CancelEdit()
         {
-            if (this._beo != null)
+            if (this._beforeEdit != null)
             {
                 // AudioBusNumber and AudioTransport come before the lookups that depend on them.
                 // The snapshot's AudioTransport getter returns a filtered value, so a transport
                 // that was unavailable at snapshot time is restored as the fallback type.
-                this.AudioBusNumber = this._beo.AudioBusNumber;
-                this.AudioTransport = this._beo.AudioTransport;
-                this.BridgeDeviceID = this._beo.BridgeDeviceID;
-                this.LifelineID = this._beo.LifelineID;
+                this.AudioBusNumber = this._beforeEdit.AudioBusNumber;
+                this.AudioTransport = this._beforeEdit.AudioTransport;
+                this.BridgeDeviceID = this._beforeEdit.BridgeDeviceID;
+                this.LifelineID = this._beforeEdit.LifelineID;
                 // The snapshot's RemoteTx getter returns null when the transport is not Cobranet,
                 // so the stored value may be cleared here.
-                this.RemoteTx = this._beo.RemoteTx;
-                this.SystemNumber = this._beo.SystemNumber;
+                this.RemoteTx = this._beforeEdit.RemoteTx;
+                this.SystemNumber = this._beforeEdit.SystemNumber;
                 
                 // Clear and Add go through the same collection instance, so the bindings and the
                 // CollectionChanged handler stay attached. The restored items are the clones taken
                 // in BeginEdit.
                 this._rtpTransmitters.Clear();
 
-                foreach (var tx in this._beo.RtpTransmitters)
+                foreach (var tx in this._beforeEdit.RtpTransmitters)
                 {
                     this._rtpTransmitters.Add(tx);
                 }
             }
 
-            this._beo = null;
+            this._beforeEdit = null;
             base.CancelEdit();
         }
 
@@ -702,7 +702,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
         /// </summary>
         public override void EndEdit()
         {
-            this._beo = null;
+            this._beforeEdit = null;
             base.EndEdit();
         }
 

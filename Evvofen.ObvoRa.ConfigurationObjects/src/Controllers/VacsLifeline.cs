@@ -34,7 +34,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 		/// Snapshot taken at the first BeginEdit, so CancelEdit can restore CobranetDeviceIP. It is
 		/// a shallow MemberwiseClone.
 		/// </summary>
-		private VacsLifeline beo;
+		private VacsLifeline beforeEdit;
 		private string cobranetDeviceIP;
 		private IDevice currentlySelectedDevice;
 		#endregion
@@ -254,9 +254,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 		{
 			// Nested BeginEdit calls keep the first snapshot, so a cancel returns to the state
 			// before the outermost edit.
-			if (this.beo == null)
+			if (this.beforeEdit == null)
 			{
-				this.beo = this.MemberwiseClone() as VacsLifeline;
+				this.beforeEdit = this.MemberwiseClone() as VacsLifeline;
 			}
 
 			base.BeginEdit();
@@ -264,20 +264,20 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 
 		public override void CancelEdit()
 		{
-			if (this.beo != null)
+			if (this.beforeEdit != null)
 			{
-				this.CobranetDeviceIP = this.beo.CobranetDeviceIP;
+				this.CobranetDeviceIP = this.beforeEdit.CobranetDeviceIP;
 			}
 
 			// The snapshot is cleared so the next BeginEdit captures a fresh state.
-			this.beo = null;
+			this.beforeEdit = null;
 
 			base.CancelEdit();
 		}
 
 		public override void EndEdit()
 		{
-			this.beo = null;
+			this.beforeEdit = null;
 			base.EndEdit();
 		}
 

@@ -16,7 +16,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
     {
         private bool _backupEnabled;
         private AmpTypes _ampType;
-        private AmpSlot _beo;
+        private AmpSlot _beforeEdit;
 
         public AmpSlot(IAmpSlotOwner owner, int slotNumber = 0, AmpTypes ampType = default(AmpTypes), bool isLineDriver = false)
         {
@@ -87,24 +87,24 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
         public override void BeginEdit()
         {
-            if (_beo == null) _beo = (AmpSlot)MemberwiseClone();
+            if (_beforeEdit == null) _beforeEdit = (AmpSlot)MemberwiseClone();
             base.BeginEdit();
         }
 
         public override void CancelEdit()
         {
-            if (_beo != null)
+            if (_beforeEdit != null)
             {
-                BackupEnabled = _beo.BackupEnabled;
-                AmpType = _beo.AmpType;
-                _beo = null;
+                BackupEnabled = _beforeEdit.BackupEnabled;
+                AmpType = _beforeEdit.AmpType;
+                _beforeEdit = null;
             }
             base.CancelEdit();
         }
 
         public override void EndEdit()
         {
-            _beo = null;
+            _beforeEdit = null;
             base.EndEdit();
         }
     }

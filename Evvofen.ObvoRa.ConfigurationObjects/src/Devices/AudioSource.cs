@@ -15,7 +15,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 {
     public class AudioSource : EvvofenViewModelBase, IAudioSource, IModelParser<AudioFeed>, ILevelOwner, ISoundMaskEQOwner, IEQOwner
     {
-        private AudioSource _beo = null;
+        private AudioSource _beforeEdit = null;
         private string _description;
         private bool? _enablePhantomPower;
         private IEQObject _eq;
@@ -355,20 +355,20 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             base.BeginEdit();
             // Only the first BeginEdit takes a snapshot; nested calls keep it until EndEdit or
             // CancelEdit clears it.
-            if (_beo == null) _beo = Clone(SourceDevice) as AudioSource;
+            if (_beforeEdit == null) _beforeEdit = Clone(SourceDevice) as AudioSource;
         }
 
         public override void CancelEdit()
         {
             base.CancelEdit();
-            if (_beo != null) MergeInto(_beo);
-            _beo = null;
+            if (_beforeEdit != null) MergeInto(_beforeEdit);
+            _beforeEdit = null;
         }
 
         public override void EndEdit()
         {
             base.EndEdit();
-            _beo = null;
+            _beforeEdit = null;
         }
 
         public void ApplyToModel(AudioFeed model)

@@ -663,7 +663,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
 		private IAmbient _ambient;
 
-		private AudioZone _beo;
+		private AudioZone _beforeEdit;
 
 		private int? _bgmChannel;
 
@@ -695,14 +695,14 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 			
 			// A snapshot is only taken on the first BeginEdit. Nested calls keep the state from
 			// the start of the outermost edit.
-			if (_beo==null)
+			if (_beforeEdit==null)
 			{
-				_beo = MemberwiseClone() as AudioZone;
-				if (_beo!=null)
+				_beforeEdit = MemberwiseClone() as AudioZone;
+				if (_beforeEdit!=null)
 				{
 					// The levels are cloned so that edits made during the session do not change
 					// the snapshot.
-					_beo.LevelsDictionary = LevelsDictionary?.ToDictionary(p=>p.Key, p=>p.Value.Clone());
+					_beforeEdit.LevelsDictionary = LevelsDictionary?.ToDictionary(p=>p.Key, p=>p.Value.Clone());
 				}
 			}
 			
@@ -712,29 +712,29 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 		{
 			base.CancelEdit();
 			
-			if (_beo==null)
+			if (_beforeEdit==null)
 				return;
 			
-			BGMDeviceID = _beo.BGMDeviceID;
+			BGMDeviceID = _beforeEdit.BGMDeviceID;
 			// The channel is restored through BGMChannel, which resolves back to an index through
 			// the feeds available at restore time.
-			BGMChannel = _beo.BGMChannel;
-			BGMEnable = _beo.BGMEnable;
-			DelayMS = _beo._delayMs;
-			EmergencyOffset= _beo.EmergencyOffset;
-			NightTimeOffset= _beo.NightTimeOffset;
+			BGMChannel = _beforeEdit.BGMChannel;
+			BGMEnable = _beforeEdit.BGMEnable;
+			DelayMS = _beforeEdit._delayMs;
+			EmergencyOffset= _beforeEdit.EmergencyOffset;
+			NightTimeOffset= _beforeEdit.NightTimeOffset;
 			// The snapshot's levels are cloned again, so the snapshot itself is never handed out
 			// for editing.
-			LevelsDictionary = _beo.LevelsDictionary?.ToDictionary(p=>p.Key, p=>p.Value?.Clone());
+			LevelsDictionary = _beforeEdit.LevelsDictionary?.ToDictionary(p=>p.Key, p=>p.Value?.Clone());
 
-			_beo = null;
+			_beforeEdit = null;
 		}
 
 		public override void EndEdit()
 		{
 			base.EndEdit();
 			
-			_beo=null;
+			_beforeEdit=null;
 		}
 		#endregion
 	}

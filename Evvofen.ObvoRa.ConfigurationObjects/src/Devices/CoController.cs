@@ -11,7 +11,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 {
     public class CoController : EvvofenViewModelBase
     {
-        private CoController beo;
+        private CoController beforeEdit;
         private string ipAddress;
 
         public CoController()
@@ -84,10 +84,10 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         public override void CancelEdit()
         {
             base.CancelEdit();
-            // Going through the setter re-raises the change notification; beo is cleared here,
+            // Going through the setter re-raises the change notification; beforeEdit is cleared here,
             // so a later BeginEdit takes a fresh snapshot.
-            if(beo != null) IpAddress = beo.IpAddress;
-            beo = null;
+            if(beforeEdit != null) IpAddress = beforeEdit.IpAddress;
+            beforeEdit = null;
         }
 
         public override void BeginEdit()
@@ -95,13 +95,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             base.BeginEdit();
             // Only the first BeginEdit takes a snapshot; nested calls keep the state from before
             // the outermost edit.
-            if(beo == null) beo = MemberwiseClone() as CoController;
+            if(beforeEdit == null) beforeEdit = MemberwiseClone() as CoController;
         }
 
         public override void EndEdit()
         {
             base.EndEdit();
-            beo = null;
+            beforeEdit = null;
         }
     }
 }

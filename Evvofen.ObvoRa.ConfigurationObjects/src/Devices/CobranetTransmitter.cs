@@ -22,7 +22,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
     [CustomValidation(typeof(TransmitterValidator), "ValidateTransmitter")]
     public class CobranetTransmitter : EvvofenViewModelBase, ICobranetTransmitter, IModelParser<Transmitter>
     {
-        private CobranetTransmitter _beo;
+        private CobranetTransmitter _beforeEdit;
         private int _bundle;
         private int _id;
         private int _numberOfChannels;
@@ -143,31 +143,31 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             base.BeginEdit();
             // Only the first BeginEdit takes a snapshot; nested calls keep the state from before
             // the outermost edit.
-            if(_beo == null)
+            if(_beforeEdit == null)
             {
-                _beo = MemberwiseClone() as CobranetTransmitter;
+                _beforeEdit = MemberwiseClone() as CobranetTransmitter;
             }
         }
 
         public override void EndEdit()
         {
             base.EndEdit();
-            _beo = null;
+            _beforeEdit = null;
         }
 
         public override void CancelEdit()
         {
             base.CancelEdit();
-            if(_beo != null)
+            if(_beforeEdit != null)
             {
                 // Type is restored after NumberOfChannels; if the snapshot type is None, its
                 // setter clears both values again, which matches what the getters report for None.
-                NumberOfChannels = _beo.NumberOfChannels;
-                Type = _beo.Type;
+                NumberOfChannels = _beforeEdit.NumberOfChannels;
+                Type = _beforeEdit.Type;
                 // Bundle last, because restoring Type may have reset it.
-                Bundle = _beo.Bundle;
+                Bundle = _beforeEdit.Bundle;
             }
-            _beo = null;
+            _beforeEdit = null;
         }
 
         public void ApplyToModel(Transmitter model)

@@ -17,104 +17,104 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 base.CancelEdit();
                 // With no backup present, only the base cancel runs and the fields keep their
                 // edited values.
-                if (beo != null)
+                if (beforeEdit != null)
                 {
-                    HasExpansion = beo.HasExpansion;                    
-                    backupDnaDeviceID = beo.BackupDnaDeviceID;
-                    basDeviceID = beo.basDeviceID;
-                    CommandPort = beo.CommandPort;
-                    UserGroup = beo.UserGroup;
-                    Description = beo.Description;                    
-                    EmergencyPagingBundle = beo.EmergencyPagingBundle;
-                    EmergencyPagingButtonNumber = beo.EmergencyPagingButtonNumber;
-                    EmergencyPagingEnabled = beo.EmergencyPagingEnabled;
-                    EmergencyPagingEntryCode = beo.EmergencyPagingEntryCode;
-                    ExternalSource = beo.ExternalSource;
-                    ExternalSourceBus = beo.ExternalSourceBus;
-                    SupervisionMethod = beo.SupervisionMethod;
-                    SupervisionDetails = beo.SupervisionDetails;
-                    FrameNumber = beo.FrameNumber;                    
-                    SubUnit = beo.SubUnit;
-                    ID = beo.ID;
-                    IntercomRequestPromptID = beo.IntercomRequestPromptID;
-                    IP = beo.IP;
-                    IsBGMSource = beo.IsBGMSource;                    
-                    Language = beo.Language;                                      
-                    Location = beo.Location;
-                    LockEnabled = beo.LockEnabled;
-                    TestMicCapsule = beo.TestMicCapsule;
-                    MicNumber = beo.MicNumber;
-                    PDRPBus = beo.PDRPBus;
-                    PullUpResistor = beo.PullUpResistor;
-                    RecordZone = beo.RecordZone;
-                    ReportPort = beo.ReportPort;
-                    Start = beo.Start;
-                    Total = beo.Total;
-                    Type = beo.Type;
-                    TTSEnabled = beo.TTSEnabled;
-                    PollRate = beo.PollRate;                    
+                    HasExpansion = beforeEdit.HasExpansion;                    
+                    backupDnaDeviceID = beforeEdit.BackupDnaDeviceID;
+                    basDeviceID = beforeEdit.basDeviceID;
+                    CommandPort = beforeEdit.CommandPort;
+                    UserGroup = beforeEdit.UserGroup;
+                    Description = beforeEdit.Description;                    
+                    EmergencyPagingBundle = beforeEdit.EmergencyPagingBundle;
+                    EmergencyPagingButtonNumber = beforeEdit.EmergencyPagingButtonNumber;
+                    EmergencyPagingEnabled = beforeEdit.EmergencyPagingEnabled;
+                    EmergencyPagingEntryCode = beforeEdit.EmergencyPagingEntryCode;
+                    ExternalSource = beforeEdit.ExternalSource;
+                    ExternalSourceBus = beforeEdit.ExternalSourceBus;
+                    SupervisionMethod = beforeEdit.SupervisionMethod;
+                    SupervisionDetails = beforeEdit.SupervisionDetails;
+                    FrameNumber = beforeEdit.FrameNumber;                    
+                    SubUnit = beforeEdit.SubUnit;
+                    ID = beforeEdit.ID;
+                    IntercomRequestPromptID = beforeEdit.IntercomRequestPromptID;
+                    IP = beforeEdit.IP;
+                    IsBGMSource = beforeEdit.IsBGMSource;                    
+                    Language = beforeEdit.Language;                                      
+                    Location = beforeEdit.Location;
+                    LockEnabled = beforeEdit.LockEnabled;
+                    TestMicCapsule = beforeEdit.TestMicCapsule;
+                    MicNumber = beforeEdit.MicNumber;
+                    PDRPBus = beforeEdit.PDRPBus;
+                    PullUpResistor = beforeEdit.PullUpResistor;
+                    RecordZone = beforeEdit.RecordZone;
+                    ReportPort = beforeEdit.ReportPort;
+                    Start = beforeEdit.Start;
+                    Total = beforeEdit.Total;
+                    Type = beforeEdit.Type;
+                    TTSEnabled = beforeEdit.TTSEnabled;
+                    PollRate = beforeEdit.PollRate;                    
                     // The sidekick types and the intercom chime are written to backing fields, so
                     // their property setters do not run. The intercom tone is read from the
                     // backup's field instead of its property.
-                    sidekickType1 = beo.SidekickType1;
-                    sidekickType2 = beo.SidekickType2;
-                    sidekickType3 = beo.SidekickType3;                  
-                    MicTemplateID = beo.MicTemplateID;
-                    MicLocal1 = beo.MicLocal1;
-                    MicLocal2 = beo.MicLocal2;
-                    MicLocal3 = beo.MicLocal3;
-                    MicLocal4 = beo.MicLocal4;
-                    BGMDeviceID = beo.BGMDeviceID;
-                    NumChannels = beo.NumChannels;
-                    MasterDeviceID = beo.MasterDeviceID;
-                    ExternalSourceID = beo.ExternalSourceID;
-                    Bus = beo.Bus;
-                    InputOutputChannel = beo.InputOutputChannel;
-                    InputTransmitter = beo.InputTransmitter;
-                    BusManagerIP = beo.BusManagerIP;
-                    Is1200 = beo.Is1200;
-                    AccessCode = beo.AccessCode;
-                    IsDynamicIP = beo.IsDynamicIP;
-                    IntercomToneID = beo.intercomToneID;
-                    intercomChimeID = beo.IntercomChimeID;
-                    IntercomRequestAcknowledgementToneID = beo.IntercomRequestAcknowledgementToneID;
+                    sidekickType1 = beforeEdit.SidekickType1;
+                    sidekickType2 = beforeEdit.SidekickType2;
+                    sidekickType3 = beforeEdit.SidekickType3;                  
+                    MicTemplateID = beforeEdit.MicTemplateID;
+                    MicLocal1 = beforeEdit.MicLocal1;
+                    MicLocal2 = beforeEdit.MicLocal2;
+                    MicLocal3 = beforeEdit.MicLocal3;
+                    MicLocal4 = beforeEdit.MicLocal4;
+                    BGMDeviceID = beforeEdit.BGMDeviceID;
+                    NumChannels = beforeEdit.NumChannels;
+                    MasterDeviceID = beforeEdit.MasterDeviceID;
+                    ExternalSourceID = beforeEdit.ExternalSourceID;
+                    Bus = beforeEdit.Bus;
+                    InputOutputChannel = beforeEdit.InputOutputChannel;
+                    InputTransmitter = beforeEdit.InputTransmitter;
+                    BusManagerIP = beforeEdit.BusManagerIP;
+                    Is1200 = beforeEdit.Is1200;
+                    AccessCode = beforeEdit.AccessCode;
+                    IsDynamicIP = beforeEdit.IsDynamicIP;
+                    IntercomToneID = beforeEdit.intercomToneID;
+                    intercomChimeID = beforeEdit.IntercomChimeID;
+                    IntercomRequestAcknowledgementToneID = beforeEdit.IntercomRequestAcknowledgementToneID;
 
-                    if (beo.Transmitters!=null)
+                    if (beforeEdit.Transmitters!=null)
                     {
                         // Each list is cleared and refilled in place instead of being reassigned,
                         // so anything bound to the collection keeps the same object. A null list
                         // on the backup leaves the current list as it is.
                         transmitters.Clear();
                         
-                        foreach (var r in beo.transmitters)
+                        foreach (var r in beforeEdit.transmitters)
                         {
                             transmitters.Add(r);
                         }
                     }
 
-                    if (beo.Receivers != null)
+                    if (beforeEdit.Receivers != null)
                     {
                         receivers.Clear();
-                        foreach (var r in beo.receivers)
+                        foreach (var r in beforeEdit.receivers)
                         {
                             receivers.Add(r);
                         }
                     }
 
-                    if (beo.VisScreens != null)
+                    if (beforeEdit.VisScreens != null)
                     {
                         visScreens.Clear();
 
-                        foreach (var r in beo.VisScreens)
+                        foreach (var r in beforeEdit.VisScreens)
                         {
                             visScreens.Add(r);
                         }
                     }
                     
-                    if (beo.audioFeeds != null)
+                    if (beforeEdit.audioFeeds != null)
                     {
                         audioFeeds.Clear();
-                        foreach (var fd in beo.audioFeeds)
+                        foreach (var fd in beforeEdit.audioFeeds)
                         {
                             // Feeds are cloned with this device as their owner, so the restored
                             // list does not share feed objects with the backup.
@@ -125,10 +125,10 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                         InvalidateCache(() => AudioFeeds);
                     }
                     
-                    if (beo.Zones != null)
+                    if (beforeEdit.Zones != null)
                     {
                         zones.Clear();
-                        foreach (var z in beo.Zones)
+                        foreach (var z in beforeEdit.Zones)
                         {
                             // Zones, Dante modules and 8000 extension zones are cloned.
                             // Transmitters, receivers, screens, co-controllers, sensor groups, SIP
@@ -138,62 +138,62 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                         }
                     }
                     
-                    if (beo.DanteModules != null)
+                    if (beforeEdit.DanteModules != null)
                     {
                         danteModules.Clear();
-                        foreach (var fd in beo.DanteModules)
+                        foreach (var fd in beforeEdit.DanteModules)
                         {
                             danteModules.Add(fd.Clone());
                         }
                     }
 
-                    if (beo.Ext8000Zones != null)
+                    if (beforeEdit.Ext8000Zones != null)
                     {
                         ext8000Zones.Clear();
-                        foreach (var extZone in beo.Ext8000Zones)
+                        foreach (var extZone in beforeEdit.Ext8000Zones)
                         {
                             ext8000Zones.Add(extZone.Clone());
                         }
                     }
                     
-                    if (beo.CoControllers != null)
+                    if (beforeEdit.CoControllers != null)
                     {
                         coControllers.Clear();
-                        foreach (var CoController in beo.CoControllers)
+                        foreach (var CoController in beforeEdit.CoControllers)
                         {
                             coControllers.Add(CoController);
                         }
                     }
 
-                    if (beo.NoiseSensorGroups != null)
+                    if (beforeEdit.NoiseSensorGroups != null)
                     {
                         noiseSensorGroups.Clear();
-                        foreach (var sensorGroup in beo.NoiseSensorGroups)
+                        foreach (var sensorGroup in beforeEdit.NoiseSensorGroups)
                         {
                             noiseSensorGroups.Add(sensorGroup);
                         }
                     }
 
-                    if (beo.SIPExtensions != null)
+                    if (beforeEdit.SIPExtensions != null)
                     {
                         sipExtensions.Clear();
-                        foreach (var sipExtension in beo.SIPExtensions)
+                        foreach (var sipExtension in beforeEdit.SIPExtensions)
                         {
                             sipExtensions.Add(sipExtension);
                         }
                     }
 
-                    if (beo.AmpSlots != null)
+                    if (beforeEdit.AmpSlots != null)
                     {
                         // Amp slots are replaced by a fresh copy of the backup's list rather than
                         // refilled in place.
-                        AmpSlots = beo.AmpSlots.ToList();
+                        AmpSlots = beforeEdit.AmpSlots.ToList();
                     }
 
-                    if (beo.ButtonActions != null)
+                    if (beforeEdit.ButtonActions != null)
                     {
                         buttonActions.Clear();
-                        foreach (var action in beo.ButtonActions)
+                        foreach (var action in beforeEdit.ButtonActions)
                         {
                             buttonActions.Add(action);
                         }
@@ -202,7 +202,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
                 // The backup is cleared so a later cancel without a new begin cannot restore stale
                 // values. An exception skips this step, leaving the backup in place.
-                beo = null;
+                beforeEdit = null;
             }
             catch (Exception ex)
             {
@@ -216,7 +216,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         {
             base.EndEdit();
             // After a commit the backup is discarded, so a following cancel restores nothing.
-            beo = null;
+            beforeEdit = null;
         }
 
         #region Device specific/Intercom

@@ -257,8 +257,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 		{
 			base.BeginEdit();
 			// Only the first BeginEdit takes a snapshot, and nested calls keep the original one.
-			if (beo == null)
-				beo = Clone();
+			if (beforeEdit == null)
+				beforeEdit = Clone();
 		}
 	}
 }

@@ -628,7 +628,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         private bool? backupAmpInstalled;
         private int? backupDnaDeviceID;
         private int? basDeviceID;
-        private Device beo;
+        private Device beforeEdit;
         private int? bgmDeviceID;
         private int? bitDepth;
         private bool builtActions;

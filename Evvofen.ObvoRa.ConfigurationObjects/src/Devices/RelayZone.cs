@@ -18,7 +18,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 {
 	public class RelayZone : Zone, IRelayZone
     {
-        private RelayZone beo;
+        private RelayZone beforeEdit;
 
         private RelayTypes? activationType;
 
@@ -286,9 +286,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             base.BeginEdit();
             // Only the first BeginEdit takes a snapshot. Nested calls keep the older state until
             // the edit ends or is cancelled.
-            if(this.beo == null)
+            if(this.beforeEdit == null)
             {
-                beo = this.Clone() as RelayZone;
+                beforeEdit = this.Clone() as RelayZone;
             }
 
         }
@@ -296,17 +296,17 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         public override void CancelEdit()
         {
             base.CancelEdit();
-            if (this.beo != null)
+            if (this.beforeEdit != null)
             {
                 // The collection is refilled item by item so the change handler runs and the
                 // enabled state and summary follow the restored keys. Activation type and polarity
                 // are not restored from the snapshot.
                 this.TriggerKeys.Clear();
-                foreach(IFaultTriggerKey k in beo.triggerKeys ?? Enumerable.Empty<IFaultTriggerKey>())
+                foreach(IFaultTriggerKey k in beforeEdit.triggerKeys ?? Enumerable.Empty<IFaultTriggerKey>())
                 {
                     this.triggerKeys.Add(k);
                 }
-                beo = null;
+                beforeEdit = null;
             }
 
         }
@@ -314,7 +314,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         public override void EndEdit()
         {
             base.EndEdit();
-            beo = null;
+            beforeEdit = null;
         }
 
     }

@@ -20,7 +20,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
     [CustomValidation(typeof(SIPExtensionValidator), "ValidateExtension")]
     public class SIPExtension : EvvofenViewModelBase, ISIPExtension, IModelParser<SipExtension>
     {
-        private SIPExtension _beo;
+        private SIPExtension _beforeEdit;
         private ulong? _extension;
         private bool _hasAction;
         private int? _id;
@@ -841,48 +841,48 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         {
             // Only the first BeginEdit takes a snapshot, so nested BeginEdit calls roll back to
             // the state before the outermost edit.
-            if (_beo == null) _beo = (Clone() as SIPExtension);
+            if (_beforeEdit == null) _beforeEdit = (Clone() as SIPExtension);
 
             base.BeginEdit();
         }
 
         public override void CancelEdit()
         {
-            if (_beo != null)
+            if (_beforeEdit != null)
             {
                 // HasAction is restored before Template because each setter clears the other.
                 // Restoring Template after it keeps the snapshot's template. DefinedActionID is
                 // not restored here.
-                HasAction = _beo.HasAction;
-                AllowOutgoingCalls = _beo._allowOutgoingCalls;
-                IsBackup = _beo._isBackup;
-                AuthorizationId = _beo._authorizationId;
-                Extension = _beo.Extension;
-                IsLocked = _beo.IsLocked;
+                HasAction = _beforeEdit.HasAction;
+                AllowOutgoingCalls = _beforeEdit._allowOutgoingCalls;
+                IsBackup = _beforeEdit._isBackup;
+                AuthorizationId = _beforeEdit._authorizationId;
+                Extension = _beforeEdit.Extension;
+                IsLocked = _beforeEdit.IsLocked;
                 // The snapshot's port getters run their own allocation check, so a forbidden or
                 // missing port in the snapshot is replaced rather than restored as it was.
-                LocalSIPPort = _beo.LocalSIPPort;
-                LocalRTPPort = _beo.LocalRTPPort;
-                SIPPassword = _beo.SIPPassword;
-                SIPUser = _beo.SIPUser;
-                Template = _beo.Template;
-                PasswordEntryPromptID = _beo.PasswordEntryPromptID;
-                TalkPromptID = _beo.TalkPromptID;
-                GoodbyePromptID = _beo.GoodbyePromptID;
-                EventInitiatedPromptID = _beo.EventInitiatedPromptID;
-                IncorrectPasswordPromptID = _beo.IncorrectPasswordPromptID;
-                WaitingOnHostPromptID = _beo.WaitingOnHostPromptID;
-                CannotStartAnnouncementPromptID = _beo.CannotStartAnnouncementPromptID;
-                ErrorOccurredPromptID = _beo.ErrorOccurredPromptID;
+                LocalSIPPort = _beforeEdit.LocalSIPPort;
+                LocalRTPPort = _beforeEdit.LocalRTPPort;
+                SIPPassword = _beforeEdit.SIPPassword;
+                SIPUser = _beforeEdit.SIPUser;
+                Template = _beforeEdit.Template;
+                PasswordEntryPromptID = _beforeEdit.PasswordEntryPromptID;
+                TalkPromptID = _beforeEdit.TalkPromptID;
+                GoodbyePromptID = _beforeEdit.GoodbyePromptID;
+                EventInitiatedPromptID = _beforeEdit.EventInitiatedPromptID;
+                IncorrectPasswordPromptID = _beforeEdit.IncorrectPasswordPromptID;
+                WaitingOnHostPromptID = _beforeEdit.WaitingOnHostPromptID;
+                CannotStartAnnouncementPromptID = _beforeEdit.CannotStartAnnouncementPromptID;
+                ErrorOccurredPromptID = _beforeEdit.ErrorOccurredPromptID;
             }
             // The snapshot is dropped either way, so the next BeginEdit takes a fresh one.
-            _beo = null;
+            _beforeEdit = null;
             base.CancelEdit();
         }
 
         public override void EndEdit()
         {
-            _beo = null;
+            _beforeEdit = null;
             base.EndEdit();
         }
 

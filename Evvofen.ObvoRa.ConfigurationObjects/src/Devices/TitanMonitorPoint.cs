@@ -35,9 +35,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
     private string description;
 
     /// <summary>
-    /// The _beo.
+    /// The beforeEdit.
     /// </summary>
-    private TitanMonitorPoint beo = null;
+    private TitanMonitorPoint beforeEdit = null;
 
     #endregion Fields
 
@@ -184,9 +184,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
     {
       // A nested BeginEdit keeps the first snapshot, so cancelling goes back to the state from
       // before the outermost edit began.
-      if (this.beo == null)
+      if (this.beforeEdit == null)
       {
-        this.beo = this.Clone() as TitanMonitorPoint;
+        this.beforeEdit = this.Clone() as TitanMonitorPoint;
       }
       base.BeginEdit();
     }
@@ -197,13 +197,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
     public override void CancelEdit()
     {
       // Id is not restored, so an Id change made during the edit survives a cancel.
-      if (this.beo != null)
+      if (this.beforeEdit != null)
       {
-        this.Description = this.beo.Description;
-        this.PointType = this.beo.PointType;
-        this.TestZoneId = this.beo.TestZoneId;
+        this.Description = this.beforeEdit.Description;
+        this.PointType = this.beforeEdit.PointType;
+        this.TestZoneId = this.beforeEdit.TestZoneId;
         // The snapshot is dropped so that a later BeginEdit takes a fresh one.
-        this.beo = null;
+        this.beforeEdit = null;
       }
       base.CancelEdit();
     }
@@ -214,7 +214,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
     public override void EndEdit()
     {
       // Committing only discards the snapshot; the current values stay as they are.
-      this.beo = null;
+      this.beforeEdit = null;
       base.EndEdit();
     }
 

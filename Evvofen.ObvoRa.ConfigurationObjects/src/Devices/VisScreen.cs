@@ -404,7 +404,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
         #endregion
 
-        private IVisScreen beo;
+        private IVisScreen beforeEdit;
 
         private List<IVisScreenMessage> _messagesBeforeEdit;
 
@@ -540,9 +540,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
 
             // A snapshot is taken only on the first BeginEdit; nested calls keep the original
             // snapshot until the edit is ended or cancelled.
-            if (beo == null)
+            if (beforeEdit == null)
             {
-                beo = Clone();
+                beforeEdit = Clone();
                 _messagesBeforeEdit = VisScreenMessages.ToList();
 
                 if (VisScreenMessages != null)
@@ -567,15 +567,15 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         {
             base.CancelEdit();
 
-            if (beo != null)
+            if (beforeEdit != null)
             {
                 // Position, size, IDs and the message list are restored from the snapshot.
                 // Child items roll back through their own CancelEdit.
-                var snapshot = (VisScreen)beo;
-                Top = beo.Top;
-                Left = beo.Left;
-                Width = beo.Width;
-                Height = beo.Height;
+                var snapshot = (VisScreen)beforeEdit;
+                Top = beforeEdit.Top;
+                Left = beforeEdit.Left;
+                Width = beforeEdit.Width;
+                Height = beforeEdit.Height;
                 SignID = snapshot._signID;
                 ZoneID = snapshot._zoneID;
                 DisplayID = snapshot._displayID;
@@ -602,7 +602,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     }
                 }
 
-                beo = null;
+                beforeEdit = null;
             }
         }
 
@@ -610,7 +610,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         {
             base.EndEdit();
             // The snapshot is dropped first, so the next BeginEdit starts a fresh one.
-            beo = null;
+            beforeEdit = null;
 
             if (VisScreenMessages != null)
             {

@@ -23,7 +23,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
     {
         #region Private Fields
 
-        private VisScreenMessage beo;
+        private VisScreenMessage beforeEdit;
         private int? count;
         private string format;
         private int? holdTime;
@@ -225,11 +225,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
             base.BeginEdit();
             // The backup is taken only once per session, so a nested BeginEdit does not overwrite
             // the state that CancelEdit restores.
-            if (this.beo == null)
+            if (this.beforeEdit == null)
             {
                 // A memberwise copy is enough for the backup because every field is a value type
                 // or an immutable string. The backup also shares ParentScreen with this instance.
-                this.beo = this.Clone() as VisScreenMessage;
+                this.beforeEdit = this.Clone() as VisScreenMessage;
             }
         }
 
@@ -239,24 +239,24 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         public override void CancelEdit()
         {
             base.CancelEdit();
-            if (this.beo != null)
+            if (this.beforeEdit != null)
             {
                 // Restoring goes through the setters, so MessageURL raises change notifications
                 // for the URL and DisplayString. The other setters raise none.
-                this.Count = this.beo.Count;
-                this.HoldTime = this.beo.HoldTime;
-                this.Format = this.beo.Format;
-                this.MessageURL = this.beo.MessageURL;
+                this.Count = this.beforeEdit.Count;
+                this.HoldTime = this.beforeEdit.HoldTime;
+                this.Format = this.beforeEdit.Format;
+                this.MessageURL = this.beforeEdit.MessageURL;
                 // The backup's ID is never zero once it has been read, so restoring it does not
                 // request a new ID from the screen.
-                this.ID = this.beo.ID;
-                this.Priority = this.beo.Priority;
-                this.RefreshRate = this.beo.RefreshRate;
+                this.ID = this.beforeEdit.ID;
+                this.Priority = this.beforeEdit.Priority;
+                this.RefreshRate = this.beforeEdit.RefreshRate;
             }
 
             // The backup is cleared even when none existed, so the next BeginEdit starts a fresh
             // snapshot.
-            this.beo = null;
+            this.beforeEdit = null;
         }
 
         /// <summary>
@@ -265,7 +265,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         public override void EndEdit()
         {
             base.EndEdit();
-            this.beo = null;
+            this.beforeEdit = null;
         }
 
         #endregion // Overrides from EvvofenViewModelBase

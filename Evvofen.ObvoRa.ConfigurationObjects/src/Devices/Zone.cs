@@ -24,7 +24,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
     {
         #region Private Fields
 
-        private Zone beo;
+        private Zone beforeEdit;
         protected string description;
         private int id;
 
@@ -360,11 +360,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         public override void BeginEdit()
         {
             base.BeginEdit();
-            if (this.beo == null)
+            if (this.beforeEdit == null)
             {
                 // Clone is abstract, so each subclass decides which state the backup holds. Only
                 // Description is restored from it.
-                this.beo = this.Clone() as Zone;
+                this.beforeEdit = this.Clone() as Zone;
             }
         }
 
@@ -374,12 +374,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         public override void CancelEdit()
         {
             base.CancelEdit();
-            if (this.beo != null)
+            if (this.beforeEdit != null)
             {
-                this.Description = this.beo.Description;
+                this.Description = this.beforeEdit.Description;
             }
 
-            this.beo = null;
+            this.beforeEdit = null;
         }
 
         /// <summary>
@@ -388,7 +388,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         public override void EndEdit()
         {
             base.EndEdit();
-            this.beo = null;
+            this.beforeEdit = null;
         }
 
         #endregion // Overrides from EvvofenViewModelBase

@@ -19,7 +19,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.SystemSupervision
         private DeviceTypes? deviceFaultType;
         private int? faultDeviceID;
         private string description;
-        private FaultDescription beo;
+        private FaultDescription beforeEdit;
 
         /// <summary>
         /// Порождает объекты-свойства.
@@ -170,34 +170,34 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.SystemSupervision
             // Only the first BeginEdit takes a snapshot, so nested calls keep the state from
             // before the outermost edit. The shallow copy is enough because every field is a value
             // type, a string or a reference that is only read back.
-            if (beo == null)
+            if (beforeEdit == null)
             {
-                beo = MemberwiseClone() as FaultDescription;
+                beforeEdit = MemberwiseClone() as FaultDescription;
             }
         }
 
         public override void CancelEdit()
         {
             base.CancelEdit();
-            if (beo != null)
+            if (beforeEdit != null)
             {
-                Description = beo.Description;
-                DeviceFaultType = beo.DeviceFaultType;
+                Description = beforeEdit.Description;
+                DeviceFaultType = beforeEdit.DeviceFaultType;
                 // The device is restored through the FaultDevice setter, which writes back only
                 // the ID of a device found in the parent's list.
-                FaultDevice = beo.FaultDevice;
-                FaultNumber = beo.FaultNumber;
-                FaultType = beo.FaultType;
+                FaultDevice = beforeEdit.FaultDevice;
+                FaultNumber = beforeEdit.FaultNumber;
+                FaultType = beforeEdit.FaultType;
                 // Type is restored by field, so no PropertyChanged is raised for it.
-                type = beo.Type;
+                type = beforeEdit.Type;
             }
-            beo = null;
+            beforeEdit = null;
         }
 
         public override void EndEdit()
         {
             base.EndEdit();
-            beo = null;
+            beforeEdit = null;
         }
 
         public FaultDescription Clone()

@@ -19,7 +19,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
     {
         #region Private Data
 
-        private DaySchedule beo;
+        private DaySchedule beforeEdit;
         private IDayTemplate currentlySelectedTemplate;
         private ITone currentlySelectedTone;
         private IToneEvent currentlySelectedToneEvent;
@@ -380,14 +380,14 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
             base.BeginEdit();
             // Only the first BeginEdit takes a snapshot, so nested BeginEdit calls all roll back
             // to the state from before the outermost edit.
-            if (this.beo == null)
-                this.beo = this.Clone();
+            if (this.beforeEdit == null)
+                this.beforeEdit = this.Clone();
         }
 
         public override void CancelEdit()
         {
             base.CancelEdit();
-            if (this.beo == null)
+            if (this.beforeEdit == null)
             {
                 return;
             }
@@ -395,14 +395,14 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
             // DayTemplates and Tones keep working, and points them back at this object as their
             // owner.
             this.DayTemplates.Clear();
-            foreach (var dt in this.beo.DayTemplates)
+            foreach (var dt in this.beforeEdit.DayTemplates)
             {
                 dt.ParentSchedule = this;
                 this.DayTemplates.Add(dt);
             }
 
             this.Tones.Clear();
-            foreach (var t in this.beo.Tones)
+            foreach (var t in this.beforeEdit.Tones)
             {
                 t.Owner = this;
                 this.Tones.Add(t);
@@ -410,13 +410,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
 
             this.InvalidateCache(() => this.ToneEvents);
 
-            this.beo = null;
+            this.beforeEdit = null;
         }
 
         public override void EndEdit()
         {
             base.EndEdit();
-            this.beo = null;
+            this.beforeEdit = null;
         }
 
         public void ToneEventClassChangedHandler(object sender, EventArgs e)

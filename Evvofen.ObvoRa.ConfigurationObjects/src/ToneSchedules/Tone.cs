@@ -23,7 +23,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
         private BellStatus status = BellStatus.Scheduled;
         private TimeSpan time = TimeSpan.FromSeconds(0);
         #region Backing Vars
-        private Tone beo;
+        private Tone beforeEdit;
         private int? chimeID;
         private int? id;
         private string name;
@@ -285,10 +285,10 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
             base.BeginEdit();
             // Only the first BeginEdit takes a snapshot, so nested or repeated calls keep the
             // state from before the first edit.
-            if (beo == null)
+            if (beforeEdit == null)
             {
-                beo = Clone();
-                beo.Status = Status;
+                beforeEdit = Clone();
+                beforeEdit.Status = Status;
             }
         }
         public override void CancelEdit()
@@ -296,22 +296,22 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
             base.CancelEdit();
             // Restores from the snapshot only when one exists; with none, the base cancel is the
             // only effect.
-            if (beo != null)
+            if (beforeEdit != null)
             {
-                Name = beo.Name;
-                TakeID = beo.TakeID;
-                ChimeID = beo.ChimeID;
-                ZoneGroupID = beo.ZoneGroupID;
-                Time = beo.Time;
-                IsEnabled = beo.IsEnabled;
-                Status = beo.Status;
+                Name = beforeEdit.Name;
+                TakeID = beforeEdit.TakeID;
+                ChimeID = beforeEdit.ChimeID;
+                ZoneGroupID = beforeEdit.ZoneGroupID;
+                Time = beforeEdit.Time;
+                IsEnabled = beforeEdit.IsEnabled;
+                Status = beforeEdit.Status;
             }
-            beo = null;
+            beforeEdit = null;
         }
         public override void EndEdit()
         {
             base.EndEdit();
-            beo = null;
+            beforeEdit = null;
         }
         public void ApplyToModel(Model.ToneSchedules.Tone model)
         {

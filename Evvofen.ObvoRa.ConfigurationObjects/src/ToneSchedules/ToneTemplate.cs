@@ -31,7 +31,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
         private string _name;
         private Color _tagColor;
         private ObservableCollection<ITone> _tones;
-        private IToneTemplate _beo;
+        private IToneTemplate _beforeEdit;
         #endregion
 
         #region Public Properties
@@ -273,27 +273,27 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
             base.BeginEdit();
             // Only the first BeginEdit takes a snapshot, so nested calls keep the state from
             // before the outermost edit.
-            if (_beo == null)
+            if (_beforeEdit == null)
             {
-                _beo = Clone();
+                _beforeEdit = Clone();
             }
         }
 
         public override void CancelEdit()
         {
             base.CancelEdit();
-            if (_beo != null)
+            if (_beforeEdit != null)
             {
                 // Cancel restores only Name from the snapshot.
-                Name = _beo.Name;
-                _beo = null;
+                Name = _beforeEdit.Name;
+                _beforeEdit = null;
             }
         }
 
         public override void EndEdit()
         {
             base.EndEdit();
-            _beo = null;
+            _beforeEdit = null;
         }
         #endregion
 

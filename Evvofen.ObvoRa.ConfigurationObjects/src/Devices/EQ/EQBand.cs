@@ -605,32 +605,32 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
         #endregion
 
         #region IEditableObject
-        private EQBand beo;
+        private EQBand beforeEdit;
 
         public override void BeginEdit()
         {
             // Only the first BeginEdit takes a snapshot. Nested calls keep the earliest state.
-            if (beo == null)
+            if (beforeEdit == null)
             {
                  // Save the current properties so they can be rolled back.
-                beo = MemberwiseClone() as EQBand;
+                beforeEdit = MemberwiseClone() as EQBand;
             }
             base.BeginEdit();
         }
 
         public override void CancelEdit()
         {
-            if (beo != null)
+            if (beforeEdit != null)
             {
                 // If you have edits In progress, roll them back To their cached prior state.
-                Type = beo.Type;
-                Bandwidth = beo.Bandwidth;
-                CenterFrequency = beo.CenterFrequency;
-                Class = beo.Class;
-                Gain = beo.Gain;
-                Slope = beo.Slope;
+                Type = beforeEdit.Type;
+                Bandwidth = beforeEdit.Bandwidth;
+                CenterFrequency = beforeEdit.CenterFrequency;
+                Class = beforeEdit.Class;
+                Gain = beforeEdit.Gain;
+                Slope = beforeEdit.Slope;
 
-                beo = null;
+                beforeEdit = null;
             }
             base.CancelEdit();
         }
@@ -638,7 +638,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
         public override void EndEdit()
         {
             // Clear the backup copy of the properties
-            beo = null;
+            beforeEdit = null;
             base.EndEdit();
         }
         #endregion

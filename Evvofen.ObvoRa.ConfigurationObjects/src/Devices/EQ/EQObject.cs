@@ -20,7 +20,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
     /// </summary>
     public class EQObject : EvvofenViewModelBase, IEQObject, IModelParser<Model.EQ>, ICloneable<IEQObject>
     {
-        private EQObject _beo;
+        private EQObject _beforeEdit;
         private readonly object _bandLocker = new object();
 
 
@@ -226,9 +226,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
 
             // Only the first BeginEdit takes a snapshot, so nested calls keep the state from the
             // start of the outer edit.
-            if (_beo == null)
+            if (_beforeEdit == null)
             {
-                _beo = Clone() as EQObject;
+                _beforeEdit = Clone() as EQObject;
             }
 
         }
@@ -238,19 +238,19 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
             base.CancelEdit();
             // Cancelling restores only bypass and gain. Band changes made during the edit are
             // kept.
-            if (_beo != null)
+            if (_beforeEdit != null)
             {
-                Bypass = _beo.Bypass;
-                Gain = _beo.Gain;
+                Bypass = _beforeEdit.Bypass;
+                Gain = _beforeEdit.Gain;
             }
-            _beo = null;
+            _beforeEdit = null;
         }
 
         public override void EndEdit()
         {
 
             base.EndEdit();
-            _beo = null;
+            _beforeEdit = null;
         }
 
 

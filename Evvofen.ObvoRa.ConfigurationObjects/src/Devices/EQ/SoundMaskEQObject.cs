@@ -467,32 +467,32 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
         {
             // The snapshot is taken only on the first BeginEdit, so nested calls keep the state
             // from before the outermost edit.
-            if (this.beo == null) this.beo = this.MemberwiseClone() as SoundMaskEQObject;
+            if (this.beforeEdit == null) this.beforeEdit = this.MemberwiseClone() as SoundMaskEQObject;
             base.BeginEdit();
         }
 
         public override void CancelEdit()
         {
-            if (this.beo != null)
+            if (this.beforeEdit != null)
             {
                 // Only gain, enable state and ramp values are rolled back here; the base class
                 // handles the rest.
-                this.Gain = this.beo.Gain;
-                this.IsEnabled = this.beo.IsEnabled;
+                this.Gain = this.beforeEdit.Gain;
+                this.IsEnabled = this.beforeEdit.IsEnabled;
                 // Assigned after IsEnabled and Gain, because the ramp getter reads both.
-                this.CurrentGainRamp = this.beo.CurrentGainRamp;
+                this.CurrentGainRamp = this.beforeEdit.CurrentGainRamp;
                 // Start is restored before End because the Start setter may move End; End is then
                 // set to its saved value.
-                this.GainRampStart = this.beo.GainRampStart;
-                this.GainRampEnd = this.beo.GainRampEnd;
-                this.beo = null;
+                this.GainRampStart = this.beforeEdit.GainRampStart;
+                this.GainRampEnd = this.beforeEdit.GainRampEnd;
+                this.beforeEdit = null;
             }
             base.CancelEdit();
         }
 
         public override void EndEdit()
         {
-            this.beo = null;
+            this.beforeEdit = null;
             base.EndEdit();
         }
 
@@ -500,7 +500,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.EQ
         /// Snapshot for CancelEdit. It is a shallow copy, so reference members are shared with the
         /// live object.
         /// </summary>
-        ISoundMaskEQObject beo;
+        ISoundMaskEQObject beforeEdit;
 
         public void ParseModel(Model.SoundMaskEQ model)
         {

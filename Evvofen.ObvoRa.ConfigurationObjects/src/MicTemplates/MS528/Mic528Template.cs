@@ -222,7 +222,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.MS528
 		
 		#region Private Properties
 
-		private Mic528Template beo;
+		private Mic528Template beforeEdit;
 
 		#endregion Private Properties
 
@@ -235,13 +235,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.MS528
 			// collection. The next lines give the snapshot its own collection of cloned buttons,
 			// so that edits to buttons during the edit session do not reach the copy that
 			// CancelEdit restores from.
-			beo = MemberwiseClone() as Mic528Template;
+			beforeEdit = MemberwiseClone() as Mic528Template;
 
-			if (beo == null)
+			if (beforeEdit == null)
 				return;
-			beo.ButtonList = new System.Collections.ObjectModel.ObservableCollection<IMic528Button>();
+			beforeEdit.ButtonList = new System.Collections.ObjectModel.ObservableCollection<IMic528Button>();
 			foreach (var b in ButtonList)
-				beo.ButtonList.Add(b.Clone());
+				beforeEdit.ButtonList.Add(b.Clone());
 		}
 		
 		public IMic528Template Clone()
@@ -277,16 +277,16 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.MS528
 			base.CancelEdit();
 
 			// ReSharper disable once CanBeReplacedWithTryCastAndCheckForNull
-			if (!(beo is Mic528Template))
+			if (!(beforeEdit is Mic528Template))
 				return;
-			Description = beo.Description;
-			DefaultTextColor = beo.DefaultTextColor;
-			DefaultButtonColor = beo.DefaultButtonColor;
+			Description = beforeEdit.Description;
+			DefaultTextColor = beforeEdit.DefaultTextColor;
+			DefaultButtonColor = beforeEdit.DefaultButtonColor;
             // The restore clears and refills the existing collection instead of assigning a new
             // one. The bound collection instance stays the same, and each Clear and Add raises
             // CollectionChanged, which bumps ButtonChangeID.
             ButtonList.Clear();
-            foreach (var m in beo.ButtonList)
+            foreach (var m in beforeEdit.ButtonList)
             {
                 ButtonList.Add(m);
             }
@@ -294,14 +294,14 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.MS528
 			// Clear and Add calls above have already increased it. Only Description, the two
 			// default colours, the buttons and ButtonChangeID are restored here. Keypad, width,
 			// lock timeout and text entries keep their edited values.
-			ButtonChangeID = beo.ButtonChangeID;
-			beo = null;
+			ButtonChangeID = beforeEdit.ButtonChangeID;
+			beforeEdit = null;
 		}
 		
 		public override void EndEdit()
 		{
 			base.EndEdit();
-			beo = null;
+			beforeEdit = null;
 		}
 
 		#endregion IEditableObject Interface Methods

@@ -33,7 +33,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Templates
         private ITelephoneTemplateNodeOwner _owner;
         private ObservableCollection<ITelephoneTemplateNode> templateNodes = new ObservableCollection<ITelephoneTemplateNode>();
         private int? actionID;
-        private TelephoneTemplateNode beo;
+        private TelephoneTemplateNode beforeEdit;
         private string description;
         private ushort? keyPress;
         private GalaSoft.MvvmLight.Command.RelayCommand moveDownCommand;
@@ -370,31 +370,31 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Templates
         {
             // The snapshot is taken only on the first BeginEdit. Repeated calls keep the state
             // from before the first edit, so CancelEdit restores that.
-            if (beo == null)
+            if (beforeEdit == null)
             {
-                beo = this.MemberwiseClone() as TelephoneTemplateNode;
-                if (beo != null && templateNodes != null)
-                    beo.templateNodes = new ObservableCollection<ITelephoneTemplateNode>(templateNodes);
+                beforeEdit = this.MemberwiseClone() as TelephoneTemplateNode;
+                if (beforeEdit != null && templateNodes != null)
+                    beforeEdit.templateNodes = new ObservableCollection<ITelephoneTemplateNode>(templateNodes);
             }
             base.BeginEdit();
         }
 
         public override void CancelEdit()
         {
-            if (beo != null)
+            if (beforeEdit != null)
             {
                 // Values are restored through the setters so that change notifications fire.
                 // TemplateNodes goes through its setter, which copies the list and rehooks the
                 // change handler.
-                this.KeyPress = beo.KeyPress;
-                this.ActionID = beo.ActionID;
-                this.Description = beo.Description;
-                this.Prompt = beo.Prompt;
-                this.TemplateNodes = beo.TemplateNodes;
+                this.KeyPress = beforeEdit.KeyPress;
+                this.ActionID = beforeEdit.ActionID;
+                this.Description = beforeEdit.Description;
+                this.Prompt = beforeEdit.Prompt;
+                this.TemplateNodes = beforeEdit.TemplateNodes;
             }
             // The snapshot is dropped whether or not one existed, so the next BeginEdit starts
             // fresh.
-            beo = null;
+            beforeEdit = null;
 
 
             base.CancelEdit();
@@ -402,7 +402,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Templates
 
         public override void EndEdit()
         {
-            beo = null;
+            beforeEdit = null;
             base.EndEdit();
         }
 

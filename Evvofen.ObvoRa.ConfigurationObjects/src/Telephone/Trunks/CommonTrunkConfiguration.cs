@@ -423,9 +423,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
         /// </summary>
         public override void BeginEdit()
         {
-            if (beo == null)
+            if (beforeEdit == null)
             {
-                beo = MemberwiseClone() as CommonTrunkConfiguration;
+                beforeEdit = MemberwiseClone() as CommonTrunkConfiguration;
             }
             base.BeginEdit();
         }
@@ -437,35 +437,35 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
         /// </summary>
         public override void CancelEdit()
         {
-            if (beo != null)
+            if (beforeEdit != null)
             {
-                TcpKeepAlive = beo.TcpKeepAlive;
-                InboundUseCallIdAsUuid = beo.InboundUseCallIdAsUuid;
-                OutboundUseCallIdAsUuid = beo.OutboundUseCallIdAsUuid;
-                InboundLateNegotiation = beo.InboundLateNegotiation;
-                OutboundCodecPreferences = beo.OutboundCodecPreferences;
-                InboundCodecPreferences = beo.InboundCodecPreferences;
-                InboundCodecNegotiationStrategy = beo.InboundCodecNegotiationStrategy;
-                InboundLateNegotiation = beo.InboundLateNegotiation;
-                DisableRtpAutoAdjust = beo.DisableRtpAutoAdjust;
-                EnableSoa = beo.EnableSoa;
-                Ignore183NoSdp = beo.Ignore183NoSdp;
-                InboundBypassMedia = beo.InboundBypassMedia;
-                InboundProxyMedia = beo.InboundProxyMedia;
-                DisableTransfer = beo.DisableTransfer;
-                UnregisterOnOptionsFail = beo.UnregisterOnOptionsFail;
-                OptionsPing = beo.OptionsPing;
-                OptionPingIntervalSeconds = beo.OptionPingIntervalSeconds;
-                RegistrationThreadFrequencySeconds = beo.RegistrationThreadFrequencySeconds;
-                NonceTtlSeconds = beo.NonceTtlSeconds;
-                EnableSessionTimers = beo.EnableSessionTimers;
-                SessionTimeoutSeconds = beo.SessionTimeoutSeconds;
-                Enable100Rel = beo.Enable100Rel;
-                MinimumSessionExpiresSeconds = beo.MinimumSessionExpiresSeconds;
-                Respond503OnBusy = beo.Respond503OnBusy;
+                TcpKeepAlive = beforeEdit.TcpKeepAlive;
+                InboundUseCallIdAsUuid = beforeEdit.InboundUseCallIdAsUuid;
+                OutboundUseCallIdAsUuid = beforeEdit.OutboundUseCallIdAsUuid;
+                InboundLateNegotiation = beforeEdit.InboundLateNegotiation;
+                OutboundCodecPreferences = beforeEdit.OutboundCodecPreferences;
+                InboundCodecPreferences = beforeEdit.InboundCodecPreferences;
+                InboundCodecNegotiationStrategy = beforeEdit.InboundCodecNegotiationStrategy;
+                InboundLateNegotiation = beforeEdit.InboundLateNegotiation;
+                DisableRtpAutoAdjust = beforeEdit.DisableRtpAutoAdjust;
+                EnableSoa = beforeEdit.EnableSoa;
+                Ignore183NoSdp = beforeEdit.Ignore183NoSdp;
+                InboundBypassMedia = beforeEdit.InboundBypassMedia;
+                InboundProxyMedia = beforeEdit.InboundProxyMedia;
+                DisableTransfer = beforeEdit.DisableTransfer;
+                UnregisterOnOptionsFail = beforeEdit.UnregisterOnOptionsFail;
+                OptionsPing = beforeEdit.OptionsPing;
+                OptionPingIntervalSeconds = beforeEdit.OptionPingIntervalSeconds;
+                RegistrationThreadFrequencySeconds = beforeEdit.RegistrationThreadFrequencySeconds;
+                NonceTtlSeconds = beforeEdit.NonceTtlSeconds;
+                EnableSessionTimers = beforeEdit.EnableSessionTimers;
+                SessionTimeoutSeconds = beforeEdit.SessionTimeoutSeconds;
+                Enable100Rel = beforeEdit.Enable100Rel;
+                MinimumSessionExpiresSeconds = beforeEdit.MinimumSessionExpiresSeconds;
+                Respond503OnBusy = beforeEdit.Respond503OnBusy;
             }
             // Clears the snapshot on every path, so the next BeginEdit captures fresh values.
-            beo = null;
+            beforeEdit = null;
             base.CancelEdit();
         }
         /// <summary>
@@ -474,11 +474,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
         /// </summary>
         public override void EndEdit()
         {
-            beo = null;
+            beforeEdit = null;
             base.EndEdit();
         }
 
-        private CommonTrunkConfiguration beo;
+        private CommonTrunkConfiguration beforeEdit;
 
         #endregion
 

@@ -30,7 +30,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks {
 
 		#region readonly constants
 
-		private InboundTrunkConfiguration beo;
+		private InboundTrunkConfiguration beforeEdit;
 
 		/// <summary>
 		/// Default port for the inbound SIP listener. The Sip getter forces 5060 and ports outside
@@ -472,11 +472,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks {
 			// state until EndEdit or CancelEdit clears it. MemberwiseClone shares the IpLocation
 			// reference, so Sip is cloned separately. Without that, edits to the live Sip would
 			// also change the snapshot.
-			if ( beo == null ) {
-				beo = MemberwiseClone ( ) as InboundTrunkConfiguration;
+			if ( beforeEdit == null ) {
+				beforeEdit = MemberwiseClone ( ) as InboundTrunkConfiguration;
 
-				if ( beo != null ) {
-					beo.Sip = Sip.Clone ( );
+				if ( beforeEdit != null ) {
+					beforeEdit.Sip = Sip.Clone ( );
 				}
 			}
 		}
@@ -487,40 +487,40 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks {
 			// Values go back through the setters so that change notifications fire. Extension is
 			// read from the snapshot through its getter, so if the snapshot had
 			// ExtensionAutoToUser set it yields null. The flag itself is not restored.
-			if ( beo != null ) {
-				AuthenticateAllPackets = beo.AuthenticateAllPackets;
-				AuthenticateCalls = beo.AuthenticateCalls;
-				ChallengeRealmType = beo.ChallengeRealmType;
-				ChallengeRealm = beo.ChallengeRealm;
-				Extension = beo.Extension;
-				Password = beo.Password;
-				Username = beo.Username;
+			if ( beforeEdit != null ) {
+				AuthenticateAllPackets = beforeEdit.AuthenticateAllPackets;
+				AuthenticateCalls = beforeEdit.AuthenticateCalls;
+				ChallengeRealmType = beforeEdit.ChallengeRealmType;
+				ChallengeRealm = beforeEdit.ChallengeRealm;
+				Extension = beforeEdit.Extension;
+				Password = beforeEdit.Password;
+				Username = beforeEdit.Username;
 
-				RtpIpAddress = beo.RtpIpAddress;
+				RtpIpAddress = beforeEdit.RtpIpAddress;
 
 				// The host name and port are copied into the live Sip object, not swapped for a
 				// new one, so existing bindings keep the same instance.
-				Sip.HostName = beo.Sip?.HostName;
-				Sip.Port = beo.Sip?.Port;
+				Sip.HostName = beforeEdit.Sip?.HostName;
+				Sip.Port = beforeEdit.Sip?.Port;
 
-				DisableTranscoding = beo.DisableTranscoding;
-				RenegotiateCodecOnReinvite = beo.RenegotiateCodecOnReinvite;
+				DisableTranscoding = beforeEdit.DisableTranscoding;
+				RenegotiateCodecOnReinvite = beforeEdit.RenegotiateCodecOnReinvite;
 
 
-				DisableRegister = beo.DisableRegister;
-				MultipleRegistrations = beo.MultipleRegistrations;
-				AcceptBlindRegistration = beo.AcceptBlindRegistration;
-				InboundForceMatchingUsername = beo.InboundForceMatchingUsername;
-				ForceExpireSeconds = beo.ForceExpireSeconds;
-				ExpiresMaxDeviationSeconds = beo.ExpiresMaxDeviationSeconds;
+				DisableRegister = beforeEdit.DisableRegister;
+				MultipleRegistrations = beforeEdit.MultipleRegistrations;
+				AcceptBlindRegistration = beforeEdit.AcceptBlindRegistration;
+				InboundForceMatchingUsername = beforeEdit.InboundForceMatchingUsername;
+				ForceExpireSeconds = beforeEdit.ForceExpireSeconds;
+				ExpiresMaxDeviationSeconds = beforeEdit.ExpiresMaxDeviationSeconds;
 			}
 
-			beo = null;
+			beforeEdit = null;
 		}
 
 		public override void EndEdit ( ) {
 			base.EndEdit ( );
-			beo = null;
+			beforeEdit = null;
 		}
 
 		public void ApplyToModel ( Trunk trunk ) {

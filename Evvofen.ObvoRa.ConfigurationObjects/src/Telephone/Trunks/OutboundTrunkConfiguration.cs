@@ -19,7 +19,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
         /// The owning trunk configuration; it is stored only and not read in this class.
         /// </summary>
         private TrunkConfiguration Parent { get; }
-        private OutboundTrunkConfiguration _beo;
+        private OutboundTrunkConfiguration _beforeEdit;
 
         public OutboundTrunkConfiguration(TrunkConfiguration parent)
         {
@@ -295,8 +295,8 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
         /// </summary>
         public override void BeginEdit()
         {
-            if (_beo == null)
-                _beo = this.MemberwiseClone() as OutboundTrunkConfiguration;
+            if (_beforeEdit == null)
+                _beforeEdit = this.MemberwiseClone() as OutboundTrunkConfiguration;
 
             OutboundProxy?.BeginEdit();
             base.BeginEdit();
@@ -307,38 +307,38 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
             // Values are restored through the setters, so bindings get change notifications for
             // each field that differs. OutboundProxy is left out here because the snapshot holds
             // the same instance.
-            if (_beo != null)
+            if (_beforeEdit != null)
             {
                 // AuthenticationUsername, FromUsername and FromDomain are restored from the
                 // snapshot's stored fields rather than its getters, so blank values keep following
                 // Username or Realm after a cancel.
-                AuthenticationUsername = _beo._authenticationUsername;
-                CallerIdInFrom = _beo.CallerIdInFrom;
-                DistinctTo = _beo.DistinctTo;
-                ExpireSeconds = _beo.ExpireSeconds;
-                Extension = _beo.Extension;
-                ExtensionInContact = _beo.ExtensionInContact;
-                FromDomain = _beo._fromDomain;
-                FromUsername = _beo._fromUsername;
-                Username = _beo.Username;
-                Password = _beo.Password;
-                Proxy = _beo.Proxy;
-                Realm = _beo.Realm;
-                Register = _beo.Register;
-                RegisterTransport = _beo.RegisterTransport;
-                RetrySeconds = _beo.RetrySeconds;
-                Schema = _beo.Schema;
-                ManualRedirect = _beo.ManualRedirect;
-                CallerIdType = _beo.CallerIdType;
-                PassCalleeId = _beo.PassCalleeId;
-                SendDisplayUpdate = _beo.SendDisplayUpdate;
+                AuthenticationUsername = _beforeEdit._authenticationUsername;
+                CallerIdInFrom = _beforeEdit.CallerIdInFrom;
+                DistinctTo = _beforeEdit.DistinctTo;
+                ExpireSeconds = _beforeEdit.ExpireSeconds;
+                Extension = _beforeEdit.Extension;
+                ExtensionInContact = _beforeEdit.ExtensionInContact;
+                FromDomain = _beforeEdit._fromDomain;
+                FromUsername = _beforeEdit._fromUsername;
+                Username = _beforeEdit.Username;
+                Password = _beforeEdit.Password;
+                Proxy = _beforeEdit.Proxy;
+                Realm = _beforeEdit.Realm;
+                Register = _beforeEdit.Register;
+                RegisterTransport = _beforeEdit.RegisterTransport;
+                RetrySeconds = _beforeEdit.RetrySeconds;
+                Schema = _beforeEdit.Schema;
+                ManualRedirect = _beforeEdit.ManualRedirect;
+                CallerIdType = _beforeEdit.CallerIdType;
+                PassCalleeId = _beforeEdit.PassCalleeId;
+                SendDisplayUpdate = _beforeEdit.SendDisplayUpdate;
             }
 
             // The proxy object rolls back its own state; the reference itself is never restored.
             OutboundProxy?.CancelEdit();
 
             // Clears the snapshot so the next BeginEdit takes a fresh one.
-            _beo = null;
+            _beforeEdit = null;
             base.CancelEdit();
         }
 
@@ -347,7 +347,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
             OutboundProxy?.EndEdit();
             // Dropping the snapshot commits the edits, and a later CancelEdit with no BeginEdit
             // restores nothing here.
-            _beo = null;
+            _beforeEdit = null;
             base.EndEdit();
         }
 

@@ -34,7 +34,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
         private const int DefaultPbxPort = 5060;
         private const int DefaultStunPort = 3478;
         private IpLocation _backupPbx;
-        private SipConfiguration _beo;
+        private SipConfiguration _beforeEdit;
         private List<ISIPExtension> _beoExtensions;
         private DtmfTypes _dtmfType = DtmfTypes.RFC2833;
         private ISIPExtension _currentlySelectedDirectSipExtension;
@@ -553,20 +553,20 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
         {
             // Nested BeginEdit calls keep the first snapshot, so a cancel returns to the state
             // from before the outermost edit began.
-            if (_beo == null)
+            if (_beforeEdit == null)
             {
                 // A shallow copy shares the four IpLocation objects with the live instance, so
                 // each one is cloned. Otherwise CancelEdit would copy values back from the same
                 // objects it is restoring.
-                _beo = MemberwiseClone() as SipConfiguration;
-                if (_beo != null)
+                _beforeEdit = MemberwiseClone() as SipConfiguration;
+                if (_beforeEdit != null)
                 {
                     // These setters run on the snapshot, so the change events are raised on the
                     // snapshot and not on the live object.
-                    _beo.BackupProxy = _backupPbx.Clone();
-                    _beo.Proxy = _pbx.Clone();
-                    _beo.StunServer = _stunServer.Clone();
-                    _beo.OutboundProxy = _outboundProxy.Clone();
+                    _beforeEdit.BackupProxy = _backupPbx.Clone();
+                    _beforeEdit.Proxy = _pbx.Clone();
+                    _beforeEdit.StunServer = _stunServer.Clone();
+                    _beforeEdit.OutboundProxy = _outboundProxy.Clone();
                 }
                 // The extensions are cloned as well, because the list and its items belong to the
                 // device and are edited in place. With no list the snapshot stays empty.
@@ -578,23 +578,23 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
 
         public override void CancelEdit()
         {
-            if (_beo != null)
+            if (_beforeEdit != null)
             {
-                SipConfigurationMode = _beo.SipConfigurationMode;
+                SipConfigurationMode = _beforeEdit.SipConfigurationMode;
                 // Values are copied into the existing IpLocation instances instead of replacing
                 // them, so bindings and the backup proxy's PropertyChanged subscription stay
-                // attached. Reading _beo.Proxy runs its mode-dependent getter on the snapshot.
-                _pbx.HostName = _beo.Proxy?.HostName;
-                _pbx.Port = _beo.Proxy?.Port;
-                _backupPbx.HostName = _beo.BackupProxy?.HostName;
-                _backupPbx.Port = _beo.BackupProxy?.Port;
-                _stunServer.HostName = _beo.StunServer?.HostName;
-                _stunServer.Port = _beo.StunServer?.Port;
-                _outboundProxy.HostName = _beo.OutboundProxy?.HostName;
-                _outboundProxy.Port = _beo.OutboundProxy?.Port;
-                DtmfType = _beo.DtmfType;
-                SipTransportType = _beo._sipTransportType;
-                RegistrationTimeoutSeconds = _beo.RegistrationTimeoutSeconds;
+                // attached. Reading _beforeEdit.Proxy runs its mode-dependent getter on the snapshot.
+                _pbx.HostName = _beforeEdit.Proxy?.HostName;
+                _pbx.Port = _beforeEdit.Proxy?.Port;
+                _backupPbx.HostName = _beforeEdit.BackupProxy?.HostName;
+                _backupPbx.Port = _beforeEdit.BackupProxy?.Port;
+                _stunServer.HostName = _beforeEdit.StunServer?.HostName;
+                _stunServer.Port = _beforeEdit.StunServer?.Port;
+                _outboundProxy.HostName = _beforeEdit.OutboundProxy?.HostName;
+                _outboundProxy.Port = _beforeEdit.OutboundProxy?.Port;
+                DtmfType = _beforeEdit.DtmfType;
+                SipTransportType = _beforeEdit._sipTransportType;
+                RegistrationTimeoutSeconds = _beforeEdit.RegistrationTimeoutSeconds;
                 // The list is refilled in place with the cloned items, so the list instance stays
                 // the same while the items are new objects. The change events fire once per item.
                 if (Extensions != null)
@@ -605,7 +605,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
                         Extensions.Add(extension);
                     }
                 }
-                UserDomain = _beo.UserDomain;
+                UserDomain = _beforeEdit.UserDomain;
                 // Only Proxy and BackupProxy get explicit notifications here; the other endpoints
                 // change only inside their own IpLocation objects.
                 RaisePropertyChanged(() => Proxy);
@@ -613,13 +613,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Telephone.Trunks
             }
             // The snapshot is dropped on every cancel, even when none was taken, so a later
             // BeginEdit makes a fresh one.
-            _beo = null;
+            _beforeEdit = null;
             base.CancelEdit();
         }
 
         public override void EndEdit()
         {
-            _beo = null;
+            _beforeEdit = null;
             base.EndEdit();
         }
 

@@ -21,7 +21,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects
             get { return "Fas Widget"; }
         }
 
-        private FasWidget _beo;
+        private FasWidget _beforeEdit;
         /// <summary>
         /// New widgets show departures only, which passes ValidateWidget by default.
         /// </summary>
@@ -155,7 +155,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects
                 // The snapshot is taken only on the first BeginEdit, so nested calls keep the
                 // state from before editing began. A memberwise copy is enough here because all
                 // the restored fields are strings or bools.
-                _beo = this.Clone() as FasWidget;
+                _beforeEdit = this.Clone() as FasWidget;
             }
 
             base.BeginEdit();
@@ -167,10 +167,10 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Objects
             {
                 // Restores through the setters so change notifications fire for every reverted
                 // value.
-                FlightServiceIpAddress = _beo.FlightServiceIpAddress;
-                ShowAllFlightsAtGate = _beo.ShowAllFlightsAtGate;
-                ShowDepartures = _beo.ShowDepartures;
-                ShowArrivals = _beo.ShowArrivals;
+                FlightServiceIpAddress = _beforeEdit.FlightServiceIpAddress;
+                ShowAllFlightsAtGate = _beforeEdit.ShowAllFlightsAtGate;
+                ShowDepartures = _beforeEdit.ShowDepartures;
+                ShowArrivals = _beforeEdit.ShowArrivals;
             }
 
             base.CancelEdit();
