@@ -47,8 +47,10 @@ namespace SnmpAgentLibrary
 
             Repository = ManagedObjectRepository.Create();
             // Engine keys "GetCommunity", "ListeningPort" and "LocalIpAddress" must exist; a
-            // missing one yields null from the collection indexer and fails here.
-            Snmp = EvvofenSnmpEngine.Create((IQueryableRepository)Repository, settings.Engine["GetCommunity"].Value, Convert.ToInt32(settings.Engine["ListeningPort"].Value), settings.Engine["LocalIpAddress"].Value);
+            // missing one yields null from the collection indexer and fails here. The v3 pass phrases
+            // "AuthenticationPhrase" and "PrivacyPhrase" may be left out.
+            Snmp = EvvofenSnmpEngine.Create((IQueryableRepository)Repository, settings.Engine["GetCommunity"].Value, Convert.ToInt32(settings.Engine["ListeningPort"].Value), settings.Engine["LocalIpAddress"].Value,
+                settings.Engine["AuthenticationPhrase"]?.Value, settings.Engine["PrivacyPhrase"]?.Value);
         }
 
         /// <summary>

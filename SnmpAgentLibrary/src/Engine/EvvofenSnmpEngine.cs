@@ -27,13 +27,15 @@ namespace SnmpAgentLibrary.Engine
         public static EvvofenSnmpEngine Create(IQueryableRepository repository,
                                     string getCommunity,
                                     int listeningPort,
-                                    string defaultLocalIpAddress = "")
+                                    string defaultLocalIpAddress = "",
+                                    string authenticationPhrase = null,
+                                    string privacyPhrase = null)
         {
             lock (SingletonEnforcementLock)
             {
                 if (Instance == null)
                 {
-                    Instance = new EvvofenSnmpEngine(repository, getCommunity, listeningPort, defaultLocalIpAddress);
+                    Instance = new EvvofenSnmpEngine(repository, getCommunity, listeningPort, defaultLocalIpAddress, authenticationPhrase, privacyPhrase);
                 }
             }
 
@@ -43,7 +45,9 @@ namespace SnmpAgentLibrary.Engine
         private EvvofenSnmpEngine(IQueryableRepository repository,
                                     string getCommunity,
                                     int listeningPort,
-                                    string defaultLocalIpAddress)
+                                    string defaultLocalIpAddress,
+                                    string authenticationPhrase,
+                                    string privacyPhrase)
         {
             Repository = repository;
 
@@ -87,12 +91,13 @@ namespace SnmpAgentLibrary.Engine
             };
 
             var factory = new MessageHandlerFactory(mappings);
+            // The pass phrases come from the settings; a user whose phrases are not set is not registered.
             var users = new UserRegistry(new User[]
             {
                 new User(new OctetString("neither"), string.Empty, new OctetString(""), string.Empty, new OctetString("")),
-                new User(new OctetString("authen"), "MD5", new OctetString("authentication"), string.Empty, new OctetString("")),
-                new User(new OctetString("privacy"), "MD5", new OctetString("authentication"), "DES", new OctetString("privacyphrase"))
-            });
+                string.IsNullOrEmpty(authenticationPhrase) ? null : new User(new OctetString("authen"), "MD5", new OctetString(authenticationPhrase), string.Empty, new OctetString("")),
+                string.IsNullOrEmpty(authenticationPhrase) || string.IsNullOrEmpty(privacyPhrase) ? null : new User(new OctetString("privacy"), "MD5", new OctetString(authenticationPhrase), "DES", new OctetString(privacyPhrase))
+            }.Where(user => user != null).ToArray());
 
             Engine = new SnmpEngine(new SnmpApplicationFactory(null, Repository, membership, factory), new Listener { Users = users }, new EngineGroup());
             Engine.Listener.AddBinding(new IPEndPoint(IPAddress.Any, listeningPort));
