@@ -1303,13 +1303,13 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                             UnreachableDevicesChanged?.Invoke(this, new UnreachableDeviceFoundEventArgs(UnreachableDeviceAction.Remove, oldUn));
                         }
                     }
-                    // BeginInvoke raises the event on a thread-pool thread so a slow subscriber
+                    // Task.Run raises the event on a thread-pool thread so a slow subscriber
                     // does not hold up discovery.
-                    DevicesChanged?.BeginInvoke(this, new DeviceFoundEventArgs(DiscoveryAction.Add, discDev), null, null);
+                    Task.Run(() => DevicesChanged?.Invoke(this, new DeviceFoundEventArgs(DiscoveryAction.Add, discDev))).Forget();
                 }
                 else
                 {
-                    DevicesChanged?.BeginInvoke(this, new DeviceFoundEventArgs(DiscoveryAction.Update, discDev), null, null);
+                    Task.Run(() => DevicesChanged?.Invoke(this, new DeviceFoundEventArgs(DiscoveryAction.Update, discDev))).Forget();
                 }
 
                 if (discDev.Mac != null)

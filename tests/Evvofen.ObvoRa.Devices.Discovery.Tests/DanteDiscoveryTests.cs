@@ -71,5 +71,32 @@ namespace Evvofen.ObvoRa.Devices.Discovery.Tests
                 }
             }
         }
+
+        [Fact]
+        public void EachSubscriberHearsOfAFoundDevice()
+        {
+            using (var service = new DanteServiceStandIn(17436))
+            {
+                service.Devices["other-0d0e0f"] = Device("other-0d0e0f", "Some Other Model", "127.0.0.3", "00:1d:c1:0d:0e:0f");
+                var discoverer = new DeviceDiscoverer("http://127.0.0.1:17436/dante")
+                {
+                    EnableCobranet = false, EnableIednet = false, EnableMulticast = false, EnableMdns = false
+                };
+                var first = new ConcurrentQueue<DeviceFoundEventArgs>();
+                var second = new ConcurrentQueue<DeviceFoundEventArgs>();
+                discoverer.DevicesChanged += (s, e) => first.Enqueue(e);
+                discoverer.DevicesChanged += (s, e) => second.Enqueue(e);
+                discoverer.StartPolling(Guid.Empty, 300);
+                try
+                {
+                    WaitFor(() => first.Any(e => e.Action == DiscoveryAction.Add) && second.Any(e => e.Action == DiscoveryAction.Add));
+                    Assert.Equal("other-0d0e0f", discoverer.DiscoveredDevices.Single().Name);
+                }
+                finally
+                {
+                    discoverer.StopPolling();
+                }
+            }
+        }
     }
 }
