@@ -100,13 +100,13 @@ namespace Evvofen.ObvoRa.Devices.Discovery.Multicast
 
             var IPv4JoinInterface = NetworkInterface.GetIPProperties().GetIPv4Properties();
 
+            // ReuseAddress lets other listeners on this machine share the same port.
+            Client?.Client?.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 1);
+            Client?.Client?.Bind(new IPEndPoint(IPAddress.Any, IPXHeartbeatMulticastAddress.Port));
             // Membership is joined on this interface's IPv4 index, so announcements arriving on
             // other adapters are not received.
             MulticastOption mcastOpt = new MulticastOption(IPXHeartbeatMulticastAddress.Address, IPv4JoinInterface.Index);
             Client?.Client?.SetSocketOption(SocketOptionLevel.IP, SocketOptionName.AddMembership, mcastOpt);
-            // ReuseAddress lets other listeners on this machine share the same port.
-            Client?.Client?.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, 1);
-            Client?.Client?.Bind(new IPEndPoint(IPAddress.Any, IPXHeartbeatMulticastAddress.Port));
             Client?.BeginReceive(new AsyncCallback(ReceiveCallback), null);
         }
 
