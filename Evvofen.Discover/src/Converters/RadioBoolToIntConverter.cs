@@ -25,12 +25,12 @@ namespace Evvofen.Discover.Converters
         }
 
         /// <summary>
-        /// Any change gives the parameter back, including unchecking; the source value becomes that
-        /// button's number.
+        /// Checking a button gives its parameter back, so the source value becomes that button's
+        /// number; unchecking leaves the source as it is.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return parameter;
+            return value is true ? parameter : System.Windows.Data.Binding.DoNothing;
         }
 
         #endregion
@@ -63,8 +63,9 @@ namespace Evvofen.Discover.Converters
                     return true;
                 }
 
-                // The bool's value is ignored; the hint is always the result.
-                if (toType == typeof(int) && from is bool b)
+                // Only a checked button gives its hint; unchecking gives nothing, so the source
+                // keeps the newly chosen option.
+                if (toType == typeof(int) && from is bool b && b)
                 {
                     result = hint;
                     return true;
