@@ -18,11 +18,11 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
 
         protected override Task PerformActionAsync(IEnumerable<IOutputChannel> channels)
         {
-            // Only the first selector's device goes to the window, with just the selected channels
-            // that support equalisation.
+            // Only the device of the first selector with a selected channel goes to the window,
+            // with just the selected channels that support equalisation.
             var window = new EQPopup
             {
-                ViewModel = new EQViewModel(DeviceSelectors.First().Device, channels.OfType<IEQChannel>())
+                ViewModel = new EQViewModel(DeviceSelectors.First(d => d.Outputs.Any(o => o.IsSelected)).Device, channels.OfType<IEQChannel>())
             };
             window.Show();
             return Task.CompletedTask;

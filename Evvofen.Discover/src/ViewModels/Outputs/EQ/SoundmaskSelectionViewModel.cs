@@ -20,9 +20,9 @@ namespace Evvofen.Discover.ViewModels.Outputs.EQ
 
         protected override Task PerformActionAsync(IEnumerable<IOutputChannel> channels)
         {
-            // Only the first selected device that has soundmasking outputs is used; the popup gets
+            // Only the first device with a selected soundmasking output is used; the popup gets
             // channels from the whole selection.
-            var device = this.DeviceSelectors.Select(selector => selector.Device).OfType<IHasAudioOutputs<ISoundmaskingChannel>>().FirstOrDefault()
+            var device = this.DeviceSelectors.Where(selector => selector.Outputs.Any(o => o.IsSelected)).Select(selector => selector.Device).OfType<IHasAudioOutputs<ISoundmaskingChannel>>().FirstOrDefault()
                          ?? throw new System.InvalidOperationException("Device doesn't support soundmasking");
 
             var popup = new SoundmaskPopup
