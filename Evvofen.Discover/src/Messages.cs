@@ -8,11 +8,6 @@ namespace Evvofen.Discover
 {
     public static class Messages
     {
-        /// <summary>
-        /// Null means no answer has been received yet.
-        /// </summary>
-        private static bool? VerificationResponse { get; set; } = null; 
-
         public class StatusMessage
         {
             public StatusMessage(string status, string device)
@@ -51,12 +46,14 @@ namespace Evvofen.Discover
 
         public class UserVerificationResponseEventArgs : EventArgs
         {
-            public UserVerificationResponseEventArgs(bool response)
+            public UserVerificationResponseEventArgs(bool response, UserVerification verification)
             {
                 this.Response = response;
+                this.Verification = verification;
             }
 
             public bool Response { get; }
+            public UserVerification Verification { get; }
         }
 
         /// <summary>
@@ -77,36 +74,39 @@ namespace Evvofen.Discover
             MessageBus.Current.SendMessage(new UserVerification(prompt, title));
         }
 
-        public static void SendUserVerificationResponse(bool verification)
+        public static void SendUserVerificationResponse(bool verification, UserVerification prompt)
         {
-            MessageBus.Current.SendMessage(new UserVerificationResponseEventArgs(verification));
+            MessageBus.Current.SendMessage(new UserVerificationResponseEventArgs(verification, prompt));
         }
 
         /// <summary>
-        /// Posts a prompt on the message bus and completes with the user's answer. The task never
-        /// completes if no response message is ever sent.
+        /// Posts a prompt on the message bus and completes with the user's answer to that prompt.
+        /// The task never completes if no response message is ever sent.
         /// </summary>
         public static Task<bool> UserVerifyAsync(string message, string title)
         {
-            VerificationResponse = null;
+            // Null means no answer has been received yet.
+            bool? response = null;
+            var prompt = new UserVerification(message, title);
 
             // The subscription is made before the prompt is sent, so a listener that answers
             // synchronously is not missed.
             var subscription = MessageBus.Current.Listen<UserVerificationResponseEventArgs>()
-                .Subscribe(r => VerificationResponse = r.Response);
+                .Where(r => r.Verification == prompt)
+                .Subscribe(r => response = r.Response);
 
-            SendUserVerification(message, title);
+            MessageBus.Current.SendMessage(prompt);
 
             // Polls every 100 ms on a thread-pool thread, so the caller's thread is not blocked
             // while waiting.
             return Task.Run<bool>(async () =>
             {
-                while (VerificationResponse == null)
+                while (response == null)
                     await Task.Delay(100);
 
                 // Listening for responses stops only after an answer has arrived.
                 subscription.Dispose();
-                return (bool)VerificationResponse!;
+                return (bool)response!;
             });
             
         }

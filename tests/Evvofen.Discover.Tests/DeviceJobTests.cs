@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using System.Threading.Tasks;
 using Evvofen.Discover.ViewModels;
 using Evvofen.Discover.ViewModels.Operations;
+using Evvofen.Discover.ViewModels.Subunits;
+using Evvofen.ObvoRa.Devices;
 using ReactiveUI;
 using Xunit;
 
@@ -25,7 +29,7 @@ namespace Evvofen.Discover.Tests
             _answers = MessageBus.Current.Listen<Messages.UserVerification>().Subscribe(v =>
             {
                 _questions.Add(v.Prompt);
-                Messages.SendUserVerificationResponse(Answer);
+                Messages.SendUserVerificationResponse(Answer, v);
             });
         }
 
@@ -59,6 +63,29 @@ namespace Evvofen.Discover.Tests
         }
 
         [Fact]
+        public async Task Two_pending_confirmations_each_get_their_own_answer()
+        {
+            _answers.Dispose();
+            var prompts = new List<Messages.UserVerification>();
+            using (MessageBus.Current.Listen<Messages.UserVerification>().Subscribe(prompts.Add))
+            {
+                var vm = new DeviceViewModel(_device);
+                var name = vm.Description.SetCommand.Execute("Lobby left").ToTask();
+                var location = vm.Location.SetCommand.Execute("Hall").ToTask();
+                Assert.Equal(2, prompts.Count);
+
+                Messages.SendUserVerificationResponse(false, prompts[0]);
+                await Task.Delay(300);
+                Assert.False(location.IsCompleted);
+                Messages.SendUserVerificationResponse(true, prompts[1]);
+                await Task.WhenAll(name, location);
+
+                Assert.Equal("Stand-in", _device.Name);
+                Assert.Equal("Hall", _device.Location);
+            }
+        }
+
+        [Fact]
         public async Task New_credentials_open_a_new_session()
         {
             var vm = new UsernamePasswordDeviceViewModel(_device);
@@ -73,6 +100,27 @@ namespace Evvofen.Discover.Tests
         }
 
         [Fact]
+        public async Task A_cleared_username_is_not_sent()
+        {
+            var vm = new UsernamePasswordDeviceViewModel(_device);
+
+            vm.Username = "";
+            await Task.Delay(300);
+
+            Assert.Equal("admin", _device.Username);
+            Assert.Null(_device.SessionPassword);
+        }
+
+        [Fact]
+        public void A_CobraNet_module_is_listed_by_its_name()
+        {
+            var vm = new DeviceViewModel(new CobranetHostStandIn());
+
+            var module = Assert.IsType<CobranetModuleViewModel>(Assert.Single(vm.Subunits.Items));
+            Assert.Equal("Lobby amp", module.Name);
+        }
+
+        [Fact]
         public void Opening_an_aux_input_sends_nothing_to_it()
         {
             var aux = new AuxInputStandIn { AuxLevel = -10, MuteState = true };
@@ -80,6 +128,15 @@ namespace Evvofen.Discover.Tests
             new AuxInputChannelViewModel(aux);
 
             Assert.Empty(aux.Sent);
+        }
+
+        /// <summary>
+        /// Stand-in for a device that carries one named CobraNet module.
+        /// </summary>
+        private class CobranetHostStandIn : DeviceStandIn, IContainsSubunits<GenericCobranetDevice>
+        {
+            public IEnumerable<GenericCobranetDevice> SubUnits { get; } =
+                new[] { new GenericCobranetDevice(8, 4) { Name = "Lobby amp", IP = IPAddress.Loopback } };
         }
 
         /// <summary>

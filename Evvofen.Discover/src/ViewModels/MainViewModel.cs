@@ -128,7 +128,7 @@ namespace Evvofen.Discover.ViewModels
                 {
                     Messages.SendUserVerificationResponse(MessageBox.Show(MainWindow.Instance, verification.Prompt,
                         verification.Title ?? "User Verify",
-                        MessageBoxButton.YesNo) == MessageBoxResult.Yes);
+                        MessageBoxButton.YesNo) == MessageBoxResult.Yes, verification);
                 });
 
             MessageBus.Current.Listen<Messages.ErrorMessage>()

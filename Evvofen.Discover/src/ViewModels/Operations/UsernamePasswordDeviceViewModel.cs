@@ -45,12 +45,13 @@ namespace Evvofen.Discover.ViewModels.Operations
                 });
             }, canExecute);
 
-            // Every edit that differs from the device triggers the command; with both fields
-            // initialised from the device, construction itself fires nothing.
+            // Every edit that canExecute allows (both fields non-blank, one differing from the
+            // device) triggers the command; with both fields initialised from the device,
+            // construction itself fires nothing.
             this.WhenAnyValue(x => x.Username, x => x.Password)
                 .Subscribe(async x =>
                 {
-                    if (DeviceObject.Username != x.Item1 || DeviceObject.Password != x.Item2)
+                    if (!string.IsNullOrWhiteSpace(x.Item1) && !string.IsNullOrWhiteSpace(x.Item2) && (DeviceObject.Username != x.Item1 || DeviceObject.Password != x.Item2))
                     {
                         try
                         {

@@ -13,9 +13,6 @@ public class CobranetModuleViewModel : SubunitViewModel<GenericCobranetDevice>
 {
     public DeviceViewModel Owner { get; }
     public GenericCobranetDevice CobranetModule { get; }
-    /// <summary>
-    /// Name is never set here, so it stays null unless assigned later.
-    /// </summary>
     public override string SortString => Name;
 
     [Reactive] public string? Name { get; set; }
@@ -30,6 +27,7 @@ public class CobranetModuleViewModel : SubunitViewModel<GenericCobranetDevice>
     {
         Owner = owner;
         CobranetModule = cobranetModule;
+        Name = cobranetModule.Name;
         // Counts are prefixed display text, e.g. three receivers gives "Rxs: 3".
         ReceiverCount = $"Rxs: {cobranetModule.Receivers.Count()}";
         TransmitterCount = $"Txs: {cobranetModule.Transmitters.Count()}";
