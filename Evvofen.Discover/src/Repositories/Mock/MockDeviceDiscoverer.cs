@@ -119,10 +119,8 @@ namespace Evvofen.Discover.Repositories.Mock
                         var mac = BitConverter.ToString(bytes);
                         var ipx = new IPX(ip, mac) { Description = RandomString(), Location = RandomString() };
 
-                        // BeginInvoke raises the event without waiting. On .NET Framework it works
-                        // only while exactly one handler is subscribed. With more than one, it
-                        // throws ArgumentException.
-                        DevicesChanged?.BeginInvoke(this, new DeviceFoundEventArgs(DiscoveryAction.Found, ipx), null, null);
+                        // Task.Run raises the event without waiting, for every subscribed handler.
+                        _ = Task.Run(() => DevicesChanged?.Invoke(this, new DeviceFoundEventArgs(DiscoveryAction.Found, ipx)));
                         await Task.Delay(R.Next(1, 250), c).ConfigureAwait(false);
                     }
 
