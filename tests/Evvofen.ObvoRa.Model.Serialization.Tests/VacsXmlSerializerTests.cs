@@ -209,7 +209,11 @@ namespace Evvofen.ObvoRa.Model.Serialization.Tests
                 PageTypeName = "Zones", PageNumber = 5, Width = 800,
                 Pickers = new List<TouchMicTemplateZonePicker> { new TouchMicTemplateZonePicker { HeaderText = "Zones", Left = 40 } },
                 Buttons = new List<TouchMicTemplateActionButton> { new TouchMicTemplateActionButton { Left = 40, BackgroundColor = "#000000", TextColor = "#FFFFFF", ActionType = "Live" } },
-                IconPanels = new List<TouchMicTemplateIconPanel> { new TouchMicTemplateIconPanel { Icons = new List<TouchMicTemplateActionIcon> { new TouchMicTemplateActionIcon() } } }
+                IconPanels = new List<TouchMicTemplateIconPanel>
+                {
+                    new TouchMicTemplateIconPanel { ID = 1, Icons = new List<TouchMicTemplateActionIcon> { new TouchMicTemplateActionIcon() } },
+                    new TouchMicTemplateIconPanel { ID = 2, Left = 400, Icons = new List<TouchMicTemplateActionIcon>() }
+                }
             };
             var template = new TouchMicTemplate { Name = "Lobby", LanguageCode = "en", HeaderBackgroundColor = "#000000", HeaderTextColor = "#FFFFFF", Pages = new List<TouchMicTemplatePage> { page } };
 
@@ -220,7 +224,19 @@ namespace Evvofen.ObvoRa.Model.Serialization.Tests
             Assert.Equal((string)button.Attribute("meta"), (string)picker.Attribute("meta"));
             Assert.Equal((string)button.Attribute("x"), (string)picker.Attribute("x"));
             Assert.Equal("", (string)layout.Element("iconGrids").Element("iconGrid").Element("unused").Attribute("iconFile"));
+            // Each icon panel of a page is a grid of its own.
+            Assert.Equal(new[] { "1", "2" }, layout.Element("iconGrids").Elements("iconGrid").Select(g => (string)g.Attribute("iconGridId")));
+            Assert.Equal("400", (string)layout.Element("iconGrids").Elements("iconGrid").Last().Attribute("x"));
             Assert.Null(layout.Element("background").Attribute("color"));
+        }
+
+        [Fact]
+        public void DevicesThatDifferOnlyInTheirSignSettingsAreNotEqual()
+        {
+            Assert.Equal(new Device { ID = 1, DefaultSignText = "Exit" }, new Device { ID = 1, DefaultSignText = "Exit" });
+            Assert.NotEqual(new Device { ID = 1, DefaultSignText = "Exit" }, new Device { ID = 1, DefaultSignText = "Stairs" });
+            Assert.NotEqual(new Device { ID = 1, DefaultPlaylistID = 2 }, new Device { ID = 1, DefaultPlaylistID = 3 });
+            Assert.NotEqual(new Device { ID = 1, IsHorizontal = true }, new Device { ID = 1, IsHorizontal = false });
         }
 
         [Fact]

@@ -554,15 +554,13 @@ namespace Evvofen.ObvoRa.Model.Serialization.MicTemplates
                     int currentLeftOffset = (page.PageNumber - 1) * page.Width;
                     string meta = page.PageNumber.ToString(CultureInfo.InvariantCulture) + "," + page.PageTypeName;
 
-                    XElement gridEl = new XElement("iconGrid");
-                    gridEl.Add(new XAttribute("meta", meta));
                     if(page.IconPanels != null)
                     {
-                        // Attributes are added to the same gridEl on every pass, but the element
-                        // is created once per page. Keep that in mind before changing how many
-                        // panels a page may hold.
+                        // Each panel gets its own iconGrid element, with the page's meta.
                         foreach(TouchMicTemplateIconPanel icons in page.IconPanels)
                         {
+                            XElement gridEl = new XElement("iconGrid");
+                            gridEl.Add(new XAttribute("meta", meta));
                             gridEl.Add(new XAttribute("iconGridId", icons.ID));
                             gridEl.Add(new XAttribute("width", icons.Width));
                             gridEl.Add(new XAttribute("height", icons.Height));
