@@ -23,9 +23,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 
             addReplyParameter("Value", I24DataType.GetTypeID<TDataType>());
 
-            // Even though NoReply is requested, the first reply parameter is still read and cast
-            // to TDataType.
-            var reply = await this.ExecuteAsync(new[] { (I24DataType)property.PropertyID, amount }, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK).ConfigureAwait(false);
+            // A reply is requested, and its first parameter is the new value cast to TDataType.
+            var reply = await this.ExecuteAsync(new[] { (I24DataType)property.PropertyID, amount }, i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ALWAYS_ACK).ConfigureAwait(false);
 
             return (TDataType)reply.Parameters[0];
         }

@@ -27,7 +27,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Methods
 
 			addReplyParameter("Value", I24DataType.GetTypeID<TDataType>());
 
-			var response = await ExecuteAsync([property.PropertyID, amount], i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NEVER_ACK).ConfigureAwait(false);
+			var response = await ExecuteAsync([property.PropertyID, amount], i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_ALWAYS_ACK).ConfigureAwait(false);
 
 			// The result is taken from the first slot of the response, which matches the single
 			// "Value" reply parameter.
