@@ -98,16 +98,15 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Mics
 
         /// <summary>
         /// Events reuse member numbers 0, 1 and 2 already held by GroupNumber, MicNumber and
-        /// PermDataDeviceHandle; any lookup by MemberID alone cannot tell them apart, so keep the
-        /// property kind in mind before changing these.
+        /// PermDataDeviceHandle; the event kind tells them apart.
         /// </summary>
-        [MemberID(3, 0, MemberID.MemberTypes.Property)]
+        [MemberID(3, 0, MemberID.MemberTypes.Event)]
         public MicStationAnnounceRequest MicStationAnnouncementRequestEvent => InstantiateEvent<MicStationAnnounceRequest>(nameof(MicStationAnnouncementRequestEvent));
 
-        [MemberID(3, 1, MemberID.MemberTypes.Property)]
+        [MemberID(3, 1, MemberID.MemberTypes.Event)]
         public ReportNotify ReportNotifyEvent => InstantiateEvent<ReportNotify>(nameof(ReportNotifyEvent));
 
-        [MemberID(3, 2, MemberID.MemberTypes.Property)]
+        [MemberID(3, 2, MemberID.MemberTypes.Event)]
         public DigitalMicStatusReport DigitalMicStatusReportEvent => InstantiateEvent<DigitalMicStatusReport>(nameof(DigitalMicStatusReportEvent));
 
         /// <summary>
