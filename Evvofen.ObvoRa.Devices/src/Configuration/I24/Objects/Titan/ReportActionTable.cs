@@ -85,7 +85,7 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Titan
                     _encodedActionWord = (UWORD)((_encodedActionWord & ~0x3C00) + ((byte)value << 10));
                 }
             }
-            public UBYTE ActionItem { get => (UBYTE)(_encodedActionWord & 0x3FF); set => _encodedActionWord.Value = (ushort)((_encodedActionWord.Value & ~0x3FF) + ((byte)value)); }
+            public UWORD ActionItem { get => (UWORD)(_encodedActionWord & 0x3FF); set => _encodedActionWord.Value = (ushort)((_encodedActionWord.Value & ~0x3FF) + ((ushort)value)); }
 
             public override System.Collections.Generic.IEnumerable<I24DataType> Members
             {
