@@ -24,10 +24,9 @@ namespace Evvofen.ObvoRa.Devices
     public class Lir1200 : Abstract.IednetDevice, IVirtualDevice
     {
         /// <summary>
-        /// The aggregator is static and shared by every instance. Removing the last handler from
-        /// any one instance disposes it for all of them.
+        /// Each instance has its own aggregator. Removing the last handler disposes it.
         /// </summary>
-        private static GarrinorCallbackAggregator _aggregator;
+        private GarrinorCallbackAggregator _aggregator;
 
         private readonly ILirService _serviceclient;
         private LirConfigData _configdata = new LirConfigData();
@@ -173,7 +172,7 @@ namespace Evvofen.ObvoRa.Devices
                 try
                 {
                     _logicInputStateChanged -= value;
-                    // When the last subscriber leaves, the handler is unregistered and the shared
+                    // When the last subscriber leaves, the handler is unregistered and the
                     // aggregator is disposed.
                     if (_logicInputStateChanged == null && _aggregator != null)
                     {

@@ -7,12 +7,16 @@ using System.Threading.Tasks;
 using Evvofen.Garrinor;
 using Evvofen.Garrinor.I24;
 using Evvofen.Garrinor.I24.Types;
+using Evvofen.Garrinor.Messages.Objects.ReportReceiver;
+using Evvofen.Garrinor.Messages.Objects.ReportReceiver.Reports.ButtonActivity;
 using Evvofen.Garrinor.Tests;
 using Evvofen.ObvoRa.Devices.Configuration;
 using Evvofen.ObvoRa.Devices.Configuration.I24;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Methods;
+using Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Mics;
 using Evvofen.ObvoRa.Devices.Configuration.I24.Objects.Titan;
 using Evvofen.ObvoRa.Devices.TitanFrame;
+using Evvofen.ObvoRa.Services.Contracts.Lir;
 using Xunit;
 
 namespace Evvofen.ObvoRa.Devices.Tests
@@ -162,6 +166,66 @@ namespace Evvofen.ObvoRa.Devices.Tests
             Assert.Equal(EQFilterClasses.Butterworth, band.FilterClass);
             Assert.Equal(2.0, ((IParametricEQFilter)band).Bandwidth, 1);
             Assert.Equal(-6.0, ((IParametricEQFilter)band).Gain, 1);
+        }
+
+        [Fact]
+        public async Task Increment_and_decrement_return_the_new_value_the_device_replies_with()
+        {
+            var band = new ParametricEQBand(0x0034) { Device = new Destination() };
+            byte value = 4;
+            _service.Device = (objectID, messageID, fields) =>
+            {
+                var reply = new i24Message(new aesMETHOD_ID(messageID), new aesMESSAGE_ID(0), i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NORMAL_ACK,
+                    new aesOBJECT_ADDR(0, 0, 0), new aesOBJECT_ADDR(0, 0x0012, 0));
+                reply.Parameters.Add(new UBYTE(value));
+                return reply.GarriNorFields;
+            };
+
+            value = 5;
+            Assert.Equal(5, (await band.IncrementMethod.ExecuteAsync(band.FilterOrder, new UBYTE(1))).Value);
+            value = 4;
+            Assert.Equal(4, (await band.DecrementMethod.ExecuteAsync(band.FilterOrder, new UBYTE(1))).Value);
+        }
+
+        [Fact]
+        public void Mic_station_events_are_told_apart_from_the_properties_of_the_same_number()
+        {
+            var manager = new DigitalMicStationManager();
+
+            Assert.NotNull(manager.GroupNumber);
+            Assert.NotNull(manager.PermDataDeviceHandle);
+            Assert.Equal("3e0", manager.MicStationAnnouncementRequestEvent.EventID.ToString());
+            Assert.Equal("3e2", manager.DigitalMicStatusReportEvent.EventID.ToString());
+        }
+
+        [Fact]
+        public void Report_action_entries_keep_an_action_item_above_255()
+        {
+            // Type 2, code 5 and item 300: 0x8000 + 0x1400 + 0x12C.
+            var entry = new ReportActionTable.ReportActionTableEntry();
+            entry.FromBytes(new byte[] { 0xF1, 0 }.Concat(((UWORD)(ushort)0x952C).Data).ToArray());
+            var copy = new ReportActionTable.ReportActionTableEntry { ActionItem = entry.ActionItem };
+
+            Assert.Equal(300, (ushort)entry.ActionItem);
+            Assert.Equal(5, (byte)entry.ActionCode);
+            Assert.Equal(300, (ushort)copy.ActionItem);
+        }
+
+        [Fact]
+        public void A_LIR_1200_still_gets_button_reports_after_another_ones_last_subscriber_leaves()
+        {
+            var first = new Lir1200((ILirService)null);
+            var second = new Lir1200((ILirService)null);
+            var pressed = new List<int>();
+            EventHandler<LogicInputStateChangedEventArgs> ignore = (sender, e) => { };
+            first.LogicInputStateChanged += ignore;
+            second.LogicInputStateChanged += (sender, e) => { lock (pressed) pressed.Add(e.LogicInputNumber); };
+            first.LogicInputStateChanged -= ignore;
+
+            var report = new ReportMessage<ButtonActivity> { Report = { Action = ButtonAction.Press, ButtonID = 3, DeviceID = 0x0102 } };
+            _service.Push("127.0.0.9", report.ObjectID, report.MessageID, 501, report.GetFields());
+
+            Assert.True(SpinWait.SpinUntil(() => { lock (pressed) return pressed.Contains(3); }, 5000));
         }
     }
 }
