@@ -445,7 +445,7 @@ namespace Evvofen.ObvoRa.Devices
         /// </summary>
         public Task<IntercomStatus> StartIntercomAsync(string[] phoneNumbers, int zoneID, string callerID, byte announcementClass, int chime, int tone, int toneIntervalSeconds, Action<IntercomStatus> statusUpdateHandler)
         {
-            return Task.Run(async () =>
+            return Task.Run(() =>
             {
                 using (new OperationContextScope(ServiceClient.InnerChannel))
                 {
@@ -454,10 +454,10 @@ namespace Evvofen.ObvoRa.Devices
 
                     if (dialingStatus.Status.Code != StatusCodes.Error && dialingStatus.RequestId >= 0)
                     {
-                        return await PollIntercomStatusAsync(statusUpdateHandler, dialingStatus.RequestId).ConfigureAwait(false);
+                        return PollIntercomStatusAsync(statusUpdateHandler, dialingStatus.RequestId);
                     }
 
-                    return dialingStatus;
+                    return Task.FromResult(dialingStatus);
                 }
             });
         }
