@@ -61,9 +61,10 @@ namespace Evvofen.ObvoRa.Devices.TitanOne
 			public async Task<double> GetChannelOverallLevelAsync()
 			{
 				var ws = await Owner.GetConnectionAsync().ConfigureAwait(false);
-				// The overall gain is requested by module name with the channel number inserted,
-				// for example channel 3 gives "Chan Proc 3.Overall Level".
-				var ch = await ws.GetAsync<GainModule>($"Chan Proc {ChannelNumber}.Overall Level").ConfigureAwait(false);
+				// The overall gain is found by module name with the channel number inserted, for
+				// example channel 3 gives "Chan Proc 3.Overall Level", and is read by its id.
+				var gain = (await Owner.GetCachedGainsAsync().ConfigureAwait(false)).Find(g => g.Name == $"Chan Proc {ChannelNumber}.Overall Level");
+				var ch = await ws.GetAsync<GainModule>($"/dsp/gains/{gain.Id}").ConfigureAwait(false);
 				if (ch?.Gain == null)
 				{
 					return await Task.FromException<double>(new Exception("Could not get overall gain")).ConfigureAwait(false);
