@@ -1,6 +1,7 @@
 // ObsaniaAmpStandIn stands in for an Obsania AL006 amplifier on 127.0.0.1 (UDP, a port of its own):
 // it keeps a 2048-register table, answers the range read and the whole-table read (as cargo
-// chunks) at the address and port written into the request, and applies channel level writes.
+// chunks) at the address and port written into the request, applies channel level writes and
+// notes the class of pass filter writes.
 // OneChannelAmp stands in for the one-channel FC/FP/FS models, left out of the build.
 using System;
 using System.Collections.Generic;
@@ -8,7 +9,9 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
+using Evvofen.ObvoRa.Devices.Configuration;
 using Evvofen.ObvoRa.Devices.Dante.Obsania;
+using Evvofen.ObvoRa.Devices.Dante.Obsania.EQ;
 using Evvofen.ObvoRa.Devices.Dante.Obsania.Types;
 using Xunit;
 
@@ -76,6 +79,25 @@ namespace Evvofen.ObvoRa.Devices.Dante.Tests
                 Assert.Equal((380, (byte)0), (device.GetWord(AccParameter.VOL_CH1, AccParameter.VOL_CH1_H), device.Registers[(int)AccParameter.MUTE_CH1]));
             }
         }
+
+        [Fact]
+        public async Task PassFilterSendsTheFilterClassItHolds()
+        {
+            using (var device = new ObsaniaAmpStandIn())
+            {
+                var amp = new OneChannelAmp(device.Address) { obsaniaSendPort = device.Port };
+                await amp.InitializeAsync();
+                var filter = amp.Channels.Single().EQBands.OfType<ObsaniaPassFilterU>().Single();
+                await filter.LoadAsync();
+
+                await filter.SetIsBypassedAsync(false);
+                Assert.Equal(1, device.PassFilterClass); // hi-pass
+
+                filter.FilterType = FilterTypes.LowPass;
+                await filter.SetIsBypassedAsync(false);
+                Assert.Equal(2, device.PassFilterClass); // lo-pass
+            }
+        }
     }
 
     internal sealed class OneChannelAmp : ObsaniaAmpU<ObsaniaAmpInputChannelU, ObsaniaAmpPrimaryChannelU>
@@ -99,7 +121,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Tests
 
     internal sealed class ObsaniaAmpStandIn : IDisposable
     {
-        private const byte ReadRange = 237, ReadAll = 227, SetLevel = 10;
+        private const byte ReadRange = 237, ReadAll = 227, SetLevel = 10, SetPassFilter = 34;
         private readonly UdpClient _socket = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
         private IPEndPoint _controller;
 
@@ -126,6 +148,11 @@ namespace Evvofen.ObvoRa.Devices.Dante.Tests
         }
 
         public int GetWord(AccParameter low, AccParameter high) => Registers[(int)low] + (Registers[(int)high] << 8);
+
+        /// <summary>
+        /// Filter class (1 hi-pass, 2 lo-pass) of the last pass filter write.
+        /// </summary>
+        public byte PassFilterClass { get; private set; }
 
         private async Task ServeAsync()
         {
@@ -176,6 +203,11 @@ namespace Evvofen.ObvoRa.Devices.Dante.Tests
                     Registers[(int)AccParameter.VOL_CH1_H] = (byte)(frame[11] & 0x7F);
                     Registers[(int)AccParameter.MUTE_CH1] = (byte)(frame[11] >> 7);
                     await SendAsync(Frame(0x20, SetLevel, new byte[0]));
+                }
+                else if (frame[4] == SetPassFilter)
+                {
+                    PassFilterClass = frame[10];
+                    await SendAsync(Frame(0x20, SetPassFilter, new byte[0]));
                 }
             }
         }

@@ -191,9 +191,14 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
                         .SendConmonMessageAsync(Owner.DanteServicePath, Owner.DanteName ?? throw new InvalidOperationException("Must provide dante name"), Owner.Vendor, Owner.CommunicationLocker);
                 }
             }
+            else if (FilterType == FilterTypes.LowPass)
+            {
+                await new AL003MSetDanteLoPassMessage(enabled, centerFrequency, newSlope)
+                    .SendConmonMessageAsync(Owner.DanteServicePath, Owner.DanteName ?? throw new InvalidOperationException("Must provide dante name"), Owner.Vendor, Owner.CommunicationLocker);
+            }
             else
             {
-                // Non-masking filters always send the hi-pass message, whatever FilterType holds.
+                // Every other non-masking filter sends the hi-pass message.
                 await new AL003MSetDanteHiPassMessage(enabled, centerFrequency, newSlope)
                     .SendConmonMessageAsync(Owner.DanteServicePath, Owner.DanteName ?? throw new InvalidOperationException("Must provide dante name"), Owner.Vendor, Owner.CommunicationLocker);
             }

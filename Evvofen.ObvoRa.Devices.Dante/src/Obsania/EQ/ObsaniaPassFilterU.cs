@@ -52,8 +52,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
             set
             {
                 // The setter accepts shelf types too, but SetFilterPropertiesAsync sends nothing
-                // for a masking shelf filter and sends a hi-pass message for every non-masking
-                // filter.
+                // for a masking shelf filter and a hi-pass message for a non-masking one.
                 if (value != FilterTypes.HighPass && value != FilterTypes.LowPass
                     && value != FilterTypes.ShelfHigh && value != FilterTypes.ShelfLow)
                     throw new ArgumentOutOfRangeException(nameof(value), "Only hi-pass lo-pass hi-shelf lo-shelf are valid for obsania amps");
@@ -193,10 +192,15 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
                             .ConfigureAwait(false);
                     }
                 }
+                else if (FilterType == FilterTypes.LowPass)
+                {
+                    await new AL006SetDanteLoPassMessageCH1(enabled, centerFrequency, newSlope)
+                        .SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5))
+                        .ConfigureAwait(false);
+                }
                 else
                 {
-                    // Every non-masking filter goes out as a hi-pass message whatever FilterType
-                    // holds.
+                    // Every other non-masking filter goes out as a hi-pass message.
                     await new AL006SetDanteHiPassMessageCH1(enabled, centerFrequency, newSlope)
                         .SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5))
                         .ConfigureAwait(false);
@@ -227,6 +231,12 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.EQ
                             .SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5))
                             .ConfigureAwait(false);
                     }
+                }
+                else if (FilterType == FilterTypes.LowPass)
+                {
+                    await new AL006SetDanteLoPassMessageCH2(enabled, centerFrequency, newSlope)
+                        .SendUDPMessageWithoutReturnIPAsync(Owner, TimeSpan.FromSeconds(5))
+                        .ConfigureAwait(false);
                 }
                 else
                 {

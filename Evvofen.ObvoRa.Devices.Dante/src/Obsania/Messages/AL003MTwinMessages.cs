@@ -88,6 +88,9 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania.Messages
     internal class AL003MSetDanteHiPassMessage(bool enabled, int frequency, AL003MSetPassEQMessage.Slopes slope)
         : AL003MSetPassEQMessage(new AL006SetDanteHiPassMessageCH1(enabled, frequency, (AL006SetPassEQMessageCH1.Slopes)slope));
 
+    internal class AL003MSetDanteLoPassMessage(bool enabled, int frequency, AL003MSetPassEQMessage.Slopes slope)
+        : AL003MSetPassEQMessage(new AL006SetDanteLoPassMessageCH1(enabled, frequency, (AL006SetPassEQMessageCH1.Slopes)slope));
+
     internal class AL003MSetMaskingHiPassMessage(bool enabled, int frequency, AL003MSetPassEQMessage.Slopes slope)
         : AL003MSetPassEQMessage(new AL006SetMaskingHiPassMessageCH1(enabled, frequency, (AL006SetPassEQMessageCH1.Slopes)slope));
 
