@@ -50,5 +50,32 @@ namespace Evvofen.ObvoRa.Controls.EQ.Tests
             Assert.Equal(0, GainDb(Section(FilterSectionConstants.FilterClass.LoPass, q, 0, 20)), 2);
             Assert.True(GainDb(Section(FilterSectionConstants.FilterClass.HiPass, q, 0, 20)) < -60);
         }
+
+        // The whole cascade of one order, as Renderer sets it up (class before centre frequency).
+        private static double CascadeGainDb(Filter filter, int order, double atHz)
+        {
+            var gain = 0.0;
+            foreach (var section in filter.Sections.FindAll(x => x.Order == order))
+            {
+                var s = section.Constants;
+                s.Class = FilterSectionConstants.FilterClass.LoPass;
+                s.CenterFreq = 1000;
+                s.FrequencyHz = atHz;
+                s.ReCalculate();
+                gain += GainDb(s);
+            }
+            return gain;
+        }
+
+        [Theory]
+        [InlineData(5)]
+        [InlineData(7)]
+        public void BesselLoPassIsThreeDbDownAtTheCutOffAndRollsOffGently(int order)
+        {
+            // An analog Bessel low-pass is about 14 dB down at twice its cut-off; a Butterworth
+            // of the same order is 30 dB (5th) or 42 dB (7th) down.
+            Assert.Equal(-3.01, CascadeGainDb(Filters.FcBessel, order, 1000), 1);
+            Assert.Equal(-14.0, CascadeGainDb(Filters.FcBessel, order, 2000), 0);
+        }
     }
 }
