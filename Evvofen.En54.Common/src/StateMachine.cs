@@ -116,6 +116,8 @@ namespace Evvofen.En54.Common
         private TState _currentState;
         private StateTransition _pendingTransition;
         private IDisposable _transitionTask;
+        // Held while handlers run, so the worker and a reader of CurrentState take turns.
+        private readonly object _transitionLock = new object();
 
         public StateMachine(TContext context)
         {
@@ -174,7 +176,7 @@ namespace Evvofen.En54.Common
                 {
                     // The null-coalescing assignment keeps a single processing task even if this
                     // is set true twice.
-                    _transitionTask = _transitionTask ?? Task.Run(() => ProcessPendingTransitions());
+                    _transitionTask = _transitionTask ?? Task.Run(() => { lock (_transitionLock) ProcessPendingTransitions(); });
                 }
                 else
                 {
@@ -234,8 +236,8 @@ namespace Evvofen.En54.Common
             get
             {
                 // Reading the state first runs any waiting handlers, so the caller sees a state
-                // whose OnEntry has run.
-                ProcessPendingTransitions();
+                // whose OnEntry has run, waiting for the worker if it is running them.
+                lock (_transitionLock) ProcessPendingTransitions();
                 return _currentState;
             }
         }

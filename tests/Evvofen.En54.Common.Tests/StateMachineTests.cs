@@ -18,6 +18,7 @@ namespace Evvofen.En54.Common.Tests
         {
             private readonly string _name;
             public State Next;
+            public int ExitDelay;
             public readonly ManualResetEventSlim Entered = new ManualResetEventSlim();
 
             public State(string name) { _name = name; }
@@ -30,7 +31,11 @@ namespace Evvofen.En54.Common.Tests
                 Entered.Set();
             }
 
-            public void OnExit(Context context) => context.Log.Enqueue("exit " + _name);
+            public void OnExit(Context context)
+            {
+                Thread.Sleep(ExitDelay);
+                context.Log.Enqueue("exit " + _name);
+            }
         }
 
         [Fact]
@@ -52,6 +57,23 @@ namespace Evvofen.En54.Common.Tests
             Assert.Same(c, context.Machine.CurrentState);
             Assert.Equal(new[] { "enter a", "exit a", "enter b", "exit b", "enter c" }, context.Log);
             Assert.Throws<InvalidOperationException>(() => context.Machine.Initialize(a));
+        }
+
+        [Fact]
+        public void ReadingTheStateWhileTheWorkerRunsTheHandlersWaitsForThem()
+        {
+            var context = new Context();
+            var a = new State("a") { ExitDelay = 300 };
+            var b = new State("b");
+            context.Machine = new StateMachine<Context, State>(context);
+            context.Machine.Initialize(a);
+
+            context.Machine.Transition(a, b);
+            Thread.Sleep(100); // the worker is inside a's OnExit
+
+            Assert.Same(b, context.Machine.CurrentState);
+            Assert.True(b.Entered.IsSet);
+            Assert.Equal(new[] { "enter a", "exit a", "enter b" }, context.Log);
         }
 
         private class Machine : IDrivenStateMachine, IComparable<Machine>, IDisposable
