@@ -277,6 +277,7 @@ namespace Evvofen.Discover.ViewModels.Logs
                             {
                                 await LogPuller.DeleteLogsAsync();
                                 LogEntries = new List<LogEntryViewModel>();
+                                RefreshView(LogEntries, EntryFilter, MinimumEntryTime, MaximumEntryTime);
                             }
                         }
                     }
