@@ -98,6 +98,24 @@ namespace Evvofen.ObvoRa.Devices.Dante.Tests
                 Assert.Equal(2, device.PassFilterClass); // lo-pass
             }
         }
+
+        [Fact]
+        public async Task MaskingChannelTwoReadsItsOwnMuteAndLevel()
+        {
+            using (var device = new ObsaniaAmpStandIn())
+            {
+                device.Registers[(int)AccParameter.MUTE_MASKING] = 1;
+                device.Registers[(int)AccParameter.VOL_MASKING_OUT] = 30;
+                device.Registers[(int)AccParameter.VOL_MASKING_CH2] = 15;
+                var amp = new OneChannelAmp(device.Address) { obsaniaSendPort = device.Port };
+                await amp.InitializeAsync();
+                var first = new ObsaniaAmpMaskingChannelU(amp, 1);
+                var second = new ObsaniaAmpMaskingChannelU(amp, 2);
+
+                Assert.Equal((false, -20d), (await first.GetSoundmaskingEnabledAsync(), await first.GetSoundmaskingNoiseLevelAsync()));
+                Assert.Equal((true, -35d), (await second.GetSoundmaskingEnabledAsync(), await second.GetSoundmaskingNoiseLevelAsync()));
+            }
+        }
     }
 
     internal sealed class OneChannelAmp : ObsaniaAmpU<ObsaniaAmpInputChannelU, ObsaniaAmpPrimaryChannelU>

@@ -90,9 +90,9 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
         public async Task<bool> GetSoundmaskingEnabledAsync()
         {
             var payload = await Owner.GetAllDataUAsync(true).ConfigureAwait(false);
-            // Reads the first mute flag for both channels, and a value of 0 means masking is
+            // Reads the masking mute flag of this channel, and a value of 0 means masking is
             // enabled.
-            var payloadMute = payload[AccParameter.MUTE_MASKING];
+            var payloadMute = payload[ChannelNumber == 2 ? AccParameter.MUTE_MASKING_CH2 : AccParameter.MUTE_MASKING];
 
             SoundmaskingEnabled = payloadMute == 0;
 
@@ -114,7 +114,7 @@ namespace Evvofen.ObvoRa.Devices.Dante.Obsania
         public async Task<double> GetSoundmaskingNoiseLevelAsync()
         {
             var payload = await Owner.GetAllDataUAsync(true).ConfigureAwait(false);
-            var level = payload[AccParameter.VOL_MASKING_OUT];
+            var level = payload[ChannelNumber == 2 ? AccParameter.VOL_MASKING_CH2 : AccParameter.VOL_MASKING_OUT];
             // The raw byte is offset by 50, so a raw 20 gives -30.
             return NoiseLevel = level - 50;
         }
