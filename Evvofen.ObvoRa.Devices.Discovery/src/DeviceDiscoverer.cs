@@ -1444,8 +1444,8 @@ namespace Evvofen.ObvoRa.Devices.Discovery
         }
 
         /// <summary>
-        /// Registers handlers for status replies, connect broadcasts and group-control replies, and
-        /// disposes the aggregator once the token is cancelled.
+        /// Registers handlers for status replies, connect broadcasts and group-control replies.
+        /// StopPolling disposes the aggregator; the loop below disposes it again, to no effect.
         /// </summary>
         private void ListenToIednet(CancellationTokenSource cancellationTokenSource)
         {
@@ -1453,7 +1453,7 @@ namespace Evvofen.ObvoRa.Devices.Discovery
             {
                 return;
             }
-            _iednetCallbackAggregator = new GarrinorCallbackAggregator(GarriNorServiceTalker.Instance);
+            var aggregator = _iednetCallbackAggregator = new GarrinorCallbackAggregator(GarriNorServiceTalker.Instance);
             _iednetCallbackAggregator.AddHandler<RequestNetworkStatusResponse>(
                 (ip, message) =>
                 {
@@ -1496,14 +1496,14 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                 });
             Task.Factory.StartNew(async () =>
             {
-                // WaitOne returns true as soon as cancellation is requested, which ends the loop
-                // and disposes the aggregator.
+                // The token is checked about every 1000 seconds; once it is cancelled the loop
+                // ends and disposes the aggregator made here, not one a later StartPolling made.
                 while (!cancellationTokenSource.Token.WaitHandle.WaitOne(1000))
                 {
                     await Task.Delay(TimeSpan.FromSeconds(1000)).ConfigureAwait(false);
                 }
                 Console.WriteLine("Cancellation token cancelled. Disposing EVVOFENNet _iednetCallbackAggregator");
-                _iednetCallbackAggregator.Dispose();
+                aggregator.Dispose();
             }, cancellationTokenSource.Token, TaskCreationOptions.LongRunning, TaskScheduler.Current).Forget();
 
         }
@@ -1599,13 +1599,15 @@ namespace Evvofen.ObvoRa.Devices.Discovery
 
 
         /// <summary>
-        /// Stops mDNS and cancels the shared token, which ends the polling, Dante, service-lookup
-        /// and aggregator loops. It is also called from the finalizer.
+        /// Stops mDNS, disposes the GarriNor aggregator so its handlers stop at once, and cancels
+        /// the shared token, which ends the polling, Dante, service-lookup and aggregator loops. It
+        /// is also called from the finalizer.
         /// </summary>
         public void StopPolling()
         {
             _mdnsDiscoveryServer?.Stop();
             _mdnsDiscoveryServer?.Dispose();
+            _iednetCallbackAggregator?.Dispose();
             _cancelPolling?.Cancel();
         }
     }

@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Evvofen.Dante.Api.Contracts.Dante;
+using Evvofen.Garrinor;
+using Evvofen.Garrinor.Tests;
 using Evvofen.ObvoRa.Devices.Dante.Generic;
 using Evvofen.ObvoRa.Devices.Tests;
 using Xunit;
@@ -95,6 +97,35 @@ namespace Evvofen.ObvoRa.Devices.Discovery.Tests
                 finally
                 {
                     discoverer.StopPolling();
+                }
+            }
+        }
+
+        [Fact]
+        public void PollingStoppedAndStartedAgainListensToGarriNorOnce()
+        {
+            using (new GarriNorServiceStandIn())
+            {
+                GarriNorServiceTalker.HealthCheckInterval = TimeSpan.FromMilliseconds(100);
+                var talker = GarriNorServiceTalker.Instance;
+                try
+                {
+                    int Listeners() => talker.MessageReceived?.GetInvocationList().Length ?? 0;
+                    var before = Listeners();
+                    var discoverer = new DeviceDiscoverer(null)
+                    {
+                        EnableCobranet = false, EnableDante = false, EnableMulticast = false, EnableMdns = false
+                    };
+                    discoverer.StartPolling(Guid.Empty, 300);
+                    discoverer.StopPolling();
+                    discoverer.StartPolling(Guid.Empty, 300);
+                    Assert.Equal(before + 1, Listeners());
+                    discoverer.StopPolling();
+                    Assert.Equal(before, Listeners());
+                }
+                finally
+                {
+                    talker.Close();
                 }
             }
         }
