@@ -351,8 +351,9 @@ namespace evvofen.tools.secureshell
                     using (var sshClient = new ScpClient(conInfo))
                     {
                         sshClient.Connect();
+                        Exception transferError = null;
                         sshClient.ErrorOccurred += (sender,e) => {
-                            throw new Exception(e.Exception.Message);
+                            transferError = e.Exception;
                         };
                         sshClient.Uploading += (sender, e) =>
                         {
@@ -362,6 +363,8 @@ namespace evvofen.tools.secureshell
 
                         string remoteFileAndPath = remoteFilePath + remoteFile;
                         sshClient.Upload(fileInfo, remoteFileAndPath);
+                        if (transferError != null)
+                            throw new Exception(transferError.Message);
                         sshClient.Disconnect();
                         bReturn = true;
                     }
@@ -398,7 +401,8 @@ namespace evvofen.tools.secureshell
                     string localFileName = fI.Name;
                     string localFilePath = localPath.FullName + "/";
                     
-                    UploadFile(ipAddress, uid, pwd, localFilePath, localFileName, localFileName, pathOnHost, out errMsg);
+                    if (!UploadFile(ipAddress, uid, pwd, localFilePath, localFileName, localFileName, pathOnHost, out errMsg))
+                        return false;
                 }
 
                 // Check if a subdirectory has a file to upload
@@ -406,7 +410,8 @@ namespace evvofen.tools.secureshell
 
                 foreach(DirectoryInfo dI in dInfo)
                 {
-                    UploadDirectoryToHost(ipAddress, uid, pwd, dI, pathOnHost, out errMsg);
+                    if (!UploadDirectoryToHost(ipAddress, uid, pwd, dI, pathOnHost, out errMsg))
+                        return false;
                 }
                 bReturn = true;
             }

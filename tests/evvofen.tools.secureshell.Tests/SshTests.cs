@@ -65,6 +65,19 @@ namespace evvofen.tools.secureshell.Tests
         }
 
         [Fact]
+        public void FolderUploadThatCannotBeWrittenFails()
+        {
+            // The file may lie in the folder itself or in a subfolder of it.
+            var inner = Directory.CreateDirectory(Path.Combine(_local, "outer", "inner"));
+            File.WriteAllText(Path.Combine(inner.FullName, "three.log"), "3");
+
+            Assert.False(NewSsh().UploadDirectoryToHost("127.0.0.1", SshServer.User, _server.Password, inner, "/nonexistent/", out var error));
+            Assert.Contains("UploadFile", error);
+            Assert.False(NewSsh().UploadDirectoryToHost("127.0.0.1", SshServer.User, _server.Password, inner.Parent, "/nonexistent/", out error));
+            Assert.Contains("UploadFile", error);
+        }
+
+        [Fact]
         public void MissingRemoteFileFailsWithAMessageNamingIt()
         {
             // The log puller tolerates a missing file by finding "no such" in the message.
