@@ -54,6 +54,22 @@ namespace Evvofen.ObvoRa.SMC.Web.Tests
         }
 
         [Fact]
+        public void A_telephone_prompt_is_also_saved_and_pushed_in_each_telephone_format()
+        {
+            var service = SmcWeb.Get<VACSDomainService>();
+            Upload(service, Take(0.5));
+
+            Assert.True(service.EndTakeFileUpload(3, "TAKE9100.wav", TakeTypes.TelephonePrompt).Success);
+
+            var saved = Path.Combine(Properties.Settings.Default.PATH_MESSAGES, "telephone", "8k", "TAKE9100.wav");
+            WAVFile.ReadHeaderInfo(saved, out var format, out _);
+            Assert.Equal(8000, format.SampleRate);
+            Assert.True(File.Exists(Path.Combine(Properties.Settings.Default.PATH_VACSROOT, "pushed", "3_telephone!16k_TAKE9100.wav")));
+            Assert.True(File.Exists(Path.Combine(Properties.Settings.Default.PATH_VACSROOT, "pushed", "3_TAKE9100.wav")));
+            Assert.True(service.BeginTakeFileDownload("TAKE9100.wav", TakeTypes.TelephonePrompt).Success);
+        }
+
+        [Fact]
         public void AdjustTakeFileVolume_scales_the_take_in_place()
         {
             var service = SmcWeb.Get<VACSDomainService>();

@@ -1309,7 +1309,7 @@ namespace Evvofen.ObvoRa.SMC.Web.Repositories
 						                 BitRate   = Default.Resampling_BitRate,
 						                 Frequency = Default.Resampling_Frequency
 					                 }));
-				else if (takeType == TakeTypes.TelephonePrompt)
+				if (takeType == TakeTypes.TelephonePrompt)
 				{
 					filesToSave.AddRange(ControllerInfoProvider.GetApplicationSettings().TelephoneFormats
 					                                           .Select(formatEntry => (Path.Combine(pushDir, String.Format("{0}_{1}!{2}_{3}", systemNumber,
