@@ -1,8 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 using System.Threading;
 using System.Xml.Linq;
+using Evvofen.ObvoRa.SMC.Web.Configurers.Interfaces;
+using Evvofen.ObvoRa.SMC.Web.Entities;
+using Evvofen.ObvoRa.SMC.Web.Repositories;
 using Evvofen.ObvoRa.SMC.Web.Services;
 using Xunit;
 
@@ -45,6 +51,43 @@ namespace Evvofen.ObvoRa.SMC.Web.Tests
             Assert.False(response.Success);
             Assert.Equal("Empty path", response.Message);
             Assert.Null(service.GetSystem());
+        }
+
+        /// <summary>Records each call to the controller configurer and answers it with success.</summary>
+        private sealed class ConfigurerCalls : RealProxy
+        {
+            public readonly List<string> Calls = new List<string>();
+
+            public ConfigurerCalls() : base(typeof(IControllerConfigurer)) { }
+
+            public override IMessage Invoke(IMessage msg)
+            {
+                var call = (IMethodCallMessage)msg;
+                lock (Calls) Calls.Add(call.MethodName + " " + string.Join(" ", call.InArgs));
+                return new ReturnMessage(GenericResponse.Succeed(), null, 0, call.LogicalCallContext, call);
+            }
+        }
+
+        [Fact]
+        public void The_vACS_service_is_started_again_when_the_lifeline_file_cannot_be_changed()
+        {
+            _ = SmcWeb.Root; // points the settings at the test folder
+            var configurer = new ConfigurerCalls();
+            var repository = new FileSystemXmlRepository((IControllerConfigurer)configurer.GetTransparentProxy(), null);
+            // a folder where the file should be: it can be neither deleted nor written as a file
+            var lifeline = Properties.Settings.Default.PATH_LIFELINEXML;
+            Directory.CreateDirectory(lifeline);
+            try
+            {
+                Assert.False(repository.DeleteLifelineXml().Success);
+                Assert.False(repository.SaveLifelineXml(new XElement("lifeline")).Success);
+
+                Assert.True(SpinWait.SpinUntil(() => { lock (configurer.Calls) return configurer.Calls.Count(c => c == "ControlService EVVOFEN vACS True") == 2; }, TimeSpan.FromSeconds(20)));
+            }
+            finally
+            {
+                Directory.Delete(lifeline);
+            }
         }
     }
 }

@@ -72,9 +72,9 @@ namespace Evvofen.ObvoRa.SMC.Web.Repositories
             try
             {
                 // The service is called with false before the system type and file change, then
-                // with true again 10 seconds later on a background task. The response returns
-                // before that second call. File.Delete does not throw when the file is already
-                // gone.
+                // with true again 10 seconds later on a background task, also when the change
+                // fails. The response returns before that second call. File.Delete does not throw
+                // when the file is already gone.
                 ControllerConfigurer.ControlService("EVVOFEN vACS", false);
                 ControllerConfigurer.SetSystemType("vACS");
                 File.Delete(Settings.Default.PATH_LIFELINEXML);
@@ -88,6 +88,11 @@ namespace Evvofen.ObvoRa.SMC.Web.Repositories
             catch (Exception ex)
             {
                 Logger.Exception(ex);
+                Task.Run(async () =>
+                {
+                    await Task.Delay(TimeSpan.FromSeconds(10));
+                    ControllerConfigurer.ControlService("EVVOFEN vACS", true);
+                });
                 return GenericResponse.Fail(ex.Message);
             }
         }
@@ -112,6 +117,11 @@ namespace Evvofen.ObvoRa.SMC.Web.Repositories
             catch (Exception ex)
             {
                 Logger.Exception(ex);
+                Task.Run(async () =>
+                {
+                    await Task.Delay(TimeSpan.FromSeconds(10));
+                    ControllerConfigurer.ControlService("EVVOFEN vACS", true);
+                });
                 // Unlike the other save methods, this failure carries no message.
                 return GenericResponse.Fail(null);
             }
