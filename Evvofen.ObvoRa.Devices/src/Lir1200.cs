@@ -191,9 +191,9 @@ namespace Evvofen.ObvoRa.Devices
 
         private void ReportReceived(string ip, ReportMessage<ButtonActivity> msg)
         {
-            // ReportReceived ignores the sender's ip, so this instance raises reports that arrive
-            // from any unit.
-            _logicInputStateChanged?.Invoke(this, new LogicInputStateChangedEventArgs(msg.Report.ButtonID, (msg.Report.Action == ButtonAction.Press)));
+            // Only reports from this unit's own IP are raised; reports from other units are ignored.
+            if (ip == IP?.ToString())
+                _logicInputStateChanged?.Invoke(this, new LogicInputStateChangedEventArgs(msg.Report.ButtonID, (msg.Report.Action == ButtonAction.Press)));
         }
 
         public virtual bool[] GetRelayStates()

@@ -215,7 +215,7 @@ namespace Evvofen.ObvoRa.Devices.Tests
         public void A_LIR_1200_still_gets_button_reports_after_another_ones_last_subscriber_leaves()
         {
             var first = new Lir1200((ILirService)null);
-            var second = new Lir1200((ILirService)null);
+            var second = new Lir1200((ILirService)null) { IP = IPAddress.Parse("127.0.0.9") };
             var pressed = new List<int>();
             EventHandler<LogicInputStateChangedEventArgs> ignore = (sender, e) => { };
             first.LogicInputStateChanged += ignore;
@@ -226,6 +226,45 @@ namespace Evvofen.ObvoRa.Devices.Tests
             _service.Push("127.0.0.9", report.ObjectID, report.MessageID, 501, report.GetFields());
 
             Assert.True(SpinWait.SpinUntil(() => { lock (pressed) return pressed.Contains(3); }, 5000));
+        }
+
+        [Fact]
+        public void A_LIR_1200_raises_only_the_button_reports_its_own_unit_sends()
+        {
+            var other = new Lir1200((ILirService)null) { IP = IPAddress.Parse("127.0.0.10") };
+            var own = new Lir1200((ILirService)null) { IP = IPAddress.Parse("127.0.0.11") };
+            var otherPressed = new List<int>();
+            var ownPressed = new List<int>();
+            other.LogicInputStateChanged += (sender, e) => { lock (otherPressed) otherPressed.Add(e.LogicInputNumber); };
+            own.LogicInputStateChanged += (sender, e) => { lock (ownPressed) ownPressed.Add(e.LogicInputNumber); };
+
+            var report = new ReportMessage<ButtonActivity> { Report = { Action = ButtonAction.Press, ButtonID = 4, DeviceID = 0x0103 } };
+            _service.Push("127.0.0.11", report.ObjectID, report.MessageID, 502, report.GetFields());
+
+            // The other unit subscribed first, so its handler has run by the time this one has.
+            Assert.True(SpinWait.SpinUntil(() => { lock (ownPressed) return ownPressed.Contains(4); }, 5000));
+            lock (otherPressed) Assert.Empty(otherPressed);
+        }
+
+        [Fact]
+        public async Task A_MS571C_found_on_the_network_reads_its_audio_module_MAC_when_initialized()
+        {
+            var station = new MS571C.MS571C { IP = IPAddress.Loopback };
+            var macID = station.ObjectSet.DeviceManager.CobranetMac.PropertyID.Value;
+            _service.Device = (objectID, messageID, fields) =>
+            {
+                var reply = new i24Message(new aesMETHOD_ID(messageID), new aesMESSAGE_ID(0), i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NORMAL_ACK,
+                    new aesOBJECT_ADDR(0, 0, 0), new aesOBJECT_ADDR(0, 0x0012, 0));
+                reply.Parameters.Add(new aesPROPERTY_ID(macID, aesPROPERTY_ID.PropertySizes.psLengthFollows));
+                reply.Parameters.Add(new UBYTE(6));
+                reply.Parameters.Add(new evvofenBitSet(new byte[] { 0x00, 0x1A, 0x2B, 0x3C, 0x4D, 0x5E }));
+                return reply.GarriNorFields;
+            };
+
+            Assert.True(await station.InitializeAsync());
+
+            Assert.Equal("001A2B3C4D5E", station.CobranetModule.Mac);
+            Assert.True(station.IsInitialized);
         }
     }
 }

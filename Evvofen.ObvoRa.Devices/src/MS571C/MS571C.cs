@@ -174,9 +174,9 @@ namespace Evvofen.ObvoRa.Devices.MS571C
         {
             get
             {
-                // Reading CobranetModule adds a module when the list is empty, so this is false
-                // only if the subunit list holds something other than a GenericCobranetDevice.
-                return CobranetModule != null;
+                // True only once the audio module's MAC is known; a module the constructor or
+                // getter added without one still needs InitializeAsync to read it.
+                return CobranetModule?.Mac != null;
             }
         }
         public async Task<bool> InitializeAsync()
