@@ -397,14 +397,19 @@ namespace Evvofen.ObvoRa.Devices
             {
                 SimpleResponse simpleResponse;
                 // With no valid sound card IP, the sound card section is left out of the upload.
-                // It is put back afterwards so local settings survive; if UpdateConfig throws, it
-                // is not restored.
+                // It is put back afterwards, even if UpdateConfig throws, so local settings survive.
                 if (SoundCardIP == null)
                 {
                     ASISoundcardConfigData temp = ASISoundCard;
                     _configdata.ASISoundcard = null;
-                    simpleResponse = ServiceClient.UpdateConfig(_configdata);
-                    _configdata.ASISoundcard = temp;
+                    try
+                    {
+                        simpleResponse = ServiceClient.UpdateConfig(_configdata);
+                    }
+                    finally
+                    {
+                        _configdata.ASISoundcard = temp;
+                    }
                 }
                 else
                 {
