@@ -276,7 +276,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 }
 
                 // Remove all local audio feeds that are not part of the device spec
-                foreach (var extra in audioFeeds.Where(s => s.DeviceIndex < 0 && !bgmIndexes.Contains(s.DeviceIndex)).ToList())
+                foreach (var extra in audioFeeds.Where(s => s.DeviceIndex < 0 && (choices == null || choices.All(c => c.Item1 != s.DeviceIndex))).ToList())
                     audioFeeds.Remove(extra);
                 
 
