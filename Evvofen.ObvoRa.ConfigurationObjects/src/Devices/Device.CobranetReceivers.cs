@@ -27,7 +27,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices {
             get {
                 // On a non-Cobranet system a stored list is emptied. DaeAp is excluded because its
                 // list belongs to its parent device.
-                if (!(this.ParentSystem?.IsCobranet ?? false) && this.receivers.Any() && Type != DeviceTypes.DaeAp) {
+                if (!(this.ParentSystem?.IsCobranet ?? false) && Type != DeviceTypes.DaeAp) {
                     this.receivers.Clear();
                     return this.receivers;
                 }
@@ -137,17 +137,17 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices {
                     }
                     case DeviceTypes.DaeAp: {
                         // Shares the parent's receiver list itself, not a copy. Changes made here
-                        // are changes to the parent. OwnerDevice is read without a null check. If
-                        // no parent matches, the device's own list is returned unchanged.
+                        // are changes to the parent. If there is no owner device or no parent
+                        // matches, the device's own list is returned unchanged.
                         var findParent = this.ParentSystem?.DeviceList.OfType<ICobranetReceiverOwner>();
-                        var parentDevice = findParent?.FirstOrDefault(owner => owner.ID == OwnerDevice.ID);
+                        var parentDevice = findParent?.FirstOrDefault(owner => owner.ID == OwnerDevice?.ID);
                         if (parentDevice != null) return parentDevice.Receivers;
                     }
                     break;
 
                     case DeviceTypes.Titan1800: {
                         var findParent = this.ParentSystem?.DeviceList.OfType<ICobranetReceiverOwner>();
-                        var parentDevice = findParent?.FirstOrDefault(owner => owner.ID == OwnerDevice.ID);
+                        var parentDevice = findParent?.FirstOrDefault(owner => owner.ID == OwnerDevice?.ID);
                         if (parentDevice != null) return parentDevice.Receivers;
                     }
                     break;
