@@ -94,12 +94,13 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Importers
                 }
                 Device toAdd = null;
                 // An existing device is reused only when both the MAC address and the type match.
-                // Otherwise a new device is created, so rows without a MAC always add a device.
+                // Otherwise a new device is created with the row's MAC, so rows without a MAC always
+                // add a device. The MAC is compared in the form Device.MACAddress stores it.
                 if (row.TryGetValue(ColMac.ToLower(), out val))
-                    toAdd = ConfigSystem.DeviceList.OfType<Device>().FirstOrDefault(d => d.MACAddress == val && d.Type == type);
+                    toAdd = ConfigSystem.DeviceList.OfType<Device>().FirstOrDefault(d => d.MACAddress == val.Replace(":", string.Empty).Replace("-", string.Empty).ToLower().Trim() && d.Type == type);
                 if (toAdd == null)
                 {
-                    toAdd = new Device(ConfigSystem, type.Value);
+                    toAdd = new Device(ConfigSystem, type.Value) { MACAddress = val };
                     ConfigSystem.DeviceList.Add(toAdd);
                 }
 
