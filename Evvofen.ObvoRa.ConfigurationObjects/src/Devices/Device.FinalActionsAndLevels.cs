@@ -25,16 +25,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 this.BuildActionList();
                 if (!builtActionSlots) this.BuildActionSlots();
 
-                // This runs lazily and only on the first enumeration, since clearedActions stays
-                // true afterwards; later enumerations skip the early exits and always reach the
-                // filters below.
-                if (!clearedActions)
-                {
-                    clearedActions = true;
-                    if (IsDefault)
-                    { if (!HasDefaultActions) yield break; }
-                    else if (!HasDeviceActions && Type != DeviceTypes.Input) yield break;
-                }
+                // The early exits are checked on every enumeration, so each one gives the same
+                // actions.
+                if (IsDefault)
+                { if (!HasDefaultActions) yield break; }
+                else if (!HasDeviceActions && Type != DeviceTypes.Input) yield break;
 
                 if (IsDefault)
                 {
