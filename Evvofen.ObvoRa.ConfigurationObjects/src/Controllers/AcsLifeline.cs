@@ -109,7 +109,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
         [Hidden]
         protected override AnnouncementControllerType ControllerType
         {
-            get { return AnnouncementControllerType.Lifeline; }
+            get { return AnnouncementControllerType.AcsLifeline; }
         }
         #endregion
 

@@ -78,7 +78,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 		[Hidden]
 		protected override AnnouncementControllerType ControllerType
 		{
-			get { return AnnouncementControllerType.REMOTE_5400; }
+			get { return AnnouncementControllerType.Remote5400; }
 		}
 
 		/// <summary>

@@ -82,7 +82,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
         }
 
         [Hidden]
-        protected override AnnouncementControllerType ControllerType => AnnouncementControllerType.REMOTE_8000;
+        protected override AnnouncementControllerType ControllerType => AnnouncementControllerType.Remote8000;
 
         [Hidden]
         public IEnumerable<IDevice> SystemDeviceList => base.ParentSystem?.DeviceList;

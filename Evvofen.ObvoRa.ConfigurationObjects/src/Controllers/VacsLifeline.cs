@@ -161,7 +161,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Controllers
 
 		[Hidden]
 		protected override AnnouncementControllerType ControllerType
-			=> AnnouncementControllerType.Lifeline;
+			=> AnnouncementControllerType.VacsLifeline;
 
 		[Hidden]
 		public string SoundCardIP
