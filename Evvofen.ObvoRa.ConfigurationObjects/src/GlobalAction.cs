@@ -160,7 +160,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
         public void ParseModel(Model.GlobalAction model)
         {
+            // The action built before the model named one leaves the list when the model's action
+            // replaces it; a model ActionID that names no action gets a new one.
+            var builtAction = this.OwnedAction;
             this.ActionID = model.ActionID;
+            if (builtAction != null && builtAction != this.OwnedAction) this.ParentSystem.RemoveAction(builtAction);
+            BuildActionSlots();
             // If the model carries an ID of 0, the next read allocates a fresh ID.
             this.ID = model.ID;
             this.Description = model.Description;
