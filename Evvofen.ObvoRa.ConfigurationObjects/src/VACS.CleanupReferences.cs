@@ -43,10 +43,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects
 
                 // Cleanup Presets from zoneSelectorAction on Default device.
                 IActionOwner zoneSelectorActionOwner = (IActionOwner)DefaultDeviceList.Single(dev => dev.ID == 17004);
-                // Every action on this owner that holds at least one zone number is removed,
-                // whether or not the zones exist.
+                // An action on this owner is removed only when none of its zone numbers names a
+                // zone that still exists.
+                List<int> existingZones = DeviceList.OfType<IZoneOwner>().SelectMany(zoneOwner => zoneOwner.Zones).Select(zone => zone.ZoneNumber).ToList();
                 List<VACSAction> zoneSelectorActions =
-                    zoneSelectorActionOwner.Actions.ToList().Where(act => act.ZoneNumbers.Count > 0).ToList();
+                    zoneSelectorActionOwner.Actions.ToList().Where(act => act.ZoneNumbers.Count > 0 && act.ZoneNumbers.All(num => !existingZones.Contains(num))).ToList();
                 foreach (VACSAction action in zoneSelectorActions)
                     zoneSelectorActionOwner.RemoveAction(action);
 
