@@ -21,10 +21,10 @@ public partial class VACS : EvvofenViewModelBase, IVacs, IToneTemplateOwner, IAc
 
     /// <summary>
     /// Rebuilds both tone collections from the model; a null list in the model leaves the matching
-    /// property null rather than empty.
+    /// property as it was.
     /// </summary>
     public void ParseToneScheduleModel(Model.Vacs model) {
-        ToneScheduleDays = model.ToneScheduleDays?.Select(d => {
+        if (model.ToneScheduleDays != null) ToneScheduleDays = model.ToneScheduleDays.Select(d => {
             // Each day and template gets this VACS as owner before parsing, so parsing can reach
             // back to it.
             var day = new ToneSchedules.DaySchedule(this);
@@ -32,7 +32,7 @@ public partial class VACS : EvvofenViewModelBase, IVacs, IToneTemplateOwner, IAc
             return (IDaySchedule)day;
         }).ToList();
 
-        ToneScheduleTemplates = model.ToneTemplates?.Select(t => {
+        if (model.ToneTemplates != null) ToneScheduleTemplates = model.ToneTemplates.Select(t => {
             var template = new ToneSchedules.ToneTemplate(this);
             template.ParseModel(t);
             return (IToneTemplate)template;

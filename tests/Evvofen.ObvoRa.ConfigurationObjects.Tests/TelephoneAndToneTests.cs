@@ -69,6 +69,15 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Tests
         }
 
         [Fact]
+        public void ReparsingToneSchedulesWithoutListsKeepsTheDays()
+        {
+            var vacs = new VACS();
+            var days = vacs.ToneScheduleDays;
+            vacs.ParseToneScheduleModel(new Model.Vacs());
+            Assert.Same(days, vacs.ToneScheduleDays);
+        }
+
+        [Fact]
         public void CancelledTrunkEditsRestoreStoredValues()
         {
             var trunk = new TrunkConfiguration(new VACS());
