@@ -153,9 +153,10 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Pages
         /// </summary>
         public override ITouchMicTemplatePage Clone()
         {
-            // The constructor builds default objects. They are cleared so the clone holds copies
-            // of this page's objects instead.
+            // The constructor builds default objects. They are cleared, with the actions their
+            // buttons registered, so the clone holds copies of this page's objects instead.
             var clone = new ButtonPageIntercomMonitor(Parent);
+            clone.CleanupReferences();
             clone.Objects.Clear();
             foreach (var obj in Objects)
             {
@@ -171,9 +172,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.MicTemplates.Touch.Pages
         /// <param name="model">TouchMicTemplatePage XML object</param>
         public override void ParseModel(TouchMicTemplatePageModel model)
         {
-            // Runs first, then every ActionButton is dropped and rebuilt from the model. Saved
-            // buttons therefore replace the ones the constructor created, and a model with no
-            // buttons leaves none.
+            // The actions of the buttons the constructor created leave the system with those
+            // buttons. The base then runs, and every ActionButton is dropped and rebuilt from the
+            // model. Saved buttons therefore replace the ones the constructor created, and a model
+            // with no buttons leaves none.
+            CleanupReferences();
             base.ParseModel(model);
             var actionButtons = Objects.OfType<ActionButton>().ToList();
             foreach (var actionButton in actionButtons)
