@@ -72,28 +72,26 @@ namespace Evvofen.ObvoRa.SMC.Web.Repositories
             try
             {
                 // The service is called with false before the system type and file change, then
-                // with true again 10 seconds later on a background task, also when the change
-                // fails. The response returns before that second call. File.Delete does not throw
-                // when the file is already gone.
+                // with true again 10 seconds later on a background task, started in finally so
+                // that it also follows a failed change. The response returns before that second
+                // call. File.Delete does not throw when the file is already gone.
                 ControllerConfigurer.ControlService("EVVOFEN vACS", false);
                 ControllerConfigurer.SetSystemType("vACS");
                 File.Delete(Settings.Default.PATH_LIFELINEXML);
-                Task.Run(async () =>
-                {
-                    await Task.Delay(TimeSpan.FromSeconds(10));
-                    ControllerConfigurer.ControlService("EVVOFEN vACS", true);
-                });
                 return GenericResponse.Succeed(null);
             }
             catch (Exception ex)
             {
                 Logger.Exception(ex);
+                return GenericResponse.Fail(ex.Message);
+            }
+            finally
+            {
                 Task.Run(async () =>
                 {
                     await Task.Delay(TimeSpan.FromSeconds(10));
                     ControllerConfigurer.ControlService("EVVOFEN vACS", true);
                 });
-                return GenericResponse.Fail(ex.Message);
             }
         }
 
@@ -107,23 +105,21 @@ namespace Evvofen.ObvoRa.SMC.Web.Repositories
                 ControllerConfigurer.SetSystemType("vACSLifeline");
                 UnlockFile(Settings.Default.PATH_LIFELINEXML);
                 lifelineDoc.Save(Settings.Default.PATH_LIFELINEXML);
-                Task.Run(async () =>
-                {
-                    await Task.Delay(TimeSpan.FromSeconds(10));
-                    ControllerConfigurer.ControlService("EVVOFEN vACS", true);
-                });
                 return GenericResponse.Succeed(null);
             }
             catch (Exception ex)
             {
                 Logger.Exception(ex);
+                // Unlike the other save methods, this failure carries no message.
+                return GenericResponse.Fail(null);
+            }
+            finally
+            {
                 Task.Run(async () =>
                 {
                     await Task.Delay(TimeSpan.FromSeconds(10));
                     ControllerConfigurer.ControlService("EVVOFEN vACS", true);
                 });
-                // Unlike the other save methods, this failure carries no message.
-                return GenericResponse.Fail(null);
             }
         }
 
