@@ -48,10 +48,10 @@ namespace Evvofen.Discover.ViewModels.Operations
             // Every edit that canExecute allows (both fields non-blank, one differing from the
             // device) triggers the command; with both fields initialised from the device,
             // construction itself fires nothing.
-            this.WhenAnyValue(x => x.Username, x => x.Password)
-                .Subscribe(async x =>
+            canExecute
+                .Subscribe(async allowed =>
                 {
-                    if (!string.IsNullOrWhiteSpace(x.Item1) && !string.IsNullOrWhiteSpace(x.Item2) && (DeviceObject.Username != x.Item1 || DeviceObject.Password != x.Item2))
+                    if (allowed)
                     {
                         try
                         {
