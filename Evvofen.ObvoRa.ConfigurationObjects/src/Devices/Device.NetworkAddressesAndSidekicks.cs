@@ -195,11 +195,16 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                     // it and trimming it. For example, "AA:BB-CC" becomes "aabbcc". The comparison
                     // above uses the raw value, so the same address typed in another format still
                     // counts as a change.
-                    macAddress = macAddress?.Replace(":", string.Empty).Replace("-", string.Empty).ToLower().Trim();
+                    macAddress = NormalizeMac(macAddress);
                     RaisePropertyChanged(() => MACAddress);
                 }
             }
         }
+
+        /// <summary>
+        /// The form MACAddress stores: separators removed, lower case, trimmed.
+        /// </summary>
+        internal static string NormalizeMac(string mac) => mac?.Replace(":", string.Empty).Replace("-", string.Empty).ToLower().Trim();
 
         public SidekickType? SidekickType1
         {

@@ -97,7 +97,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices.Importers
                 // Otherwise a new device is created with the row's MAC, so rows without a MAC always
                 // add a device. The MAC is compared in the form Device.MACAddress stores it.
                 if (row.TryGetValue(ColMac.ToLower(), out val))
-                    toAdd = ConfigSystem.DeviceList.OfType<Device>().FirstOrDefault(d => d.MACAddress == val.Replace(":", string.Empty).Replace("-", string.Empty).ToLower().Trim() && d.Type == type);
+                    toAdd = ConfigSystem.DeviceList.OfType<Device>().FirstOrDefault(d => d.MACAddress == Device.NormalizeMac(val) && d.Type == type);
                 if (toAdd == null)
                 {
                     toAdd = new Device(ConfigSystem, type.Value) { MACAddress = val };
