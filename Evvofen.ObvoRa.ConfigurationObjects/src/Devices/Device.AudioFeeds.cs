@@ -33,7 +33,6 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                 // rebuild.
                 SetCachedValue(() => AudioFeeds, audioFeeds);
 
-                var bgmIndexes = new List<int>();
                 //BGM starts at index 1 unless configured otherwise
                 var first = FirstBGMInput ?? 1;
                 if(NumChannels.HasValue)
@@ -61,9 +60,6 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
                         int index = i + first;
                         // channels beyond the analog inputs of the device are skipped
                         if (NumberOfAnalogIns != null && index > NumberOfAnalogIns.Value) continue;
-                        // bgmIndexes records every channel index that passed the analog-input
-                        // limit. It stays empty when NumChannels is null.
-                        bgmIndexes.Add(index);
                         // An existing feed at this index is reused, so bindings to it survive a
                         // rebuild. Only its FeedType is overwritten below.
                         var source = audioFeeds.FirstOrDefault(f => f.DeviceIndex == index);

@@ -635,7 +635,6 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices
         private bool builtActionSlots;
         private int? bus;
         private ObservableCollection<IIntercomButtonAction> buttonActions;
-        private bool clearedActions;
         private RtpCodec? codec;
         private int? commandPort;
         private CoController currentlySelectedCoController;
