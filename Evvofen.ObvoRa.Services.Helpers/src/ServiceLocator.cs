@@ -226,9 +226,8 @@ namespace Evvofen.ObvoRa.Services.Helpers
                     // Skips endpoints without a port, such as announced pipe or UDP addresses.
                     if (metadata.Address.Uri.Port > 0)
                     {
-                        // IPAddress.Parse throws on a host name. That exception lands in the catch
-                        // below and drops every endpoint found, leaving an empty result.
-                        var ipEndpoint = new IPEndPoint(IPAddress.Parse(metadata.Address.Uri.Host),
+                        // A host name is resolved; an IP address is taken as it is.
+                        var ipEndpoint = new IPEndPoint(Dns.GetHostAddresses(metadata.Address.Uri.Host)[0],
                                                         metadata.Address.Uri.Port);
 
                         result.Add(ipEndpoint);
@@ -314,7 +313,7 @@ namespace Evvofen.ObvoRa.Services.Helpers
                     // Make sure the service is listening.
                     if (metadata.Address.Uri.Port > 0)
                     {
-                        var endpoint = new IPEndPoint(IPAddress.Parse(metadata.Address.Uri.Host),
+                        var endpoint = new IPEndPoint(Dns.GetHostAddresses(metadata.Address.Uri.Host)[0],
                                                       metadata.Address.Uri.Port);
 
                         ThreadPool.QueueUserWorkItem(raiseEvent.Invoke, new Tuple<Type, IPEndPoint>(contract, endpoint));
