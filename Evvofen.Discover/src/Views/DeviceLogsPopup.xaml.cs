@@ -82,9 +82,8 @@ namespace Evvofen.Discover.Views
                 // another one.
                 ViewModel.PagerModel.PropertyChanged += (_, e) =>
                 {
-                    // Only SortName changes redraw the indicators; a SortDirection change alone
-                    // does not pass this check.
-                    if (e.PropertyName != nameof(ViewModel.PagerModel.SortName))
+                    // SortName and SortDirection changes redraw the indicators.
+                    if (e.PropertyName != nameof(ViewModel.PagerModel.SortName) && e.PropertyName != nameof(ViewModel.PagerModel.SortDirection))
                         return;
                     UpdateSortIndicators();
                 };
