@@ -1,5 +1,6 @@
 using Evvofen.ObvoRa.LiveFeed.Messages;
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -385,7 +386,8 @@ namespace Evvofen.ObvoRa.LiveFeed
 
                 MessageArgs = new SocketAsyncEventArgs();
                 MessageArgs.RemoteEndPoint = new DnsEndPoint( Host, PortNumber );
-                // MessageSocket is still null at this point, so the token is always null.
+                // MessageSocket is still null at this point, so the token starts null; the
+                // connect sets it to the list of bytes waiting for their ETX.
                 MessageArgs.UserToken = MessageSocket;
 
                 // Every later connect and receive completion for this category arrives through
@@ -525,10 +527,11 @@ namespace Evvofen.ObvoRa.LiveFeed
                         if ( PassThru.LastOperation == SocketAsyncOperation.Connect )
                         {
                             // Allocated once per connection; each receive reads at most 10000
-                            // bytes, and a message split across two reads is parsed as two pieces.
+                            // bytes, and bytes after the last ETX wait in the token for the next read.
                             byte[] buffer = new byte[ 10000 ];
 
                             StaticArgs.SetBuffer( buffer, 0, buffer.Length );
+                            StaticArgs.UserToken = new List<byte>();
                             socket.ReceiveAsync( StaticArgs );
                         }
 
@@ -543,12 +546,17 @@ namespace Evvofen.ObvoRa.LiveFeed
                                 throw new SocketException( 10101 );
                             }
 
-                            else if ( PassThru.BytesTransferred > 3 )
+                            var pending = (List<byte>)StaticArgs.UserToken;
+                            pending.AddRange( new ArraySegment<byte>( PassThru.Buffer, PassThru.Offset, PassThru.BytesTransferred ) );
+                            int end = pending.LastIndexOf( 3 ) + 1;
+
+                            if ( end > 0 )
                             {
-                                // Reads shorter than 4 bytes are skipped without parsing, and the
-                                // next receive is still posted.
-                                var messages =  LiveFeedMessage.CreateEVVOFENLiveFeedMessages( Encoding.UTF8.GetString( PassThru.Buffer, PassThru.Offset,
-                                   PassThru.BytesTransferred ).Trim() );
+                                // Only whole messages, up to the last ETX, are parsed; the rest
+                                // stays pending, and the next receive is still posted.
+                                var text = Encoding.UTF8.GetString( pending.ToArray(), 0, end ).Trim();
+                                pending.RemoveRange( 0, end );
+                                var messages =  LiveFeedMessage.CreateEVVOFENLiveFeedMessages( text );
                                 
                                 foreach (var i in messages ) 
                                 {
