@@ -99,6 +99,13 @@ namespace Evvofen.Garrinor.I24.Tests
         }
 
         [Fact]
+        public void DspScaler_UnityKeepsItsSign()
+        {
+            Assert.Equal(127 / 128d, new evvofenSCALER1(1.0).Value);
+            Assert.Equal(32767 / 32768d, new evvofenSCALER2(1.0).Value);
+        }
+
+        [Fact]
         public void ShortBuffer_IsRefused()
         {
             var error = Assert.Throws<Exception>(() => new i24Message(new byte[22]));

@@ -333,8 +333,8 @@ namespace Evvofen.Garrinor.I24.Types {
         public evvofenRATIO3(byte[] data) : base(data) {}
     }
     /// <summary>
-    /// Signed scale factor in 1/128 steps. 1.0 encodes as 128, which wraps to -128 through the
-    /// sbyte cast.
+    /// Signed scale factor in 1/128 steps. 1.0 encodes as 128, which is beyond the sbyte range and
+    /// is stored as 127, the largest step.
     /// </summary>
     public class evvofenSCALER1 : SBYTE {
         public const byte TypeID = 157;
@@ -348,7 +348,7 @@ namespace Evvofen.Garrinor.I24.Types {
             set {
                 double v = value;
                 v *= 128.0d;
-                ((SBYTE)this).Value = (sbyte)v;
+                ((SBYTE)this).Value = (sbyte)Math.Min(v, sbyte.MaxValue);
             }
         }
         
@@ -377,7 +377,7 @@ namespace Evvofen.Garrinor.I24.Types {
             set {
                 double v = value;
                 v *= 32768;
-                ((SWORD)this).Value = (Int16)v;
+                ((SWORD)this).Value = (Int16)Math.Min(v, Int16.MaxValue);
             }
         }
         
