@@ -770,47 +770,57 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                     if (pollTimes.Count == MissedPollCycles)
                     {
                         System.Diagnostics.Debug.WriteLine("ListPollCount equals missedpollcycles");
-                        if (DiscoveredDevices != null)
+                        // Discovery tasks add devices under the same semaphore, so none is added
+                        // while this cycle walks and trims the lists.
+                        await _syncObject.WaitAsync().ConfigureAwait(false);
+                        try
                         {
-                            var offlineDevs = DiscoveredDevices.Where(a => (a.LastResponse < pollTimes.Peek()))
-                                .ToList();
-                            // Dante modules use a tighter limit of two intervals, for example 10
-                            // seconds at intervalMs 5000, independent of the queue.
-                            offlineDevs.AddRange(DiscoveredDevices.OfType<IDanteModule>().Cast<IDevice>().Where(danteDev =>
-                                !offlineDevs.Contains(danteDev) &&
-                                danteDev.LastResponse < DateTime.Now - TimeSpan.FromMilliseconds(2 * intervalMs)));
-
-                            offlineDevs.ForEach(a =>
+                            if (DiscoveredDevices != null)
                             {
-                                DiscoveredDevices.Remove(a);
-                                System.Diagnostics.Debug.WriteLine("Removing {0}", a);
-                                System.Diagnostics.Debug.WriteLine("Removing device {0}",
-                                    a.IP);
+                                var offlineDevs = DiscoveredDevices.Where(a => (a.LastResponse < pollTimes.Peek()))
+                                    .ToList();
+                                // Dante modules use a tighter limit of two intervals, for example 10
+                                // seconds at intervalMs 5000, independent of the queue.
+                                offlineDevs.AddRange(DiscoveredDevices.OfType<IDanteModule>().Cast<IDevice>().Where(danteDev =>
+                                    !offlineDevs.Contains(danteDev) &&
+                                    danteDev.LastResponse < DateTime.Now - TimeSpan.FromMilliseconds(2 * intervalMs)));
 
-                                // Offline events are raised on pool threads so subscribers run
-                                // outside this loop and do not slow the next cycle.
-                                Task.Run(() =>
+                                offlineDevs.ForEach(a =>
                                 {
-                                    DevicesChanged?.Invoke(this,
-                                        new DeviceFoundEventArgs(DiscoveryAction.Remove, a));
-                                }).Forget();
-                            });
+                                    DiscoveredDevices.Remove(a);
+                                    System.Diagnostics.Debug.WriteLine("Removing {0}", a);
+                                    System.Diagnostics.Debug.WriteLine("Removing device {0}",
+                                        a.IP);
+
+                                    // Offline events are raised on pool threads so subscribers run
+                                    // outside this loop and do not slow the next cycle.
+                                    Task.Run(() =>
+                                    {
+                                        DevicesChanged?.Invoke(this,
+                                            new DeviceFoundEventArgs(DiscoveryAction.Remove, a));
+                                    }).Forget();
+                                });
+                            }
+
+                            if (UnreachableDevices != null)
+                            {
+                                // Unreachable entries age out on the same cut-off as online devices.
+                                var old = UnreachableDevices.Where(a => pollTimes.Peek() > a.LastResponse)
+                                    .ToList();
+                                old.ForEach(a =>
+                                {
+                                    UnreachableDevices.Remove(a);
+                                    Task.Run(() =>
+                                    {
+                                        UnreachableDevicesChanged?.Invoke(this,
+                                            new UnreachableDeviceFoundEventArgs(UnreachableDeviceAction.Remove, a));
+                                    }).Forget();
+                                });
+                            }
                         }
-
-                        if (UnreachableDevices != null)
+                        finally
                         {
-                            // Unreachable entries age out on the same cut-off as online devices.
-                            var old = UnreachableDevices.Where(a => pollTimes.Peek() > a.LastResponse)
-                                .ToList();
-                            old.ForEach(a =>
-                            {
-                                UnreachableDevices.Remove(a);
-                                Task.Run(() =>
-                                {
-                                    UnreachableDevicesChanged?.Invoke(this,
-                                        new UnreachableDeviceFoundEventArgs(UnreachableDeviceAction.Remove, a));
-                                }).Forget();
-                            });
+                            _syncObject.Release();
                         }
 
 
@@ -1419,19 +1429,28 @@ namespace Evvofen.ObvoRa.Devices.Discovery
                     CobraNetDeviceDiscovered(e.IpAddress, e.MacAddress.ToString());
                 else
                 {
-                    var found = UnreachableDevices.FirstOrDefault(d =>
-                        ScrubMac(d.Mac?.ToString()) == ScrubMac(e.MacAddress?.ToString()));
-                    if (found == null)
+                    // The polling loop ages this list under the same semaphore.
+                    _syncObject.Wait();
+                    try
                     {
-                        found = new UnreachableDevice(e.MacAddress, e.IpAddress);
-                        UnreachableDevices.Add(found);
-                        UnreachableDevicesChanged?.Invoke(this,
-                            new UnreachableDeviceFoundEventArgs(UnreachableDeviceAction.Add, found));
-                    }
+                        var found = UnreachableDevices.FirstOrDefault(d =>
+                            ScrubMac(d.Mac?.ToString()) == ScrubMac(e.MacAddress?.ToString()));
+                        if (found == null)
+                        {
+                            found = new UnreachableDevice(e.MacAddress, e.IpAddress);
+                            UnreachableDevices.Add(found);
+                            UnreachableDevicesChanged?.Invoke(this,
+                                new UnreachableDeviceFoundEventArgs(UnreachableDeviceAction.Add, found));
+                        }
 
-                    // The timestamp is refreshed on every report so the polling loop's cut-off
-                    // does not remove entries that are still announcing.
-                    found.LastResponse = DateTime.Now;
+                        // The timestamp is refreshed on every report so the polling loop's cut-off
+                        // does not remove entries that are still announcing.
+                        found.LastResponse = DateTime.Now;
+                    }
+                    finally
+                    {
+                        _syncObject.Release();
+                    }
                 }
             }
             catch (Exception ex)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Evvofen.Dante.Api.Contracts.Dante;
 using Evvofen.Garrinor;
@@ -66,6 +67,39 @@ namespace Evvofen.ObvoRa.Devices.Discovery.Tests
                     WaitFor(() => events.Any(e => e.Action == DiscoveryAction.Remove));
                     Assert.Same(other, events.Single(e => e.Action == DiscoveryAction.Remove).Device);
                     Assert.Same(na, discoverer.DiscoveredDevices.Single());
+                }
+                finally
+                {
+                    discoverer.StopPolling();
+                }
+            }
+        }
+
+        [Fact]
+        public void PollingAgesNoDeviceWhileADiscoveryTaskIsAddingOne()
+        {
+            using (var service = new DanteServiceStandIn(17436))
+            {
+                service.Devices["other-0d0e0f"] = Device("other-0d0e0f", "Some Other Model", "127.0.0.3", "00:1d:c1:0d:0e:0f");
+                var discoverer = new DeviceDiscoverer("http://127.0.0.1:17436/dante")
+                {
+                    EnableCobranet = false, EnableIednet = false, EnableMulticast = false, EnableMdns = false, MissedPollCycles = 2
+                };
+                var events = new ConcurrentQueue<DeviceFoundEventArgs>();
+                discoverer.DevicesChanged += (s, e) => events.Enqueue(e);
+                discoverer.StartPolling(Guid.Empty, 300);
+                try
+                {
+                    WaitFor(() => discoverer.DiscoveredDevices.ToList().Count == 1);
+                    // A discovery task holds this semaphore while it looks up and adds a device.
+                    var adding = (SemaphoreSlim)typeof(DeviceDiscoverer).GetField("_syncObject", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(discoverer);
+                    adding.Wait();
+                    service.Devices.Clear();
+                    Thread.Sleep(2000);
+                    Assert.Single(discoverer.DiscoveredDevices);
+                    adding.Release();
+                    WaitFor(() => events.Any(e => e.Action == DiscoveryAction.Remove));
+                    Assert.Empty(discoverer.DiscoveredDevices);
                 }
                 finally
                 {
