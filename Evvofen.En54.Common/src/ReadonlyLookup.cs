@@ -85,8 +85,8 @@ namespace Evvofen.En54.Common
 
         public int Count
         {
-            // Count is the slot count, including empty slots, not the number of keys.
-            get { return values.Length; }
+            // Count is the number of keys, not the slot count, so a copy holds only the entries.
+            get { return Keys.Count; }
         }
 
         public bool IsReadOnly

@@ -50,5 +50,13 @@ namespace Evvofen.En54.Common.Tests
             Assert.Throws<KeyNotFoundException>(() => lookup[3]);
             Assert.Throws<NotSupportedException>(() => lookup[2] = 1);
         }
+
+        [Fact]
+        public void CopyingALookupGivesOnlyItsEntries()
+        {
+            var lookup = new ReadonlyLookup<int>(new[] { new KeyValuePair<int, int>(2, 20), new KeyValuePair<int, int>(5, 50) });
+
+            Assert.Equal(new[] { new KeyValuePair<int, int>(2, 20), new KeyValuePair<int, int>(5, 50) }, new List<KeyValuePair<int, int>>(lookup));
+        }
     }
 }
