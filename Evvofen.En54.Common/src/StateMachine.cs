@@ -17,6 +17,8 @@ namespace Evvofen.En54.Common
 
         private bool _disposed;
         private CancellationTokenSource _periodicStateMovementCanceller;
+        // Held while the list is changed or walked, so scheduling and the polling task take turns.
+        private readonly object _machinesLock = new object();
         
         protected StateMachineDriver(TimeSpan operatingFrequency)
         {
@@ -31,12 +33,15 @@ namespace Evvofen.En54.Common
                 return;
             }
 
-            _periodicStateMovementCanceller?.Cancel();
-            _periodicStateMovementCanceller = null;
-            
-            foreach (var disposableMachine in StateMachines.OfType<IDisposable>())
+            lock (_machinesLock)
             {
-                disposableMachine.Dispose();
+                _periodicStateMovementCanceller?.Cancel();
+                _periodicStateMovementCanceller = null;
+                
+                foreach (var disposableMachine in StateMachines.OfType<IDisposable>())
+                {
+                    disposableMachine.Dispose();
+                }
             }
 
             _disposed = true;
@@ -47,23 +52,28 @@ namespace Evvofen.En54.Common
         /// </summary>
         protected void ScheduleStateMachine(TMachine entity)
         {
-            StateMachines.Add(entity);
-            StateMachines.Sort();
-            
-            // Only one polling task runs at a time; it is started again here after an earlier stop
-            // once the list emptied.
-            if (_periodicStateMovementCanceller == null)
+            lock (_machinesLock)
             {
-                _periodicStateMovementCanceller = new CancellationTokenSource();
-                Task.Run(() =>
+                StateMachines.Add(entity);
+                StateMachines.Sort();
+                
+                // Only one polling task runs at a time; it is started again here after an earlier stop
+                // once the list emptied.
+                if (_periodicStateMovementCanceller == null)
                 {
-                    // WaitOne returns true once cancelled, which ends the loop; otherwise it times
-                    // out after one period, so the first move comes one period after scheduling.
-                    while (!_periodicStateMovementCanceller.Token.WaitHandle.WaitOne(_operatingFrequency))
+                    _periodicStateMovementCanceller = new CancellationTokenSource();
+                    // Each task waits on its own token, which a later task's source does not replace.
+                    var token = _periodicStateMovementCanceller.Token;
+                    Task.Run(() =>
                     {
-                        PeriodicStateMovement();
-                    }
-                });
+                        // WaitOne returns true once cancelled, which ends the loop; otherwise it times
+                        // out after one period, so the first move comes one period after scheduling.
+                        while (!token.WaitHandle.WaitOne(_operatingFrequency))
+                        {
+                            lock (_machinesLock) PeriodicStateMovement();
+                        }
+                    });
+                }
             }
         }
 
@@ -133,6 +143,8 @@ namespace Evvofen.En54.Common
                 return;
             }
             
+            // A running task cannot be disposed of, so its handlers are waited for, or run here.
+            lock (_transitionLock) ProcessPendingTransitions();
             Helpers.DisposeAndNull(ref _transitionTask);
             _disposed = true;
         }

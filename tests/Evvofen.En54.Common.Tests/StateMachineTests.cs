@@ -76,15 +76,33 @@ namespace Evvofen.En54.Common.Tests
             Assert.Equal(new[] { "enter a", "exit a", "enter b" }, context.Log);
         }
 
+        [Fact]
+        public void DisposingWhileTheWorkerRunsTheHandlersWaitsForThem()
+        {
+            var context = new Context();
+            var a = new State("a") { ExitDelay = 300 };
+            var b = new State("b");
+            context.Machine = new StateMachine<Context, State>(context);
+            context.Machine.Initialize(a);
+
+            context.Machine.Transition(a, b);
+            Thread.Sleep(100); // the worker is inside a's OnExit
+            context.Machine.Dispose();
+
+            Assert.True(b.Entered.IsSet);
+        }
+
         private class Machine : IDrivenStateMachine, IComparable<Machine>, IDisposable
         {
             public int Order;
             public int MovesLeft;
             public int Moves;
             public bool Disposed;
+            public ManualResetEventSlim Gate;
 
             public void MoveState(out bool endReached)
             {
+                Gate?.Wait();
                 Moves++;
                 endReached = --MovesLeft <= 0;
             }
@@ -119,6 +137,28 @@ namespace Evvofen.En54.Common.Tests
             Assert.Equal(2, quick.Moves);
             Assert.Equal(4, slow.Moves);
             Assert.True(quick.Disposed && slow.Disposed);
+            driver.Dispose();
+        }
+
+        [Fact]
+        public void DriverKeepsAMachineScheduledWhileItMovesTheOthers()
+        {
+            var driver = new Driver();
+            var gate = new ManualResetEventSlim();
+            var busy = new Machine { Order = 1, MovesLeft = 1, Gate = gate };
+            var added = new Machine { Order = 0, MovesLeft = 1 };
+            driver.Schedule(busy);
+            Thread.Sleep(100); // the driver is inside busy's move
+            var scheduling = System.Threading.Tasks.Task.Run(() => driver.Schedule(added));
+            Thread.Sleep(100);
+            gate.Set();
+
+            Assert.True(driver.Removed.TryTake(out var first, 5000));
+            Assert.True(driver.Removed.TryTake(out var second, 5000));
+
+            Assert.Same(busy, first);
+            Assert.Same(added, second);
+            Assert.True(scheduling.Wait(5000));
             driver.Dispose();
         }
     }
