@@ -21,6 +21,7 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
     {
         public event EventHandler ToneEventClassChanged;
         private ToneEvent beginEditSelf;
+        private TimeSpan? beginEditTime;
         private int? changeID;
         private BellStatus? status;
         private int? templateID;
@@ -628,6 +629,9 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
                 // This is a shallow copy. Its getters still read the same Day and template objects
                 // through the copied IDs.
                 beginEditSelf = base.MemberwiseClone() as ToneEvent;
+                // The copy would read the time from the live change, so the change's own time is
+                // kept apart.
+                beginEditTime = Change?.Time;
                 (this.Tone as IEditableObject)?.BeginEdit();
             }
         }
@@ -647,6 +651,11 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.ToneSchedules
                 this.Take = beginEditSelf.Take;
                 this.ZoneGroup = beginEditSelf.ZoneGroup;
                 this.Name = beginEditSelf.Name;
+                // A change that had no time of its own goes back to the tone's time.
+                if (beginEditTime != null)
+                    this.Time = (TimeSpan)beginEditTime;
+                else if (Change?.Time != null)
+                    DefaultTime_Execute();
             }
             (this.Tone as IEditableObject)?.CancelEdit();
             // The snapshot is cleared even when none was taken, so the next BeginEdit starts a new
