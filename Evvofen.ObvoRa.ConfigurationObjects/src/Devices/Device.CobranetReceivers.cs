@@ -97,13 +97,12 @@ namespace Evvofen.ObvoRa.ConfigurationObjects.Devices {
                         var breakoutReceiversWithParent = false;
                         // Applies only to a DVIR with no owner device, when the system has more
                         // than one DVIR2. firstReceiverType is the 1-based place of this device
-                        // among the DVIR2s sorted by ID. If this device is not a DVIR2, IndexOf
-                        // gives -1, the value becomes 0 and no case applies.
+                        // among the local system's DVIRs sorted by ID.
                         if (OwnerDeviceID == -1) { //Routes also need to be updated if the owner device ID has changed. (e.g. the second DVIR2 on a system)
                             if (ParentSystem?.LocalSystem.DeviceList.Count(d => d.Type == DeviceTypes.DVIR2) > 1) {
                                 breakoutReceiversWithParent = true;
                                 firstReceiverType = ParentSystem.LocalSystem.DeviceList
-                                                                .Where(d => d.Type == DeviceTypes.DVIR2)
+                                                                .Where(d => d.Type == DeviceTypes.DVIR)
                                                                 .OrderBy(d => d.ID)
                                                                 .ToList()
                                                                 .IndexOf(this) + 1;
