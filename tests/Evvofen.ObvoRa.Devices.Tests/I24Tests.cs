@@ -139,6 +139,49 @@ namespace Evvofen.ObvoRa.Devices.Tests
             Assert.Equal(2, sent[15]);
         }
 
+        /// <summary>
+        /// Answers the input router's connection array with 32 rows of 8 bytes, all zero but the
+        /// given ones, and a property read with bundle 0.
+        /// </summary>
+        private void RouterHolds(Dictionary<int, byte[]> rows) => _service.Device = (objectID, messageID, fields) =>
+        {
+            var reply = new i24Message(new aesMETHOD_ID(messageID), new aesMESSAGE_ID(0), i24TransportStatus.tstat_ACK, i24MessageStatus.mstat_NORMAL_ACK,
+                new aesOBJECT_ADDR(0, 0, 0), new aesOBJECT_ADDR(0, 0x0012, 0));
+            if (messageID == (ushort)new MatrixRouter(0xEEAC).GetConnectionMethod.MethodID)
+            {
+                reply.Parameters.AddRange(new I24DataType[] { new UBYTE(32), new UBYTE(64), new UBYTE(32), new UBYTE(8) });
+                for (int i = 0; i < 32; i++)
+                    reply.Parameters.Add(new evvofenBitSet(rows.TryGetValue(i, out var row) ? row : new byte[8]));
+            }
+            else
+            {
+                reply.Parameters.Add(new aesPROPERTY_ID(new aesPROPERTY_ID(new[] { fields[14], fields[15] }).Value, aesPROPERTY_ID.PropertySizes.psTwoBytes));
+                reply.Parameters.Add(new UWORD(0));
+            }
+            return reply.GarriNorFields;
+        };
+
+        [Fact]
+        public async Task A_Titan_channel_whose_PGM_and_BGM_rows_are_disconnected_reads_no_source()
+        {
+            var channel = new TitanT9160 { IP = IPAddress.Loopback }[1];
+            RouterHolds(new Dictionary<int, byte[]>());
+
+            Assert.Equal(0, await channel.GetPgmChannelAsync());
+            Assert.Equal(0, (await channel.GetBgmSourceAsync()).Channel);
+        }
+
+        [Fact]
+        public async Task A_Titan_DSP_channel_reads_its_BGM_source_from_the_output_it_is_routed_to()
+        {
+            var channel = new TitanT9008DSP { IP = IPAddress.Loopback }[1];
+            // Input 28 (bit 27) on output 1, the output a DSP channel 1 routes its BGM to: network
+            // channel 1.
+            RouterHolds(new Dictionary<int, byte[]> { [0] = new byte[] { 0, 0, 0, 0x08, 0, 0, 0, 0 } });
+
+            Assert.Equal(1, (await channel.GetBgmSourceAsync()).Channel);
+        }
+
         [Theory]
         [InlineData(102, FilterTypes.HighPass, 24, false)]
         [InlineData(101, FilterTypes.LowPass, 12, false)]

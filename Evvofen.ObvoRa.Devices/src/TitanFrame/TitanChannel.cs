@@ -135,9 +135,9 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
 
             // The row bytes are reversed and read as one big-endian hex number; the highest set
             // bit gives the source index. Example: value 0x10 has bit 4 set, log2 gives 4, plus
-            // one gives source 5. A row of all zeros makes the log negative infinity, so the
-            // result is not a valid source.
-            byte requested = (byte)((int)Math.Log(ulong.Parse(BitConverter.ToString(byteVal).Replace("-", string.Empty), System.Globalization.NumberStyles.HexNumber), 2) + 1);
+            // one gives source 5. A row of all zeros has no connection and gives 0, no source.
+            ulong decoded = ulong.Parse(BitConverter.ToString(byteVal).Replace("-", string.Empty), System.Globalization.NumberStyles.HexNumber);
+            byte requested = decoded == 0 ? (byte)0 : (byte)((int)Math.Log(decoded, 2) + 1);
 
             // Sources 1 to 16 are local zones and are returned as negative numbers, sources above
             // 27 are network channels counted from 1, and anything from 17 to 27 reads as 0.
@@ -254,11 +254,14 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
         {
             CobranetAudioSource source = new() { Bundle = (ushort)(await Owner.ObjectSet.Receivers.ElementAt(15).BundleNumber.GetAsync().ConfigureAwait(false)) };
 
-            // Row ChannelNumber + 15 is output ChannelNumber + 16 in zero-based form, so it is the
-            // BGM input row; the DSP offset of 0 is not applied here.
-            byte[] byteVal = (await Owner.ObjectSet.InputRouter.GetConnectionMethod.GetAllRowsAsync().ConfigureAwait(false))[ChannelNumber + 15].Reverse().ToArray();
+            // Rows are zero-based, so output ChannelNumber + 16, the BGM input, is row
+            // ChannelNumber + 15; a DSP frame routes BGM to the channel's own output, offset 0.
+            int bgmOffset = Owner is ITitanZoneDevice<Configuration.I24.ObjectSets.TitanDSP8Objects, ITitanChannel> ? 0 : 16;
+            byte[] byteVal = (await Owner.ObjectSet.InputRouter.GetConnectionMethod.GetAllRowsAsync().ConfigureAwait(false))[ChannelNumber + bgmOffset - 1].Reverse().ToArray();
 
-            byte requested = (byte)((int)Math.Log(ulong.Parse(BitConverter.ToString(byteVal).Replace("-", string.Empty), System.Globalization.NumberStyles.HexNumber), 2) + 1);
+            // A row of all zeros has no connection and gives 0, no source.
+            ulong decoded = ulong.Parse(BitConverter.ToString(byteVal).Replace("-", string.Empty), System.Globalization.NumberStyles.HexNumber);
+            byte requested = decoded == 0 ? (byte)0 : (byte)((int)Math.Log(decoded, 2) + 1);
 
             if (requested < 17) // Host source
                 source.Channel = -requested;
