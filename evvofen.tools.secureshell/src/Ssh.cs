@@ -214,6 +214,11 @@ namespace evvofen.tools.secureshell
                 content = ex.Message;
                 errMsg = ErrorMessage(ClassLocation, "GetFile", ex);
             }
+            finally
+            {
+                _scpClient?.Dispose();
+                _scpClient = null;
+            }
             return content;
         }
         public static string GetFileFromHost(string host, string user, string password, string runCommand, out string errMsg)
@@ -255,6 +260,11 @@ namespace evvofen.tools.secureshell
             {
                 errorMsg = ErrorMessage(ClassLocation, "DownloadFile", ex);
             }
+            finally
+            {
+                _scpClient?.Dispose();
+                _scpClient = null;
+            }
             return bReturn;
         }
         public static bool DownloadFileFromHost(string host, string user, string password, string remoteFileAndPath, string localFileAndPath, out string errorMsg)
@@ -294,6 +304,11 @@ namespace evvofen.tools.secureshell
             catch(Exception ex)
             {
                 errorMsg = ErrorMessage(ClassLocation, "DownloadFile", ex);
+            }
+            finally
+            {
+                _scpClient?.Dispose();
+                _scpClient = null;
             }
             return bReturn;
         }
@@ -410,7 +425,10 @@ namespace evvofen.tools.secureshell
 
                 foreach(DirectoryInfo dI in dInfo)
                 {
-                    if (!UploadDirectoryToHost(ipAddress, uid, pwd, dI, pathOnHost, out errMsg))
+                    // A subdirectory goes to a folder of its name on the host, made when missing
+                    string subPathOnHost = pathOnHost + dI.Name + "/";
+                    ConnectRunCommand(ipAddress, uid, pwd, "mkdir -p '" + subPathOnHost.Replace("'", "'\\''") + "'", out errMsg);
+                    if (!UploadDirectoryToHost(ipAddress, uid, pwd, dI, subPathOnHost, out errMsg))
                         return false;
                 }
                 bReturn = true;

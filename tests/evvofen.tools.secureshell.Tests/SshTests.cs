@@ -1,4 +1,5 @@
 using System.IO;
+using System.Net.NetworkInformation;
 using Xunit;
 
 namespace evvofen.tools.secureshell.Tests
@@ -40,6 +41,8 @@ namespace evvofen.tools.secureshell.Tests
             Assert.True(NewSsh().UploadFile("127.0.0.1", SshServer.User, _server.Password, _local + "/", "a.txt", "a.txt", remote + "/", out var upError), upError);
             var back = Path.Combine(_local, "back.txt");
             Assert.True(NewSsh().DownloadFile("127.0.0.1", SshServer.User, _server.Password, remote + "/a.txt", back, out var downError), downError);
+            // The download closes its connection.
+            Assert.DoesNotContain(IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections(), c => c.RemoteEndPoint.Port == _server.Port && c.State == TcpState.Established);
 
             Assert.Equal("file content", File.ReadAllText(back));
 
@@ -54,6 +57,8 @@ namespace evvofen.tools.secureshell.Tests
             var folder = Directory.CreateDirectory(Path.Combine(_local, "logs"));
             File.WriteAllText(Path.Combine(folder.FullName, "one.log"), "1");
             File.WriteAllText(Path.Combine(folder.FullName, "two.log"), "2");
+            // A subfolder keeps its place, and its files do not overwrite those of the same name above.
+            File.WriteAllText(Path.Combine(folder.CreateSubdirectory("sub").FullName, "one.log"), "sub");
             var remote = _server.NewFolder("remote");
 
             Assert.True(NewSsh().UploadDirectoryToHost("127.0.0.1", SshServer.User, _server.Password, folder, remote + "/", out var upError), upError);
@@ -62,6 +67,7 @@ namespace evvofen.tools.secureshell.Tests
 
             Assert.Equal("1", File.ReadAllText(Path.Combine(back, "one.log")));
             Assert.Equal("2", File.ReadAllText(Path.Combine(back, "two.log")));
+            Assert.Equal("sub", File.ReadAllText(Path.Combine(back, "sub", "one.log")));
         }
 
         [Fact]
