@@ -759,7 +759,7 @@ namespace ObvoraUpdateManager
 		}
 
 		private void CopyDirectory(string sourcePath, string destinationPath, IList<ConfigUpdateEntry> configUpdateEntries,
-			string serviceNameToStop = null)
+			string serviceNameToStop = null, int retries = 5)
 		{
 			Logger.Info("Copying {Source} to {Destination}", Logger.LogParams(sourcePath, destinationPath));
 			
@@ -844,7 +844,7 @@ namespace ObvoraUpdateManager
 					foreach (var subDir in dirList)
 					{
 						var dirPath = subDir.Replace(sourcePath, destinationPath);
-						CopyDirectory(subDir, dirPath, configUpdateEntries, serviceNameToStop);
+						CopyDirectory(subDir, dirPath, configUpdateEntries, serviceNameToStop, 0);
 					}
 				}
 			}
@@ -852,8 +852,12 @@ namespace ObvoraUpdateManager
 			{
 				Logger.Exception(ex);
 				SendLiveFeedMessage("Error copying (" + sourcePath + ") to (" + destinationPath + ")...");
+				if (retries == 0)
+				{
+					throw;
+				}
 				System.Threading.Thread.Sleep(2000);
-				CopyDirectory(sourcePath, destinationPath, configUpdateEntries, serviceNameToStop);
+				CopyDirectory(sourcePath, destinationPath, configUpdateEntries, serviceNameToStop, retries - 1);
 			}
 		}
 

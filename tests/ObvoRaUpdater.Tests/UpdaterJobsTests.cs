@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -146,6 +147,31 @@ namespace ObvoRaUpdater.Tests
             Assert.Empty(Directory.GetFileSystemEntries(Evvofen("update")));
             Assert.False(Directory.Exists(Evvofen("site")));
             Assert.False(File.Exists(Evvofen("changeLog.txt")));
+        }
+
+        [Fact]
+        public void UpdateEndsWhenAFolderCannotBeRead()
+        {
+            Directory.CreateDirectory(Evvofen("site/locked"));
+            Directory.CreateDirectory(Evvofen("update/app"));
+            File.WriteAllText(Evvofen("update/app/new.dll"), "new");
+            File.WriteAllText(Evvofen("update/locked.evvofen"), "<updates name=\"Locked\"><folders><folder source=\"app/\"><install_entries>" +
+                "<entry webapp=\"Site\" defaultpath=\"c:/evvofen/site/\" /></install_entries></folder></folders></updates>");
+            // The Updater (README's start) runs as nobody, who, unlike root, cannot read a folder of mode 000.
+            Process.Start("chown", $"-R nobody \"{root}\"").WaitForExit();
+            Process.Start("chmod", $"000 \"{Evvofen("site/locked")}\"").WaitForExit();
+            var updater = Process.Start(new ProcessStartInfo("setpriv", "--reuid=65534 --regid=65534 --clear-groups mono \"" +
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ObvoRaUpdater.exe") + "\" -console")
+                { WorkingDirectory = root, UseShellExecute = false, RedirectStandardOutput = true });
+            updater.BeginOutputReadLine();
+            try
+            {
+                Assert.True(WaitFor(() => !File.Exists(Evvofen("update/locked.evvofen"))), "the update never ended");
+            }
+            finally
+            {
+                updater.Kill();
+            }
         }
     }
 }
