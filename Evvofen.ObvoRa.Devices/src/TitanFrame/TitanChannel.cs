@@ -129,15 +129,9 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
         /// <inheritdoc/>
         public async Task<int> GetPgmChannelAsync()
         {
-            // The connection table is zero-based while channel numbers start at 1, so channel 1
-            // reads row 0, the PGM input row for that channel.
-            byte[] byteVal = (await Owner.ObjectSet.InputRouter.GetConnectionMethod.GetAllRowsAsync().ConfigureAwait(false))[ChannelNumber - 1].Reverse().ToArray();
-
-            // The row bytes are reversed and read as one big-endian hex number; the highest set
-            // bit gives the source index. Example: value 0x10 has bit 4 set, log2 gives 4, plus
-            // one gives source 5. A row of all zeros has no connection and gives 0, no source.
-            ulong decoded = ulong.Parse(BitConverter.ToString(byteVal).Replace("-", string.Empty), System.Globalization.NumberStyles.HexNumber);
-            byte requested = decoded == 0 ? (byte)0 : (byte)((int)Math.Log(decoded, 2) + 1);
+            // Output ChannelNumber is the PGM input for that channel; the router gives the input
+            // connected to it, or 0 when none is, which reads as no source.
+            byte requested = (byte)await Owner.ObjectSet.InputRouter.GetInputAsync(ChannelNumber).ConfigureAwait(false);
 
             // Sources 1 to 16 are local zones and are returned as negative numbers, sources above
             // 27 are network channels counted from 1, and anything from 17 to 27 reads as 0.
@@ -254,14 +248,10 @@ namespace Evvofen.ObvoRa.Devices.TitanFrame
         {
             CobranetAudioSource source = new() { Bundle = (ushort)(await Owner.ObjectSet.Receivers.ElementAt(15).BundleNumber.GetAsync().ConfigureAwait(false)) };
 
-            // Rows are zero-based, so output ChannelNumber + 16, the BGM input, is row
-            // ChannelNumber + 15; a DSP frame routes BGM to the channel's own output, offset 0.
+            // Output ChannelNumber + 16 is the BGM input; a DSP frame routes BGM to the channel's
+            // own output, offset 0, as SetBgmSourceAsync does. An unconnected output gives 0.
             int bgmOffset = Owner is ITitanZoneDevice<Configuration.I24.ObjectSets.TitanDSP8Objects, ITitanChannel> ? 0 : 16;
-            byte[] byteVal = (await Owner.ObjectSet.InputRouter.GetConnectionMethod.GetAllRowsAsync().ConfigureAwait(false))[ChannelNumber + bgmOffset - 1].Reverse().ToArray();
-
-            // A row of all zeros has no connection and gives 0, no source.
-            ulong decoded = ulong.Parse(BitConverter.ToString(byteVal).Replace("-", string.Empty), System.Globalization.NumberStyles.HexNumber);
-            byte requested = decoded == 0 ? (byte)0 : (byte)((int)Math.Log(decoded, 2) + 1);
+            byte requested = (byte)await Owner.ObjectSet.InputRouter.GetInputAsync(ChannelNumber + bgmOffset).ConfigureAwait(false);
 
             if (requested < 17) // Host source
                 source.Channel = -requested;
