@@ -30,8 +30,8 @@ namespace Evvofen.ObvoRa.Devices.Configuration.I24
     }
 
     /// <summary>
-    /// Typed counterpart. It does not derive from II24Property, so implementers expose both
-    /// interfaces separately.
+    /// Typed counterpart. It derives from II24Property, so implementers expose the untyped
+    /// members too.
     /// </summary>
     public interface II24Property<TDataType> : II24Property
         where TDataType : I24DataType
